@@ -1,0 +1,60 @@
+using System;
+using Common;
+
+namespace OperateFramework.Operate
+{
+    /// <summary>
+    /// 类名：DelTransferWeb
+    /// 描述：清除网站文件夹
+    /// </summary>
+    public class DelTransferWeb : IOperate.IOperate
+    {
+        public void Execute(operateRefering operateRefering, OperateBusiness operateDA)
+        {
+            try
+            {
+                operateDA.settingOperateState(operateRefering.operateID, 1, "正在执行...");
+                operateDA.CreateOperateRefering(operateRefering);
+                string sourcePath = operateRefering.sourcePath;
+                OperateChain.iisManager.DelIIS(operateRefering.schoolName);
+                try
+                {
+                    string DestinationPathTemp = operateRefering.destinationPath.Substring(operateRefering.destinationPath.LastIndexOf("\\") + 1);
+                    sourcePath = operateRefering.sourcePath + "\\..\\..\\aspApp\\backupUnit\\" + DestinationPathTemp;
+                    delFolder(operateRefering.operateID, sourcePath, operateRefering.destinationPath, operateDA);
+                }
+                catch (Exception er)
+                {
+                    operateDA.settingOperateInternalState(operateRefering.operateID, -1, er.Message);
+                }
+                operateDA.settingOperateInternalState(operateRefering.operateID, 4, "删除迁移源 " + operateRefering.schoolName + " 网站执行完毕！");
+                AccountNodeDiskSpace workAp = new AccountNodeDiskSpace();
+                workAp.Execute(operateRefering, operateDA);
+                operateDA.settingOperateState(operateRefering.operateID, 2, "成功完成！");
+            }
+            catch (Exception e)
+            {
+                operateDA.settingOperateInternalState(operateRefering.operateID, -1, e.Message);
+                operateDA.settingOperateState(operateRefering.operateID, -1, "执行失败！");
+                throw;
+            }
+        }
+
+        private void delDb(string sourcePath, string dbadminUser, string dbadminPWD, string dbIP, string dbName)
+        {
+            string delSourcePath = sourcePath;
+            string operateOperateCmd = sourcePath + "\\deldb";
+            string refering;
+            refering = dbName + " " + dbIP + " ad " + dbadminUser + " " + dbadminPWD;
+            OperateTools.operateCmd(delSourcePath, operateOperateCmd, refering);
+        }
+
+        private void delFolder(int operateID, string sourcePath, string destinationPath, OperateBusiness operateDA)
+        {
+            operateDA.settingOperateInternalState(operateID, 2, "正在删除网站目录...");
+            System.IO.Directory.Delete(destinationPath, true);
+            operateDA.settingOperateInternalState(operateID, 3, "正在删除网站备份...");
+            System.IO.Directory.Delete(sourcePath, true);
+        }
+    }
+}

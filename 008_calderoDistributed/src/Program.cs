@@ -1,0 +1,18 @@
+using System.ServiceProcess;
+
+namespace calderoDistributed
+{
+    static class Program
+    {
+        /// <summary>
+        /// 应用程序的主入口点。
+        /// </summary>
+       
+        static void Main()
+        {
+            ServiceBase[] ServicesToRun;
+            ServicesToRun = new ServiceBase[]{new calderoClient()};
+            ServiceBase.Run(ServicesToRun);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Web.Editor.ckeditor.plugins.nsyitembanner
+{
+    public partial class nsyitembanner
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm myform;
+        protected global::System.Web.UI.WebControls.DropDownList d_banner;
+        protected global::System.Web.UI.WebControls.DropDownList d_grouping;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Web.Module
+{
+    public partial class ad
+    {
+        protected global::System.Web.UI.WebControls.TextBox itemParameters;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Web
+{
+    public partial class Rss
+    {
+        protected global::System.Web.UI.WebControls.Repeater RSSRepeater;
+    }
+}

@@ -1,0 +1,20 @@
+namespace Web.User
+{
+    public partial class AuditingNews
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::Web.User.AuditingNav AuditingNav;
+        protected global::System.Web.UI.WebControls.Button btnSave;
+        protected global::System.Web.UI.WebControls.Button btnPass;
+        protected global::System.Web.UI.WebControls.Button btnNopass;
+        protected global::System.Web.UI.WebControls.Label lbTip;
+        protected global::System.Web.UI.WebControls.HiddenField MoveTargetBigClassID;
+        protected global::System.Web.UI.WebControls.HiddenField MoveTargetMenuID;
+        protected global::System.Web.UI.WebControls.HiddenField MoveObjectId;
+        protected global::System.Web.UI.WebControls.Button btnMoveSave;
+        protected global::System.Web.UI.WebControls.HiddenField hfidstr;
+        protected global::System.Web.UI.WebControls.HiddenField hftitlestr;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::Web.Module.pageNavi pageNavi;
+    }
+}

@@ -1,0 +1,13 @@
+namespace Web.User
+{
+    public partial class myDraft
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected AuditingNav AuditingNav;
+        protected global::System.Web.UI.WebControls.Button btnDel;
+        protected global::System.Web.UI.WebControls.HiddenField hfidstr;
+        protected global::System.Web.UI.WebControls.HiddenField hftitlestr;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::Web.Module.pageNavi pageNavi;
+    }
+}
