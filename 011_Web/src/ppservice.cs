@@ -46,6 +46,11 @@ public class PPService
         ppwsproxy = new AccountService(webServiceUrl);
     }
 
+    /// <summary>
+    /// Values of Type (Config.SSOType): Unit = users log in to this system directly, Site = through the passport.
+    /// </summary>
+    public enum ServerType { Unit = 0, Site = 1 }
+
     public int Type {
         get {
             return type;

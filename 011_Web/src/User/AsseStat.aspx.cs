@@ -19,7 +19,7 @@ namespace Web.User
     /// Report of articles per reviewer over a date range, filtered by the st, et and un
     /// query-string values, with paging and spreadsheet export.
     /// </summary>
-    public class AsseStat : Web.UserPageBase
+    public class AsseStat : Web.User.UserPageBase
     {
         private string _starttime = string.Empty;
         private string _endtime = string.Empty;

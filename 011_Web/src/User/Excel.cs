@@ -139,7 +139,7 @@ namespace Web.User
         }
         private DataSet GetNextData()
         {
-            DataSet ds = (new DataAccess.GetData()).SignUpTableByAll(currentPage, pageSize, _tableName, out recordCount);
+            DataSet ds = (new DataAccess.GetData()).SignUpTableByAll(currentPage, pageSize, _tableName, ref recordCount);
             int pageCount = 0;
             if (recordCount % pageSize == 0)
             {

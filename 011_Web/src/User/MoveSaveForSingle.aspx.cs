@@ -6,7 +6,7 @@ using Common;
 
 namespace Web.User
 {
-    public class MoveSaveForSingle : Web.Module.UserPageBase
+    public class MoveSaveForSingle : Web.User.UserPageBase
     {
         protected System.Web.UI.HtmlControls.HtmlForm form1;
         protected System.Web.UI.WebControls.DropDownList MoveTarget;

@@ -103,7 +103,7 @@ namespace Web.User
                 string strWhere = "[type]=2 and operation = 'weike_" + pkId + "'";
                 int pageNum = 0;
                 int maxRows = 0;
-                DataSet ds1 = new GetData().OperationLogByPage(strWhere, currentPageIndex, 16, out pageNum, out maxRows);
+                DataSet ds1 = new GetData().OperationLogByPage(strWhere, currentPageIndex, 16, ref pageNum, ref maxRows);
                 if (pageNum > 0)
                 {
                     // Rows[0] is read only when pageNum > 0, which means at least one earlier send

@@ -516,7 +516,7 @@ namespace Web.User
 
                     row = AssignPublicRow(row, validDays);
 
-                    md.news(row, out newPkId);
+                    md.news(row, ref newPkId);
 
                 }
             }
@@ -857,7 +857,7 @@ namespace Web.User
 
 
             DataAccess.ModifyData md = new DataAccess.ModifyData();
-            md.news(row, out pkId);
+            md.news(row, ref pkId);
 
             if (pkId == 0)
             {

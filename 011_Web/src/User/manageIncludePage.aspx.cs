@@ -10,7 +10,7 @@ using DataAccess;
 
 namespace Web.User
 {
-    public partial class manageIncludePage : Web.UserControl.UserPageBase
+    public partial class manageIncludePage : Web.User.UserPageBase
     {
         private bool canManage = false;
 

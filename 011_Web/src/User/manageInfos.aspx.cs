@@ -18,7 +18,7 @@ using Newtonsoft.Json;
 
 namespace Web.User
 {
-    public partial class manageInfos : Web.UserControl.UserPageBase
+    public partial class manageInfos : Web.User.UserPageBase
     {
         public string str;
         private void isFPF()

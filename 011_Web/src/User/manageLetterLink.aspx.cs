@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 
 namespace Web.User
 {
-    public partial class manageLetterLink : Web.UserControl.UserPageBase
+    public partial class manageLetterLink : Web.User.UserPageBase
     {
         private bool canManage = false;
         protected void Page_Load(object sender, EventArgs e)

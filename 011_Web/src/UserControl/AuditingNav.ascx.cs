@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using DataAccess;
-namespace Web.UserControl
+namespace Web.User
 {
     public partial class AuditingNav :System.Web.UI.UserControl
     {

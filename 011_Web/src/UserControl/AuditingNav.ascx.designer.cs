@@ -1,4 +1,4 @@
-namespace Web.UserControl
+namespace Web.User
 {
     public partial class AuditingNav
     {
