@@ -19,8 +19,8 @@ namespace Common
         /// </summary>
         public static string GetUnitIds(string unitType)
         {
-            DataSet ds = Database.ExecuteDataset(CommandType.Text, "select PkId from UserApply where UnitType=@UnitType order by PkId",
-                Database.MakeInParam("@UnitType", SqlDbType.Int, 4, Convert.ToInt32(unitType)));
+            DataSet ds = Database.ExecuteDataset(CommandType.Text, "select PkId from UserApply where cast(UnitType as varchar(20))=@UnitType order by PkId",
+                Database.MakeInParam("@UnitType", SqlDbType.VarChar, 20, unitType));
             StringBuilder ids = new StringBuilder();
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
