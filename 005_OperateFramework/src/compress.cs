@@ -1,6 +1,6 @@
 namespace OperateFramework
 {
-    using ICSharpCode.SharpZipLib.Checksums;
+    using ICSharpCode.SharpZipLib.Checksum;
     using ICSharpCode.SharpZipLib.Zip;
     using System;
     using System.Data;

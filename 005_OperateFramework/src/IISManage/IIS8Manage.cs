@@ -1,5 +1,4 @@
 using Common;
-using Microsoft.Web.Administration;
 using OperateFramework.IOperate;
 
 namespace OperateFramework.IISManage

@@ -1,6 +1,7 @@
 using System;
 using Common;
 using System.IO;
+using SystemFramework;
 
 namespace OperateFramework.Operate
 {
