@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using System.Net.Sockets;
 
 using System.Runtime.Remoting;
-using TransType;
-using socketCommon;
 using SystemFramework;
 
 namespace calderoDistributed

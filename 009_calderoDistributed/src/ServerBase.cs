@@ -148,10 +148,13 @@ namespace calderoDistributed
 
             }
             catch
-            { }
+            {
+                // No service registry (Mono): the value is a setting of the program's .config.
+                retVal = System.Configuration.ConfigurationManager.AppSettings[keyName] ?? string.Empty;
+            }
 
-            // An empty string is returned on any failure. Unlike GetCalderoKey, no trailing backslash
-            // is trimmed.
+            // An empty string is returned when neither the registry nor the setting has the value.
+            // Unlike GetCalderoKey, no trailing backslash is trimmed.
             return retVal;
         }
         #endregion
