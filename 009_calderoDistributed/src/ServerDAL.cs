@@ -102,7 +102,7 @@ namespace calderoDistributed
         }
 
         /// <summary>
-        /// 登记或更新节点；serverIds 取得节点的 ServerList.pkId，isExisting 为 1 表示该节点已有站点服务记录。
+        /// 登记或更新节点；serverIds 取得节点的 ServerList.pkId，isExisting 为该节点已有的站点服务记录数（0 为没有）。
         /// </summary>
         public void UpdateServerList(ClientInfo client, ref int serverIds, ref int isExisting)
         {
