@@ -1,0 +1,189 @@
+using System;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace Tests
+{
+    // calderoServer (009) and one calderoClient (008) run under mono-service, each in its own install root, against a
+    // central database made from 005_OperateFramework/db/central.sql in the SQL Server stand-in (.ci/services).
+    public class ServicesFixture : IDisposable
+    {
+        public const int Port = 14358;
+        public static readonly string Master = Environment.GetEnvironmentVariable("CALDERO_SQL") ?? "server=127.0.0.1,14330;uid=sa;pwd=caldero;database=master";
+        public readonly string Central;
+        public readonly string Work = Path.Combine(Path.GetTempPath(), "ops" + Path.GetRandomFileName());
+        public readonly string ClientRoot;
+        readonly string database = "ops" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        public ServicesFixture()
+        {
+            string repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../.."));
+            Execute(Master, "CREATE DATABASE [" + database + "]");
+            Central = Master.Replace("database=master", "database=" + database);
+            foreach (string batch in Regex.Split(File.ReadAllText(Path.Combine(repo, "005_OperateFramework/db/central.sql")), @"^\s*GO\s*$", RegexOptions.Multiline))
+                if (batch.Trim().Length > 0) Execute(Central, batch);
+
+            string serverRoot = Install(repo, "009_calderoDistributed", "calderoServer", "[Server]\r\nip=127.0.0.1\r\nport=" + Port + "\r\n");
+            File.WriteAllText(Path.Combine(serverRoot, "AspApp/web.config"), "<configuration><appSettings><add key=\"connectionString\" value=\"" + Central + "\" /></appSettings></configuration>");
+            Start(serverRoot, "calderoServer");
+            WaitFor(() => Scalar("select count(*) from ServerList") > 0, "calderoServer registers itself");
+            ClientRoot = Install(repo, "008_calderoDistributed", "calderoClient", "[Server]\r\nServerIp=127.0.0.1\r\nServerPort=" + Port + "\r\n");
+            Start(ClientRoot, "calderoClient");
+        }
+
+        // <root>/Services/<name>/ holds the program (ImagePath two folders below the root); <root>/AspApp/Tools/Config.dll.
+        string Install(string repo, string part, string name, string ini)
+        {
+            string root = Path.Combine(Work, name), bin = Path.Combine(root, "Services", name);
+            Directory.CreateDirectory(bin);
+            Directory.CreateDirectory(Path.Combine(root, "AspApp/Tools"));
+            foreach (string file in Directory.GetFiles(Path.Combine(repo, part, "bin/Debug")))
+                File.Copy(file, Path.Combine(bin, Path.GetFileName(file)));
+            string config = Path.Combine(bin, name + ".exe.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("key=\"ImagePath\" value=\"\"", "key=\"ImagePath\" value=\"" + Path.Combine(bin, name + ".exe") + "\""));
+            File.WriteAllText(Path.Combine(root, "AspApp/Tools/Config.dll"), ini);
+            return root;
+        }
+
+        void Start(string root, string name)
+        {
+            string bin = Path.Combine(root, "Services", name);
+            var info = new ProcessStartInfo("mono-service", "-l:" + Path.Combine(Work, name + ".lock") + " -d:" + bin + " " + Path.Combine(bin, name + ".exe")) { UseShellExecute = false };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            Process.Start(info).WaitForExit();
+        }
+
+        static SqlCommand Command(SqlConnection con, string sql, object[] args)
+        {
+            var cmd = new SqlCommand(sql, con);
+            for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
+            return cmd;
+        }
+
+        public static void Execute(string conn, string sql, params object[] args)
+        {
+            using (var con = new SqlConnection(conn))
+            {
+                con.Open();
+                Command(con, sql, args).ExecuteNonQuery();
+            }
+        }
+
+        public int Scalar(string sql, params object[] args)
+        {
+            using (var con = new SqlConnection(Central))
+            {
+                con.Open();
+                return Convert.ToInt32(Command(con, sql, args).ExecuteScalar());
+            }
+        }
+
+        public object[] Row(string sql, params object[] args)
+        {
+            using (var con = new SqlConnection(Central))
+            {
+                con.Open();
+                using (var reader = Command(con, sql, args).ExecuteReader())
+                {
+                    if (!reader.Read()) return null;
+                    var values = new object[reader.FieldCount];
+                    reader.GetValues(values);
+                    return values;
+                }
+            }
+        }
+
+        public static void WaitFor(Func<bool> done, string what)
+        {
+            for (int i = 0; i < 120; i++)
+            {
+                try { if (done()) return; } catch (SqlException) { }
+                Thread.Sleep(250);
+            }
+            throw new TimeoutException(what);
+        }
+
+        public string ReadIni(string key)
+        {
+            Match m = Regex.Match(File.ReadAllText(Path.Combine(ClientRoot, "AspApp/Tools/Config.dll")), "^" + key + "=(.*?)\r?$", RegexOptions.Multiline);
+            return m.Success ? m.Groups[1].Value : null;
+        }
+
+        public void Dispose()
+        {
+            foreach (string name in new[] { "calderoClient", "calderoServer" })
+            {
+                string lockFile = Path.Combine(Work, name + ".lock");
+                if (!File.Exists(lockFile)) continue;
+                int pid = int.Parse(File.ReadAllText(lockFile).Trim());
+                Process.Start("kill", pid.ToString()).WaitForExit();
+                for (int i = 0; i < 40 && File.Exists("/proc/" + pid + "/status"); i++) Thread.Sleep(250);
+            }
+            try { Execute(Master, "DROP DATABASE [" + database + "]"); } catch (SqlException) { }
+        }
+    }
+
+    public class OperationsTests : IClassFixture<ServicesFixture>
+    {
+        const string Sep = "@galvadorCalderoSeparateSymbol";
+        readonly ServicesFixture services;
+
+        public OperationsTests(ServicesFixture services)
+        {
+            this.services = services;
+        }
+
+        int ClientServerId()
+        {
+            ServicesFixture.WaitFor(() => services.ReadIni("ServerId") != null
+                && services.Scalar("select count(*) from ServerList where serverName = @p0 and pkId = @p1", services.ReadIni("SignId"), int.Parse(services.ReadIni("ServerId"))) == 1, "the client registers");
+            return int.Parse(services.ReadIni("ServerId"));
+        }
+
+        [Fact]
+        public void ClientRegistersWithServerAndGetsItsServerId()
+        {
+            int id = ClientServerId();
+            object[] row = services.Row("select serverName, onUsing from ServerList where pkId = @p0", id);
+            Assert.Equal(System.Net.Dns.GetHostName(), row[0]);
+            Assert.Equal(1, row[1]);
+            Assert.Contains("database=", services.ReadIni("ConnectionString"));
+        }
+
+        [Fact]
+        public void QueuedOperationsRunOnTheirNodeAndRecordTheirEnd()
+        {
+            int serverId = ClientServerId();
+            string backup = Path.Combine(services.ClientRoot, "AspApp/backupUnit/site1/old.zip");
+            Directory.CreateDirectory(Path.GetDirectoryName(backup));
+            File.WriteAllText(backup, "zip");
+            string insert = "insert into OperateList (applyID, operation, parameters, operateState, priority, internalState, remark, serverId) values (0, 13, @p0, 0, 0, 0, '', @p1)";
+            ServicesFixture.Execute(services.Central, insert, "destinationPath=D:\\Unit\\site1" + Sep + "name=old.zip" + Sep + "webId=0", serverId);
+            ServicesFixture.Execute(services.Central, insert, "name=old.zip" + Sep + "webId=0", serverId);
+
+            ServicesFixture.WaitFor(() => services.Scalar("select count(*) from OperateList where operateState = 2 or operateState = -1") == 2, "both operations end");
+            Assert.False(File.Exists(backup));
+            object[] done = services.Row("select operateState, remark from OperateList where parameters like 'destinationPath%'");
+            Assert.Equal(2, done[0]);
+            object[] failed = services.Row("select operateState, internalState, interRemark from OperateList where parameters like 'name%'");
+            Assert.Equal(-1, failed[0]);
+            Assert.Equal(-1, failed[1]);
+            Assert.NotEqual("", failed[2]);
+        }
+
+        [Fact]
+        public void PackedParametersSplitOnFirstEqualsAndFallBackTogether()
+        {
+            var refering = new Common.operateRefering("sourcePath=C:\\a" + Sep + "domainName=x=y" + Sep + "port=81" + Sep + "webId=5" + Sep + "siteSpace=big");
+            Assert.Equal("x=y", refering.domainName);
+            Assert.Equal(81, refering.port);
+            Assert.Equal(0, refering.webId);
+            Assert.Equal(1, refering.backupType);
+            Assert.Equal("http://localhost/", refering.aspUrl);
+        }
+    }
+}
