@@ -73,7 +73,7 @@ namespace com.caldeto.msggate.common.protobuf.mt {
       };
       pbd::FileDescriptor.InternalBuildGeneratedFileFrom(descriptorData,
           new pbd::FileDescriptor[] {
-          global::com.caldeto.msggate.common.protobuf.mt.CommonItem.Descriptor,
+          global::com.caldeto.msggate.common.protobuf.CommonItem.Descriptor,
           }, assigner);
     }
     #endregion

@@ -42,7 +42,7 @@ namespace com.caldeto.msggate.common.protobuf.pack {
       };
       Google.ProtocolBuffers.Descriptors.FileDescriptor.InternalBuildGeneratedFileFrom(descriptorData,
           new Google.ProtocolBuffers.Descriptors.FileDescriptor[] {
-          global::com.caldeto.msggate.common.protobuf.pack.CommonItem.Descriptor, 
+          global::com.caldeto.msggate.common.protobuf.CommonItem.Descriptor, 
           }, assigner);
     }
     #endregion
