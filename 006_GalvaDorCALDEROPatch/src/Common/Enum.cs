@@ -14,7 +14,9 @@ namespace GalvaDor.CALDERO.Patch.Common
         //要更新的程序为Web数据交换程序（webdataupdate.asp）
         webDataUpgrade,
         //要更新的程序为服务端|CALDEROApp
-        serverUpgrade
+        serverUpgrade,
+        //要更新的程序为代理站点
+        upgradeProxy
     }
     /// <summary>
     /// 更新过程中
@@ -45,6 +47,8 @@ namespace GalvaDor.CALDERO.Patch.Common
         calderoClient,
         //服务端
         calderoServer,
+        //总管理主站（安装时写入注册表serverType为0）
+        masterSite
     }
     /// <summary>
     /// 升级过程中返回的状态

@@ -12,6 +12,7 @@ using System.Collections.Generic;
 
 using GalvaDor.CALDERO.Patch.Common;
 using System.Collections.Specialized;
+using SystemFramework;
 
 namespace GalvaDor.CALDERO.Patch.Common
 {
