@@ -234,8 +234,8 @@ namespace Web.User
 
 				if (IsSecrecy.Checked && IsUser(checkName,EmailTextBox.Text.Trim()) == null)
 				{
-					dataRow["username"] = Common.ConvertString.RndString(8);
-					dataRow["password"] = Common.ConvertString.RndString(6);
+					dataRow["username"] = webBase.ConvertString.RndString(8);
+					dataRow["password"] = webBase.ConvertString.RndString(6);
 				}
 				else if (IsSecrecy.Checked && IsUser(checkName,EmailTextBox.Text.Trim()) != null)
 				{
