@@ -1,6 +1,5 @@
 using System.Data;
 using Common;
-using Entities;
 
 public class WebServiceUtil
 {

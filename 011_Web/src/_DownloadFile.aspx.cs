@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls; 
 using System.Web.UI.WebControls;
 using System.Data;
-using Web.Alsaren.Data;
 
 namespace Web
 {

@@ -3,9 +3,7 @@ using System.Data;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using OnlineApiFunction;
 using System.Web;
-using LandUnionFunction;
 
 namespace Web
 {
@@ -249,7 +247,7 @@ namespace Web
             int mLoop = 0;
 
             string[] myWidth = new string[itemNum];
-            string[] itemIds = GetItemIds(itemNames, itemNum, out myWidth);
+            string[] itemIds = GetItemIds(itemNames, itemNum, ref myWidth);
             for (int i = 0; i < itemNames.Length; i++)
             {
                 indexShow(layoutItems[i]);

@@ -63,7 +63,7 @@ namespace Web
             {
                 DataRow templateRow = this.GetLayoutTemplate(layoutTemplateId);
                 template = templateRow["template"].ToString();
-                template = Common.ConvertString.contentToFullUrl(template, PathPrefix);
+                template = webBase.ConvertString.contentToFullUrl(template, PathPrefix);
                 FilterTabButton(ref template);
                 itemNames = templateRow["itemName"].ToString();
 

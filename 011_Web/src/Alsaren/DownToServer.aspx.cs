@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Common;
+using webBase;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;

@@ -338,7 +338,7 @@ namespace Web.Alsaren
                     {
                         alert("保存成功!");
                         Common.Config.configSSO();
-                        SetOperationLog("网站基本属性设置保存", "操作成功");
+                        SetOperationLog("网站基本属性设置保存", "操作成功", "", 0);
                     }
                     else
                     {

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Text;
-using LitJSON;
 namespace Web.Alsaren
 {
     public partial class SNcheck : AdminPageBase

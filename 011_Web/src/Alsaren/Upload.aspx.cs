@@ -436,7 +436,7 @@ namespace Web.Alsaren
                     return;
                 }
 
-                fileName = Common.ConvertString.FileName(fileName);
+                fileName = webBase.ConvertString.FileName(fileName);
                 string virpath = directory;
                 string rootpath = Server.MapPath("..\\Images\\" + virpath);
                 if (!IsUnderImagesFolder(rootpath))

@@ -102,8 +102,8 @@ namespace Web.Alsaren
 			dr["sip2"] = sip2.Text.Trim();
 			// The numeric ip columns are kept beside the text fields, which the duplicate check
 			// and the edit form read.
-			dr["ip1"] = Common.ConvertString.stringToIp(ip1.Text.Trim());
-			dr["ip2"] = Common.ConvertString.stringToIp(ip2.Text.Trim());
+			dr["ip1"] = webBase.ConvertString.stringToIp(ip1.Text.Trim());
+			dr["ip2"] = webBase.ConvertString.stringToIp(ip2.Text.Trim());
 			dr["ipString1"] = ip1.Text.Trim();
 			dr["ipString2"] = ip2.Text.Trim();
 			ModifyData modify = new ModifyData();

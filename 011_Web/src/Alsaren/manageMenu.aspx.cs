@@ -7,6 +7,7 @@ using System.Web.SessionState;
 using System.Web.UI.HtmlControls;
 using DataAccess;
 using Common;
+using webBase;
 
 namespace Web.Alsaren {
   public class manageMenu : AdminPageBase {

@@ -85,7 +85,7 @@ namespace Web.Alsaren
             {
                 strWhere += " and (u.userName like '%" + str_SearchStr + "%' or u.fullName like '%" + str_SearchStr + "%')";
             }
-            ds = objGetData.GetUsersByPage(strWhere, currentPage, pageSize, out totalRecords, out size);
+            ds = objGetData.GetUsersByPage(strWhere, currentPage, pageSize, ref totalRecords, ref size);
             this.ViewState["userGrid"] = ds;
             userGrid.DataSource = ds;
             userGrid.DataBind();
@@ -289,7 +289,7 @@ namespace Web.Alsaren
                         {
                             string error = "";
                             DeleteData objDeleteData = new DeleteData();
-                            objDeleteData.users(pkid, out error);
+                            objDeleteData.users(pkid, ref error);
                             if (error == "success")
                             {
                                 this.SetOperationLog("用户管理：删除用户", "操作成功", "删除用户成功", 0);

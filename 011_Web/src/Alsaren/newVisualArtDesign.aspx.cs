@@ -8,9 +8,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using City.Templates;
 using DataAccess;
-using Web.C_Code;
 namespace Web.Alsaren
 {
     public partial class newVisualArtDesign : AdminPageBase

@@ -19,7 +19,7 @@ using Upgrade;
 using DataAccess;
 using DataAccess.Model;
 
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Net.NetworkInformation;
 
@@ -1562,8 +1562,8 @@ namespace Web.Alsaren
         //生成zip文件名
         private string buildZipName()
         {
-            string temp = Common.ConvertString.FileName("a.ascx");
-            temp = "nsy" + Common.ConvertString.RndFilename(20) + Common.ConvertString.RndString(5) + temp;
+            string temp = webBase.ConvertString.FileName("a.ascx");
+            temp = "nsy" + webBase.ConvertString.RndFilename(20) + webBase.ConvertString.RndString(5) + temp;
             return temp;
         }
         #endregion

@@ -12,7 +12,7 @@ using System.Text.RegularExpressions;
 
 namespace Web.Alsaren
 {
-    public partial class pageLayoutTemplate : Web.AdminPageBase
+    public partial class pageLayoutTemplate : AdminPageBase
     {
         /// <summary>
         /// Any missing or non-numeric pkid yields 0, which the page treats as creating a new

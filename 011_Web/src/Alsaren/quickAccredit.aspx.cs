@@ -7,7 +7,7 @@ namespace Web.Alsaren {
 	using System.Collections;
 	using ICSharpCode.SharpZipLib.Zip;
 
-	public class quickAccredit : Web.AdminPageBase {
+	public class quickAccredit : AdminPageBase {
 		protected System.Web.UI.WebControls.Label userName;
 		protected System.Web.UI.WebControls.TreeView treeMenu;
 		protected System.Web.UI.WebControls.Label checkLabel;

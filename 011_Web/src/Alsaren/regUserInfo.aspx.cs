@@ -129,7 +129,7 @@ namespace Web.Alsaren
                     if (n > 0)
                     {
                         alert("保存成功!");
-                        SetOperationLog("网站基本属性设置保存", "操作成功");
+                        SetOperationLog("网站基本属性设置保存", "操作成功", "", 0);
                     }
                     else
                     {

@@ -9,7 +9,7 @@ namespace Web.Alsaren {
 	using System.Text.RegularExpressions;
 	using ICSharpCode.SharpZipLib.Zip;
 
-	public class saveTemplates : Web.AdminPageBase {
+	public class saveTemplates : AdminPageBase {
 		protected System.Web.UI.WebControls.Label info;
 		protected System.Web.UI.WebControls.ListBox templateListBox;
 		protected System.Web.UI.WebControls.Label nameLabel;

@@ -7,7 +7,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using DataAccess;
-using Web.ashx;
 namespace Web.Alsaren
 { 
     public partial class userGroupInfo : AdminPageBase

@@ -11,7 +11,7 @@ using System.Text.RegularExpressions;
 
 namespace Web.Alsaren
 {
-    public class userImport : Common.AdminPageBase
+    public class userImport : AdminPageBase
     {
         protected System.Web.UI.HtmlControls.HtmlForm form1;
         protected FileUpload FileUpload1;

@@ -249,7 +249,7 @@ namespace Web.Alsaren
                     if (n > 0)
                     {
                         alert("保存成功!");
-                        SetOperationLog("上传文件条件及水印设置", "操作成功");
+                        SetOperationLog("上传文件条件及水印设置", "操作成功", "", 0);
                     }
                     else
                     {

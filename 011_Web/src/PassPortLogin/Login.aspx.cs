@@ -4,6 +4,7 @@ using System.Collections;
 using System.Web;
 using System.Collections.Generic;
 using Common;
+using DataAccess;
 using Web.User;
 
 namespace Web.PassPortLogin

@@ -9,7 +9,7 @@ using DataAccess;
 using Common;
 namespace Web.msite
 {
-    public class creatNavpage : Common.AdminPageBase
+    public class creatNavpage : Web.Alsaren.AdminPageBase
     {
         protected System.Web.UI.HtmlControls.HtmlForm creatNavigation;
         protected TextBox title;
