@@ -8,39 +8,34 @@ using Xunit;
 
 namespace Tests
 {
-    // calderoServer (009) and one calderoClient (008) run under mono-service, each in its own install root, against a
-    // central database made from 005_OperateFramework/db/central.sql in the SQL Server stand-in (.ci/services).
+    // calderoServer (009) and one calderoClient (008) run under mono-service, each in its own install root, against the
+    // central database "central" made from 005_OperateFramework/db/central.sql by the SQL Server stand-in (.ci/services).
     public class ServicesFixture : IDisposable
     {
         public const int Port = 14358;
-        public static readonly string Master = Environment.GetEnvironmentVariable("CALDERO_SQL") ?? "server=127.0.0.1,14330;uid=sa;pwd=caldero;database=master";
-        public readonly string Central;
+        public static readonly string Central = Environment.GetEnvironmentVariable("CALDERO_CENTRAL") ?? "server=127.0.0.1,14330;uid=sa;pwd=x;database=central";
         public readonly string Work = Path.Combine(Path.GetTempPath(), "ops" + Path.GetRandomFileName());
         public readonly string ClientRoot;
-        readonly string database = "ops" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
         public ServicesFixture()
         {
             string repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../.."));
-            Execute(Master, "CREATE DATABASE [" + database + "]");
-            Central = Master.Replace("database=master", "database=" + database);
-            foreach (string batch in Regex.Split(File.ReadAllText(Path.Combine(repo, "005_OperateFramework/db/central.sql")), @"^\s*GO\s*$", RegexOptions.Multiline))
-                if (batch.Trim().Length > 0) Execute(Central, batch);
-
             string serverRoot = Install(repo, "009_calderoDistributed", "calderoServer", "[Server]\r\nip=127.0.0.1\r\nport=" + Port + "\r\n");
             File.WriteAllText(Path.Combine(serverRoot, "AspApp/web.config"), "<configuration><appSettings><add key=\"connectionString\" value=\"" + Central + "\" /></appSettings></configuration>");
             Start(serverRoot, "calderoServer");
-            WaitFor(() => Scalar("select count(*) from ServerList") > 0, "calderoServer registers itself");
+            WaitFor(() => File.Exists(Path.Combine(serverRoot, "AspApp/Tools/caldero.log")) && File.ReadAllText(Path.Combine(serverRoot, "AspApp/Tools/caldero.log")).Contains("Inspecting database"), "calderoServer listens");
             ClientRoot = Install(repo, "008_calderoDistributed", "calderoClient", "[Server]\r\nServerIp=127.0.0.1\r\nServerPort=" + Port + "\r\n");
             Start(ClientRoot, "calderoClient");
         }
 
-        // <root>/Services/<name>/ holds the program (ImagePath two folders below the root); <root>/AspApp/Tools/Config.dll.
+        // <root>/Services/<name>/ holds the program (ImagePath two folders below the root); <root>/AspApp/Tools/Config.dll;
+        // <root>/WebData/WebAppData the tools.
         string Install(string repo, string part, string name, string ini)
         {
             string root = Path.Combine(Work, name), bin = Path.Combine(root, "Services", name);
             Directory.CreateDirectory(bin);
             Directory.CreateDirectory(Path.Combine(root, "AspApp/Tools"));
+            Directory.CreateDirectory(Path.Combine(root, "WebData/WebAppData"));
             foreach (string file in Directory.GetFiles(Path.Combine(repo, part, "bin/Debug")))
                 File.Copy(file, Path.Combine(bin, Path.GetFileName(file)));
             string config = Path.Combine(bin, name + ".exe.config");
@@ -64,16 +59,7 @@ namespace Tests
             return cmd;
         }
 
-        public static void Execute(string conn, string sql, params object[] args)
-        {
-            using (var con = new SqlConnection(conn))
-            {
-                con.Open();
-                Command(con, sql, args).ExecuteNonQuery();
-            }
-        }
-
-        public int Scalar(string sql, params object[] args)
+        public static int Scalar(string sql, params object[] args)
         {
             using (var con = new SqlConnection(Central))
             {
@@ -82,7 +68,7 @@ namespace Tests
             }
         }
 
-        public object[] Row(string sql, params object[] args)
+        public static object[] Row(string sql, params object[] args)
         {
             using (var con = new SqlConnection(Central))
             {
@@ -123,7 +109,7 @@ namespace Tests
                 Process.Start("kill", pid.ToString()).WaitForExit();
                 for (int i = 0; i < 40 && File.Exists("/proc/" + pid + "/status"); i++) Thread.Sleep(250);
             }
-            try { Execute(Master, "DROP DATABASE [" + database + "]"); } catch (SqlException) { }
+            try { Directory.Delete(Work, true); } catch (IOException) { }
         }
     }
 
@@ -140,7 +126,7 @@ namespace Tests
         int ClientServerId()
         {
             ServicesFixture.WaitFor(() => services.ReadIni("ServerId") != null
-                && services.Scalar("select count(*) from ServerList where serverName = @p0 and pkId = @p1", services.ReadIni("SignId"), int.Parse(services.ReadIni("ServerId"))) == 1, "the client registers");
+                && ServicesFixture.Scalar("select count(*) from ServerList where serverName = @p0 and pkId = @p1", services.ReadIni("SignId"), int.Parse(services.ReadIni("ServerId"))) == 1, "the client registers");
             return int.Parse(services.ReadIni("ServerId"));
         }
 
@@ -148,7 +134,7 @@ namespace Tests
         public void ClientRegistersWithServerAndGetsItsServerId()
         {
             int id = ClientServerId();
-            object[] row = services.Row("select serverName, onUsing from ServerList where pkId = @p0", id);
+            object[] row = ServicesFixture.Row("select serverName, onUsing from ServerList where pkId = @p0", id);
             Assert.Equal(System.Net.Dns.GetHostName(), row[0]);
             Assert.Equal(1, row[1]);
             Assert.Contains("database=", services.ReadIni("ConnectionString"));
@@ -161,15 +147,15 @@ namespace Tests
             string backup = Path.Combine(services.ClientRoot, "AspApp/backupUnit/site1/old.zip");
             Directory.CreateDirectory(Path.GetDirectoryName(backup));
             File.WriteAllText(backup, "zip");
-            string insert = "insert into OperateList (applyID, operation, parameters, operateState, priority, internalState, remark, serverId) values (0, 13, @p0, 0, 0, 0, '', @p1)";
-            ServicesFixture.Execute(services.Central, insert, "destinationPath=D:\\Unit\\site1" + Sep + "name=old.zip" + Sep + "webId=0", serverId);
-            ServicesFixture.Execute(services.Central, insert, "name=old.zip" + Sep + "webId=0", serverId);
+            // delBackup (13) of old.zip in site1's backup folder; the second lacks destinationPath, so DelBackup fails.
+            string insert = "insert into OperateList (applyID, operation, parameters, operateState, priority, internalState, remark, serverId) values (0, 13, @p0, 0, 0, 0, '', @p1); select scope_identity()";
+            int good = ServicesFixture.Scalar(insert, "destinationPath=D:\\Unit\\site1" + Sep + "name=old.zip" + Sep + "webId=0", serverId);
+            int bad = ServicesFixture.Scalar(insert, "name=old.zip" + Sep + "webId=0", serverId);
 
-            ServicesFixture.WaitFor(() => services.Scalar("select count(*) from OperateList where operateState = 2 or operateState = -1") == 2, "both operations end");
+            ServicesFixture.WaitFor(() => ServicesFixture.Scalar("select count(*) from OperateList where (pkId = @p0 or pkId = @p1) and (operateState = 2 or operateState = -1)", good, bad) == 2, "both operations end");
             Assert.False(File.Exists(backup));
-            object[] done = services.Row("select operateState, remark from OperateList where parameters like 'destinationPath%'");
-            Assert.Equal(2, done[0]);
-            object[] failed = services.Row("select operateState, internalState, interRemark from OperateList where parameters like 'name%'");
+            Assert.Equal(2, ServicesFixture.Row("select operateState from OperateList where pkId = @p0", good)[0]);
+            object[] failed = ServicesFixture.Row("select operateState, internalState, interRemark from OperateList where pkId = @p0", bad);
             Assert.Equal(-1, failed[0]);
             Assert.Equal(-1, failed[1]);
             Assert.NotEqual("", failed[2]);

@@ -21,7 +21,7 @@ namespace OperateFramework.Operate
                     operateDA.settingOperateInternalState(operateRefering.operateID, 1, "正在删除数据库..." + operateRefering.dbName);
                     delDb(sourcePath, operateRefering.dbadminUser, operateRefering.dbadminPWD, operateRefering.dbIP, operateRefering.dbName);
                     string DestinationPathTemp = operateRefering.destinationPath.Substring(operateRefering.destinationPath.LastIndexOf("\\") + 1);
-                    sourcePath = operateRefering.sourcePath + "\\..\\..\\aspApp\\backupUnit\\" + DestinationPathTemp;
+                    sourcePath = operateRefering.sourcePath + "\\..\\..\\AspApp\\backupUnit\\" + DestinationPathTemp;
                     delFolder(operateRefering.operateID, sourcePath, operateRefering.destinationPath, operateDA);
                 }
                 catch (Exception er)

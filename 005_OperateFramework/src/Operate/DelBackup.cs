@@ -16,7 +16,7 @@ namespace OperateFramework.Operate
 				operateDA.CreateOperateRefering(operateRefering);
 
 				string backupFilePath=operateRefering.destinationPath.Substring(operateRefering.destinationPath.LastIndexOf("\\")+1);
-				DelFile(operateRefering.sourcePath+"\\..\\..\\aspApp\\backupUnit\\"+backupFilePath+"\\"+operateRefering.name);
+				DelFile(operateRefering.sourcePath+"\\..\\..\\AspApp\\backupUnit\\"+backupFilePath+"\\"+operateRefering.name);
 				AccountNodeDiskSpace accountNodeDiskSpce=new AccountNodeDiskSpace();
 				accountNodeDiskSpce.Execute(operateRefering,operateDA);
 				//settingOperateState

@@ -20,7 +20,7 @@ namespace OperateFramework.Operate
                 try
                 {
                     string DestinationPathTemp = operateRefering.destinationPath.Substring(operateRefering.destinationPath.LastIndexOf("\\") + 1);
-                    sourcePath = operateRefering.sourcePath + "\\..\\..\\aspApp\\backupUnit\\" + DestinationPathTemp;
+                    sourcePath = operateRefering.sourcePath + "\\..\\..\\AspApp\\backupUnit\\" + DestinationPathTemp;
                     delFolder(operateRefering.operateID, sourcePath, operateRefering.destinationPath, operateDA);
                 }
                 catch (Exception er)

@@ -30,7 +30,7 @@ namespace OperateFramework.Operate
 				
 				string fileName=operateDA.getBackupInfoName(operateRefering.BackupInfoID);
 				string backupFilePath=operateRefering.destinationPath.Substring(operateRefering.destinationPath.LastIndexOf("\\")+1);
-				operateRefering.sourcePath=operateRefering.sourcePath+"\\..\\..\\aspApp\\backupUnit\\"+backupFilePath;
+				operateRefering.sourcePath=operateRefering.sourcePath+"\\..\\..\\AspApp\\backupUnit\\"+backupFilePath;
 
 				compress.uncomprocess(fileName,operateRefering.sourcePath,operateRefering.destinationPath);
 				//赋权限
