@@ -59,12 +59,17 @@ namespace SqlServerStandIn
                         {
                             var it = new Interp(new NullSink());
                             it.Attach(db, c);
-                            int n = 0;
-                            foreach (string batch in Lexer.Batches(File.ReadAllText(script)))
+                            string[] files = Directory.Exists(script) ? Directory.GetFiles(script, "*.sql") : new[] { script };
+                            Array.Sort(files, StringComparer.Ordinal);
+                            foreach (string file in files)
                             {
-                                n++;
-                                try { it.RunBatch(batch); }
-                                catch (SqlError e) { throw new Exception(script + ": batch " + n + ": " + e.Message); }
+                                int n = 0;
+                                foreach (string batch in Lexer.Batches(File.ReadAllText(file)))
+                                {
+                                    n++;
+                                    try { it.RunBatch(batch); }
+                                    catch (SqlError e) { throw new Exception(file + ": batch " + n + ": " + e.Message); }
+                                }
                             }
                         }
                     }
@@ -333,7 +338,7 @@ namespace SqlServerStandIn
                     }
                     else
                     {
-                        if (c.Name.IndexOfAny("( +*-/'|,".ToCharArray()) >= 0) c.Name = "";
+                        if (c.Name.Length == 0 || c.Name.IndexOfAny("( +*-/'|,@".ToCharArray()) >= 0 || char.IsDigit(c.Name[0])) c.Name = "";
                         Infer(c, rows, i);
                     }
                     cols.Add(c);

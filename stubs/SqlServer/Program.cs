@@ -4,10 +4,11 @@
 // in one SQLite file (Microsoft.Data.Sqlite) and runs the project's T-SQL by translating statements to SQLite and
 // interpreting the control flow of batches and stored procedures itself (see TSql.cs).
 //
-//   dotnet SqlServer.dll PORT DATAFOLDER [NAME=SCRIPT.sql ...]
+//   dotnet SqlServer.dll PORT DATAFOLDER [NAME=SCRIPT ...]
 //
 // Listens on 127.0.0.1:PORT. A database NAME lives in DATAFOLDER/NAME.db; when that file is missing and NAME=SCRIPT
-// was given, it is created by running SCRIPT (T-SQL batches separated by GO lines) at start-up. Any user and
+// was given, it is created at start-up by running SCRIPT: a .sql file, or a folder whose *.sql files run in
+// ordinal name order (T-SQL batches separated by GO lines). "master" always exists (empty). Any user and
 // password are accepted; the login's database (or USE) selects the file.
 using System;
 using System.Collections.Generic;
@@ -28,7 +29,7 @@ namespace SqlServerStandIn
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: SqlServer PORT DATAFOLDER [DBNAME=script.sql ...]");
+                Console.Error.WriteLine("usage: SqlServer PORT DATAFOLDER [DBNAME=script.sql|folder ...]");
                 return 2;
             }
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
