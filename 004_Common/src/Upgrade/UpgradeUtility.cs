@@ -6,7 +6,6 @@ namespace Upgrade
     using System.Data.SqlClient;
     using System.Globalization;
     using System.IO;
-    using System.Xml;
 
     /// <summary>
     /// Reloads one table of a site database from a backup: the rows of &lt;sourcePath&gt;\&lt;table&gt;.xml
@@ -142,7 +141,8 @@ namespace Upgrade
             }
             if (type == typeof(DateTime))
             {
-                return XmlConvert.ToDateTime(s, XmlDateTimeSerializationMode.Unspecified);
+                // The clock time as the backed-up database held it; the offset WriteXml added is dropped.
+                return DateTimeOffset.Parse(s, CultureInfo.InvariantCulture).DateTime;
             }
             if (type == typeof(byte[]))
             {
