@@ -93,7 +93,7 @@ namespace Common
 		#endregion
 
 		#region 统一认证
-		public static string SSOType = "1";
+		public static string SSOType = "0";
 		public static string SSOServiceUrl = "";
 		public static string SSOPassportUrl = "";
 		public static string SSOMemberUrl = "";
