@@ -1,4 +1,7 @@
+using System.Data;
+using System.Data.SqlClient;
 using Common;
+using DataAccess;
 using Xunit;
 
 namespace Tests
@@ -31,6 +34,28 @@ namespace Tests
             string word = "";
             Assert.True(DataSecurity.ProcessSqlStr(clean, ref word));
             Assert.Equal("", word);
+        }
+
+        // Config.init as the site's start runs it, on the site database of the SQL Server stand-in (.ci/services):
+        // a sitePara row sets the setting its pcode names (SSO codes prefixed SSO), unitInfo's columns theirs.
+        [Fact]
+        public void ConfigLoadsSiteParaAndUnitInfo()
+        {
+            DataTable t = new DataTable();
+            foreach (string c in new[] { "ptype", "pcode", "pvalue", "pseq", "pnote" }) t.Columns.Add(c);
+            t.Rows.Add("SSO", "serverid", "4711", "1", "");
+            t.Rows.Add("SSO", "control", "1", "2", "");
+            t.Rows.Add("watermark", "watermarkfontsize", "23", "1", "");
+            foreach (DataRow dr in t.Rows) new ModifyData().SetSyspara(dr);
+            new ModifyDataBase().RunProcForText("delete from unitInfo; insert into unitInfo (siteName, versionId) values (@siteName, @versionId)",
+                new[] { new SqlParameter("@siteName", "实验小学"), new SqlParameter("@versionId", "v4.6.1.60531") });
+
+            Assert.True(Config.init(0));
+            Assert.Equal("4711", Config.SSOServerId);
+            Assert.True(Config.SSOControl);
+            Assert.Equal(23, Config.watermarkFontSize);
+            Assert.Equal("实验小学", Config.siteName);
+            Assert.Equal("v4.6.1.60531", Config.versionId);
         }
     }
 }
