@@ -28,8 +28,8 @@ namespace Common
 		}
 
 		/// <summary>
-		/// 每日一统计（每天第一次访问首页时执行）。本树中没有按日统计的表，访问总数由 UpDateStat 随会话累计，
-		/// 这里没有要做的事。
+		/// 每日一统计（每天第一次访问首页时执行）。访问数由 UpDateStat 在每个新会话时按日记入 Stat 表，
+		/// 不需要换日处理，这里没有要做的事。
 		/// </summary>
 		public static void oneDay()
 		{
