@@ -45,7 +45,7 @@ namespace SqlServerStandIn
             return v is string s && double.TryParse(s.Trim(), NumberStyles.Float, Inv, out d);
         }
 
-        /// <summary>The T-SQL type name's result-column kind; false when it names no known type.</summary>
+        /// <summary>The T-SQL type name's result-column kind and length (the scale for decimals); false when it names no known type.</summary>
         public static bool KindOf(string decl, out Kind kind, out int len)
         {
             kind = Kind.NVar; len = 4000;
@@ -59,7 +59,11 @@ namespace SqlServerStandIn
                 case "int": case "integer": case "smallint": case "tinyint": kind = Kind.Int4; return true;
                 case "bigint": kind = Kind.Int8; return true;
                 case "bit": kind = Kind.Bit; return true;
-                case "float": case "real": case "double": case "decimal": case "numeric": case "money": case "smallmoney": kind = Kind.Float; return true;
+                case "float": case "real": case "double": kind = Kind.Float; return true;
+                case "money": case "smallmoney": kind = Kind.Decimal; len = 4; return true;
+                case "decimal": case "numeric":
+                    string[] ps = p < 0 ? new string[0] : t.Substring(p + 1).TrimEnd(')').Split(',');
+                    kind = Kind.Decimal; len = ps.Length > 1 ? int.Parse(ps[1], Inv) : 0; return true;
                 case "datetime": case "smalldatetime": case "date": case "datetime2": case "datetimeoffset": kind = Kind.DateTime; return true;
                 case "char": case "varchar": case "nchar": case "nvarchar":
                     if (p < 0) len = 4000;

@@ -16,6 +16,7 @@ namespace SqlServerStandIn
         public bool InProc, Returned, Break, Continue;
         public int? Ret;
         public string Proc;
+        public List<string> Temps = new List<string>();
     }
 
     class ProcDef
@@ -130,7 +131,18 @@ namespace SqlServerStandIn
             Db = db;
         }
 
-        public void ResetState() { FmtOnly = Browse = false; rowcount = 0; }
+        public void ResetState()
+        {
+            FmtOnly = Browse = false;
+            rowcount = 0;
+            var temps = new List<string>();
+            using (var cmd = conn.CreateCommand())
+            {
+                cmd.CommandText = "SELECT name FROM sqlite_temp_master WHERE type = 'table'";
+                using (var rd = cmd.ExecuteReader()) while (rd.Read()) temps.Add(rd.GetString(0));
+            }
+            foreach (string t in temps) Exec("DROP TABLE temp." + Translate.Q(t));
+        }
 
         public void Dispose() { if (ownConn) conn?.Dispose(); }
 
@@ -327,7 +339,7 @@ namespace SqlServerStandIn
                     var r = schema.Rows[i];
                     var c = new Col { Name = rd.GetName(i) };
                     string baseCol = r["BaseColumnName"] as string, baseTable = r["BaseTableName"] as string;
-                    string decl = r["DataTypeName"] as string;
+                    string decl = string.IsNullOrEmpty(baseTable) || string.IsNullOrEmpty(baseCol) ? null : DeclType(baseTable, baseCol);
                     if (!string.IsNullOrEmpty(baseCol) && !string.IsNullOrEmpty(baseTable))
                     {
                         c.BaseColumn = baseCol; c.BaseTable = baseTable;
@@ -335,6 +347,7 @@ namespace SqlServerStandIn
                         c.Identity = r["IsAutoIncrement"] is bool ai && ai;
                         c.Updatable = !c.Identity;
                         if (!Fn.KindOf(decl, out c.Kind, out c.Len)) Infer(c, rows, i);
+                        if (c.Kind == Kind.Decimal) c.Scale = c.Len;
                     }
                     else
                     {
@@ -347,6 +360,26 @@ namespace SqlServerStandIn
             rowcount = rows.Count;
             sink.Result(cols, FmtOnly ? null : rows, Browse);
             sink.Done(f.InProc, 0xC1, FmtOnly ? 0 : rows.Count);
+        }
+
+        readonly Dictionary<string, Dictionary<string, string>> declTypes = new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The column's type as its CREATE TABLE wrote it, lengths included.</summary>
+        string DeclType(string table, string column)
+        {
+            if (!declTypes.TryGetValue(table, out var cols))
+            {
+                cols = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                using (var cmd = conn.CreateCommand())
+                {
+                    cmd.CommandText = "SELECT name, type FROM pragma_table_info(@t)";
+                    cmd.Parameters.AddWithValue("@t", table);
+                    using (var rd = cmd.ExecuteReader()) while (rd.Read()) cols[rd.GetString(0)] = rd.GetString(1);
+                }
+                declTypes[table] = cols;
+            }
+            cols.TryGetValue(column, out string decl);
+            return decl;
         }
 
         static void Infer(Col c, List<object[]> rows, int i)
@@ -552,6 +585,11 @@ namespace SqlServerStandIn
                 }
             }
             catch (SqlError e) { if (e.Proc == null) e.Proc = p.Name; throw; }
+            finally
+            {
+                // a #table made in a procedure ends with it
+                foreach (string t in pf.Temps) Exec("DROP TABLE IF EXISTS temp." + Translate.Q(t));
+            }
             for (int i = 0; i < args.Count; i++) if (args[i].Output) args[i].Value = pf.Vars[bound[i]].Value;
             return pf.Ret ?? 0;
         }
@@ -630,6 +668,7 @@ namespace SqlServerStandIn
             string verb = k[0].S.ToUpperInvariant(), what = k[1].S.ToUpperInvariant();
             int i = 2;
             if (FmtOnly) return;
+            declTypes.Clear();
             if (what == "PROC" || what == "PROCEDURE")
             {
                 if (verb == "DROP")
@@ -666,6 +705,7 @@ namespace SqlServerStandIn
             {
                 string name = ObjName(k, ref i);
                 Exec(Translate.CreateTable(name, k.GetRange(i + 1, Translate.MatchRight(k, i) - i - 1)));
+                if (name.StartsWith("#") && f.InProc) f.Temps.Add(name);
                 return;
             }
             if (what == "VIEW" && verb != "DROP")

@@ -23,14 +23,14 @@ namespace SqlServerStandIn
         void DbChanged(string from, string to);
     }
 
-    enum Kind { Int4, Int8, Bit, Float, DateTime, NVar, NVarMax, VarBin, VarBinMax }
+    enum Kind { Int4, Int8, Bit, Float, Decimal, DateTime, NVar, NVarMax, VarBin, VarBinMax }
 
     /// <summary>A result column: its TDS type and, for browse mode, where it comes from.</summary>
     class Col
     {
         public string Name = "";
         public Kind Kind = Kind.NVar;
-        public int Len = 4000;
+        public int Len = 4000, Scale;
         public bool Identity, Key, Updatable;
         public string BaseTable, BaseColumn;
     }
@@ -114,7 +114,9 @@ namespace SqlServerStandIn
                 case 0x26: case 0x38: case 0x34: case 0x30: case 0x7F:
                     c.Kind = t.Len == 8 || t.Code == 0x7F ? Kind.Int8 : Kind.Int4; break;
                 case 0x68: case 0x32: c.Kind = Kind.Bit; break;
-                case 0x6D: case 0x3E: case 0x3B: case 0x6A: case 0x6C: case 0x6E: case 0x3C: case 0x7A: c.Kind = Kind.Float; break;
+                case 0x6D: case 0x3E: case 0x3B: c.Kind = Kind.Float; break;
+                case 0x6A: case 0x6C: c.Kind = Kind.Decimal; c.Scale = t.Scale; break;
+                case 0x6E: case 0x3C: case 0x7A: c.Kind = Kind.Decimal; c.Scale = 4; break;
                 case 0x6F: case 0x3D: case 0x3A: case 0x28: case 0x2A: c.Kind = Kind.DateTime; break;
                 case 0xA5: case 0xAD: case 0x22: c.Kind = Kind.VarBinMax; break;
                 default:
@@ -145,6 +147,7 @@ namespace SqlServerStandIn
                 case Kind.Int8: Byte(0x26); Byte(8); break;
                 case Kind.Bit: Byte(0x68); Byte(1); break;
                 case Kind.Float: Byte(0x6D); Byte(8); break;
+                case Kind.Decimal: Byte(0x6A); Byte(17); Byte(38); Byte((byte)c.Scale); break;
                 case Kind.DateTime: Byte(0x6F); Byte(8); break;
                 case Kind.NVar: Byte(0xE7); UShort((ushort)(Math.Min(c.Len, 4000) * 2)); Bytes(Collation); break;
                 case Kind.NVarMax: Byte(0xE7); UShort(0xFFFF); Bytes(Collation); break;
@@ -199,6 +202,15 @@ namespace SqlServerStandIn
                     case Kind.Float:
                         if (v == null) { Byte(0); break; }
                         Byte(8); Bytes(BitConverter.GetBytes(Convert.ToDouble(v, CultureInfo.InvariantCulture))); break;
+                    case Kind.Decimal:
+                        if (v == null) { Byte(0); break; }
+                        decimal dec = Math.Round(Convert.ToDecimal(v, CultureInfo.InvariantCulture), c.Scale, MidpointRounding.AwayFromZero);
+                        var mag = System.Numerics.BigInteger.Abs(new System.Numerics.BigInteger(dec * (decimal)Math.Pow(10, c.Scale)));
+                        byte[] mb = new byte[16];
+                        byte[] raw = mag.ToByteArray(isUnsigned: true);
+                        Buffer.BlockCopy(raw, 0, mb, 0, Math.Min(16, raw.Length));
+                        Byte(17); Byte((byte)(dec < 0 ? 0 : 1)); Bytes(mb);
+                        break;
                     case Kind.DateTime:
                         DateTime? d = v is DateTime dt ? dt : Fn.ParseDate(v);
                         if (d == null) { Byte(0); break; }

@@ -14,6 +14,10 @@ namespace SqlServerStandIn
             "INTO", "JOIN", "LEFT", "RIGHT", "INNER", "OUTER", "CROSS", "ASC", "DESC", "LIMIT", "PRINT", "EXEC", "EXECUTE",
             "WHILE", "DECLARE", "UPDATE", "DELETE", "INSERT", "ESCAPE", "OVER", "PARTITION", "WITH" };
 
+        // words SQLite reads as operators or keywords where T-SQL has plain names (a column NotNull)
+        static readonly HashSet<string> SqliteOnly = new HashSet<string>(StringComparer.OrdinalIgnoreCase) {
+            "notnull", "isnull", "glob", "regexp", "match", "raise", "indexed", "returning" };
+
         public static bool Kw(Tok t) => t.K == T.Word && Keywords.Contains(t.S);
 
         static Tok W(string s) => new Tok(T.Word, s);
@@ -103,6 +107,7 @@ namespace SqlServerStandIn
                         sb.Append(v);
                         break;
                     case T.Op: sb.Append(k.S == "!<" ? ">=" : k.S == "!>" ? "<=" : k.S); break;
+                    case T.Word when SqliteOnly.Contains(k.S) || k.S.StartsWith("#"): sb.Append('"').Append(k.S).Append('"'); break;
                     default: sb.Append(k.S); break;
                 }
             }
@@ -300,7 +305,7 @@ namespace SqlServerStandIn
                 if (k[0].Is("PRIMARY") && identity != null && keyCols.Count == 1 && keyCols[0][0].S.Equals(identity, StringComparison.OrdinalIgnoreCase)) continue;
                 cols.Add((k[0].Is("PRIMARY") ? "PRIMARY KEY (" : "UNIQUE (") + string.Join(", ", keyCols.Select(x => Q(x[0].S) + (x.Count > 1 ? " " + x[1].S : ""))) + ")");
             }
-            return "CREATE TABLE " + Q(name) + " (" + string.Join(", ", cols) + ")";
+            return (name.StartsWith("#") ? "CREATE TEMP TABLE " : "CREATE TABLE ") + Q(name) + " (" + string.Join(", ", cols) + ")";
         }
 
         static void StripOptions(List<Tok> k)
