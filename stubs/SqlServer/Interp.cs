@@ -29,7 +29,7 @@ namespace SqlServerStandIn
     class NullSink : ISink
     {
         public void Result(List<Col> cols, List<object[]> rows, bool browse) { }
-        public void Done(bool inProc, ushort curCmd, long count) { }
+        public void Done(bool inProc, ushort curCmd, long count, bool countValid) { }
         public void DbChanged(string from, string to) { }
     }
 
@@ -113,8 +113,9 @@ namespace SqlServerStandIn
         SqliteConnection conn;
         bool ownConn;
         public string Db;
-        public bool FmtOnly, Browse;
+        public bool FmtOnly, Browse, NoCount;
         long rowcount;
+        int tranCount;
         int depth;
         static readonly Dictionary<string, ProcDef> procCache = new Dictionary<string, ProcDef>();
 
@@ -131,9 +132,28 @@ namespace SqlServerStandIn
             Db = db;
         }
 
+        public void BeginTran()
+        {
+            if (tranCount++ == 0) Exec("BEGIN");
+        }
+
+        public void Commit()
+        {
+            if (tranCount == 0) throw new SqlError(3902, "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.");
+            if (--tranCount == 0) Exec("COMMIT");
+        }
+
+        public void Rollback()
+        {
+            if (tranCount == 0) throw new SqlError(3903, "The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.");
+            tranCount = 0;
+            Exec("ROLLBACK");
+        }
+
         public void ResetState()
         {
-            FmtOnly = Browse = false;
+            if (tranCount > 0) Rollback();
+            FmtOnly = Browse = NoCount = false;
             rowcount = 0;
             var temps = new List<string>();
             using (var cmd = conn.CreateCommand())
@@ -144,7 +164,11 @@ namespace SqlServerStandIn
             foreach (string t in temps) Exec("DROP TABLE temp." + Translate.Q(t));
         }
 
-        public void Dispose() { if (ownConn) conn?.Dispose(); }
+        public void Dispose()
+        {
+            if (tranCount > 0) Rollback();
+            if (ownConn) conn?.Dispose();
+        }
 
         public void RunBatch(string text, Frame f = null)
         {
@@ -181,6 +205,19 @@ namespace SqlServerStandIn
                         if (f.Break) { f.Break = false; break; }
                     }
                     break;
+                case TryCatch tc:
+                    try { Exec(tc.Try, f); }
+                    catch (SqlError e)
+                    {
+                        f.Vars["@__error_message"] = new Var { Value = e.Message };
+                        f.Vars["@__error_number"] = new Var { Value = (long)e.Number };
+                        f.Vars["@__error_severity"] = new Var { Value = (long)e.Class };
+                        f.Vars["@__error_state"] = new Var { Value = 1L };
+                        f.Vars["@__error_procedure"] = new Var { Value = e.Proc };
+                        f.Vars["@__error_line"] = new Var { Value = 1L };
+                        Exec(tc.Catch, f);
+                    }
+                    break;
                 case Simple x:
                     try { ExecSimple(x, f); }
                     catch (SqliteException e) { throw Map(e, x); }
@@ -209,6 +246,8 @@ namespace SqlServerStandIn
             {
                 object val;
                 if (v == "@__rowcount") val = rowcount;
+                else if (v == "@__trancount") val = (long)tranCount;
+                else if (v.StartsWith("@__error_")) val = f.Vars.TryGetValue(v, out Var ev) ? ev.Value : null;
                 else if (f.Vars.TryGetValue(v, out Var var)) val = var.Value;
                 else if (FmtOnly) val = null;
                 else throw new SqlError(137, "Must declare the scalar variable \"" + v + "\".");
@@ -270,7 +309,10 @@ namespace SqlServerStandIn
                     break;
                 case "BREAK": f.Break = true; break;
                 case "CONTINUE": f.Continue = true; break;
-                case "PRINT": case "BEGIN": case "COMMIT": case "ROLLBACK": break;
+                case "BEGIN": BeginTran(); break;
+                case "COMMIT": Commit(); break;
+                case "ROLLBACK": Rollback(); break;
+                case "PRINT": break;
                 case "RAISERROR":
                     var a = Translate.SplitCommas(k[1].K == T.LP ? k.GetRange(2, Translate.MatchRight(k, 1) - 2) : k.GetRange(1, k.Count - 1));
                     var err = new SqlError(50000, Convert.ToString(Eval(a[0], f)));
@@ -285,22 +327,29 @@ namespace SqlServerStandIn
 
         void Select(List<Tok> k, Frame f)
         {
-            if (k.Count > 2 && k[1].K == T.Var && k[2].IsOp("="))
+            int st = 1;
+            if (st < k.Count && (k[st].Is("DISTINCT") || k[st].Is("ALL"))) st++;
+            if (st < k.Count && k[st].Is("TOP"))
+            {
+                st = k[st + 1].K == T.LP ? Translate.MatchRight(k, st + 1) + 1 : st + 2;
+                if (st < k.Count && k[st].Is("PERCENT")) st++;
+            }
+            if (k.Count > st + 1 && k[st].K == T.Var && k[st + 1].IsOp("="))
             {
                 // SELECT @a = expr, @b = expr FROM ...: the last row's values go to the variables
                 int d = 0, end = k.Count;
-                for (int i = 1; i < k.Count; i++)
+                for (int i = st; i < k.Count; i++)
                 {
                     if (k[i].K == T.LP) d++; else if (k[i].K == T.RP) d--;
                     else if (d == 0 && ClauseEnd(k[i])) { end = i; break; }
                 }
                 var names = new List<string>();
-                var q = new List<Tok> { k[0] };
-                foreach (var item in Translate.SplitCommas(k.GetRange(1, end - 1)))
+                var q = k.GetRange(0, st);
+                foreach (var item in Translate.SplitCommas(k.GetRange(st, end - st)))
                 {
                     if (item.Count < 3 || item[0].K != T.Var || !item[1].IsOp("=")) throw new SqlError(141, "A SELECT statement that assigns a value to a variable must not be combined with data-retrieval operations.");
                     names.Add(item[0].S);
-                    if (q.Count > 1) q.Add(new Tok(T.Comma, ","));
+                    if (q.Count > st) q.Add(new Tok(T.Comma, ","));
                     q.AddRange(item.Skip(2));
                 }
                 q.AddRange(k.Skip(end));
@@ -359,7 +408,7 @@ namespace SqlServerStandIn
             }
             rowcount = rows.Count;
             sink.Result(cols, FmtOnly ? null : rows, Browse);
-            sink.Done(f.InProc, 0xC1, FmtOnly ? 0 : rows.Count);
+            sink.Done(f.InProc, 0xC1, FmtOnly ? 0 : rows.Count, !NoCount);
         }
 
         readonly Dictionary<string, Dictionary<string, string>> declTypes = new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
@@ -421,7 +470,7 @@ namespace SqlServerStandIn
             int n;
             using (var cmd = Cmd(sql, vars, f)) n = cmd.ExecuteNonQuery();
             rowcount = n;
-            sink.Done(f.InProc, cmdCode, n);
+            sink.Done(f.InProc, cmdCode, n, !NoCount);
         }
 
         void Declare(List<Tok> k, Frame f)
@@ -459,8 +508,9 @@ namespace SqlServerStandIn
             string opt = k[1].S.ToUpperInvariant();
             bool on = k.Count > 2 && k[k.Count - 1].Is("ON");
             if (opt == "FMTONLY") FmtOnly = on;
+            else if (opt == "NOCOUNT") NoCount = on;
             else if (opt == "NO_BROWSETABLE") Browse = on;
-            // NOCOUNT, IDENTITY_INSERT (SQLite takes explicit keys anyway), ANSI options, DATEFORMAT ...: nothing to do
+            // IDENTITY_INSERT (SQLite takes explicit keys anyway), ANSI options, DATEFORMAT ...: nothing to do
         }
 
         void ExecStmt(List<Tok> k, Frame f)
@@ -509,9 +559,9 @@ namespace SqlServerStandIn
         public int Call(string name, List<Arg> args, bool inner = false)
         {
             // SET options made inside a procedure or sp_executesql end with it, as in SQL Server
-            bool fmtOnly = FmtOnly, browse = Browse;
+            bool fmtOnly = FmtOnly, browse = Browse, noCount = NoCount;
             try { return CallScoped(name, args, inner); }
-            finally { FmtOnly = fmtOnly; Browse = browse; }
+            finally { FmtOnly = fmtOnly; Browse = browse; NoCount = noCount; }
         }
 
         int CallScoped(string name, List<Arg> args, bool inner)

@@ -128,6 +128,7 @@ namespace SqlServerStandIn
     class Block : Stmt { public List<Stmt> Body = new List<Stmt>(); }
     class If : Stmt { public List<Tok> Cond; public Stmt Then, Else; }
     class While : Stmt { public List<Tok> Cond; public Stmt Body; }
+    class TryCatch : Stmt { public Block Try, Catch; }
     class Simple : Stmt { public List<Tok> Toks; public string Source; }
 
     /// <summary>Cuts a token list into statements (T-SQL needs no ';' between them) and control-flow blocks.</summary>
@@ -161,19 +162,15 @@ namespace SqlServerStandIn
         {
             while (Cur != null && Cur.K == T.Semi) p++;
             if (Cur == null) throw new SqlError(102, "Incorrect syntax near the end of the batch.");
-            if (Cur.Is("BEGIN") && !(p + 1 < t.Count && (t[p + 1].Is("TRAN") || t[p + 1].Is("TRANSACTION"))))
+            if (Cur.Is("BEGIN") && p + 1 < t.Count && t[p + 1].Is("TRY"))
             {
-                p++;
-                var b = new Block();
-                while (true)
-                {
-                    while (Cur != null && Cur.K == T.Semi) p++;
-                    if (Cur == null) throw new SqlError(102, "Incorrect syntax: BEGIN without END.");
-                    if (Cur.Is("END")) { p++; break; }
-                    b.Body.Add(ParseStmt());
-                }
-                return b;
+                var tc = new TryCatch { Try = ParseBlock("TRY") };
+                if (!(Cur != null && Cur.Is("BEGIN") && p + 1 < t.Count && t[p + 1].Is("CATCH"))) throw new SqlError(102, "Incorrect syntax: END TRY must be followed by BEGIN CATCH.");
+                tc.Catch = ParseBlock("CATCH");
+                return tc;
             }
+            if (Cur.Is("BEGIN") && !(p + 1 < t.Count && (t[p + 1].Is("TRAN") || t[p + 1].Is("TRANSACTION"))))
+                return ParseBlock(null);
             if (Cur.Is("IF"))
             {
                 p++;
@@ -202,6 +199,26 @@ namespace SqlServerStandIn
             var toks = t.GetRange(from, p - from);
             while (toks.Count > 1 && toks[toks.Count - 1].K == T.Semi) toks.RemoveAt(toks.Count - 1);
             return new Simple { Toks = toks, Source = src.Substring(toks[0].Pos, toks[toks.Count - 1].End - toks[0].Pos) };
+        }
+
+        /// <summary>BEGIN [TRY|CATCH] statements END [TRY|CATCH]</summary>
+        Block ParseBlock(string kind)
+        {
+            p += kind == null ? 1 : 2;
+            var b = new Block();
+            while (true)
+            {
+                while (Cur != null && Cur.K == T.Semi) p++;
+                if (Cur == null) throw new SqlError(102, "Incorrect syntax: BEGIN without END.");
+                if (Cur.Is("END"))
+                {
+                    p++;
+                    if (kind != null && Cur != null && Cur.Is(kind)) p++;
+                    break;
+                }
+                b.Body.Add(ParseStmt());
+            }
+            return b;
         }
 
         /// <summary>Advances to the end of the current statement (or IF/WHILE condition).</summary>

@@ -98,7 +98,7 @@ namespace SqlServerStandIn
                         case 0x01: Batch(msg); break;
                         case 0x03: Rpc(msg); break;
                         case 0x06: o.Done(0xFD, 0x20, 0, 0); break;
-                        case 0x0E: o.Done(0xFD, 0, 0, 0); break;
+                        case 0x0E: Transaction(msg); break;
                         default: throw new IOException("unsupported packet type " + type);
                     }
                     Send();
@@ -229,6 +229,30 @@ namespace SqlServerStandIn
             return 0;
         }
 
+        long tranId;
+
+        /// <summary>Transaction manager requests (SqlConnection.BeginTransaction, SqlTransaction.Commit/Rollback).</summary>
+        void Transaction(byte[] m)
+        {
+            int at = SkipAllHeaders(m);
+            ushort type = BitConverter.ToUInt16(m, at);
+            try
+            {
+                switch (type)
+                {
+                    case 5: interp.BeginTran(); o.EnvTran(8, ++tranId); break;
+                    case 7: interp.Commit(); o.EnvTran(9, tranId); break;
+                    case 8: interp.Rollback(); o.EnvTran(10, tranId); break;
+                }
+                o.Done(0xFD, 0, 0, 0);
+            }
+            catch (SqlError e)
+            {
+                o.Error(e.Number, e.Class, e.Message, "");
+                o.Done(0xFD, 2, 0, 0);
+            }
+        }
+
         void Batch(byte[] m)
         {
             int start = SkipAllHeaders(m);
@@ -300,9 +324,9 @@ namespace SqlServerStandIn
             if (rows != null) foreach (object[] row in rows) o.Row(cols, row);
         }
 
-        public void Done(bool inProc, ushort curCmd, long count)
+        public void Done(bool inProc, ushort curCmd, long count, bool countValid)
         {
-            o.Done(inProc || inRpc ? (byte)0xFF : (byte)0xFD, 0x11, curCmd, count);
+            o.Done(inProc || inRpc ? (byte)0xFF : (byte)0xFD, (ushort)(countValid ? 0x11 : 0x01), curCmd, count);
         }
     }
 }

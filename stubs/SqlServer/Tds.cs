@@ -19,7 +19,7 @@ namespace SqlServerStandIn
     interface ISink
     {
         void Result(List<Col> cols, List<object[]> rows, bool browse);
-        void Done(bool inProc, ushort curCmd, long count);
+        void Done(bool inProc, ushort curCmd, long count, bool countValid);
         void DbChanged(string from, string to);
     }
 
@@ -74,6 +74,15 @@ namespace SqlServerStandIn
         public void EnvChange(byte type, string now, string old)
         {
             var b = new TdsOut(); b.Byte(type); b.BVarChar(now); b.BVarChar(old);
+            Token(0xE3, b);
+        }
+
+        /// <summary>Transaction begun (8: new descriptor) or ended (9 commit, 10 rollback: old descriptor).</summary>
+        public void EnvTran(byte type, long descriptor)
+        {
+            var b = new TdsOut(); b.Byte(type);
+            if (type == 8) { b.Byte(8); b.Long(descriptor); b.Byte(0); }
+            else { b.Byte(0); b.Byte(8); b.Long(descriptor); }
             Token(0xE3, b);
         }
 

@@ -140,6 +140,7 @@ namespace SqlServerStandIn
                     else if (g == "@@ROWCOUNT") t.Insert(i, new Tok(T.Var, "@__rowcount"));
                     else if (g == "@@VERSION") t.Insert(i, new Tok(T.Str, "Microsoft SQL Server stand-in (SQLite)"));
                     else if (g == "@@SPID") t.Insert(i, new Tok(T.Num, "51"));
+                    else if (g == "@@TRANCOUNT") t.Insert(i, new Tok(T.Var, "@__trancount"));
                     else t.Insert(i, new Tok(T.Num, "0"));
                 }
             }
@@ -226,6 +227,11 @@ namespace SqlServerStandIn
                     t.Insert(rp + 1, new Tok(T.RP, ")"));
                     t[i] = W("tsql_objname");
                     t.InsertRange(i, new[] { new Tok(T.LP, "("), W("SELECT"), W("id"), W("FROM"), W("sysobjects"), W("WHERE"), W("name"), new Tok(T.Op, "=") });
+                }
+                else if (n == "error_message" || n == "error_number" || n == "error_severity" || n == "error_state" || n == "error_procedure" || n == "error_line")
+                {
+                    t.RemoveRange(i, rp - i + 1);
+                    t.Insert(i, new Tok(T.Var, "@__" + n));
                 }
                 else if (Renames.TryGetValue(n, out string to)) t[i] = W(to);
             }
