@@ -155,7 +155,7 @@ namespace SqlServerStandIn
             }
         }
 
-        static object Add(object a, object b)
+        public static object Add(object a, object b)
         {
             if (a == null || b == null || a is DBNull || b is DBNull) return null;
             bool sa = a is string, sb = b is string;

@@ -344,13 +344,17 @@ namespace SqlServerStandIn
                     else if (d == 0 && ClauseEnd(k[i])) { end = i; break; }
                 }
                 var names = new List<string>();
+                var fold = new List<bool>();
                 var q = k.GetRange(0, st);
                 foreach (var item in Translate.SplitCommas(k.GetRange(st, end - st)))
                 {
                     if (item.Count < 3 || item[0].K != T.Var || !item[1].IsOp("=")) throw new SqlError(141, "A SELECT statement that assigns a value to a variable must not be combined with data-retrieval operations.");
                     names.Add(item[0].S);
                     if (q.Count > st) q.Add(new Tok(T.Comma, ","));
-                    q.AddRange(item.Skip(2));
+                    // @v = @v + expr over several rows adds up row by row (the list-building idiom)
+                    bool f2 = item.Count > 4 && item[2].K == T.Var && item[2].S.Equals(item[0].S, StringComparison.OrdinalIgnoreCase) && item[3].IsOp("+");
+                    fold.Add(f2);
+                    q.AddRange(item.Skip(f2 ? 4 : 2));
                 }
                 q.AddRange(k.Skip(end));
                 var vars = new HashSet<string>();
@@ -362,7 +366,11 @@ namespace SqlServerStandIn
                     while (rd.Read())
                     {
                         n++;
-                        for (int i = 0; i < names.Count; i++) Assign(f, names[i], rd.IsDBNull(i) ? null : rd.GetValue(i));
+                        for (int i = 0; i < names.Count; i++)
+                        {
+                            object val = rd.IsDBNull(i) ? null : rd.GetValue(i);
+                            Assign(f, names[i], fold[i] ? Fn.Add(f.Vars[names[i]].Value, val) : val);
+                        }
                     }
                 }
                 rowcount = n;
