@@ -104,6 +104,10 @@ namespace SqlServerStandIn
             Run(c, "CREATE TEMP VIEW sysobjects AS SELECT rowid AS id, name, CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS xtype, " +
                 "CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS type FROM main.sqlite_master WHERE type IN ('table','view') AND name NOT LIKE 'sqlite%' AND name <> '__procs' " +
                 "UNION ALL SELECT 1000000 + rowid, name, 'P', 'P' FROM main.__procs");
+            Run(c, "CREATE TEMP VIEW sys_objects AS SELECT id AS object_id, name, type FROM sysobjects");
+            Run(c, "CREATE TEMP VIEW sys_tables AS SELECT id AS object_id, name FROM sysobjects WHERE type = 'U'");
+            Run(c, "CREATE TEMP VIEW sys_indexes AS SELECT t.rowid AS object_id, substr(i.name, length(i.tbl_name) + 2) AS name FROM main.sqlite_master i " +
+                "JOIN main.sqlite_master t ON t.type = 'table' AND t.name = i.tbl_name WHERE i.type = 'index' AND i.sql IS NOT NULL");
         }
     }
 

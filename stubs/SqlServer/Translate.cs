@@ -122,8 +122,9 @@ namespace SqlServerStandIn
                 // dbo.name, [dbo].[name]
                 if ((k.K == T.Word || k.K == T.Name) && k.S.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 1 < t.Count && t[i + 1].K == T.Dot)
                 { t.RemoveRange(i, 2); i--; continue; }
-                if ((k.K == T.Word) && k.S.Equals("sys", StringComparison.OrdinalIgnoreCase) && i + 2 < t.Count && t[i + 1].K == T.Dot && t[i + 2].Is("objects"))
-                { t.RemoveRange(i, 3); t.Insert(i, W("sysobjects")); continue; }
+                if ((k.K == T.Word) && k.S.Equals("sys", StringComparison.OrdinalIgnoreCase) && i + 2 < t.Count && t[i + 1].K == T.Dot
+                    && (t[i + 2].Is("objects") || t[i + 2].Is("tables") || t[i + 2].Is("indexes")))
+                { string view = "sys_" + t[i + 2].S.ToLowerInvariant(); t.RemoveRange(i, 3); t.Insert(i, W(view)); continue; }
                 // table hints: WITH (NOLOCK), (NOLOCK)
                 if (k.K == T.LP && i + 2 < t.Count && t[i + 1].K == T.Word && (t[i + 1].Is("NOLOCK") || t[i + 1].Is("READPAST") || t[i + 1].Is("ROWLOCK") || t[i + 1].Is("UPDLOCK")) && t[i + 2].K == T.RP)
                 {
@@ -172,7 +173,11 @@ namespace SqlServerStandIn
                 }
                 var lim = new List<Tok> { W("LIMIT") };
                 lim.AddRange(count);
+                // a member of UNION/EXCEPT/INTERSECT takes its LIMIT inside a subquery of its own
+                bool member = (end < t.Count && t[end].K == T.Word) || (i > 0 && (t[i - 1].Is("ALL") || t[i - 1].Is("UNION") || t[i - 1].Is("EXCEPT") || t[i - 1].Is("INTERSECT")));
+                if (member) lim.Add(new Tok(T.RP, ")"));
                 t.InsertRange(end, lim);
+                if (member) t.InsertRange(i, new[] { W("SELECT"), new Tok(T.Op, "*"), W("FROM"), new Tok(T.LP, "(") });
             }
         }
 
