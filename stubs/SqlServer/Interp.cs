@@ -231,6 +231,9 @@ namespace SqlServerStandIn
 
         static SqlError Map(SqliteException e, Simple x)
         {
+            SqlError last = SqlError.Last;
+            SqlError.Last = null;
+            if (last != null && e.Message.Contains(last.Message)) return last;
             string m = e.Message;
             int at = m.IndexOf(": '", StringComparison.Ordinal);
             if (at >= 0 && m.EndsWith("'.")) m = m.Substring(at + 3, m.Length - at - 5);

@@ -240,9 +240,9 @@ namespace SqlServerStandIn
             {
                 switch (type)
                 {
-                    case 5: interp.BeginTran(); o.EnvTran(8, ++tranId); break;
-                    case 7: interp.Commit(); o.EnvTran(9, tranId); break;
-                    case 8: interp.Rollback(); o.EnvTran(10, tranId); break;
+                    case 5: Guard(interp.BeginTran); o.EnvTran(8, ++tranId); break;
+                    case 7: Guard(interp.Commit); o.EnvTran(9, tranId); break;
+                    case 8: Guard(interp.Rollback); o.EnvTran(10, tranId); break;
                 }
                 o.Done(0xFD, 0, 0, 0);
             }
@@ -261,7 +261,7 @@ namespace SqlServerStandIn
             inRpc = false;
             try
             {
-                interp.RunBatch(text);
+                Guard(() => interp.RunBatch(text));
                 o.Done(0xFD, 0, 0, 0);
             }
             catch (SqlError e)
@@ -300,7 +300,8 @@ namespace SqlServerStandIn
                 if (Trace) Console.WriteLine("rpc: " + proc + " " + string.Join(", ", args.ConvertAll(a => a.Name + (a.Output ? " out" : "") + "=" + a.Value)));
                 try
                 {
-                    int ret = interp.Call(proc, args);
+                    int ret = 0;
+                    Guard(() => ret = interp.Call(proc, args));
                     o.ReturnStatus(ret);
                     for (int i = 0; i < args.Count; i++)
                         if (args[i].Output) o.ReturnValue(i, args[i]);
@@ -315,13 +316,27 @@ namespace SqlServerStandIn
             }
         }
 
+        /// <summary>Any failure of a request reaches the client as an error, not as a dropped connection.</summary>
+        static void Guard(Action a)
+        {
+            try { a(); }
+            catch (SqlError) { throw; }
+            catch (Exception e) when (!(e is IOException))
+            {
+                if (Trace) Console.WriteLine(e);
+                throw new SqlError(50000, e.Message);
+            }
+        }
+
         // ISink: what statements produce
         public void Result(List<Col> cols, List<object[]> rows, bool browse)
         {
-            o.ColMetaData(cols);
             if (Trace) Console.WriteLine("result: " + cols.Count + " cols, browse " + browse);
-            if (browse) o.BrowseInfo(cols);
-            if (rows != null) foreach (object[] row in rows) o.Row(cols, row);
+            var r = new TdsOut();
+            r.ColMetaData(cols);
+            if (browse) r.BrowseInfo(cols);
+            if (rows != null) foreach (object[] row in rows) r.Row(cols, row);
+            o.Bytes(r.ToArray());
         }
 
         public void Done(bool inProc, ushort curCmd, long count, bool countValid)

@@ -13,7 +13,9 @@ namespace SqlServerStandIn
         public int Number;
         public byte Class = 16;
         public string Proc;
-        public SqlError(int number, string message) : base(message) { Number = number; }
+        // the last error made on this thread, so that one raised inside a SQLite function keeps its number
+        [ThreadStatic] public static SqlError Last;
+        public SqlError(int number, string message) : base(message) { Number = number; Last = this; }
     }
 
     interface ISink
