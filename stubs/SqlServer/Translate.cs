@@ -14,6 +14,10 @@ namespace SqlServerStandIn
             "INTO", "JOIN", "LEFT", "RIGHT", "INNER", "OUTER", "CROSS", "ASC", "DESC", "LIMIT", "PRINT", "EXEC", "EXECUTE",
             "WHILE", "DECLARE", "UPDATE", "DELETE", "INSERT", "ESCAPE", "OVER", "PARTITION", "WITH" };
 
+        // words SQLite reads as operators or keywords where T-SQL has plain names (a column NotNull)
+        static readonly HashSet<string> SqliteOnly = new HashSet<string>(StringComparer.OrdinalIgnoreCase) {
+            "notnull", "isnull", "glob", "regexp", "match", "raise", "indexed", "returning" };
+
         public static bool Kw(Tok t) => t.K == T.Word && Keywords.Contains(t.S);
 
         static Tok W(string s) => new Tok(T.Word, s);
@@ -103,6 +107,7 @@ namespace SqlServerStandIn
                         sb.Append(v);
                         break;
                     case T.Op: sb.Append(k.S == "!<" ? ">=" : k.S == "!>" ? "<=" : k.S); break;
+                    case T.Word when SqliteOnly.Contains(k.S) || k.S.StartsWith("#"): sb.Append('"').Append(k.S).Append('"'); break;
                     default: sb.Append(k.S); break;
                 }
             }
@@ -117,8 +122,9 @@ namespace SqlServerStandIn
                 // dbo.name, [dbo].[name]
                 if ((k.K == T.Word || k.K == T.Name) && k.S.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 1 < t.Count && t[i + 1].K == T.Dot)
                 { t.RemoveRange(i, 2); i--; continue; }
-                if ((k.K == T.Word) && k.S.Equals("sys", StringComparison.OrdinalIgnoreCase) && i + 2 < t.Count && t[i + 1].K == T.Dot && t[i + 2].Is("objects"))
-                { t.RemoveRange(i, 3); t.Insert(i, W("sysobjects")); continue; }
+                if ((k.K == T.Word) && k.S.Equals("sys", StringComparison.OrdinalIgnoreCase) && i + 2 < t.Count && t[i + 1].K == T.Dot
+                    && (t[i + 2].Is("objects") || t[i + 2].Is("tables") || t[i + 2].Is("indexes")))
+                { string view = "sys_" + t[i + 2].S.ToLowerInvariant(); t.RemoveRange(i, 3); t.Insert(i, W(view)); continue; }
                 // table hints: WITH (NOLOCK), (NOLOCK)
                 if (k.K == T.LP && i + 2 < t.Count && t[i + 1].K == T.Word && (t[i + 1].Is("NOLOCK") || t[i + 1].Is("READPAST") || t[i + 1].Is("ROWLOCK") || t[i + 1].Is("UPDLOCK")) && t[i + 2].K == T.RP)
                 {
@@ -135,6 +141,7 @@ namespace SqlServerStandIn
                     else if (g == "@@ROWCOUNT") t.Insert(i, new Tok(T.Var, "@__rowcount"));
                     else if (g == "@@VERSION") t.Insert(i, new Tok(T.Str, "Microsoft SQL Server stand-in (SQLite)"));
                     else if (g == "@@SPID") t.Insert(i, new Tok(T.Num, "51"));
+                    else if (g == "@@TRANCOUNT") t.Insert(i, new Tok(T.Var, "@__trancount"));
                     else t.Insert(i, new Tok(T.Num, "0"));
                 }
             }
@@ -166,7 +173,11 @@ namespace SqlServerStandIn
                 }
                 var lim = new List<Tok> { W("LIMIT") };
                 lim.AddRange(count);
+                // a member of UNION/EXCEPT/INTERSECT takes its LIMIT inside a subquery of its own
+                bool member = (end < t.Count && t[end].K == T.Word) || (i > 0 && (t[i - 1].Is("ALL") || t[i - 1].Is("UNION") || t[i - 1].Is("EXCEPT") || t[i - 1].Is("INTERSECT")));
+                if (member) lim.Add(new Tok(T.RP, ")"));
                 t.InsertRange(end, lim);
+                if (member) t.InsertRange(i, new[] { W("SELECT"), new Tok(T.Op, "*"), W("FROM"), new Tok(T.LP, "(") });
             }
         }
 
@@ -221,6 +232,11 @@ namespace SqlServerStandIn
                     t.Insert(rp + 1, new Tok(T.RP, ")"));
                     t[i] = W("tsql_objname");
                     t.InsertRange(i, new[] { new Tok(T.LP, "("), W("SELECT"), W("id"), W("FROM"), W("sysobjects"), W("WHERE"), W("name"), new Tok(T.Op, "=") });
+                }
+                else if (n == "error_message" || n == "error_number" || n == "error_severity" || n == "error_state" || n == "error_procedure" || n == "error_line")
+                {
+                    t.RemoveRange(i, rp - i + 1);
+                    t.Insert(i, new Tok(T.Var, "@__" + n));
                 }
                 else if (Renames.TryGetValue(n, out string to)) t[i] = W(to);
             }
@@ -300,7 +316,7 @@ namespace SqlServerStandIn
                 if (k[0].Is("PRIMARY") && identity != null && keyCols.Count == 1 && keyCols[0][0].S.Equals(identity, StringComparison.OrdinalIgnoreCase)) continue;
                 cols.Add((k[0].Is("PRIMARY") ? "PRIMARY KEY (" : "UNIQUE (") + string.Join(", ", keyCols.Select(x => Q(x[0].S) + (x.Count > 1 ? " " + x[1].S : ""))) + ")");
             }
-            return "CREATE TABLE " + Q(name) + " (" + string.Join(", ", cols) + ")";
+            return (name.StartsWith("#") ? "CREATE TEMP TABLE " : "CREATE TABLE ") + Q(name) + " (" + string.Join(", ", cols) + ")";
         }
 
         static void StripOptions(List<Tok> k)
