@@ -4,10 +4,11 @@
 // in one SQLite file (Microsoft.Data.Sqlite) and runs the project's T-SQL by translating statements to SQLite and
 // interpreting the control flow of batches and stored procedures itself (see TSql.cs).
 //
-//   dotnet SqlServer.dll PORT DATAFOLDER [NAME=SCRIPT.sql ...]
+//   dotnet SqlServer.dll PORT DATAFOLDER [NAME=SCRIPT ...]
 //
 // Listens on 127.0.0.1:PORT. A database NAME lives in DATAFOLDER/NAME.db; when that file is missing and NAME=SCRIPT
-// was given, it is created by running SCRIPT (T-SQL batches separated by GO lines) at start-up. Any user and
+// was given, it is created at start-up by running SCRIPT: a .sql file, or a folder whose *.sql files run in
+// ordinal name order (T-SQL batches separated by GO lines). "master" always exists (empty). Any user and
 // password are accepted; the login's database (or USE) selects the file.
 using System;
 using System.Collections.Generic;
@@ -28,7 +29,7 @@ namespace SqlServerStandIn
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: SqlServer PORT DATAFOLDER [DBNAME=script.sql ...]");
+                Console.Error.WriteLine("usage: SqlServer PORT DATAFOLDER [DBNAME=script.sql|folder ...]");
                 return 2;
             }
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
@@ -97,7 +98,7 @@ namespace SqlServerStandIn
                         case 0x01: Batch(msg); break;
                         case 0x03: Rpc(msg); break;
                         case 0x06: o.Done(0xFD, 0x20, 0, 0); break;
-                        case 0x0E: o.Done(0xFD, 0, 0, 0); break;
+                        case 0x0E: Transaction(msg); break;
                         default: throw new IOException("unsupported packet type " + type);
                     }
                     Send();
@@ -228,6 +229,30 @@ namespace SqlServerStandIn
             return 0;
         }
 
+        long tranId;
+
+        /// <summary>Transaction manager requests (SqlConnection.BeginTransaction, SqlTransaction.Commit/Rollback).</summary>
+        void Transaction(byte[] m)
+        {
+            int at = SkipAllHeaders(m);
+            ushort type = BitConverter.ToUInt16(m, at);
+            try
+            {
+                switch (type)
+                {
+                    case 5: Guard(interp.BeginTran); o.EnvTran(8, ++tranId); break;
+                    case 7: Guard(interp.Commit); o.EnvTran(9, tranId); break;
+                    case 8: Guard(interp.Rollback); o.EnvTran(10, tranId); break;
+                }
+                o.Done(0xFD, 0, 0, 0);
+            }
+            catch (SqlError e)
+            {
+                o.Error(e.Number, e.Class, e.Message, "");
+                o.Done(0xFD, 2, 0, 0);
+            }
+        }
+
         void Batch(byte[] m)
         {
             int start = SkipAllHeaders(m);
@@ -236,7 +261,7 @@ namespace SqlServerStandIn
             inRpc = false;
             try
             {
-                interp.RunBatch(text);
+                Guard(() => interp.RunBatch(text));
                 o.Done(0xFD, 0, 0, 0);
             }
             catch (SqlError e)
@@ -275,7 +300,8 @@ namespace SqlServerStandIn
                 if (Trace) Console.WriteLine("rpc: " + proc + " " + string.Join(", ", args.ConvertAll(a => a.Name + (a.Output ? " out" : "") + "=" + a.Value)));
                 try
                 {
-                    int ret = interp.Call(proc, args);
+                    int ret = 0;
+                    Guard(() => ret = interp.Call(proc, args));
                     o.ReturnStatus(ret);
                     for (int i = 0; i < args.Count; i++)
                         if (args[i].Output) o.ReturnValue(i, args[i]);
@@ -290,18 +316,32 @@ namespace SqlServerStandIn
             }
         }
 
+        /// <summary>Any failure of a request reaches the client as an error, not as a dropped connection.</summary>
+        static void Guard(Action a)
+        {
+            try { a(); }
+            catch (SqlError) { throw; }
+            catch (Exception e) when (!(e is IOException))
+            {
+                if (Trace) Console.WriteLine(e);
+                throw new SqlError(50000, e.Message);
+            }
+        }
+
         // ISink: what statements produce
         public void Result(List<Col> cols, List<object[]> rows, bool browse)
         {
-            o.ColMetaData(cols);
             if (Trace) Console.WriteLine("result: " + cols.Count + " cols, browse " + browse);
-            if (browse) o.BrowseInfo(cols);
-            if (rows != null) foreach (object[] row in rows) o.Row(cols, row);
+            var r = new TdsOut();
+            r.ColMetaData(cols);
+            if (browse) r.BrowseInfo(cols);
+            if (rows != null) foreach (object[] row in rows) r.Row(cols, row);
+            o.Bytes(r.ToArray());
         }
 
-        public void Done(bool inProc, ushort curCmd, long count)
+        public void Done(bool inProc, ushort curCmd, long count, bool countValid)
         {
-            o.Done(inProc || inRpc ? (byte)0xFF : (byte)0xFD, 0x11, curCmd, count);
+            o.Done(inProc || inRpc ? (byte)0xFF : (byte)0xFD, (ushort)(countValid ? 0x11 : 0x01), curCmd, count);
         }
     }
 }

@@ -1,0 +1,61 @@
+using System.Data;
+using System.Data.SqlClient;
+using Common;
+using DataAccess;
+using Xunit;
+
+namespace Tests
+{
+    // The input filters the site's search and user pages pass a typed string through before it goes into SQL.
+    public class WebLayerTests
+    {
+        const string Injection = "x' or 1=1; DROP table users--";
+
+        [Fact]
+        public void FiltersStripAnInjection()
+        {
+            string filtered = DataSecurity.FilterSqlKeyword(DataSecurity.FilterBadChar(Injection));
+            Assert.DoesNotContain("'", filtered);
+            Assert.DoesNotContain(";", filtered);
+            Assert.DoesNotContain("--", filtered);
+            Assert.DoesNotContain("DROP", filtered);
+            Assert.DoesNotMatch(@"\bor\b", filtered);
+
+            string word = "";
+            Assert.False(DataSecurity.ProcessSqlStr(Injection, ref word));
+            Assert.Equal("'", word);
+        }
+
+        [Fact]
+        public void FiltersKeepACleanString()
+        {
+            const string clean = "校园新闻 Oregon 2024";
+            Assert.Equal(clean, DataSecurity.FilterSqlKeyword(DataSecurity.FilterBadChar(clean)));
+            string word = "";
+            Assert.True(DataSecurity.ProcessSqlStr(clean, ref word));
+            Assert.Equal("", word);
+        }
+
+        // Config.init as the site's start runs it, on the site database of the SQL Server stand-in (.ci/services):
+        // a sitePara row sets the setting its pcode names (SSO codes prefixed SSO), unitInfo's columns theirs.
+        [Fact]
+        public void ConfigLoadsSiteParaAndUnitInfo()
+        {
+            DataTable t = new DataTable();
+            foreach (string c in new[] { "ptype", "pcode", "pvalue", "pseq", "pnote" }) t.Columns.Add(c);
+            t.Rows.Add("SSO", "serverid", "4711", "1", "");
+            t.Rows.Add("SSO", "control", "1", "2", "");
+            t.Rows.Add("watermark", "watermarkfontsize", "23", "1", "");
+            foreach (DataRow dr in t.Rows) new ModifyData().SetSyspara(dr);
+            new ModifyDataBase().RunProcForText("delete from unitInfo; insert into unitInfo (siteName, versionId) values (@siteName, @versionId)",
+                new[] { new SqlParameter("@siteName", "实验小学"), new SqlParameter("@versionId", "v4.6.1.60531") });
+
+            Assert.True(Config.init(0));
+            Assert.Equal("4711", Config.SSOServerId);
+            Assert.True(Config.SSOControl);
+            Assert.Equal(23, Config.watermarkFontSize);
+            Assert.Equal("实验小学", Config.siteName);
+            Assert.Equal("v4.6.1.60531", Config.versionId);
+        }
+    }
+}
