@@ -39,27 +39,27 @@ namespace GalvaDor.CALDERO.Patch
         public Patch()
         {
             Text = "升级补丁";
-            ClientSize = new Size(820, 560);
+            ClientSize = new Size(1200, 560);
             StartPosition = FormStartPosition.CenterScreen;
 
             dataGridInitInfo.CaptionText = "升级信息";
             dataGridInitInfo.ReadOnly = true;
-            dataGridInitInfo.SetBounds(10, 10, 800, 170);
+            dataGridInitInfo.SetBounds(10, 10, 1180, 170);
             labelUnitApp.Text = "子站升级信息";
             labelUnitApp.SetBounds(10, 188, 300, 18);
             dataGridUnitGroupUpgrade.CaptionText = "子站升级信息";
             dataGridUnitGroupUpgrade.ReadOnly = true;
-            dataGridUnitGroupUpgrade.SetBounds(10, 208, 800, 170);
-            labelUpgradeSiteName.SetBounds(10, 388, 800, 18);
-            labelUpgradeProgress.SetBounds(10, 410, 800, 18);
-            progressBarCurrentUpgradeSite.SetBounds(10, 430, 800, 20);
-            labelProgressBarUpgradeNum.SetBounds(10, 456, 800, 18);
-            progressBarUpgradeAllSite.SetBounds(10, 476, 800, 20);
+            dataGridUnitGroupUpgrade.SetBounds(10, 208, 1180, 170);
+            labelUpgradeSiteName.SetBounds(10, 388, 1180, 18);
+            labelUpgradeProgress.SetBounds(10, 410, 1180, 18);
+            progressBarCurrentUpgradeSite.SetBounds(10, 430, 1180, 20);
+            labelProgressBarUpgradeNum.SetBounds(10, 456, 1180, 18);
+            progressBarUpgradeAllSite.SetBounds(10, 476, 1180, 20);
             buttonUpgrade.Text = "升级";
-            buttonUpgrade.SetBounds(620, 515, 90, 28);
+            buttonUpgrade.SetBounds(1000, 515, 90, 28);
             buttonUpgrade.Click += new EventHandler(buttonUpgrade_Click);
             buttonExit.Text = "退出";
-            buttonExit.SetBounds(720, 515, 90, 28);
+            buttonExit.SetBounds(1100, 515, 90, 28);
             buttonExit.Click += new EventHandler(buttonExit_Click);
 
             Controls.AddRange(new Control[] { dataGridInitInfo, labelUnitApp, dataGridUnitGroupUpgrade, labelUpgradeSiteName,
@@ -104,8 +104,8 @@ namespace GalvaDor.CALDERO.Patch
             }
             catch (Exception ex)
             {
-                UpgradeTool.Log("升级中断：" + ex.Message);
-                labelUpgradeSiteName.Text = "升级中断：" + ex.Message;
+                UpgradeTool.Log("升级出错：" + ex.Message);
+                labelUpgradeSiteName.Text = "升级出错：" + ex.Message;
             }
         }
 
