@@ -127,5 +127,21 @@ namespace Tests
             Assert.Equal("升级成功！", initState.Rows[1]["升级结果说明"]);
             Assert.Contains("version=v7.1.0.17001", File.ReadAllText(ToolsConfig));
         }
+
+        [Fact]
+        public void VersionSetStepStoresTheTargetVersionInTheAdminDatabase()
+        {
+            // The ASP admin module's database keeps its version in table version (no unitInfo): the central database
+            // on the SQL Server stand-in that .ci/services starts.
+            string central = Environment.GetEnvironmentVariable("CALDERO_CENTRAL") ?? "server=127.0.0.1,14330;uid=sa;pwd=x;database=central";
+            new GalvaDor.CALDERO.Patch.GetData(central).InsertAspVersion("v7.0.0.16818");
+            var refer = new UpgradeRefering { upgradeType = UpgradeType.aspUpgrade, conn = central, afterUpgradeVersion = "v7.1.0.17001" };
+
+            PatchResultInfo result = GalvaDor.CALDERO.Patch.Upgrade.OperateChain.CreateOperateChain().GetOperate(UpgradeState.versionSet)
+                .Execute(refer, new ProgressBar(), new Label(), new GalvaDor.CALDERO.Patch.Patch());
+
+            Assert.Equal(PatchResult.patchSucess, result.patchResult);
+            Assert.Equal("v7.1.0.17001", new GalvaDor.CALDERO.Patch.GetData(central).GetAspVersion());
+        }
     }
 }
