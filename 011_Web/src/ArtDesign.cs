@@ -466,7 +466,7 @@ namespace Web
         }
 
         /// <summary>
-        /// Returns 0 for the "Soldeza" state, the days elapsed since the serial time for "expSN",
+        /// Returns 0 for the "Bingle" state (a valid serial), the days elapsed since the serial time for "expSN",
         /// and -1 for any other state. A missing SNstate application value throws.
         /// </summary>
         protected int CheckSNCommonUser()
@@ -474,7 +474,7 @@ namespace Web
             string snstate = Application["SNstate"].ToString();
             switch (snstate)
             {
-                case "Soldeza":
+                case "Bingle":
                     return 0;
                 case "expSN":
                     DateTime time = calderoFunctionControle.GetSerialTime();

@@ -62,7 +62,7 @@ namespace Web.Module {
                 TotalLabel.Text = "本站访问人次：" + timeAll.ToString();
                 // The online count comes from application state, shared by all sessions; it is
                 // never computed here.
-                CurrentLabel.Text = "当前在线：" + Application["currentTime"].ToString();
+                CurrentLabel.Text = "当前在线：" + Application["currentOnline"].ToString();
 
                 TotalLabel.ForeColor = System.Drawing.ColorTranslator.FromHtml(FontColor);
                 CurrentLabel.ForeColor = System.Drawing.ColorTranslator.FromHtml(FontColor);
