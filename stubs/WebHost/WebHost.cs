@@ -38,6 +38,11 @@ namespace WebHost
 		public WorkerRequest(Exchange x) : base(x.Path.TrimStart('/'), x.Query, TextWriter.Null) { this.x = x; }
 
 		public override string GetHttpVerbName() { return x.Method; }
+		public override string GetUriPath() { return x.Path; }
+		public override string GetFilePath() { return x.Path; }
+		public override string GetPathInfo() { return ""; }
+		public override string GetQueryString() { return x.Query; }
+		public override string GetRawUrl() { return x.Query == "" ? x.Path : x.Path + "?" + x.Query; }
 		public override string GetRemoteAddress() { return x.RemoteAddress; }
 		public override int GetLocalPort() { return x.LocalPort; }
 		public override byte[] GetPreloadedEntityBody() { return x.Body; }
