@@ -35,8 +35,9 @@ namespace Tests
             public override void EndOfRequest() { }
         }
 
-        [Fact]
-        public void StatisticsExportSendsAnXlsSheetWithTheRowsGiven()
+        // Runs in an AppDomain of its own: an HttpContext made here would turn this domain's configuration over to
+        // System.Web, and the other tests' settings (Tests.dll.config) with it.
+        static void Export()
         {
             DataTable dt = new DataTable();
             dt.Columns.Add("文章标题");
@@ -45,14 +46,24 @@ namespace Tests
             dt.Rows.Add("通知", "李四");
             Request request = new Request();
             HttpContext.Current = new HttpContext(request);
+            Common.BrineRia.ToExcel(dt, "统计");
+            HttpContext.Current.Response.Flush();
+            AppDomain.CurrentDomain.SetData("body", request.Body.ToArray());
+        }
+
+        [Fact]
+        public void StatisticsExportSendsAnXlsSheetWithTheRowsGiven()
+        {
+            AppDomain domain = AppDomain.CreateDomain("export", null, AppDomain.CurrentDomain.SetupInformation);
+            byte[] body;
             try
             {
-                Common.BrineRia.ToExcel(dt, "统计");
-                HttpContext.Current.Response.Flush();
+                domain.DoCallBack(Export);
+                body = (byte[])domain.GetData("body");
             }
-            finally { HttpContext.Current = null; }
+            finally { AppDomain.Unload(domain); }
 
-            ISheet sheet = new HSSFWorkbook(new MemoryStream(request.Body.ToArray())).GetSheetAt(0);
+            ISheet sheet = new HSSFWorkbook(new MemoryStream(body)).GetSheetAt(0);
             Assert.Equal(2, sheet.LastRowNum);
             Assert.Equal("作者", sheet.GetRow(0).GetCell(1).StringCellValue);
             Assert.Equal("校园新闻", sheet.GetRow(1).GetCell(0).StringCellValue);
