@@ -249,7 +249,7 @@ namespace Web
             int mLoop = 0;
 
             string[] myWidth = new string[itemNum];
-            string[] itemIds = GetItemIds(itemNames, itemNum, out myWidth);
+            string[] itemIds = GetItemIds(itemNames, itemNum, ref myWidth);
             for (int i = 0; i < itemNames.Length; i++)
             {
                 indexShow(layoutItems[i]);

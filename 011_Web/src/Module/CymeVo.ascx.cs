@@ -48,14 +48,14 @@ namespace Web.Module
             this.recordNum = Convert.ToInt32(itemValue[2]);
             this.width = Convert.ToInt32(itemValue[0]);
             this.titlepic = itemValue[4].ToString();
-            this.bottomMoreInfoImageVar = itemValue[14];
-            this.userIntercept = itemValue[16] == "0" ? false : true;
+            this.bottomMoreInfoImageVar = itemValue[Array.IndexOf(itemKey, "topMoreInfoImageVar")];
+            this.userIntercept = itemValue[Array.IndexOf(itemKey, "userIntercept")] == "0" ? false : true;
             if (userIntercept)
             {
-                this.interceptNums = Convert.ToInt32(itemValue[17]);
+                this.interceptNums = Convert.ToInt32(itemValue[Array.IndexOf(itemKey, "interceptNums")]);
             }
-            this.currentPage = Convert.ToInt32(itemValue[6]);
-            this.pageSize = Convert.ToInt32(itemValue[7]);
+            this.currentPage = Convert.ToInt32(itemValue[Array.IndexOf(itemKey, "currentPage")]);
+            this.pageSize = Convert.ToInt32(itemValue[Array.IndexOf(itemKey, "pageSize")]);
         }
 	}
 }

@@ -5,14 +5,11 @@ using System.Data;
 using DataAccess;
 
 using Newtonsoft.Json;
-using LitJSON;
 
 using Common;
 
-using Web.UIGroup;
 
 using System.Text.RegularExpressions;
-using Upgrade;
 
 using System.Web;
 using System.Web.UI.WebControls;
@@ -21,12 +18,9 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI;
 
 using System.Drawing;
-using Aspose.Words;
-using Aspose.Words.Drawing;
 
 
 using ICSharpCode.SharpZipLib.Zip;
-using COM;
 
 
 using System.Xml.Serialization;
@@ -36,7 +30,7 @@ using System.Reflection;
 
 namespace Web.Module
 {
-    public class ModuleBase:UserControl
+    public class ModuleBase:System.Web.UI.UserControl
     {
         protected Hashtable getAparamsBase(string aParamString)
         {

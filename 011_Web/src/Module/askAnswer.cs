@@ -64,7 +64,7 @@ using System;
 				PageSizeLocal = PageSize;
 			}
 
-            ds = gd.MessageBoardByBigClassIdAndpassed(GradeId, -1, bigClassPkId, CurrentPage, PageSizeLocal, 1, out recordCount);//调取出可视范围内的信息
+            ds = gd.MessageBoardByBigClassIdAndpassed(GradeId, -1, bigClassPkId, CurrentPage, PageSizeLocal, 1, ref recordCount);//调取出可视范围内的信息
             
             DataView dv = new DataView();
 			dv.Table = ds.Tables["table"];		

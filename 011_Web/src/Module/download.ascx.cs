@@ -190,8 +190,8 @@ namespace Web.Module
                 value[i] = a_Params[1];
             }
 
-            // Values are taken by position, not by name, so the parameter string must keep this
-            // exact order; position 13 is skipped.
+            // Values are taken by the names ArtDesign.loadMoudle hands them under; the background
+            // picture has no setting there and keeps its old place.
             Width = Convert.ToInt32(value[0]);
 
             bigClassPkId = Convert.ToInt32(value[1]);
@@ -204,29 +204,29 @@ namespace Web.Module
 
             BgPic = PathPrefix + "images/subject/centerMiddleBackImage/" + value[5];
 
-            CurrentPage = Convert.ToInt32(value[6]);
+            CurrentPage = Convert.ToInt32(value[Array.IndexOf(name, "currentPage")]);
 
-            PageSize = Convert.ToInt32(value[7]);
+            PageSize = Convert.ToInt32(value[Array.IndexOf(name, "pageSize")]);
 
-            releaseDateVar = Convert.ToInt32(value[8]);
+            releaseDateVar = Convert.ToInt32(value[Array.IndexOf(name, "ert")]);
 
-            releaseDepartmentVar = Convert.ToInt32(value[9]);
+            releaseDepartmentVar = Convert.ToInt32(value[Array.IndexOf(name, "ed")]);
 
-            click = Convert.ToInt32(value[10]);
+            click = Convert.ToInt32(value[Array.IndexOf(name, "ec")]);
 
-            newImageVar = value[11];
+            newImageVar = value[Array.IndexOf(name, "newImageVar")];
 
-            topImageVar = value[12];
+            topImageVar = value[Array.IndexOf(name, "topImageVar")];
 
-            topMoreInfoImageVar = value[14];
+            topMoreInfoImageVar = value[Array.IndexOf(name, "topMoreInfoImageVar")];
 
-            hotImageVar = value[15];
+            hotImageVar = value[Array.IndexOf(name, "hotImageVar")];
 
-            userIntercept = Convert.ToInt32(value[16]);
+            userIntercept = Convert.ToInt32(value[Array.IndexOf(name, "userIntercept")]);
 
-            interceptNums = Convert.ToInt32(value[17]);
+            interceptNums = Convert.ToInt32(value[Array.IndexOf(name, "interceptNums")]);
 
-            columnNum = Convert.ToInt32(value[18]);
+            columnNum = Convert.ToInt32(value[Array.IndexOf(name, "columnNum")]);
         }
     }
 }

@@ -1,7 +1,6 @@
 namespace Web.Module
 {
     using DataAccess;
-    using LitJSON;
     using System;
     using System.Collections;
     using System.Data;

@@ -521,7 +521,7 @@ namespace Web.Service
                     dr["AuditUserID"] = 0;
                     dr["albumId"] = 0;
 
-                    md.news(dr, out id);
+                    md.news(dr, ref id);
                 }
                 else
                 {
@@ -615,7 +615,7 @@ namespace Web.Service
                     dr["AuditUserID"] = 0;
                     dr["albumId"] = 0;
 
-                    md.news(dr, out id);
+                    md.news(dr, ref id);
                 }
                 else
                 {

@@ -35,7 +35,7 @@ namespace Web.Service
             DataSet dsMMF = new DataSet();
             DataSet dsUser=new DataSet();
 
-            dsMMF = new DataAccess.GetData().MessageForwardByUserName(AccountName, Status, out totalRecord);
+            dsMMF = new DataAccess.GetData().MessageForwardByUserName(AccountName, Status, ref totalRecord);
             dsUser = new DataAccess.GetData().UsersByName(AccountName);
             if (dsUser.Tables[0].Rows.Count > 0)
             {
@@ -82,7 +82,7 @@ namespace Web.Service
             DataSet dsMMF = new DataSet();
             DataSet dsUser = new DataSet();
 
-            dsMMF = new DataAccess.GetData().MessageForwardByUserName(AccountName, Status, out totalRecord);
+            dsMMF = new DataAccess.GetData().MessageForwardByUserName(AccountName, Status, ref totalRecord);
             dsUser = new DataAccess.GetData().UsersByName(AccountName);
             if (dsUser.Tables[0].Rows.Count > 0)
             {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Web.Alsaren; 
-using Web.Alsaren.Data;
 
 namespace Web.Valreza.ckeditor.plugins.nsyitembanner 
 {
