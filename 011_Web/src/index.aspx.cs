@@ -3,9 +3,7 @@ using System.Data;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using OnlineApiFunction;
 using System.Web;
-using LandUnionFunction;
 
 namespace Web
 {

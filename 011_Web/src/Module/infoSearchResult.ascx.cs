@@ -93,7 +93,7 @@ namespace Web.Module
         //取得查询条件
         protected void GetInfoSearchParams()
         {
-            Common.Des des = new Common.Des();
+            SystemFramework.des des = new SystemFramework.des();
             condition = CheckCondition(HttpUtility.UrlDecode(Request.Cookies.Get("condition").Value.Trim()));
             result = des.Decrypto(HttpUtility.UrlDecode(Request.Cookies.Get("result").Value.Trim()));
 

@@ -161,7 +161,7 @@ namespace Web.Module
                     if (i != tempsarray.Length - 1)
                         resultstring2 += ",";
                 }
-                Des mydes = new Des();
+                SystemFramework.des mydes = new SystemFramework.des();
                 Result1.Text = mydes.Encrypto(resultstring2 + " from " + ds.Tables[0].Rows[0]["tablename"].ToString());
                 ResultFormat1.Text = mydes.Encrypto(ds.Tables[0].Rows[0]["Result"].ToString());
             }
@@ -267,7 +267,7 @@ namespace Web.Module
         private void ResultDataBind()
         {
             // 解密相关数据
-            Des mydes = new Des();
+            SystemFramework.des mydes = new SystemFramework.des();
             //where条件
             string sql1 = CheckCondition(HttpUtility.UrlDecode(Request.Cookies.Get("condition").Value.Trim()));
 

@@ -209,7 +209,7 @@ namespace Web.Module
                         return;
                     }
 
-                    Common.PurviewUtility ap = new Common.PurviewUtility(
+                    Web.PurviewUtility ap = new Web.PurviewUtility(
                         Convert.ToInt32(dr["pkId"]),
                         dr["userName"].ToString(),
                         Convert.ToInt32(dr["gradeId"]),

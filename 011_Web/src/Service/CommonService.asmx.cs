@@ -24,7 +24,7 @@ namespace Web.Service
     public class CommonService : System.Web.Services.WebService
     {
         static Hashtable ht = new Hashtable();
-        static CryptionData desCrypt = new CryptionData();
+        static des desCrypt = new des();
         private enum OperateSts
         {
             //成功
