@@ -16,6 +16,7 @@ namespace SqlServerStandIn
         public bool InProc, Returned, Break, Continue;
         public int? Ret;
         public string Proc;
+        public List<string> Temps = new List<string>();
     }
 
     class ProcDef
@@ -28,7 +29,7 @@ namespace SqlServerStandIn
     class NullSink : ISink
     {
         public void Result(List<Col> cols, List<object[]> rows, bool browse) { }
-        public void Done(bool inProc, ushort curCmd, long count) { }
+        public void Done(bool inProc, ushort curCmd, long count, bool countValid) { }
         public void DbChanged(string from, string to) { }
     }
 
@@ -103,6 +104,10 @@ namespace SqlServerStandIn
             Run(c, "CREATE TEMP VIEW sysobjects AS SELECT rowid AS id, name, CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS xtype, " +
                 "CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS type FROM main.sqlite_master WHERE type IN ('table','view') AND name NOT LIKE 'sqlite%' AND name <> '__procs' " +
                 "UNION ALL SELECT 1000000 + rowid, name, 'P', 'P' FROM main.__procs");
+            Run(c, "CREATE TEMP VIEW sys_objects AS SELECT id AS object_id, name, type FROM sysobjects");
+            Run(c, "CREATE TEMP VIEW sys_tables AS SELECT id AS object_id, name FROM sysobjects WHERE type = 'U'");
+            Run(c, "CREATE TEMP VIEW sys_indexes AS SELECT t.rowid AS object_id, substr(i.name, length(i.tbl_name) + 2) AS name FROM main.sqlite_master i " +
+                "JOIN main.sqlite_master t ON t.type = 'table' AND t.name = i.tbl_name WHERE i.type = 'index' AND i.sql IS NOT NULL");
         }
     }
 
@@ -112,8 +117,9 @@ namespace SqlServerStandIn
         SqliteConnection conn;
         bool ownConn;
         public string Db;
-        public bool FmtOnly, Browse;
+        public bool FmtOnly, Browse, NoCount;
         long rowcount;
+        int tranCount;
         int depth;
         static readonly Dictionary<string, ProcDef> procCache = new Dictionary<string, ProcDef>();
 
@@ -130,9 +136,43 @@ namespace SqlServerStandIn
             Db = db;
         }
 
-        public void ResetState() { FmtOnly = Browse = false; rowcount = 0; }
+        public void BeginTran()
+        {
+            if (tranCount++ == 0) Exec("BEGIN");
+        }
 
-        public void Dispose() { if (ownConn) conn?.Dispose(); }
+        public void Commit()
+        {
+            if (tranCount == 0) throw new SqlError(3902, "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.");
+            if (--tranCount == 0) Exec("COMMIT");
+        }
+
+        public void Rollback()
+        {
+            if (tranCount == 0) throw new SqlError(3903, "The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.");
+            tranCount = 0;
+            Exec("ROLLBACK");
+        }
+
+        public void ResetState()
+        {
+            if (tranCount > 0) Rollback();
+            FmtOnly = Browse = NoCount = false;
+            rowcount = 0;
+            var temps = new List<string>();
+            using (var cmd = conn.CreateCommand())
+            {
+                cmd.CommandText = "SELECT name FROM sqlite_temp_master WHERE type = 'table'";
+                using (var rd = cmd.ExecuteReader()) while (rd.Read()) temps.Add(rd.GetString(0));
+            }
+            foreach (string t in temps) Exec("DROP TABLE temp." + Translate.Q(t));
+        }
+
+        public void Dispose()
+        {
+            if (tranCount > 0) Rollback();
+            if (ownConn) conn?.Dispose();
+        }
 
         public void RunBatch(string text, Frame f = null)
         {
@@ -169,6 +209,19 @@ namespace SqlServerStandIn
                         if (f.Break) { f.Break = false; break; }
                     }
                     break;
+                case TryCatch tc:
+                    try { Exec(tc.Try, f); }
+                    catch (SqlError e)
+                    {
+                        f.Vars["@__error_message"] = new Var { Value = e.Message };
+                        f.Vars["@__error_number"] = new Var { Value = (long)e.Number };
+                        f.Vars["@__error_severity"] = new Var { Value = (long)e.Class };
+                        f.Vars["@__error_state"] = new Var { Value = 1L };
+                        f.Vars["@__error_procedure"] = new Var { Value = e.Proc };
+                        f.Vars["@__error_line"] = new Var { Value = 1L };
+                        Exec(tc.Catch, f);
+                    }
+                    break;
                 case Simple x:
                     try { ExecSimple(x, f); }
                     catch (SqliteException e) { throw Map(e, x); }
@@ -178,6 +231,9 @@ namespace SqlServerStandIn
 
         static SqlError Map(SqliteException e, Simple x)
         {
+            SqlError last = SqlError.Last;
+            SqlError.Last = null;
+            if (last != null && e.Message.Contains(last.Message)) return last;
             string m = e.Message;
             int at = m.IndexOf(": '", StringComparison.Ordinal);
             if (at >= 0 && m.EndsWith("'.")) m = m.Substring(at + 3, m.Length - at - 5);
@@ -197,6 +253,8 @@ namespace SqlServerStandIn
             {
                 object val;
                 if (v == "@__rowcount") val = rowcount;
+                else if (v == "@__trancount") val = (long)tranCount;
+                else if (v.StartsWith("@__error_")) val = f.Vars.TryGetValue(v, out Var ev) ? ev.Value : null;
                 else if (f.Vars.TryGetValue(v, out Var var)) val = var.Value;
                 else if (FmtOnly) val = null;
                 else throw new SqlError(137, "Must declare the scalar variable \"" + v + "\".");
@@ -258,7 +316,10 @@ namespace SqlServerStandIn
                     break;
                 case "BREAK": f.Break = true; break;
                 case "CONTINUE": f.Continue = true; break;
-                case "PRINT": case "BEGIN": case "COMMIT": case "ROLLBACK": break;
+                case "BEGIN": BeginTran(); break;
+                case "COMMIT": Commit(); break;
+                case "ROLLBACK": Rollback(); break;
+                case "PRINT": break;
                 case "RAISERROR":
                     var a = Translate.SplitCommas(k[1].K == T.LP ? k.GetRange(2, Translate.MatchRight(k, 1) - 2) : k.GetRange(1, k.Count - 1));
                     var err = new SqlError(50000, Convert.ToString(Eval(a[0], f)));
@@ -273,23 +334,34 @@ namespace SqlServerStandIn
 
         void Select(List<Tok> k, Frame f)
         {
-            if (k.Count > 2 && k[1].K == T.Var && k[2].IsOp("="))
+            int st = 1;
+            if (st < k.Count && (k[st].Is("DISTINCT") || k[st].Is("ALL"))) st++;
+            if (st < k.Count && k[st].Is("TOP"))
+            {
+                st = k[st + 1].K == T.LP ? Translate.MatchRight(k, st + 1) + 1 : st + 2;
+                if (st < k.Count && k[st].Is("PERCENT")) st++;
+            }
+            if (k.Count > st + 1 && k[st].K == T.Var && k[st + 1].IsOp("="))
             {
                 // SELECT @a = expr, @b = expr FROM ...: the last row's values go to the variables
                 int d = 0, end = k.Count;
-                for (int i = 1; i < k.Count; i++)
+                for (int i = st; i < k.Count; i++)
                 {
                     if (k[i].K == T.LP) d++; else if (k[i].K == T.RP) d--;
                     else if (d == 0 && ClauseEnd(k[i])) { end = i; break; }
                 }
                 var names = new List<string>();
-                var q = new List<Tok> { k[0] };
-                foreach (var item in Translate.SplitCommas(k.GetRange(1, end - 1)))
+                var fold = new List<bool>();
+                var q = k.GetRange(0, st);
+                foreach (var item in Translate.SplitCommas(k.GetRange(st, end - st)))
                 {
                     if (item.Count < 3 || item[0].K != T.Var || !item[1].IsOp("=")) throw new SqlError(141, "A SELECT statement that assigns a value to a variable must not be combined with data-retrieval operations.");
                     names.Add(item[0].S);
-                    if (q.Count > 1) q.Add(new Tok(T.Comma, ","));
-                    q.AddRange(item.Skip(2));
+                    if (q.Count > st) q.Add(new Tok(T.Comma, ","));
+                    // @v = @v + expr over several rows adds up row by row (the list-building idiom)
+                    bool f2 = item.Count > 4 && item[2].K == T.Var && item[2].S.Equals(item[0].S, StringComparison.OrdinalIgnoreCase) && item[3].IsOp("+");
+                    fold.Add(f2);
+                    q.AddRange(item.Skip(f2 ? 4 : 2));
                 }
                 q.AddRange(k.Skip(end));
                 var vars = new HashSet<string>();
@@ -301,7 +373,11 @@ namespace SqlServerStandIn
                     while (rd.Read())
                     {
                         n++;
-                        for (int i = 0; i < names.Count; i++) Assign(f, names[i], rd.IsDBNull(i) ? null : rd.GetValue(i));
+                        for (int i = 0; i < names.Count; i++)
+                        {
+                            object val = rd.IsDBNull(i) ? null : rd.GetValue(i);
+                            Assign(f, names[i], fold[i] ? Fn.Add(f.Vars[names[i]].Value, val) : val);
+                        }
                     }
                 }
                 rowcount = n;
@@ -327,7 +403,7 @@ namespace SqlServerStandIn
                     var r = schema.Rows[i];
                     var c = new Col { Name = rd.GetName(i) };
                     string baseCol = r["BaseColumnName"] as string, baseTable = r["BaseTableName"] as string;
-                    string decl = r["DataTypeName"] as string;
+                    string decl = string.IsNullOrEmpty(baseTable) || string.IsNullOrEmpty(baseCol) ? null : DeclType(baseTable, baseCol);
                     if (!string.IsNullOrEmpty(baseCol) && !string.IsNullOrEmpty(baseTable))
                     {
                         c.BaseColumn = baseCol; c.BaseTable = baseTable;
@@ -335,6 +411,7 @@ namespace SqlServerStandIn
                         c.Identity = r["IsAutoIncrement"] is bool ai && ai;
                         c.Updatable = !c.Identity;
                         if (!Fn.KindOf(decl, out c.Kind, out c.Len)) Infer(c, rows, i);
+                        if (c.Kind == Kind.Decimal) c.Scale = c.Len;
                     }
                     else
                     {
@@ -346,7 +423,27 @@ namespace SqlServerStandIn
             }
             rowcount = rows.Count;
             sink.Result(cols, FmtOnly ? null : rows, Browse);
-            sink.Done(f.InProc, 0xC1, FmtOnly ? 0 : rows.Count);
+            sink.Done(f.InProc, 0xC1, FmtOnly ? 0 : rows.Count, !NoCount);
+        }
+
+        readonly Dictionary<string, Dictionary<string, string>> declTypes = new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The column's type as its CREATE TABLE wrote it, lengths included.</summary>
+        string DeclType(string table, string column)
+        {
+            if (!declTypes.TryGetValue(table, out var cols))
+            {
+                cols = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                using (var cmd = conn.CreateCommand())
+                {
+                    cmd.CommandText = "SELECT name, type FROM pragma_table_info(@t)";
+                    cmd.Parameters.AddWithValue("@t", table);
+                    using (var rd = cmd.ExecuteReader()) while (rd.Read()) cols[rd.GetString(0)] = rd.GetString(1);
+                }
+                declTypes[table] = cols;
+            }
+            cols.TryGetValue(column, out string decl);
+            return decl;
         }
 
         static void Infer(Col c, List<object[]> rows, int i)
@@ -388,7 +485,7 @@ namespace SqlServerStandIn
             int n;
             using (var cmd = Cmd(sql, vars, f)) n = cmd.ExecuteNonQuery();
             rowcount = n;
-            sink.Done(f.InProc, cmdCode, n);
+            sink.Done(f.InProc, cmdCode, n, !NoCount);
         }
 
         void Declare(List<Tok> k, Frame f)
@@ -426,8 +523,9 @@ namespace SqlServerStandIn
             string opt = k[1].S.ToUpperInvariant();
             bool on = k.Count > 2 && k[k.Count - 1].Is("ON");
             if (opt == "FMTONLY") FmtOnly = on;
+            else if (opt == "NOCOUNT") NoCount = on;
             else if (opt == "NO_BROWSETABLE") Browse = on;
-            // NOCOUNT, IDENTITY_INSERT (SQLite takes explicit keys anyway), ANSI options, DATEFORMAT ...: nothing to do
+            // IDENTITY_INSERT (SQLite takes explicit keys anyway), ANSI options, DATEFORMAT ...: nothing to do
         }
 
         void ExecStmt(List<Tok> k, Frame f)
@@ -476,9 +574,9 @@ namespace SqlServerStandIn
         public int Call(string name, List<Arg> args, bool inner = false)
         {
             // SET options made inside a procedure or sp_executesql end with it, as in SQL Server
-            bool fmtOnly = FmtOnly, browse = Browse;
+            bool fmtOnly = FmtOnly, browse = Browse, noCount = NoCount;
             try { return CallScoped(name, args, inner); }
-            finally { FmtOnly = fmtOnly; Browse = browse; }
+            finally { FmtOnly = fmtOnly; Browse = browse; NoCount = noCount; }
         }
 
         int CallScoped(string name, List<Arg> args, bool inner)
@@ -552,6 +650,11 @@ namespace SqlServerStandIn
                 }
             }
             catch (SqlError e) { if (e.Proc == null) e.Proc = p.Name; throw; }
+            finally
+            {
+                // a #table made in a procedure ends with it
+                foreach (string t in pf.Temps) Exec("DROP TABLE IF EXISTS temp." + Translate.Q(t));
+            }
             for (int i = 0; i < args.Count; i++) if (args[i].Output) args[i].Value = pf.Vars[bound[i]].Value;
             return pf.Ret ?? 0;
         }
@@ -630,6 +733,7 @@ namespace SqlServerStandIn
             string verb = k[0].S.ToUpperInvariant(), what = k[1].S.ToUpperInvariant();
             int i = 2;
             if (FmtOnly) return;
+            declTypes.Clear();
             if (what == "PROC" || what == "PROCEDURE")
             {
                 if (verb == "DROP")
@@ -666,6 +770,7 @@ namespace SqlServerStandIn
             {
                 string name = ObjName(k, ref i);
                 Exec(Translate.CreateTable(name, k.GetRange(i + 1, Translate.MatchRight(k, i) - i - 1)));
+                if (name.StartsWith("#") && f.InProc) f.Temps.Add(name);
                 return;
             }
             if (what == "VIEW" && verb != "DROP")
