@@ -44,7 +44,7 @@ namespace Web.Module
         #region init
 		protected void init()
 		{
-			Common.Des des = new Common.Des();
+			SystemFramework.des des = new SystemFramework.des();
 			GetData gd = new GetData();
 			DataSet ds = gd.GetInfoSearch(bigClassPkId);
 

@@ -24,7 +24,7 @@ namespace Web.Service
     public class CommonService : System.Web.Services.WebService
     {
         static Hashtable ht = new Hashtable();
-        static CryptionData desCrypt = new CryptionData();
+        static des desCrypt = new des();
         private enum OperateSts
         {
             //成功
@@ -521,7 +521,7 @@ namespace Web.Service
                     dr["AuditUserID"] = 0;
                     dr["albumId"] = 0;
 
-                    md.news(dr, out id);
+                    md.news(dr, ref id);
                 }
                 else
                 {
@@ -615,7 +615,7 @@ namespace Web.Service
                     dr["AuditUserID"] = 0;
                     dr["albumId"] = 0;
 
-                    md.news(dr, out id);
+                    md.news(dr, ref id);
                 }
                 else
                 {
