@@ -16,10 +16,10 @@ namespace Tests
         public static readonly string Central = Environment.GetEnvironmentVariable("CALDERO_CENTRAL") ?? "server=127.0.0.1,14330;uid=sa;pwd=x;database=central";
         public readonly string Work = Path.Combine(Path.GetTempPath(), "ops" + Path.GetRandomFileName());
         public readonly string ClientRoot;
+        readonly string repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../.."));
 
         public ServicesFixture()
         {
-            string repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../.."));
             string serverRoot = Install(repo, "009_calderoDistributed", "calderoServer", "[Server]\r\nip=127.0.0.1\r\nport=" + Port + "\r\n");
             File.WriteAllText(Path.Combine(serverRoot, "AspApp/web.config"), "<configuration><appSettings><add key=\"connectionString\" value=\"" + Central + "\" /></appSettings></configuration>");
             Start(serverRoot, "calderoServer");
@@ -29,7 +29,7 @@ namespace Tests
         }
 
         // <root>/Services/<name>/ holds the program (ImagePath two folders below the root); <root>/AspApp/Tools/Config.dll;
-        // <root>/WebData/WebAppData the tools.
+        // <root>/WebData/WebAppData the tools the operations start by name (013, 014, 010).
         string Install(string repo, string part, string name, string ini)
         {
             string root = Path.Combine(Work, name), bin = Path.Combine(root, "Services", name);
@@ -38,6 +38,9 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(root, "WebData/WebAppData"));
             foreach (string file in Directory.GetFiles(Path.Combine(repo, part, "bin/Debug")))
                 File.Copy(file, Path.Combine(bin, Path.GetFileName(file)));
+            foreach (string tool in new[] { "013_setWebConfig", "014_XMlToSQL", "010_GalvaDor" })
+                foreach (string file in Directory.GetFiles(Path.Combine(repo, tool, "bin/Debug")))
+                    File.Copy(file, Path.Combine(root, "WebData/WebAppData", Path.GetFileName(file)), true);
             string config = Path.Combine(bin, name + ".exe.config");
             File.WriteAllText(config, File.ReadAllText(config).Replace("key=\"ImagePath\" value=\"\"", "key=\"ImagePath\" value=\"" + Path.Combine(bin, name + ".exe") + "\""));
             File.WriteAllText(Path.Combine(root, "AspApp/Tools/Config.dll"), ini);
@@ -49,6 +52,7 @@ namespace Tests
             string bin = Path.Combine(root, "Services", name);
             var info = new ProcessStartInfo("mono-service", "-l:" + Path.Combine(Work, name + ".lock") + " -d:" + bin + " " + Path.Combine(bin, name + ".exe")) { UseShellExecute = false };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["PATH"] = Path.Combine(repo, "stubs/WindowsTools") + ":" + Environment.GetEnvironmentVariable("PATH");
             Process.Start(info).WaitForExit();
         }
 
@@ -159,6 +163,33 @@ namespace Tests
             Assert.Equal(-1, failed[0]);
             Assert.Equal(-1, failed[1]);
             Assert.NotEqual("", failed[2]);
+        }
+
+        [Fact]
+        public void CreateWebCopiesTheTemplateSiteAndWritesItsWebConfig()
+        {
+            int serverId = ClientServerId();
+            // The node's site template <root>/WebData/webAPP (beside the tools folder): the site itself in webAPP/.
+            string template = Path.Combine(services.ClientRoot, "WebData/webAPP/webAPP");
+            Directory.CreateDirectory(Path.Combine(template, "Images"));
+            File.WriteAllText(Path.Combine(template, "web.config"), "<configuration><appSettings><add key=\"connectionString\" value=\"\" />"
+                + "<add key=\"zdsoftsbw\" value=\"\" /></appSettings></configuration>");
+            string site = Path.Combine(services.Work, "Unit/site2");
+            // The school's name comes from its application (WebInfo of the row's applyID).
+            ServicesFixture.Scalar("insert into WebInfo (applyID, schoolName) values (2, 'School2')");
+            int id = ServicesFixture.Scalar("insert into OperateList (applyID, operation, parameters, operateState, priority, internalState, remark, serverId) values (2, 0, @p0, 0, 0, 0, '', @p1); select scope_identity()",
+                "destinationPath=" + site + Sep + "dbName=site2" + Sep + "dbIP=127.0.0.1,14330" + Sep + "dbUser=u2" + Sep + "dbPwd=p2" + Sep + "webId=0", serverId);
+
+            ServicesFixture.WaitFor(() => ServicesFixture.Scalar("select count(*) from OperateList where pkId = @p0 and (operateState = 2 or operateState = -1)", id) == 1, "createWeb ends");
+            object[] end = ServicesFixture.Row("select operateState, interRemark from OperateList where pkId = @p0", id);
+            Assert.True(2.Equals(end[0]), end[1].ToString());
+            Assert.True(Directory.Exists(Path.Combine(site, "webAPP/Images")));
+            var config = new System.Xml.XmlDocument();
+            config.Load(Path.Combine(site, "webAPP/web.config"));
+            var des = new SystemFramework.des();
+            Assert.Equal("server=127.0.0.1,14330;uid=" + des.Encrypto("u2") + ";pwd=" + des.Encrypto("p2") + ";database=site2",
+                config.SelectSingleNode("//add[@key='connectionString']/@value").Value);
+            Assert.Equal("companyname=School2;serialno=;username=School2", config.SelectSingleNode("//add[@key='zdsoftsbw']/@value").Value);
         }
 
         [Fact]
