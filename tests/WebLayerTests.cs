@@ -6,7 +6,8 @@ using Xunit;
 
 namespace Tests
 {
-    // The input filters the site's search and user pages pass a typed string through before it goes into SQL.
+    // The shared web layer (004 Common): the input filters the site's search and user pages pass a typed string through
+    // before it goes into SQL, the intranet check, and the settings read at the start.
     public class WebLayerTests
     {
         const string Injection = "x' or 1=1; DROP table users--";
@@ -34,6 +35,22 @@ namespace Tests
             string word = "";
             Assert.True(DataSecurity.ProcessSqlStr(clean, ref word));
             Assert.Equal("", word);
+        }
+
+        // An intranet range saved as Alsaren/addIP saves it; PageBase.GateId asks Utility.internalNetwork of a visitor.
+        [Fact]
+        public void IntranetIsTheSavedRangeWithItsEnds()
+        {
+            DataRow dr = new GetData().LockIpByPkId(0).Tables[0].NewRow();
+            dr["pkId"] = 0;
+            dr["ip1"] = webBase.ConvertString.stringToIp("172.20.0.1");
+            dr["ip2"] = webBase.ConvertString.stringToIp("172.20.0.255");
+            dr["ipString1"] = "172.20.0.1";
+            dr["ipString2"] = "172.20.0.255";
+            new ModifyData().LockIp(dr);
+            Assert.Equal(1, Utility.internalNetwork("172.20.0.1"));
+            Assert.Equal(1, Utility.internalNetwork("172.20.0.255"));
+            Assert.Equal(0, Utility.internalNetwork("172.20.1.0"));
         }
 
         // Config.init as the site's start runs it, on the site database of the SQL Server stand-in (.ci/services):
