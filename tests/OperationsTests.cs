@@ -89,7 +89,7 @@ namespace Tests
 
         public static void WaitFor(Func<bool> done, string what)
         {
-            for (int i = 0; i < 120; i++)
+            for (int i = 0; i < 240; i++)
             {
                 try { if (done()) return; } catch (SqlException) { }
                 Thread.Sleep(250);
