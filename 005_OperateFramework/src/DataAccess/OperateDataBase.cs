@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 namespace OperateFramework.DataAccess
 {
 	/// <summary>
-	/// 执行存储过程的帮助类（与 002 的 ModifyDataBase 同形），连接串由调用者给出；查询结果表名为 "table"。
+	/// 执行存储过程的帮助类（参数由 002 的 ModifyDataBase 生成），连接串由调用者给出；查询结果表名为 "table"。
 	/// </summary>
 	public class OperateDataBase
 	{
@@ -18,23 +18,12 @@ namespace OperateFramework.DataAccess
 
 		public SqlParameter MakeInParam(string ParamName, SqlDbType DbType, int Size, object Value)
 		{
-			return MakeParam(ParamName, DbType, Size, ParameterDirection.Input, Value);
+			return new global::DataAccess.ModifyDataBase().MakeInParam(ParamName, DbType, Size, Value);
 		}
 
 		public SqlParameter MakeOutParam(string ParamName, SqlDbType DbType, int Size)
 		{
-			return MakeParam(ParamName, DbType, Size, ParameterDirection.Output, null);
-		}
-
-		private static SqlParameter MakeParam(string ParamName, SqlDbType DbType, int Size, ParameterDirection Direction, object Value)
-		{
-			SqlParameter param = Size > 0 ? new SqlParameter(ParamName, DbType, Size) : new SqlParameter(ParamName, DbType);
-			param.Direction = Direction;
-			if (Direction != ParameterDirection.Output || Value != null)
-			{
-				param.Value = Value == null ? DBNull.Value : Value;
-			}
-			return param;
+			return new global::DataAccess.ModifyDataBase().MakeOutParam(ParamName, DbType, Size);
 		}
 
 		public void RunProc(string procName, SqlParameter[] prams)
