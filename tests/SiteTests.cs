@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Hosting;
 using Xunit;
@@ -9,27 +13,33 @@ namespace Tests
     // The site (011_Web/src) started in-process: System.Web.Hosting.ApplicationHost runs its pages through Mono's
     // HttpRuntime with the site's own Web.config, against the SQL Server stand-in that .ci/services starts.
     // jserial3.dll is not here, so the site starts with the licence state errSN.
-    public class SiteTests : IClassFixture<SiteTests.Site>
+    // One site for every site test class: its application domain is started once, and the classes of the "Site"
+    // collection run one after another against it (the stand-in's database is shared).
+    public class Site : IDisposable
     {
-        public class Site : IDisposable
+        public readonly SiteHost Host;
+        readonly string copy;
+
+        public Site()
         {
-            public readonly SiteHost Host;
-            readonly string copy;
-
-            public Site()
-            {
-                string dir = AppDomain.CurrentDomain.BaseDirectory;
-                while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
-                string root = Path.Combine(dir, "011_Web", "src");
-                // The site's application domain loads SiteHost from its own bin/.
-                copy = Path.Combine(root, "bin", "Tests.dll");
-                File.Copy(typeof(SiteHost).Assembly.Location, copy, true);
-                Host = (SiteHost)ApplicationHost.CreateApplicationHost(typeof(SiteHost), "/", root);
-            }
-
-            public void Dispose() { File.Delete(copy); }
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
+            string root = Path.Combine(dir, "011_Web", "src");
+            // The site's application domain loads SiteHost from its own bin/.
+            copy = Path.Combine(root, "bin", "Tests.dll");
+            File.Copy(typeof(SiteHost).Assembly.Location, copy, true);
+            Host = (SiteHost)ApplicationHost.CreateApplicationHost(typeof(SiteHost), "/", root);
         }
 
+        public void Dispose() { File.Delete(copy); }
+    }
+
+    [CollectionDefinition("Site", DisableParallelization = true)]
+    public class SiteCollection : ICollectionFixture<Site> { }
+
+    [Collection("Site")]
+    public class SiteTests
+    {
         readonly SiteHost site;
 
         public SiteTests(Site s) { site = s.Host; }
@@ -76,22 +86,95 @@ namespace Tests
     {
         public int Status;
         public string Location, Body;
+
+        /// <summary>The page's hidden fields (__VIEWSTATE, __EVENTVALIDATION, ...), to post it back as a browser does.</summary>
+        public Dictionary<string, string> Hidden()
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(Body, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
+            {
+                Match name = Regex.Match(m.Value, "name=\"([^\"]*)\"");
+                Match value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                if (name.Success) fields[name.Groups[1].Value] = HttpUtility.HtmlDecode(value.Groups[1].Value);
+            }
+            return fields;
+        }
     }
 
-    /// <summary>Runs requests in the site's application domain, keeping the session cookie as a browser does.</summary>
+    /// <summary>Runs requests in the site's application domain, keeping the cookies as a browser does.</summary>
     public class SiteHost : MarshalByRefObject
     {
-        string cookie;
+        readonly Dictionary<string, string> cookies = new Dictionary<string, string>();
+        System.Web.SessionState.HttpSessionState session;
 
         public override object InitializeLifetimeService() { return null; }
 
         public Response Get(string page, string query, bool administrator)
         {
-            var body = new StringWriter();
-            var wr = new Request(page, query, body, cookie, administrator);
+            return Send(page, query, "GET", null, null, administrator);
+        }
+
+        /// <summary>Posts form fields (application/x-www-form-urlencoded).</summary>
+        public Response Post(string page, string query, Dictionary<string, string> fields)
+        {
+            var body = new StringBuilder();
+            foreach (var f in fields)
+            {
+                if (body.Length > 0) body.Append('&');
+                body.Append(HttpUtility.UrlEncode(f.Key)).Append('=').Append(HttpUtility.UrlEncode(f.Value ?? ""));
+            }
+            return Send(page, query, "POST", Encoding.UTF8.GetBytes(body.ToString()), "application/x-www-form-urlencoded", false);
+        }
+
+        /// <summary>Posts form fields and files (multipart/form-data); a file is given as field name → (file name, bytes).</summary>
+        public Response Post(string page, string query, Dictionary<string, string> fields, Dictionary<string, KeyValuePair<string, byte[]>> files)
+        {
+            const string boundary = "----site-test-boundary";
+            var body = new MemoryStream();
+            Action<string> write = text => { byte[] b = Encoding.UTF8.GetBytes(text); body.Write(b, 0, b.Length); };
+            foreach (var f in fields)
+                write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
+            foreach (var f in files)
+            {
+                write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"; filename=\"" + f.Value.Key
+                    + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+                body.Write(f.Value.Value, 0, f.Value.Value.Length);
+                write("\r\n");
+            }
+            write("--" + boundary + "--\r\n");
+            return Send(page, query, "POST", body.ToArray(), "multipart/form-data; boundary=" + boundary, false);
+        }
+
+        /// <summary>Forgets the cookies (a new browser: no session, not signed in).</summary>
+        public void NewBrowser()
+        {
+            cookies.Clear();
+            session = null;
+        }
+
+        /// <summary>A value the server keeps in this browser's session (e.g. the verification code), as text.</summary>
+        public string Session(string key)
+        {
+            object value = session == null ? null : session[key];
+            return value == null ? null : value.ToString();
+        }
+
+        Response Send(string page, string query, string verb, byte[] body, string contentType, bool administrator)
+        {
+            var output = new StringWriter();
+            var wr = new Request(page, query, output, string.Join("; ", cookies.Select(c => c.Key + "=" + c.Value).ToArray()), administrator)
+            {
+                Verb = verb, Body = body, ContentType = contentType
+            };
             HttpRuntime.ProcessRequest(wr);
-            if (wr.SetCookie != null) cookie = wr.SetCookie.Split(';')[0];
-            return new Response { Status = wr.Status, Location = wr.Location, Body = body.ToString() };
+            foreach (string c in wr.SetCookies)
+            {
+                string pair = c.Split(';')[0];
+                int eq = pair.IndexOf('=');
+                if (eq > 0) cookies[pair.Substring(0, eq).Trim()] = pair.Substring(eq + 1);
+            }
+            if (wr.Session != null) session = wr.Session;
+            return new Response { Status = wr.Status, Location = wr.Location, Body = output.ToString() };
         }
 
         public string GetApplication(string key) { return (string)Application[key]; }
@@ -108,7 +191,10 @@ namespace Tests
             readonly string page, cookie;
             bool administrator;
             public int Status = 200;
-            public string Location, SetCookie;
+            public string Location, Verb, ContentType;
+            public byte[] Body;
+            public readonly List<string> SetCookies = new List<string>();
+            public System.Web.SessionState.HttpSessionState Session;
 
             public Request(string page, string query, TextWriter output, string cookie, bool administrator)
                 : base(page, query, output)
@@ -122,10 +208,16 @@ namespace Tests
             public override string GetFilePath() { return "/" + page; }
             public override string GetUriPath() { return GetFilePath(); }
             public override string GetPathInfo() { return ""; }
+            public override string GetHttpVerbName() { return Verb; }
+            public override byte[] GetPreloadedEntityBody() { return Body; }
+            public override bool IsEntireEntityBodyIsPreloaded() { return true; }
 
             public override string GetKnownRequestHeader(int index)
             {
-                return index == HeaderCookie ? cookie : base.GetKnownRequestHeader(index);
+                if (index == HeaderCookie) return cookie;
+                if (index == HeaderContentType) return ContentType;
+                if (index == HeaderContentLength) return Body == null ? null : Body.Length.ToString();
+                return base.GetKnownRequestHeader(index);
             }
 
             // The first path the page maps once the request holds its session (Session_Start has put the visitor's
@@ -133,6 +225,7 @@ namespace Tests
             public override string MapPath(string path)
             {
                 HttpContext context = HttpContext.Current;
+                if (context != null && context.Session != null) Session = context.Session;
                 if (administrator && context != null && context.Session != null && context.Session["purviewSet"] != null)
                 {
                     administrator = false;
@@ -146,12 +239,12 @@ namespace Tests
             public override void SendKnownResponseHeader(int index, string value)
             {
                 if (index == HeaderLocation) Location = value;
-                if (index == HeaderSetCookie) SetCookie = value;
+                if (index == HeaderSetCookie) SetCookies.Add(value);
             }
 
             public override void SendUnknownResponseHeader(string name, string value)
             {
-                if (name == "Set-Cookie") SetCookie = value;
+                if (name == "Set-Cookie") SetCookies.Add(value);
             }
         }
     }
