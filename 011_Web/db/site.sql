@@ -1184,6 +1184,80 @@ CREATE TABLE SMSServer (
 )
 GO
 
+-- ModifyData.unitInfo binds it by position (UpDateUnitInfo)
+CREATE TABLE unitInfo (
+    pkId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    siteName varchar(100) NULL,
+    siteUrl varchar(100) NULL,
+    unitName varchar(100) NULL,
+    unitAddress varchar(100) NULL,
+    Phone varchar(100) NULL,
+    mailName varchar(100) NULL,
+    mail varchar(100) NULL,
+    copyright varchar(100) NULL,
+    version varchar(100) NULL,
+    versionId varchar(100) NULL
+)
+GO
+
+-- one row; each column is the Common.Config setting of the same name
+CREATE TABLE siteBasicProperty (
+    pkId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    keyword varchar(200) NULL,
+    description varchar(200) NULL,
+    pageSize int NULL,
+    outputCacheTime int NULL,
+    newsOpenMode int NULL,
+    showNewHours int NULL,
+    showHotClick int NULL,
+    newsDefaultClick int NULL,
+    shareNewsUrl varchar(100) NULL,
+    shareNewsLayoutTemplateID int NULL
+)
+GO
+
+-- intranet address ranges: ip1..ip2 as ConvertString.stringToIp gives them; column 5 is not bound by ModifyData.LockIp
+CREATE TABLE lockIp (
+    pkId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    ip1 float NULL,
+    ip2 float NULL,
+    sip1 varchar(50) NULL,
+    sip2 varchar(50) NULL,
+    column5 varchar(50) NULL,
+    ipString1 varchar(100) NULL,
+    ipString2 varchar(100) NULL
+)
+GO
+
+CREATE TABLE SensitiveWords (
+    pkId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    ID varchar(50) NULL,
+    Level int NULL,
+    Word nvarchar(100) NULL
+)
+GO
+
+CREATE TABLE ColumnList (
+    BigClassID int NOT NULL PRIMARY KEY,
+    MenuID int NULL,
+    ChannelID int NULL
+)
+GO
+
+CREATE TABLE CymeVo (
+    ID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    Title nvarchar(200) NULL,
+    UserID int NULL,
+    BigClassID int NULL,
+    FileName nvarchar(200) NULL,
+    FileExtension varchar(20) NULL,
+    JoinTime datetime NULL,
+    Memo nvarchar(1000) NULL,
+    IsOver int NULL DEFAULT (0),
+    Users nvarchar(max) NULL
+)
+GO
+
 -- the articles with their text and their editor's names, as the editor's lists query and search them
 CREATE VIEW v_news AS
 SELECT n.*, c.content, u.userName, u.fullName

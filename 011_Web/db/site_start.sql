@@ -4,3 +4,120 @@
 -- which calderoFunctionControle.IsStandAlone reads at start
 INSERT INTO AspProperty (url, space, usedImagesSpace, usedBackupSpace, usedSpace, buildByAsp) VALUES ('', 0, 0, 0, 0, '0')
 GO
+
+-- db: what the site's tables hold on a new install.
+
+-- menu modes (menu.modeId): 1 a page (channel) with its own layout, 2 a menu, 3 a link, 4 a column (bigClass)
+SET IDENTITY_INSERT mode ON
+INSERT INTO mode (pkId, name) VALUES (1, '页面')
+INSERT INTO mode (pkId, name) VALUES (2, '菜单')
+INSERT INTO mode (pkId, name) VALUES (3, '链接')
+INSERT INTO mode (pkId, name) VALUES (4, '栏目')
+SET IDENTITY_INSERT mode OFF
+GO
+
+-- the groups the admin filters module types by (template.typeId)
+SET IDENTITY_INSERT templateType ON
+INSERT INTO templateType (pkId, type) VALUES (1, '文字信息')
+INSERT INTO templateType (pkId, type) VALUES (2, '图片信息')
+INSERT INTO templateType (pkId, type) VALUES (3, '链接')
+INSERT INTO templateType (pkId, type) VALUES (4, '互动')
+INSERT INTO templateType (pkId, type) VALUES (5, '功能')
+SET IDENTITY_INSERT templateType OFF
+GO
+
+-- module types a column (bigClass.templateId) can have: code = the module's ./Module/{code}.ascx. The numbers the
+-- code tests stay: 1 text news, 5 the board, 12 picture news, 43 media news, 22-37 as the restore's upgrade adds them.
+SET IDENTITY_INSERT template ON
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (1, '文字信息', 'news', 1, 'news.htm', '文字信息')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (2, '图片链接', 'picLink', 3, 'picLink.htm', '图片链接')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (3, '文字链接', 'letterLink', 3, 'letterLink.htm', '文字链接')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (4, '资源下载', 'download', 5, 'download.htm', '资源下载')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (5, '公告栏', 'board', 1, 'board.htm', '公告栏')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (6, '信息摘要', 'newsSummary', 1, 'newsSummary.htm', '信息摘要')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (7, '人物介绍', 'people', 2, 'people.htm', '人物介绍')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (8, '点击排行', 'newsTop', 1, 'newsTop.htm', '点击排行')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (9, '信息搜索', 'search', 5, 'search.htm', '信息搜索')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (10, '专题', 'special', 1, 'special.htm', '专题')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (11, '用户登录', 'login', 5, 'login.htm', '用户登录')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (12, '图片信息', 'picnews', 2, 'picnews.htm', '图片信息')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (13, '图文导航', 'nav', 2, 'nav.htm', '图文导航')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (14, '投票', 'resear', 4, 'resear.htm', '投票')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (15, '广告', 'ad', 5, 'ad.htm', '广告')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (16, '嵌入页面', 'includePage', 5, 'includePage.htm', '嵌入页面')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (17, '百度搜索', 'Baidu', 5, 'baidu.htm', '百度搜索')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (18, '问答', 'askAnswer', 4, 'askAnswer.htm', '问答')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (19, '信息列表(带摘要)', 'news1', 1, 'news1.htm', '信息列表(带摘要)')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (20, '相册', 'album', 2, 'album.htm', '相册')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (21, '栏目列表', 'ColumnList', 5, 'columnList.htm', '栏目列表')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (22, '主管单位信息共享', 'shareNews', 1, 'shareNews.htm', '主管单位信息共享')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (23, '滚动公告', 'scrollUpNews', 1, 'scrollUpNews.htm', '滚动公告')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (24, '图文滚动', 'scrollPicNews', 2, 'scrollPicNews.htm', '图文滚动')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (25, '图文翻动', 'scrollFlashNews', 2, 'scrollFlashNews.htm', '图文翻动')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (26, '图文介绍(上下排列)', 'PicNews1', 2, 'picNews1.htm', '图文介绍(上下排列)')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (27, '图文介绍(左右排列)', 'PicNews2', 2, 'picNews2.htm', '图文介绍(左右排列)')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (28, '最新新闻模板', 'LatestNews', 1, 'latestNews.htm', '最新新闻模板')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (29, '网上调查', 'WebResear', 4, 'webResear.htm', '网上调查')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (30, '管理员登录', 'AdminLogin', 5, 'adminLogin.htm', '管理员登录')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (31, '讨论', 'discuss', 4, 'discuss.htm', '讨论')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (32, '留言本', 'messageBoard', 4, 'messageBoard.htm', '留言本')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (33, '最新留言', 'latestMessage', 4, 'latestMessage.htm', '最新留言')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (34, '列表链接', 'listLink', 3, 'listLink.htm', '列表链接')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (35, '文字链接组', 'linkGroup', 3, 'linkGroup.htm', '文字链接组')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (36, '文字头条', 'bigNews', 1, 'bigNews.htm', '文字头条')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (37, '滚动图片链接', 'scrollPicLink', 3, 'scrollPicLink.htm', '滚动图片链接')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (38, '信息日历', 'newsCalendar', 5, 'newsCalendar.htm', '信息日历')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (39, '信息查询', 'infoSearch', 5, 'infoSearch.htm', '信息查询')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (40, '在线报名', 'SignUp', 4, 'signUp.htm', '在线报名')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (41, '最新投稿', 'latestContribute', 1, 'latestContribute.htm', '最新投稿')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (42, '投稿排行', 'contributeTop', 1, 'contributeTop.htm', '投稿排行')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (43, '视频信息', 'mediaNews', 2, 'mediaNews.htm', '视频信息')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (44, '投稿统计', 'contributeStat', 1, 'contributeStat.htm', '投稿统计')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (45, '发布排行', 'releaseTop', 1, 'releaseTop.htm', '发布排行')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (46, '文章统计', 'ArticleStatistics', 5, 'articleStatistics.htm', '文章统计')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (47, '访问统计', 'visitorsSessions', 5, 'visitorsSessions.htm', '访问统计')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (48, '文件收集', 'CymeVo', 4, 'cymeVo.htm', '文件收集')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (49, '最新图片信息', 'LatestImageNews', 2, 'latestImageNews.htm', '最新图片信息')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (50, '图文翻动(二)', 'scrollFlashNews1', 2, 'scrollFlashNews1.htm', '图文翻动(二)')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (51, '图文翻动(三)', 'scrollFlashNews2', 2, 'scrollFlashNews2.htm', '图文翻动(三)')
+INSERT INTO template (pkId, name, code, typeId, previewTemplate, remark) VALUES (52, '最新图文翻动', 'latestscrollFlashNews', 2, 'latestscrollFlashNews.htm', '最新图文翻动')
+SET IDENTITY_INSERT template OFF
+GO
+
+-- what an editor may be given on a column of each module type (Alsaren/accredit): 否|是 with the values 0|1
+INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showType, accreditRemark, accreditValue)
+    SELECT pkId, 'canAdd', '新增', 'select', '否|是', '0|1' FROM template WHERE typeId IN (1, 2, 3)
+INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showType, accreditRemark, accreditValue)
+    SELECT pkId, 'canEdit', '修改', 'select', '否|是', '0|1' FROM template WHERE typeId IN (1, 2, 3)
+INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showType, accreditRemark, accreditValue)
+    SELECT pkId, 'canDelete', '删除', 'select', '否|是', '0|1' FROM template WHERE typeId IN (1, 2, 3)
+INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showType, accreditRemark, accreditValue)
+    SELECT pkId, 'canAuditNews', '审核', 'select', '否|是', '0|1' FROM template WHERE typeId IN (1, 2, 3, 4)
+INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showType, accreditRemark, accreditValue)
+    SELECT pkId, 'canSetTop', '置顶', 'select', '否|是', '0|1' FROM template WHERE typeId IN (1, 2)
+INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showType, accreditRemark, accreditValue)
+    SELECT pkId, 'canSetRecommand', '推荐', 'select', '否|是', '0|1' FROM template WHERE typeId IN (1, 2)
+INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showType, accreditRemark, accreditValue)
+    SELECT pkId, 'canAuditContribute', '投稿审核', 'select', '否|是', '0|1' FROM template WHERE code IN ('news', 'picnews')
+GO
+
+-- the site's own record: the admin pages only update it (UpDateUnitInfo)
+INSERT INTO unitInfo (siteName, siteUrl, unitName, unitAddress, Phone, mailName, mail, copyright, version, versionId)
+    VALUES ('', 'http://127.0.0.1/', '', '', '', '', '', '', '', '')
+GO
+
+-- the first grade (every visitor's), department and user group (1 = the editor's own rights, ModuleAssign)
+INSERT INTO grade (name) VALUES ('公开')
+INSERT INTO department (name) VALUES ('默认部门')
+INSERT INTO usersgroup (readInfoType, Auditing, topRight, recommandRight, allowLogin, explain, groupName) VALUES (0, 0, 0, 0, 1, '', '个人权限')
+INSERT INTO special (name) VALUES ('无')
+GO
+
+-- the first administrator: user name admin, password admin, stored as User/login.aspx compares it (the MD5 hex of
+-- HashPasswordForStoringInConfigFile); manageAll 4 is the super administrator, readInfoType 1 opens the system pages
+INSERT INTO users (userName, fullName, password, question, answer, sex, born, QQ, email, intro, loginNum, tel, photo,
+    examine, gradeId, departmentId, company, appear, networkTest, Auditing, manageAll, usersGroupId, readInfoType,
+    topRight, recommandRight, isCalderoUser, isDel, pwdlevel)
+    VALUES ('admin', '系统管理员', '21232F297A57A5A743894A0E4A801FC3', '', '', '', '', '', '', '', 0, '', '',
+    1, 1, 1, '', 0, 0, 1, 4, 1, 1, 1, 1, 1, 0, 0)
+GO
