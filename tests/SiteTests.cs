@@ -126,6 +126,18 @@ namespace Tests
             return Send(page, query, "POST", Encoding.UTF8.GetBytes(body.ToString()), "application/x-www-form-urlencoded", false);
         }
 
+        /// <summary>Posts a body as it is (e.g. JSON to a script service, or a SOAP envelope).</summary>
+        public Response Post(string page, string query, string body, string contentType)
+        {
+            return Send(page, query, "POST", Encoding.UTF8.GetBytes(body), contentType, false);
+        }
+
+        /// <summary>Runs a static method of the site's own code in its application domain (e.g. a settings reload).</summary>
+        public void Call(string type, string method)
+        {
+            System.Web.Compilation.BuildManager.GetType(type, true).GetMethod(method, Type.EmptyTypes).Invoke(null, null);
+        }
+
         /// <summary>Posts form fields and files (multipart/form-data); a file is given as field name → (file name, bytes).</summary>
         public Response Post(string page, string query, Dictionary<string, string> fields, Dictionary<string, KeyValuePair<string, byte[]>> files)
         {
