@@ -216,10 +216,15 @@ namespace Tests
                 this.administrator = administrator;
             }
 
-            // SimpleWorkerRequest would take a page in a folder as the folder plus path info.
-            public override string GetFilePath() { return "/" + page; }
-            public override string GetUriPath() { return GetFilePath(); }
-            public override string GetPathInfo() { return ""; }
+            // SimpleWorkerRequest would take a page in a folder as the folder plus path info; a web service's method
+            // (Service/X.asmx/Method) is the path info after the file.
+            public override string GetFilePath()
+            {
+                Match m = Regex.Match(page, @"^[^?]*?\.as[hmp]x(?=/)");
+                return "/" + (m.Success ? m.Value : page);
+            }
+            public override string GetUriPath() { return "/" + page; }
+            public override string GetPathInfo() { return GetUriPath().Substring(GetFilePath().Length); }
             public override string GetHttpVerbName() { return Verb; }
             public override byte[] GetPreloadedEntityBody() { return Body; }
             public override bool IsEntireEntityBodyIsPreloaded() { return true; }
