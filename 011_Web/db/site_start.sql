@@ -7,12 +7,13 @@ GO
 
 -- db: what the site's tables hold on a new install.
 
--- menu modes (menu.modeId): 1 a page (channel) with its own layout, 2 a menu, 3 a link, 4 a column (bigClass)
+-- menu modes (menu.modeId), named as MenuSetPreview's comments name them: 1 a page (channel) with its own layout,
+-- 2 a menu, 3 an address, 4 a column (bigClass)
 SET IDENTITY_INSERT mode ON
-INSERT INTO mode (pkId, name) VALUES (1, '页面')
-INSERT INTO mode (pkId, name) VALUES (2, '菜单')
-INSERT INTO mode (pkId, name) VALUES (3, '链接')
-INSERT INTO mode (pkId, name) VALUES (4, '栏目')
+INSERT INTO mode (pkId, name) VALUES (1, '单栏目')
+INSERT INTO mode (pkId, name) VALUES (2, '一级栏目')
+INSERT INTO mode (pkId, name) VALUES (3, '网址')
+INSERT INTO mode (pkId, name) VALUES (4, '多栏目')
 SET IDENTITY_INSERT mode OFF
 GO
 
@@ -20,7 +21,7 @@ GO
 SET IDENTITY_INSERT templateType ON
 INSERT INTO templateType (pkId, type) VALUES (1, '文字信息')
 INSERT INTO templateType (pkId, type) VALUES (2, '图片信息')
-INSERT INTO templateType (pkId, type) VALUES (3, '链接')
+INSERT INTO templateType (pkId, type) VALUES (3, '网址')
 INSERT INTO templateType (pkId, type) VALUES (4, '互动')
 INSERT INTO templateType (pkId, type) VALUES (5, '功能')
 SET IDENTITY_INSERT templateType OFF
@@ -107,7 +108,7 @@ INSERT INTO unitInfo (siteName, siteUrl, unitName, unitAddress, Phone, mailName,
 GO
 
 -- the first grade (every visitor's), department and user group (1 = the editor's own rights, ModuleAssign)
-INSERT INTO grade (name) VALUES ('公开')
+INSERT INTO grade (name) VALUES ('普通')
 INSERT INTO department (name) VALUES ('默认部门')
 INSERT INTO usersgroup (readInfoType, Auditing, topRight, recommandRight, allowLogin, explain, groupName) VALUES (0, 0, 0, 0, 1, '', '个人权限')
 INSERT INTO special (name) VALUES ('无')
@@ -120,4 +121,19 @@ INSERT INTO users (userName, fullName, password, question, answer, sex, born, QQ
     topRight, recommandRight, isCalderoUser, isDel, pwdlevel)
     VALUES ('admin', '系统管理员', '21232F297A57A5A743894A0E4A801FC3', '', '', '', '', '', '', '', 0, '', '',
     1, 1, 1, '', 0, 0, 1, 4, 1, 1, 1, 1, 1, 0, 0)
+GO
+
+-- one layout of each kind the menu editor offers (layoutTemplateType 2 a channel page, 1 a column's more-page, 0 an
+-- article page), each slot a DRATAVEL2005 button in order of itemName's codes: 300 the channel's column slot
+-- (menu.itemId 1), 201 the column's own list, 102 the title, 110 the clicks and 201 the text of an article
+INSERT INTO layoutTemplate (name, template, simple, itemNum, itemName, isArtDesign, layoutTemplateType, issystem, adminId, bgpic)
+    SELECT TOP 1 '默认频道页', '<div><button class="DRATAVEL2005">栏目区</button></div>', '', 1, '300?itemid=1@width=760',
+    0, 2, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
+INSERT INTO layoutTemplate (name, template, simple, itemNum, itemName, isArtDesign, layoutTemplateType, issystem, adminId, bgpic)
+    SELECT TOP 1 '默认更多页', '<div><button class="DRATAVEL2005">栏目</button></div>', '', 1,
+    '201?isArtDesign=0@width=760@artDesignTemplateId=0', 0, 1, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
+INSERT INTO layoutTemplate (name, template, simple, itemNum, itemName, isArtDesign, layoutTemplateType, issystem, adminId, bgpic)
+    SELECT TOP 1 '默认文章页', '<h1><button class="DRATAVEL2005">标题</button></h1><p><button class="DRATAVEL2005">点击</button></p>'
+    + '<div><button class="DRATAVEL2005">正文</button></div>', '', 3, '102?width=760,110?width=760,201?width=760',
+    0, 0, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
 GO
