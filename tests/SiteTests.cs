@@ -81,6 +81,29 @@ namespace Tests
         }
     }
 
+    /// <summary>The site database (tests/App.config's connectionString), for a test's own rows and read-backs.</summary>
+    public static class SiteDb
+    {
+        /// <summary>Runs SQL whose values are @p0, @p1, ... and returns the first column of the first row.</summary>
+        public static object Scalar(string sql, params object[] args)
+        {
+            using (var con = new System.Data.SqlClient.SqlConnection(System.Configuration.ConfigurationManager.AppSettings["connectionString"]))
+            {
+                con.Open();
+                var cmd = new System.Data.SqlClient.SqlCommand(sql, con);
+                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        /// <summary>Inserts one row and returns its pkId.</summary>
+        public static int Insert(string table, string columns, params object[] args)
+        {
+            string values = string.Join(", ", args.Select((a, i) => "@p" + i).ToArray());
+            return Convert.ToInt32(Scalar("INSERT INTO " + table + " (" + columns + ") VALUES (" + values + "); SELECT SCOPE_IDENTITY()", args));
+        }
+    }
+
     [Serializable]
     public class Response
     {
