@@ -524,7 +524,8 @@ CREATE TABLE DownloadFile (
 )
 GO
 
-CREATE TABLE File (
+-- FILE is a keyword of T-SQL: the name goes in brackets
+CREATE TABLE [File] (
     pkId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     fileName varchar(1000) NULL,
     TableName varchar(100) NULL,
