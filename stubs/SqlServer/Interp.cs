@@ -85,6 +85,36 @@ namespace SqlServerStandIn
             }
         }
 
+        /// <summary>CREATE DATABASE: a new, empty database (its tables come from the scripts the client then runs).</summary>
+        public static void Create(string db)
+        {
+            lock (gate)
+            {
+                if (db.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || db.Contains("..")) throw new SqlError(1801, "Database '" + db + "' is not a valid name.");
+                if (File.Exists(PathOf(db)) || Program.Scripts.ContainsKey(db) || db.Equals("master", StringComparison.OrdinalIgnoreCase))
+                    throw new SqlError(1801, "Database '" + db + "' already exists. Choose a different database name.");
+                using (var c = new SqliteConnection("Data Source=" + PathOf(db) + ";Pooling=False"))
+                {
+                    c.Open();
+                    Run(c, "PRAGMA journal_mode=WAL; CREATE TABLE __procs (name TEXT PRIMARY KEY COLLATE NOCASE, src TEXT)");
+                }
+                Console.WriteLine("created database " + db);
+            }
+        }
+
+        /// <summary>DROP DATABASE: its file goes (a database named at start-up would be made again from its script).</summary>
+        public static void Drop(string db)
+        {
+            lock (gate)
+            {
+                string path = PathOf(db);
+                if (db.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || db.Contains("..") || !File.Exists(path) || db.Equals("master", StringComparison.OrdinalIgnoreCase))
+                    throw new SqlError(3701, "Cannot drop the database '" + db + "', because it does not exist or you do not have permission.");
+                foreach (string f in new[] { path, path + "-wal", path + "-shm" }) if (File.Exists(f)) File.Delete(f);
+                Console.WriteLine("dropped database " + db);
+            }
+        }
+
         static void Run(SqliteConnection c, string sql)
         {
             using (var cmd = c.CreateCommand()) { cmd.CommandText = sql; cmd.ExecuteNonQuery(); }
@@ -734,6 +764,12 @@ namespace SqlServerStandIn
             int i = 2;
             if (FmtOnly) return;
             declTypes.Clear();
+            if (what == "DATABASE" && verb != "ALTER")
+            {
+                if (verb == "CREATE") Store.Create(k[2].S);
+                else Store.Drop(k[2].S);
+                return;
+            }
             if (what == "PROC" || what == "PROCEDURE")
             {
                 if (verb == "DROP")
