@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
@@ -12,13 +13,17 @@ using Xunit;
 namespace Tests
 {
     // The patch tool's steps report on WinForms controls, which Mono only creates on an X display:
-    // Xvfb is started for these tests unless a display is set.
+    // Xvfb is started for these tests unless a display is set. The Windows programs the steps start by name
+    // (xcopy, cacls, webconfigsetup) are the stand-ins in stubs/WindowsTools, put on PATH here.
     public class PatchDisplay : IDisposable
     {
         readonly Process xvfb;
 
         public PatchDisplay()
         {
+            string tools = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/WindowsTools"));
+            if (!Environment.GetEnvironmentVariable("PATH").Contains(tools))
+                Environment.SetEnvironmentVariable("PATH", tools + ":" + Environment.GetEnvironmentVariable("PATH"));
             if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY"))) return;
             int n = 90;
             while (File.Exists("/tmp/.X" + n + "-lock")) n++;
@@ -47,6 +52,9 @@ namespace Tests
         readonly DataGrid gridInit = new DataGrid(), gridUnit = new DataGrid();
         readonly DataTable initState = new DataTable("升级信息表"), unitState = new DataTable("子站升级信息表");
         readonly List<IUpgrade> plan = new List<IUpgrade>();
+        static readonly string Central = Environment.GetEnvironmentVariable("CALDERO_CENTRAL") ?? "server=127.0.0.1,14330;uid=sa;pwd=x;database=central";
+        // The hosted sub-site's own database (a site database, .ci/services).
+        const string SubSite = "server=127.0.0.1,14330;uid=sa;pwd=x;database=patchunit";
 
         public PatchTests()
         {
@@ -83,6 +91,38 @@ namespace Tests
 
         string ToolsConfig { get { return Path.Combine(install, "AspApp", "Tools", "Config.dll"); } }
 
+        // A node install (as the README makes it) whose tools config names the central database and this node.
+        void Node(string signId)
+        {
+            File.WriteAllText(ToolsConfig, "[Server]\nConnectionString=" + Central + "\n[InstallProperty]\nversion=v7.0.0.16818\nSignId=" + signId + "\n");
+            Write(Path.Combine(install, "WebData", "webDataConfig.xml"), "<WebData><WebDataConfig><版本号>v7.0.0.16818</版本号></WebDataConfig></WebData>");
+            Write(Path.Combine(install, "WebData", "WebApp", "WebApp", "Backup", "old.bak"), "old");
+        }
+
+        static void Write(string path, string text)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+        }
+
+        // What the window's 升级 runs after planning (the service stop and start aside).
+        void Run(int count)
+        {
+            new GalvaDor.CALDERO.Patch.Upgrade.Upgrade(plan).Execute(new ProgressBar(), new Label(), new GalvaDor.CALDERO.Patch.Patch(), initState, unitState,
+                gridInit, gridUnit, new Label(), new Label(), new ProgressBar(), count);
+        }
+
+        static object Sql(string conn, string sql, params object[] args)
+        {
+            using (var con = new SqlConnection(conn))
+            {
+                con.Open();
+                var cmd = new SqlCommand(sql, con);
+                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
+                return cmd.ExecuteScalar();
+            }
+        }
+
         [Fact]
         public void ClientPlanHasNoMainSiteAndUpgradesTheServiceTools()
         {
@@ -115,17 +155,62 @@ namespace Tests
         }
 
         [Fact]
-        public void ServiceToolsStepWritesTheNewVersionIntoTheToolsConfig()
+        public void NodeUpgradeCopiesTheWebDataPackageAndWritesTheToolsVersion()
         {
-            PatchConfig(0, 0, 1);
-            File.WriteAllText(ToolsConfig, "[Server]\nConnectionString=\n[InstallProperty]\nversion=v7.0.0.16818\n");
-            Plan(ServerType.calderoClient);
+            PatchConfig(0, 1, 1);
+            Node("patch-" + Guid.NewGuid().ToString("N"));
+            Write(Path.Combine(patch, "WebData", "upgradeFiles", "webDataConfig.xml"), "<WebData><WebDataConfig><版本号>v7.1.0.17001</版本号></WebDataConfig></WebData>");
+            Write(Path.Combine(patch, "WebData", "upgradeFiles", "WebApp", "WebApp", "Images", "new.gif"), "gif");
+            Write(Path.Combine(patch, "ToolsNode", "calderoClient.exe"), "exe");
 
-            PatchResultInfo result = plan[1].Excute(new ProgressBar(), new Label(), new GalvaDor.CALDERO.Patch.Patch(), initState, unitState, gridInit, gridUnit, new Label());
+            Run(Plan(ServerType.calderoClient));
 
-            Assert.Equal(PatchResult.patchSucess, result.patchResult);
-            Assert.Equal("升级成功！", initState.Rows[1]["升级结果说明"]);
+            Assert.Equal("gif", File.ReadAllText(Path.Combine(install, "WebData", "WebApp", "WebApp", "Images", "new.gif")));
+            Assert.Contains("v7.1.0.17001", File.ReadAllText(Path.Combine(install, "WebData", "webDataConfig.xml")));
+            Assert.False(File.Exists(Path.Combine(install, "WebData", "WebApp", "WebApp", "Backup", "old.bak")));
+            Assert.Equal("exe", File.ReadAllText(Path.Combine(install, "AspApp", "Tools", "calderoClient.exe")));
             Assert.Contains("version=v7.1.0.17001", File.ReadAllText(ToolsConfig));
+            Assert.Equal(new object[] { "升级成功！", "升级成功！" }, new[] { initState.Rows[0]["升级结果说明"], initState.Rows[1]["升级结果说明"] });
+        }
+
+        [Fact]
+        public void SubSiteFilesAreCopiedAndItsDatabaseVersionBecomesTheTarget()
+        {
+            // The sub-site: a WebInfo row of this node in the central database, its folder, and its own database.
+            string node = "patch-" + Guid.NewGuid().ToString("N"), site = Path.Combine(root, "unit1");
+            object server = Sql(Central, "INSERT INTO ServerList (serverName, remark, onUsing) VALUES (@p0, @p0, 1); SELECT @@IDENTITY", node);
+            object service = Sql(Central, "INSERT INTO ServiceList (serviceName, ip, webPath, webPort, onUsing, serverId) VALUES (@p0, '127.0.0.1', @p1, 80, 1, @p2); SELECT @@IDENTITY", node, root, server);
+            object db = Sql(Central, "INSERT INTO DBService (serviceName, ip, dbUser, dbPwd, dbPort, onUsing) VALUES (@p0, '127.0.0.1,14330', 'sa', 'x', 1433, 1); SELECT @@IDENTITY", node);
+            Sql(Central, "INSERT INTO WebInfo (schoolName, serialNO, domainName, destinationPath, webState, dbAdmin, dbAdminPwd, dbName, webId, dbId) VALUES (@p0, 'S1', 'unit1.example', @p1, 0, 'sa', 'x', 'patchunit', @p2, @p3)", node, site, service, db);
+            Sql(SubSite, "DELETE FROM unitInfo; INSERT INTO unitInfo (siteName, versionId) VALUES ('unit1', 'v7.0.0.16818')");
+            Write(Path.Combine(site, "WebApp", "web.config"), "<configuration><appSettings><add key=\"connectionString\" value=\"" + SubSite + "\" /></appSettings></configuration>");
+            // The unit package: its files, the file list of v7.1.0.17001, and that version's database upgrader and change.
+            PatchConfig(0, 1, 1);
+            Node(node);
+            Write(Path.Combine(patch, "unit", "filesData", "js", "site.js"), "js");
+            Write(Path.Combine(patch, "unit", "filesConfig", "v7.1.0.17001.xml"), "<Files><File><name>site.js</name><path>\\js</path></File></Files>");
+            Directory.CreateDirectory(Path.Combine(patch, "unit", "upgradeFiles"));
+            string data = Path.Combine(patch, "unit", "upgradeData", "v7.1.0.17001");
+            Directory.CreateDirectory(data);
+            File.Copy(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/WindowsTools/upgradeData/bin/Debug/upgradeDataCreate.exe")), Path.Combine(data, "create"));
+            File.WriteAllText(Path.Combine(data, "siteBasicProperty.sql"), "INSERT INTO siteBasicProperty (keyword) VALUES ('v7.1.0.17001')\nGO\n");
+
+            Run(Plan(ServerType.calderoClient));
+
+            Assert.Equal("升级成功！", unitState.Rows[0]["升级结果说明"]);
+            Assert.Equal("js", File.ReadAllText(Path.Combine(site, "WebApp", "js", "site.js")));
+            Assert.Equal(1, Convert.ToInt32(Sql(SubSite, "SELECT COUNT(*) FROM siteBasicProperty WHERE keyword = 'v7.1.0.17001'")));
+            Assert.Equal("v7.1.0.17001", Sql(SubSite, "SELECT versionId FROM unitInfo"));
+        }
+
+        [Fact]
+        public void MissingPatchConfigIsThePlansErrorAndPlansNothing()
+        {
+            File.WriteAllText(ToolsConfig, "[Server]\nConnectionString=\n[InstallProperty]\nversion=v7.0.0.16818\n");
+
+            Assert.Throws<FileNotFoundException>(() => Plan(ServerType.calderoClient));
+            Assert.Empty(plan);
+            Assert.Equal(0, initState.Rows.Count);
         }
 
         [Fact]

@@ -943,7 +943,7 @@ namespace GalvaDor.CALDERO.Patch.Common
             System.Diagnostics.ProcessStartInfo myInfo = new System.Diagnostics.ProcessStartInfo();
             myInfo.FileName = operateCmd;
             myInfo.Arguments = refering;
-            myInfo.WorkingDirectory = sourcePath;
+            myInfo.WorkingDirectory = sourcePath.Trim('"').TrimEnd('\\');
             myInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
 
             Process temp;
