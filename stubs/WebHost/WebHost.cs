@@ -5,7 +5,9 @@
 //
 //   mono WebHost.exe ROOT PORT
 //
-// The site's application domain loads this assembly from ROOT/bin, so it copies itself there at start.
+// The site's application domain loads this assembly from ROOT/bin, so it copies itself there at start. When that domain
+// has unloaded (a change to bin/ or web.config, which some pages make), the next request starts the site again, as IIS
+// and xsp do. As IIS on Windows, a path is found without regard to case (the code links "alsaren/" for Alsaren/).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -115,6 +117,7 @@ namespace WebHost
 
 		public Exchange Process(Exchange x)
 		{
+			x.Path = Resolve(x.Path);
 			string physical = HttpRuntime.AppDomainAppPath + x.Path.TrimStart('/');
 			if (Directory.Exists(physical) && File.Exists(Path.Combine(physical, "index.aspx")))
 			{
@@ -123,10 +126,56 @@ namespace WebHost
 			HttpRuntime.ProcessRequest(new WorkerRequest(x));
 			return x;
 		}
+
+		/// <summary>The path with the case of the folders and files that hold it, where it does not exist as written.</summary>
+		static string Resolve(string path)
+		{
+			string dir = HttpRuntime.AppDomainAppPath, result = "";
+			foreach (string part in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string name = part;
+				if (Directory.Exists(dir) && !File.Exists(Path.Combine(dir, part)) && !Directory.Exists(Path.Combine(dir, part)))
+				{
+					foreach (string entry in Directory.GetFileSystemEntries(dir))
+					{
+						if (string.Equals(Path.GetFileName(entry), part, StringComparison.OrdinalIgnoreCase)) name = Path.GetFileName(entry);
+					}
+				}
+				dir = Path.Combine(dir, name);
+				result += "/" + name;
+			}
+			return path.EndsWith("/") ? result + "/" : result == "" ? "/" : result;
+		}
 	}
 
 	static class Program
 	{
+		static string root;
+		static SiteHost host;
+
+		static SiteHost Start()
+		{
+			return (SiteHost)ApplicationHost.CreateApplicationHost(typeof(SiteHost), "/", root);
+		}
+
+		/// <summary>Runs the request in the site's domain; once that domain has unloaded, starts the site again for it.</summary>
+		static Exchange Process(Exchange x)
+		{
+			SiteHost h = host;
+			try
+			{
+				return h.Process(x);
+			}
+			catch (AppDomainUnloadedException)
+			{
+				lock (typeof(Program))
+				{
+					if (host == h) host = Start();
+				}
+				return host.Process(x);
+			}
+		}
+
 		static int Main(string[] args)
 		{
 			if (args.Length != 2)
@@ -134,11 +183,11 @@ namespace WebHost
 				Console.Error.WriteLine("usage: mono WebHost.exe ROOT PORT");
 				return 2;
 			}
-			string root = Path.GetFullPath(args[0]);
+			root = Path.GetFullPath(args[0]);
 			int port = int.Parse(args[1]);
 			Directory.CreateDirectory(Path.Combine(root, "bin"));
 			File.Copy(typeof(Program).Assembly.Location, Path.Combine(root, "bin", "WebHost.dll"), true);
-			var host = (SiteHost)ApplicationHost.CreateApplicationHost(typeof(SiteHost), "/", root);
+			host = Start();
 
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -147,11 +196,11 @@ namespace WebHost
 			while (true)
 			{
 				HttpListenerContext c = listener.GetContext();
-				System.Threading.ThreadPool.QueueUserWorkItem(_ => Serve(host, c));
+				System.Threading.ThreadPool.QueueUserWorkItem(_ => Serve(c));
 			}
 		}
 
-		static void Serve(SiteHost host, HttpListenerContext c)
+		static void Serve(HttpListenerContext c)
 		{
 			try
 			{
@@ -171,7 +220,7 @@ namespace WebHost
 				c.Request.InputStream.CopyTo(body);
 				x.Body = body.ToArray();
 
-				x = host.Process(x);
+				x = Process(x);
 
 				c.Response.StatusCode = x.Status;
 				c.Response.StatusDescription = x.StatusText;
