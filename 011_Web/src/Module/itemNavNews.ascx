@@ -1,0 +1,3 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="Web.Module.itemNavNews" %>
+<asp:TextBox ID="itemParameters" runat="server" Visible="false" />
+<div id="menuNav" runat="server" class="nsy-itemNav"><%= strhtml %></div>

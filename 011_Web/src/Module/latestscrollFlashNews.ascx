@@ -1,0 +1,9 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="Web.Module.latestscrollFlashNews" %>
+<asp:TextBox ID="itemParameters" runat="server" Visible="false" />
+<div class="">
+<ul>
+<asp:Repeater ID="listRepeater" runat="server"><ItemTemplate>
+<li><a href="<%# Eval("flashurl") %>"><img src="<%# Eval("flashimg") %>" alt="" /><%# Eval("flashtitle") %></a></li>
+</ItemTemplate></asp:Repeater>
+</ul>
+</div>

@@ -1,0 +1,11 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="Web.Module.news1" %>
+<asp:TextBox ID="itemParameters" runat="server" Visible="false" />
+<div class="<%= newsCss %>"><%= ttTitle %>
+<div class="">
+<ul>
+<asp:Repeater ID="newsRepeater" runat="server"><ItemTemplate>
+<li class="<%# Eval("newsLiCss") %>"><%# showflagPic %><%# Eval("enableLock") %><a class="<%# Eval("aCss") %>" href="<%# Eval("newHref") %>" target="<%# Eval("target") %>" title="<%# Eval("newTip") %>"><%# Eval("intactTitle") %></a><%# Eval("enableNews") %><%# Eval("enableHot") %><%# Eval("enableTop") %><%# Eval("enableClick") %><%# Eval("enableReleaseTime") %><%# Eval("enableDepartment") %><p><%# Eval("descript") %></p></li>
+</ItemTemplate></asp:Repeater>
+</ul>
+<%= showMore %>
+</div></div>

@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    // The front pages as a visitor reaches them: index.aspx with its modules, moreInfo.aspx, newsInfo.aspx, search,
+    // the calendar service, RSS and downloads. index/moreInfo/newsInfo are behind the licence gate: each test that
+    // needs them sets Application["SNstate"] to "Bingle" in its own call and puts it back in finally.
+    [Collection("Site")]
+    public class FrontTests
+    {
+        const string Db = "server=127.0.0.1,14330;uid=sa;pwd=x;database=site";
+        readonly SiteHost site;
+
+        public FrontTests(Site s) { site = s.Host; }
+
+        static object Scalar(string sql, params object[] args)
+        {
+            using (var con = new SqlConnection(Db))
+            {
+                con.Open();
+                var cmd = new SqlCommand(sql, con);
+                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        static int Insert(string table, string columns, params object[] args)
+        {
+            var names = new List<string>();
+            for (int i = 0; i < args.Length; i++) names.Add("@p" + i);
+            Scalar("INSERT INTO " + table + " (" + columns + ") VALUES (" + string.Join(", ", names) + ")", args);
+            return Convert.ToInt32(Scalar("SELECT MAX(pkId) FROM " + table));
+        }
+
+        /// <summary>A column (bigClass) of the given module code, shown in slot 1 of a channel page's layout, and the
+        /// more-page/article layout templates; returns the channel menu, the column's menu and the column.</summary>
+        class Column
+        {
+            public int Channel, Menu, BigClass, MoreTemplate, NewsTemplate;
+        }
+
+        static Column MakeColumn(string name, string code)
+        {
+            var c = new Column();
+            int admin = Insert("users", "userName, fullName, password, gradeId", name + "-admin", name, "x", 1);
+            int type = Insert("templateType", "type", "文章");
+            int template = Insert("template", "name, code, typeId", name, code, type);
+            c.BigClass = Insert("bigClass", "name, templateId, adminId, updateTime, cssName, morePageSize",
+                name, template, admin, DateTime.Now, "", 2);
+            int index = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+                name + "-index", "<div id=\"main\"><button id=\"QXNSY2005\" class=\"DRATAVEL2005\">slot</button></div>", 1,
+                "300?itemid=1@width=500", 0, 0, admin, "");
+            c.MoreTemplate = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+                name + "-more", "<div id=\"more\"><button class=\"DRATAVEL2005\">list</button></div>", 1,
+                "201?isArtDesign=0@width=500@artDesignTemplateId=0", 0, 1, admin, "");
+            c.NewsTemplate = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+                name + "-news", "<h1><button class=\"DRATAVEL2005\">title</button></h1><p><button class=\"DRATAVEL2005\">clicks</button></p>"
+                + "<div><button class=\"DRATAVEL2005\">text</button></div>", 3, "102?width=500,110?width=100,201?width=500", 0, 0, admin, "");
+            c.Channel = Insert("menu", "parentId, name, ordering, bigClassId, modeId, gradeId, gate, layoutTemplateId, itemId",
+                0, name + "-channel", 0, 0, 2, 1, 0, index, "0");
+            c.Menu = Insert("menu", "parentId, name, ordering, bigClassId, modeId, gradeId, gate, recorderNum, itemId, layoutTemplateId, "
+                + "newsTemplateId, artDesignTemplateId, userIntercept, interceptNums, columnNum, displayRoot",
+                c.Channel, name, 0, c.BigClass, 1, 1, 0, 10, "1", c.MoreTemplate, c.NewsTemplate, 0, 0, 0, 1, 0);
+            return c;
+        }
+
+        static int Article(Column c, string title, string text, DateTime time, int passed)
+        {
+            int id = Insert("news", "specialId, gradeId, gate, departmentId, listTitle, intactTitle, subheading, isRecommand, isTop, "
+                + "useListTitle, Author, AuthorMail, CopyFrom, copyFromLink, about, pageType, itemType, click, updateTime, passed, "
+                + "MenuId, bigClassId, useSubHeading, isStatic",
+                0, 1, 0, 0, "", title, "", 0, 0, 0, "editor", "", "", "", "", 0, c.NewsTemplate, 0, time, passed, c.Menu, c.BigClass, 0, 0);
+            Scalar("INSERT INTO newsContent (newsid, content) VALUES (@p0, @p1)", id, text);
+            return id;
+        }
+
+        T Licensed<T>(Func<T> call)
+        {
+            site.Get("Error.aspx", "", false);
+            string state = site.GetApplication("SNstate");
+            site.SetApplication("SNstate", "Bingle");
+            try { return call(); }
+            finally { site.SetApplication("SNstate", state); }
+        }
+
+        [Fact]
+        public void FrontPageShowsAColumnsPassedArticlesNewestFirstThroughItsModule()
+        {
+            Column c = MakeColumn("front-index-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
+            Article(c, "older-article-fi", "a", DateTime.Now.AddDays(-2), 1);
+            Article(c, "newer-article-fi", "b", DateTime.Now.AddDays(-1), 1);
+            Article(c, "unpassed-article-fi", "c", DateTime.Now, 0);
+
+            Response r = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
+
+            Assert.Equal(200, r.Status);
+            Assert.Contains("<div id=\"main\">", r.Body);
+            int newer = r.Body.IndexOf("newer-article-fi"), older = r.Body.IndexOf("older-article-fi");
+            Assert.True(newer > 0 && older > newer, r.Body);
+            Assert.DoesNotContain("unpassed-article-fi", r.Body);
+            Assert.Contains("newsInfo.aspx?pkId=", r.Body);
+        }
+    }
+}
