@@ -104,5 +104,55 @@ namespace Tests
             Assert.DoesNotContain("unpassed-article-fi", r.Body);
             Assert.Contains("newsInfo.aspx?pkId=", r.Body);
         }
+
+        [Fact]
+        public void MorePagePagesThroughAColumn()
+        {
+            Column c = MakeColumn("front-more-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
+            Article(c, "first-article-mp", "a", DateTime.Now.AddDays(-3), 1);
+            Article(c, "second-article-mp", "b", DateTime.Now.AddDays(-2), 1);
+            Article(c, "third-article-mp", "c", DateTime.Now.AddDays(-1), 1);
+
+            Response page1 = Licensed(() => site.Get("moreInfo.aspx", "menuId=" + c.Menu, false));
+            Response page2 = Licensed(() => site.Get("moreInfo.aspx", "menuId=" + c.Menu + "&currentPageIndex=2", false));
+
+            Assert.Equal(200, page1.Status);
+            Assert.Contains("third-article-mp", page1.Body);
+            Assert.Contains("second-article-mp", page1.Body);
+            Assert.DoesNotContain("first-article-mp", page1.Body);
+            Assert.Contains("共<span class=\"nsy-num\" >3</span>条记录", page1.Body);
+            Assert.Contains("first-article-mp", page2.Body);
+            Assert.DoesNotContain("third-article-mp", page2.Body);
+        }
+
+        [Fact]
+        public void ArticlePageShowsTitleAndTextAndCountsTheVisit()
+        {
+            Column c = MakeColumn("front-news-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
+            int id = Article(c, "article-page-title", "<p>article page text</p>", DateTime.Now, 1);
+
+            Response r = Licensed(() => site.Get("newsInfo.aspx", "pkId=" + id, false));
+
+            Assert.Equal(200, r.Status);
+            Assert.Contains("article-page-title", r.Body);
+            Assert.Contains("<p>article page text</p>", r.Body);
+            Assert.Contains("访问次数：1", r.Body);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT click FROM news WHERE pkId = @p0", id)));
+        }
+
+        [Fact]
+        public void ArticlePageRefusesAnUnknownOrUnpassedArticle()
+        {
+            Column c = MakeColumn("front-refuse-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
+            int unpassed = Article(c, "unpassed-title", "x", DateTime.Now, 0);
+
+            foreach (string query in new[] { "pkId=999999", "pkId=" + unpassed })
+            {
+                Response r = Licensed(() => site.Get("newsInfo.aspx", query, false));
+                Assert.Equal(302, r.Status);
+                Assert.EndsWith("/Error.aspx?type=404", r.Location);
+            }
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT click FROM news WHERE pkId = @p0", unpassed)));
+        }
     }
 }
