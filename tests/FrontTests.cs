@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using System.Text.RegularExpressions;
+using System.IO;
+using System.Text;
+using System.Web;
+using System.Web.Hosting;
 using Xunit;
 
 namespace Tests
@@ -153,6 +156,119 @@ namespace Tests
                 Assert.EndsWith("/Error.aspx?type=404", r.Location);
             }
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT click FROM news WHERE pkId = @p0", unpassed)));
+        }
+
+        [Fact]
+        public void KeywordSearchFindsOneArticleAndMissesAnother()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            Column news = MakeColumn("front-searched-" + tag, "news");
+            Column search = MakeColumn("front-search-" + tag, "search");
+            Article(news, "kw" + tag + " found article", "a", DateTime.Now.AddDays(-1), 1);
+            Article(news, "other missed article " + tag, "b", DateTime.Now, 1);
+
+            Response r = Licensed(() => site.Get("moreInfo.aspx", "layoutTemplateId=" + search.MoreTemplate + "&bigClassPkId="
+                + search.BigClass + "&searchtype=1&newstype=" + news.BigClass + "&search=kw" + tag, false));
+
+            Assert.Equal(200, r.Status);
+            Assert.Contains("kw" + tag + " found article", r.Body);
+            Assert.DoesNotContain("other missed article " + tag, r.Body);
+            Assert.Contains("共<span class=\"nsy-num\" >1</span>条记录", r.Body);
+        }
+
+        [Fact]
+        public void CalendarServiceCountsArticlesPerDay()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            Column news = MakeColumn("front-calendar-news-" + tag, "news");
+            Column calendar = MakeColumn("front-calendar-" + tag, "newsCalendar");
+            Scalar("INSERT INTO SearchOptions (bigClassId, OptionsName, OptionsValue) VALUES (@p0, @p1, @p2)",
+                calendar.BigClass, "|" + news.BigClass + "|", "|" + news.BigClass + "|");
+            Article(news, "march 5 a", "a", new DateTime(2001, 3, 5, 9, 0, 0), 1);
+            Article(news, "march 5 b", "b", new DateTime(2001, 3, 5, 17, 0, 0), 1);
+            Article(news, "march 7", "c", new DateTime(2001, 3, 7, 12, 0, 0), 1);
+            Article(news, "march 7 unpassed", "d", new DateTime(2001, 3, 7, 13, 0, 0), 0);
+            Article(news, "april 1", "e", new DateTime(2001, 4, 1, 8, 0, 0), 1);
+
+            // as the calendar module's script calls it (ScriptService, JSON)
+            string json = ScriptServiceHost.Instance.PostJson("/Service/CanlendarService.asmx", "/GetNewsCountByDay",
+                "{\"NewCanlendarBigClassId\":\"" + calendar.BigClass + "\",\"month\":\"3\",\"year\":\"2001\"}");
+
+            Assert.Equal("{\"d\":\"5|2@7|1@\"}", json);
+        }
+
+        [Fact]
+        public void RssListsAColumn()
+        {
+            Column c = MakeColumn("front-rss-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
+            int id = Article(c, "rss-listed-article", "a", DateTime.Now, 1);
+            Article(c, "rss-unpassed-article", "b", DateTime.Now, 0);
+
+            Response r = site.Get("Rss.aspx", "id=" + c.BigClass, false);
+
+            Assert.Equal(200, r.Status);
+            Assert.Contains("<rss version=\"2.0\">", r.Body);
+            Assert.Contains("<title>rss-listed-article</title>", r.Body);
+            Assert.Contains("newsInfo.aspx?pkId=" + id + "</link>", r.Body);
+            Assert.DoesNotContain("rss-unpassed-article", r.Body);
+        }
+    }
+
+    /// <summary>The site in a second application domain, for what SiteHost's requests do not carry: a path after the
+    /// page (a web service's method) and a JSON body, as ASP.NET AJAX scripts post them.</summary>
+    public class ScriptServiceHost : MarshalByRefObject
+    {
+        static ScriptServiceHost instance;
+
+        public static ScriptServiceHost Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    string dir = AppDomain.CurrentDomain.BaseDirectory;
+                    while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
+                    instance = (ScriptServiceHost)ApplicationHost.CreateApplicationHost(typeof(ScriptServiceHost), "/",
+                        Path.Combine(dir, "011_Web", "src"));
+                }
+                return instance;
+            }
+        }
+
+        public override object InitializeLifetimeService() { return null; }
+
+        public string PostJson(string file, string pathInfo, string json)
+        {
+            var output = new StringWriter();
+            HttpRuntime.ProcessRequest(new JsonRequest(file, pathInfo, Encoding.UTF8.GetBytes(json), output));
+            return output.ToString();
+        }
+
+        class JsonRequest : SimpleWorkerRequest
+        {
+            readonly string file, pathInfo;
+            readonly byte[] body;
+
+            public JsonRequest(string file, string pathInfo, byte[] body, TextWriter output) : base(file.TrimStart('/'), "", output)
+            {
+                this.file = file;
+                this.pathInfo = pathInfo;
+                this.body = body;
+            }
+
+            public override string GetFilePath() { return file; }
+            public override string GetUriPath() { return file + pathInfo; }
+            public override string GetPathInfo() { return pathInfo; }
+            public override string GetHttpVerbName() { return "POST"; }
+            public override byte[] GetPreloadedEntityBody() { return body; }
+            public override bool IsEntireEntityBodyIsPreloaded() { return true; }
+
+            public override string GetKnownRequestHeader(int index)
+            {
+                if (index == HeaderContentType) return "application/json; charset=utf-8";
+                if (index == HeaderContentLength) return body.Length.ToString();
+                return base.GetKnownRequestHeader(index);
+            }
         }
     }
 }

@@ -171,26 +171,28 @@ WHERE rowNo > (@currentPage - 1) * @pageSize AND rowNo <= @currentPage * @pageSi
 ORDER BY rowNo
 GO
 
--- the search result's count for the more-page's pager: @type as searchResult's searchType (0 all, 1 title,
--- 2 author, 3 text, 5 source); @date is yyyy-MM-dd or '' (any day)
+-- the search result's count for the pagers: @type as searchResult's searchType (0 all, 1 title, 2 author, 3 text,
+-- 5 source); @date is '' or a further condition on the article (src/searchResult.aspx: " and datediff(d, updateTime, ...)")
 CREATE PROCEDURE GetNewsSearchCount
     @gradeId int, @gateId int, @searchStr varchar(100), @type int, @bigClassId int, @NewSearchbigClassId int,
-    @recordCount int OUTPUT, @date varchar(20)
+    @recordCount int OUTPUT, @date varchar(500)
 AS
-SELECT @recordCount = COUNT(*)
-FROM news n LEFT JOIN newsContent c ON c.newsid = n.pkId
+DECLARE @sql nvarchar(4000)
+SET @sql = N'SELECT @c = COUNT(*) FROM news n LEFT JOIN newsContent c ON c.newsid = n.pkId
 WHERE n.passed = 1 AND n.gradeId <= @gradeId AND n.gate <> @gateId
-    AND ((@type = 0 AND (n.intactTitle LIKE '%' + @searchStr + '%' OR n.Author LIKE '%' + @searchStr + '%'
-            OR n.CopyFrom LIKE '%' + @searchStr + '%' OR c.content LIKE '%' + @searchStr + '%'))
-        OR (@type = 1 AND n.intactTitle LIKE '%' + @searchStr + '%')
-        OR (@type = 2 AND n.Author LIKE '%' + @searchStr + '%')
-        OR (@type = 3 AND c.content LIKE '%' + @searchStr + '%')
-        OR (@type = 5 AND n.CopyFrom LIKE '%' + @searchStr + '%'))
-    AND (@date = '' OR CONVERT(varchar(10), n.updateTime, 120) = @date)
+    AND ((@type = 0 AND (n.intactTitle LIKE ''%'' + @s + ''%'' OR n.Author LIKE ''%'' + @s + ''%''
+            OR n.CopyFrom LIKE ''%'' + @s + ''%'' OR c.content LIKE ''%'' + @s + ''%''))
+        OR (@type = 1 AND n.intactTitle LIKE ''%'' + @s + ''%'')
+        OR (@type = 2 AND n.Author LIKE ''%'' + @s + ''%'')
+        OR (@type = 3 AND c.content LIKE ''%'' + @s + ''%'')
+        OR (@type = 5 AND n.CopyFrom LIKE ''%'' + @s + ''%''))
     AND ((@bigClassId <> 0 AND n.bigClassId = @bigClassId) OR (@bigClassId = 0 AND
-        (NOT EXISTS (SELECT * FROM SearchOptions s WHERE s.bigClassId = @NewSearchbigClassId)
-         OR EXISTS (SELECT * FROM SearchOptions s WHERE s.bigClassId = @NewSearchbigClassId
-             AND s.OptionsValue LIKE '%|' + CAST(n.bigClassId AS varchar(20)) + '|%'))))
+        (NOT EXISTS (SELECT * FROM SearchOptions s WHERE s.bigClassId = @options)
+         OR EXISTS (SELECT * FROM SearchOptions s WHERE s.bigClassId = @options
+             AND s.OptionsValue LIKE ''%|'' + CAST(n.bigClassId AS varchar(20)) + ''|%''))))' + @date
+EXEC sp_executesql @sql, N'@c int OUTPUT, @gradeId int, @gateId int, @s varchar(100), @type int, @bigClassId int, @options int',
+    @c = @recordCount OUTPUT, @gradeId = @gradeId, @gateId = @gateId, @s = @searchStr, @type = @type,
+    @bigClassId = @bigClassId, @options = @NewSearchbigClassId
 SELECT @recordCount AS recordCount
 GO
 

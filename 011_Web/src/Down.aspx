@@ -1,0 +1,6 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="User_Down" %>
+<!DOCTYPE html>
+<html>
+<head><meta http-equiv="Content-Type" content="text/html; charset=utf-8" /><title>下载</title></head>
+<body><form id="form1" runat="server"><asp:ScriptManager ID="ScriptManager1" runat="server" /></form></body>
+</html>
