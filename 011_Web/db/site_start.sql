@@ -4,3 +4,12 @@
 -- which calderoFunctionControle.IsStandAlone reads at start
 INSERT INTO AspProperty (url, space, usedImagesSpace, usedBackupSpace, usedSpace, buildByAsp) VALUES ('', 0, 0, 0, 0, '0')
 GO
+
+-- site structure (struct): the kinds of menu entry (menu.modeId; manageMenuEditor's 类别 shows these names) and the
+-- first browse level (grade 1, a visitor's GradeId), which every menu's join to mode and grade needs
+INSERT INTO mode (name) VALUES ('单栏目')
+INSERT INTO mode (name) VALUES ('一级栏目')
+INSERT INTO mode (name) VALUES ('网址')
+INSERT INTO mode (name) VALUES ('多栏目')
+INSERT INTO grade (name) VALUES ('普通')
+GO
