@@ -82,6 +82,21 @@ namespace Tests
             });
         }
 
+        // A banner added in managerBanner is stored and listed with its picture.
+        [Fact]
+        public void BannerIsAdded()
+        {
+            Licensed(() =>
+            {
+                Response r = Save("managerBanner.aspx", "", "add", new Dictionary<string, string> {
+                    { "bannerName", "横幅" + u }, { "bannerExplain", "说明" + u }, { "bannerGrouping", "2" },
+                    { "bannerUrl", "http://127.0.0.1/" }, { "bannerMaterial", "images/banner/b" + u + ".jpg" } });
+                Assert.True(r.Status == 200, r.Body);
+                Assert.Equal(2, Id("select grouping from banner where name = @n", "横幅" + u));
+                Assert.Contains("src=\"images/banner/b" + u + ".jpg\"", site.Get("managerBanner.aspx", "", true).Body);
+            });
+        }
+
         // ---- helpers ----
 
         static string Module(string name, string text)

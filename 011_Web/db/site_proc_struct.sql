@@ -145,3 +145,51 @@ UPDATE menu SET parentId = @parentId, name = @name, remark = @remark, ordering =
     staticTime = @staticTime, deslength = @deslength
 WHERE pkId = @pkId
 GO
+
+-- banners (managerBanner, the layout designer's banner dialog)
+CREATE PROCEDURE GetBannerByPkId
+    @pkId int
+AS
+SELECT * FROM banner WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE GetBannerByAdminId
+    @adminId int
+AS
+SELECT * FROM banner WHERE adminId = @adminId ORDER BY pkId
+GO
+
+-- the banner groups (banner.grouping) the designer's banner module can show at random
+CREATE PROCEDURE GetBannerGroup
+AS
+SELECT DISTINCT grouping FROM banner WHERE grouping <> 0 ORDER BY grouping
+GO
+
+CREATE PROCEDURE GetBannerGroupByAdminId
+    @adminId int
+AS
+SELECT DISTINCT grouping FROM banner WHERE grouping <> 0 AND adminId = @adminId ORDER BY grouping
+GO
+
+CREATE PROCEDURE InsertBanner
+    @pkId int, @name varchar(100), @explain varchar(100), @material varchar(100), @background varchar(100),
+    @url varchar(100), @notInRandom int, @grouping int, @isSystem int, @adminId int
+AS
+INSERT INTO banner (name, explain, material, background, url, notInRandom, grouping, isSystem, adminId)
+    VALUES (@name, @explain, @material, @background, @url, @notInRandom, @grouping, @isSystem, @adminId)
+GO
+
+CREATE PROCEDURE UpDateBanner
+    @pkId int, @name varchar(100), @explain varchar(100), @material varchar(100), @background varchar(100),
+    @url varchar(100), @notInRandom int, @grouping int, @isSystem int, @adminId int
+AS
+UPDATE banner SET name = @name, explain = @explain, material = @material, background = @background, url = @url,
+    notInRandom = @notInRandom, grouping = @grouping, isSystem = @isSystem, adminId = @adminId
+WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE DeleteBanner
+    @pkId int
+AS
+DELETE FROM banner WHERE pkId = @pkId
+GO

@@ -114,6 +114,7 @@ namespace Web
                 switch (e.CommandName)
                 {
                     case "edit":
+                        editbanner(pkId);
                         break;
                     case "del1":
                         del(pkId);
@@ -226,6 +227,12 @@ namespace Web
                 bannerMaterial.Text = "";
                 HiddenFieldBannerId.Value = "0";
                 edit = false;
+            }
+
+            protected void add_Click(object sender, EventArgs e)
+            {
+                saveRow(Convert.ToInt32(HiddenFieldBannerId.Value));
+                revert();
             }
 
             protected void ok_Click(object sender, EventArgs e)
