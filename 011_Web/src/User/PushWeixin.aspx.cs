@@ -23,6 +23,9 @@ public class PushWeixin : UserPageBase
     protected string wxToken;
     protected string wxAppID;
     protected string wxAppSecret;
+    // the platform's addresses (appSettings weixinApi, weixinFileApi; README: stubs/PushPlatform stands in for them)
+    static readonly string weixinApi = System.Configuration.ConfigurationManager.AppSettings["weixinApi"] ?? "https://api.weixin.qq.com";
+    static readonly string weixinFileApi = System.Configuration.ConfigurationManager.AppSettings["weixinFileApi"] ?? "http://file.api.weixin.qq.com";
 
     protected HtmlForm form1;
     protected HtmlInputHidden loadtext;
@@ -263,7 +266,7 @@ public class PushWeixin : UserPageBase
         System.Net.WebClient wc = new System.Net.WebClient();
         System.Collections.Specialized.NameValueCollection post = new System.Collections.Specialized.NameValueCollection();
 
-        string result = RequestUrl(string.Format("https://api.weixin.qq.com/cgi-bin/token?grant_type=client_credential&appid={0}&secret={1}", appid, secret));
+        string result = RequestUrl(string.Format(weixinApi + "/cgi-bin/token?grant_type=client_credential&appid={0}&secret={1}", appid, secret));
         string access_token = GetJsonValue(result, "access_token");
 
         if (access_token == "")
@@ -409,7 +412,7 @@ public class PushWeixin : UserPageBase
     }
     List<string> GetOpenIDs(string access_token, string next_openid)
     {
-        string url = string.Format("https://api.weixin.qq.com/cgi-bin/user/get?access_token={0}&next_openid=", access_token);
+        string url = string.Format(weixinApi + "/cgi-bin/user/get?access_token={0}&next_openid=", access_token);
         string result = RequestUrl(url);
         int count = int.Parse(GetJsonValue(result, "count"));
         if (count > 0)
@@ -540,7 +543,7 @@ public class PushWeixin : UserPageBase
 
     private string UploadMedia(string access_token, string type, string path)
     {
-        string url = string.Format("http://file.api.weixin.qq.com/cgi-bin/media/upload?access_token={0}&type={1}", access_token, type);
+        string url = string.Format(weixinFileApi + "/cgi-bin/media/upload?access_token={0}&type={1}", access_token, type);
         return HttpUploadFile(url, path);
     }
 
@@ -590,12 +593,12 @@ public class PushWeixin : UserPageBase
 
     private string UploadNews(string access_token, string postData)
     {
-        return PostUrl(string.Format("https://api.weixin.qq.com/cgi-bin/media/uploadnews?access_token={0}", access_token), postData);
+        return PostUrl(string.Format(weixinApi + "/cgi-bin/media/uploadnews?access_token={0}", access_token), postData);
     }
 
     private string Send(string access_token, string postData)
     {
-        return PostUrl(string.Format("https://api.weixin.qq.com/cgi-bin/message/mass/send?access_token={0}", access_token), postData);
+        return PostUrl(string.Format(weixinApi + "/cgi-bin/message/mass/send?access_token={0}", access_token), postData);
     }
 
     private string CreateNewsJson(string media_id, List<string> openidList)

@@ -1,0 +1,154 @@
+-- Stored procedures of the editors' articles (User/addNews, addPicNews, manageNews, myNews, myDraft, AuditingNews,
+-- AuditingNav, manageMain, pushmark, PushWeixin, PushWeike, PushNews, pushRecord, the statistics pages), worked out
+-- from their callers in 002_DataAccess. Plain T-SQL; batches separated by GO. Tables are in site.sql.
+
+-- ModifyData.news(row, ref pkId) and ModifyData.news(row) for a new row: the article, its text in newsContent
+CREATE PROCEDURE InsertNews
+    @pkId int OUTPUT, @specialId int, @gradeId int, @gate int, @departmentId int, @listTitle varchar(1000),
+    @intactTitle varchar(500), @subheading varchar(500), @isRecommand int, @isTop int, @useListTitle int,
+    @showReviewLink int, @Author varchar(100), @AuthorMail varchar(100), @CopyFrom varchar(100), @copyFromLink varchar(100),
+    @about varchar(100), @pageType int, @autoPageCharNum int, @readPoint int, @itemType int, @content ntext,
+    @descript varchar(1000), @usersId int, @editor varchar(100), @click int, @updateTime datetime, @passed int,
+    @isReview int, @isImageNews int, @imageName varchar(100), @MenuId int, @bigClassId int, @width int, @height int,
+    @updateIp varchar(100), @useSubHeading int, @isDuplicated int, @duplicateFrom varchar(100), @duplicatedPkId int,
+    @validDays int, @AuditUserID int, @Priority int, @isStatic int, @staticUrl varchar(100), @staticTime datetime,
+    @albumId int
+AS
+INSERT INTO news (specialId, gradeId, gate, departmentId, listTitle, intactTitle, subheading, isRecommand, isTop,
+    useListTitle, showReviewLink, Author, AuthorMail, CopyFrom, copyFromLink, about, pageType, autoPageCharNum, readPoint,
+    itemType, descript, usersId, editor, click, updateTime, passed, isReview, isImageNews, imageName, MenuId, bigClassId,
+    width, height, updateIp, useSubHeading, isDuplicated, duplicateFrom, duplicatedPkId, validDays, AuditUserID, Priority,
+    isStatic, staticUrl, staticTime, albumId)
+VALUES (@specialId, @gradeId, @gate, @departmentId, @listTitle, @intactTitle, @subheading, @isRecommand, @isTop,
+    @useListTitle, @showReviewLink, @Author, @AuthorMail, @CopyFrom, @copyFromLink, @about, @pageType, @autoPageCharNum, @readPoint,
+    @itemType, @descript, @usersId, @editor, @click, @updateTime, @passed, @isReview, @isImageNews, @imageName, @MenuId, @bigClassId,
+    @width, @height, @updateIp, @useSubHeading, @isDuplicated, @duplicateFrom, @duplicatedPkId, @validDays, @AuditUserID, ISNULL(@Priority, 0),
+    @isStatic, @staticUrl, @staticTime, @albumId)
+SET @pkId = SCOPE_IDENTITY()
+INSERT INTO newsContent (newsid, content) VALUES (@pkId, @content)
+GO
+
+CREATE PROCEDURE UpDateNews
+    @pkId int, @specialId int, @gradeId int, @gate int, @departmentId int, @listTitle varchar(1000),
+    @intactTitle varchar(100), @subheading varchar(100), @isRecommand int, @isTop int, @useListTitle int,
+    @showReviewLink int, @Author varchar(100), @AuthorMail varchar(100), @CopyFrom varchar(100), @copyFromLink varchar(100),
+    @about varchar(100), @pageType int, @autoPageCharNum int, @readPoint int, @itemType int, @content ntext,
+    @descript varchar(1000), @usersId int, @editor varchar(100), @click int, @updateTime datetime, @passed int,
+    @isReview int, @isImageNews int, @imageName varchar(100), @MenuId int, @bigClassId int, @width int, @height int,
+    @updateIp varchar(100), @useSubHeading int, @isDuplicated int, @duplicateFrom varchar(100), @duplicatedPkId int,
+    @validDays int, @AuditUserID int, @Priority int, @isStatic int, @staticUrl varchar(100), @staticTime datetime,
+    @albumId int
+AS
+UPDATE news SET specialId = @specialId, gradeId = @gradeId, gate = @gate, departmentId = @departmentId, listTitle = @listTitle,
+    intactTitle = @intactTitle, subheading = @subheading, isRecommand = @isRecommand, isTop = @isTop, useListTitle = @useListTitle,
+    showReviewLink = @showReviewLink, Author = @Author, AuthorMail = @AuthorMail, CopyFrom = @CopyFrom, copyFromLink = @copyFromLink,
+    about = @about, pageType = @pageType, autoPageCharNum = @autoPageCharNum, readPoint = @readPoint, itemType = @itemType,
+    descript = @descript, usersId = @usersId, editor = @editor, click = @click, updateTime = @updateTime, passed = @passed,
+    isReview = @isReview, isImageNews = @isImageNews, imageName = @imageName, MenuId = @MenuId, bigClassId = @bigClassId,
+    width = @width, height = @height, updateIp = @updateIp, useSubHeading = @useSubHeading, isDuplicated = @isDuplicated,
+    duplicateFrom = @duplicateFrom, duplicatedPkId = @duplicatedPkId, validDays = @validDays, AuditUserID = @AuditUserID,
+    Priority = ISNULL(@Priority, 0), isStatic = @isStatic, staticUrl = @staticUrl, staticTime = @staticTime, albumId = @albumId
+WHERE pkId = @pkId
+IF EXISTS (SELECT * FROM newsContent WHERE newsid = @pkId)
+    UPDATE newsContent SET content = @content WHERE newsid = @pkId
+ELSE
+    INSERT INTO newsContent (newsid, content) VALUES (@pkId, @content)
+GO
+
+-- DeleteData.News: the article and its text
+CREATE PROCEDURE DeleteNews
+    @pkId int
+AS
+DELETE FROM newsContent WHERE newsid = @pkId
+DELETE FROM news WHERE pkId = @pkId
+GO
+
+-- GetData.GetDuplicatedBigClassInfoForNews: the columns (pkId, name) an article was copied into
+CREATE PROCEDURE GetBigClassForDuplicatedNews
+    @pkId int
+AS
+SELECT b.pkId, b.name FROM news n, bigClass b
+WHERE n.duplicatedPkId = @pkId AND n.isDuplicated = 1 AND n.bigClassId = b.pkId
+ORDER BY b.pkId
+GO
+
+-- GetData.AuditingCountByUserId (AuditingNav, manageMain): how many items wait for this user's audit, per kind, in the
+-- columns where the user (usersGroupId 1: own rights in ModuleAssign; else the group's in GroupAssign) has
+-- canAuditNews=1, as the Auditing* pages list them. @manageAll is not used (the callers pass a placeholder).
+CREATE PROCEDURE GetAuditingCount
+    @gradeId int, @gateId int, @manageAll varchar(8000), @userId int,
+    @newsCount int OUTPUT, @reviewsCount int OUTPUT, @messageBoardCount int OUTPUT, @linkCount int OUTPUT,
+    @peopleCount int OUTPUT, @boardCount int OUTPUT, @linkGangCount int OUTPUT
+AS
+DECLARE @usersGroupId int
+SELECT @usersGroupId = ISNULL(usersGroupId, 1) FROM users WHERE pkId = @userId
+SET @usersGroupId = ISNULL(@usersGroupId, 1)
+SELECT @newsCount = COUNT(*) FROM news n
+WHERE n.passed = 0 AND n.gradeId <= @gradeId AND n.gate <> @gateId AND n.bigClassId IN
+    (SELECT m.bigClassId FROM menu m, ModuleAssign a WHERE @usersGroupId = 1 AND m.pkId = a.menuId AND a.usersId = @userId AND charindex('canAuditNews=1', a.privilegeSet) > 0
+     UNION SELECT m.bigClassId FROM menu m, GroupAssign a WHERE @usersGroupId <> 1 AND m.pkId = a.menuId AND a.groupId = @usersGroupId AND charindex('canAuditNews=1', a.privilegeSet) > 0)
+SELECT @reviewsCount = COUNT(*) FROM news n
+WHERE n.pkId IN (SELECT newsId FROM review WHERE passed = 0) AND n.gradeId <= @gradeId AND n.gate <> @gateId AND n.bigClassId IN
+    (SELECT m.bigClassId FROM menu m, ModuleAssign a WHERE @usersGroupId = 1 AND m.pkId = a.menuId AND a.usersId = @userId AND charindex('canAuditNews=1', a.privilegeSet) > 0
+     UNION SELECT m.bigClassId FROM menu m, GroupAssign a WHERE @usersGroupId <> 1 AND m.pkId = a.menuId AND a.groupId = @usersGroupId AND charindex('canAuditNews=1', a.privilegeSet) > 0)
+SELECT @messageBoardCount = COUNT(*) FROM messageBoard n
+WHERE n.checked = 0 AND n.gradeId <= @gradeId AND n.gate <> @gateId AND n.bigClassId IN
+    (SELECT m.bigClassId FROM menu m, ModuleAssign a WHERE @usersGroupId = 1 AND m.pkId = a.menuId AND a.usersId = @userId AND charindex('canAuditNews=1', a.privilegeSet) > 0
+     UNION SELECT m.bigClassId FROM menu m, GroupAssign a WHERE @usersGroupId <> 1 AND m.pkId = a.menuId AND a.groupId = @usersGroupId AND charindex('canAuditNews=1', a.privilegeSet) > 0)
+SELECT @linkCount = COUNT(*) FROM link n
+WHERE n.passed = 0 AND n.bigClassId IN
+    (SELECT m.bigClassId FROM menu m, ModuleAssign a WHERE @usersGroupId = 1 AND m.pkId = a.menuId AND a.usersId = @userId AND charindex('canAuditNews=1', a.privilegeSet) > 0
+     UNION SELECT m.bigClassId FROM menu m, GroupAssign a WHERE @usersGroupId <> 1 AND m.pkId = a.menuId AND a.groupId = @usersGroupId AND charindex('canAuditNews=1', a.privilegeSet) > 0)
+SELECT @peopleCount = COUNT(*) FROM people n
+WHERE n.passed = 0 AND n.bigClassId IN
+    (SELECT m.bigClassId FROM menu m, ModuleAssign a WHERE @usersGroupId = 1 AND m.pkId = a.menuId AND a.usersId = @userId AND charindex('canAuditNews=1', a.privilegeSet) > 0
+     UNION SELECT m.bigClassId FROM menu m, GroupAssign a WHERE @usersGroupId <> 1 AND m.pkId = a.menuId AND a.groupId = @usersGroupId AND charindex('canAuditNews=1', a.privilegeSet) > 0)
+SELECT @boardCount = COUNT(*) FROM board n
+WHERE n.passed = 0 AND n.bigClassId IN
+    (SELECT m.bigClassId FROM menu m, ModuleAssign a WHERE @usersGroupId = 1 AND m.pkId = a.menuId AND a.usersId = @userId AND charindex('canAuditNews=1', a.privilegeSet) > 0
+     UNION SELECT m.bigClassId FROM menu m, GroupAssign a WHERE @usersGroupId <> 1 AND m.pkId = a.menuId AND a.groupId = @usersGroupId AND charindex('canAuditNews=1', a.privilegeSet) > 0)
+SELECT @linkGangCount = COUNT(*) FROM linkGang n
+WHERE n.passed = 0 AND n.bigClassId IN
+    (SELECT m.bigClassId FROM menu m, ModuleAssign a WHERE @usersGroupId = 1 AND m.pkId = a.menuId AND a.usersId = @userId AND charindex('canAuditNews=1', a.privilegeSet) > 0
+     UNION SELECT m.bigClassId FROM menu m, GroupAssign a WHERE @usersGroupId <> 1 AND m.pkId = a.menuId AND a.groupId = @usersGroupId AND charindex('canAuditNews=1', a.privilegeSet) > 0)
+GO
+
+-- ModifyData.pushNews (pushmark queues an article, PushWeixin/PushWeike save and record the result)
+CREATE PROCEDURE InsertPushNews
+    @pkId int, @type varchar(10), @newsid int, @auther varchar(100), @intactTitle varchar(100), @content ntext,
+    @descript varchar(1000), @imageUrl varchar(100), @Url varchar(100), @isCover int, @pushTime datetime, @state varchar(200)
+AS
+INSERT INTO pushnews (type, newsid, auther, intactTitle, content, descript, imageUrl, Url, isCover, pushTime, state)
+VALUES (@type, @newsid, @auther, @intactTitle, @content, @descript, @imageUrl, @Url, @isCover, @pushTime, @state)
+GO
+
+CREATE PROCEDURE UpDatePushNews
+    @pkId int, @type varchar(10), @newsid int, @auther varchar(100), @intactTitle varchar(100), @content ntext,
+    @descript varchar(1000), @imageUrl varchar(100), @Url varchar(100), @isCover int, @pushTime datetime, @state varchar(200)
+AS
+UPDATE pushnews SET type = @type, newsid = @newsid, auther = @auther, intactTitle = @intactTitle, content = @content,
+    descript = @descript, imageUrl = @imageUrl, Url = @Url, isCover = @isCover, pushTime = @pushTime, state = @state
+WHERE pkid = @pkId
+GO
+
+-- DeleteData.pushNews
+CREATE PROCEDURE DeletePushNews
+    @pkid int
+AS
+DELETE FROM pushnews WHERE pkid = @pkid
+GO
+
+-- GetData.pushNewsByType: the articles of one platform (weixin, weike) queued and not yet pushed, in queue order
+-- (pushmark allows five); ModifyData.pushNews binds the rows back by position, so all columns in table order
+CREATE PROCEDURE GetPushNewsByType
+    @type varchar(100)
+AS
+SELECT * FROM pushnews WHERE type = @type AND state = N'未推送' ORDER BY pkid
+GO
+
+-- GetData.pushNewsByNewsId: the queued row of one article for one platform, whatever its state
+CREATE PROCEDURE GetPushNewsByNewsId
+    @type varchar(250), @newsid int
+AS
+SELECT * FROM pushnews WHERE type = @type AND newsid = @newsid ORDER BY pkid DESC
+GO

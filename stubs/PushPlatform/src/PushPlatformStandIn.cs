@@ -1,0 +1,153 @@
+// Stand-in for the two push platforms of the editors' back end (outside servers that can't be had here):
+// the WeChat public-platform API that User/PushWeixin calls (cgi-bin/token, media/upload, media/uploadnews,
+// user/get, message/mass/send; its addresses are the site's appSettings weixinApi and weixinFileApi) and the Weike
+// platform that User/PushWeike posts to (api/sendAll.htm, api/preview.htm at the sitePara setting wkurl).
+// It listens on 127.0.0.1 at the port it is given, answers each call as the platform documents it, and keeps every
+// request it received (path, query, body) so a test can read it. Nothing is delivered anywhere.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+
+namespace PushPlatform
+{
+    public class Received
+    {
+        public string Path, Query, Body;
+    }
+
+    public class PushPlatformStandIn : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+        private readonly List<Received> received = new List<Received>();
+        private readonly string[] followers;
+        private int media;
+
+        /// <param name="port">port on 127.0.0.1</param>
+        /// <param name="followers">the openids of the WeChat account's followers</param>
+        public PushPlatformStandIn(int port, params string[] followers)
+        {
+            this.followers = followers;
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        }
+
+        /// <summary>Requests received, in arrival order.</summary>
+        public IList<Received> Received
+        {
+            get { lock (received) { return received.ToArray(); } }
+        }
+
+        public event Action<Received> OnReceived;
+
+        public void Start()
+        {
+            listener.Start();
+            Thread accept = new Thread(AcceptLoop);
+            accept.IsBackground = true;
+            accept.Start();
+        }
+
+        private void AcceptLoop()
+        {
+            try
+            {
+                while (true)
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    ThreadPool.QueueUserWorkItem(_ => Serve(context));
+                }
+            }
+            catch (HttpListenerException) { }
+            catch (ObjectDisposedException) { }
+            catch (InvalidOperationException) { }
+        }
+
+        private void Serve(HttpListenerContext context)
+        {
+            Received r = new Received();
+            r.Path = context.Request.Url.AbsolutePath;
+            r.Query = context.Request.Url.Query.TrimStart('?');
+            using (StreamReader sr = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+            {
+                r.Body = sr.ReadToEnd();
+            }
+            lock (received) { received.Add(r); }
+            if (OnReceived != null) OnReceived(r);
+
+            string answer = Answer(r);
+            byte[] bytes = Encoding.UTF8.GetBytes(answer);
+            context.Response.StatusCode = answer == null ? 404 : 200;
+            if (answer != null)
+            {
+                context.Response.ContentType = "application/json; charset=utf-8";
+                context.Response.ContentLength64 = bytes.Length;
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            }
+            context.Response.Close();
+        }
+
+        private string Answer(Received r)
+        {
+            Dictionary<string, string> q = Parse(r.Query);
+            string path = r.Path.ToLowerInvariant();
+            bool tokenOk = q.ContainsKey("access_token") && q["access_token"] == "stand-in-token";
+            switch (path)
+            {
+                case "/cgi-bin/token":
+                    if (!q.ContainsKey("appid") || q["appid"] == "" || !q.ContainsKey("secret") || q["secret"] == "")
+                        return "{\"errcode\":40013,\"errmsg\":\"invalid appid\"}";
+                    return "{\"access_token\":\"stand-in-token\",\"expires_in\":7200}";
+                case "/cgi-bin/media/upload":
+                    if (!tokenOk) return "{\"errcode\":40001,\"errmsg\":\"invalid credential\"}";
+                    if (r.Body.IndexOf("filename=", StringComparison.Ordinal) < 0) return "{\"errcode\":41005,\"errmsg\":\"media data missing\"}";
+                    return "{\"type\":\"" + (q.ContainsKey("type") ? q["type"] : "") + "\",\"media_id\":\"thumb" + Interlocked.Increment(ref media) + "\",\"created_at\":" + Now() + "}";
+                case "/cgi-bin/media/uploadnews":
+                    if (!tokenOk) return "{\"errcode\":40001,\"errmsg\":\"invalid credential\"}";
+                    if (r.Body.IndexOf("\"articles\"", StringComparison.Ordinal) < 0) return "{\"errcode\":40007,\"errmsg\":\"invalid media_id\"}";
+                    return "{\"type\":\"news\",\"media_id\":\"news" + Interlocked.Increment(ref media) + "\",\"created_at\":" + Now() + "}";
+                case "/cgi-bin/user/get":
+                    if (!tokenOk) return "{\"errcode\":40001,\"errmsg\":\"invalid credential\"}";
+                    return "{\"total\":" + followers.Length + ",\"count\":" + followers.Length + ",\"data\":{\"openid\":[\""
+                        + string.Join("\",\"", followers) + "\"]},\"next_openid\":\"\"}";
+                case "/cgi-bin/message/mass/send":
+                    if (!tokenOk) return "{\"errcode\":40001,\"errmsg\":\"invalid credential\"}";
+                    if (r.Body.IndexOf("\"mpnews\"", StringComparison.Ordinal) < 0) return "{\"errcode\":40008,\"errmsg\":\"invalid message type\"}";
+                    return "{\"errcode\":0,\"errmsg\":\"send job submission success\",\"msg_id\":" + Interlocked.Increment(ref media) + "}";
+                case "/api/sendall.htm":
+                case "/api/preview.htm":
+                    Dictionary<string, string> f = Parse(r.Body);
+                    if (!f.ContainsKey("auth") || f["auth"].Length != 42 || !f.ContainsKey("publicId") || f["publicId"] == "")
+                        return "{\"rst\":\"false\",\"code\":\"authError\",\"botId\":\"\",\"message\":\"认证失败\"}";
+                    if (path == "/api/preview.htm" && (!f.ContainsKey("wkNumber") || f["wkNumber"] == ""))
+                        return "{\"rst\":\"false\",\"code\":\"sendError\",\"botId\":\"\",\"message\":\"推送异常\"}";
+                    return "{\"rst\":\"true\",\"code\":\"success\",\"botId\":\"" + f["publicId"] + "\",\"message\":\"推送成功\"}";
+            }
+            return null;
+        }
+
+        private static long Now()
+        {
+            return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+        }
+
+        private static Dictionary<string, string> Parse(string text)
+        {
+            Dictionary<string, string> d = new Dictionary<string, string>();
+            foreach (string pair in (text ?? "").Split('&'))
+            {
+                if (pair == "") continue;
+                int eq = pair.IndexOf('=');
+                string k = System.Web.HttpUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
+                d[k] = eq < 0 ? "" : System.Web.HttpUtility.UrlDecode(pair.Substring(eq + 1));
+            }
+            return d;
+        }
+
+        public void Dispose()
+        {
+            try { listener.Stop(); listener.Close(); } catch (ObjectDisposedException) { }
+        }
+    }
+}
