@@ -126,6 +126,18 @@ namespace Tests
             return Send(page, query, "POST", Encoding.UTF8.GetBytes(body.ToString()), "application/x-www-form-urlencoded", false);
         }
 
+        /// <summary>Posts a body as it is (e.g. JSON to a script service, or a SOAP envelope).</summary>
+        public Response Post(string page, string query, string body, string contentType)
+        {
+            return Send(page, query, "POST", Encoding.UTF8.GetBytes(body), contentType, false);
+        }
+
+        /// <summary>Runs a static method of the site's own code in its application domain (e.g. a settings reload).</summary>
+        public void Call(string type, string method)
+        {
+            System.Web.Compilation.BuildManager.GetType(type, true).GetMethod(method, Type.EmptyTypes).Invoke(null, null);
+        }
+
         /// <summary>Posts form fields and files (multipart/form-data); a file is given as field name → (file name, bytes).</summary>
         public Response Post(string page, string query, Dictionary<string, string> fields, Dictionary<string, KeyValuePair<string, byte[]>> files)
         {
@@ -204,10 +216,15 @@ namespace Tests
                 this.administrator = administrator;
             }
 
-            // SimpleWorkerRequest would take a page in a folder as the folder plus path info.
-            public override string GetFilePath() { return "/" + page; }
-            public override string GetUriPath() { return GetFilePath(); }
-            public override string GetPathInfo() { return ""; }
+            // SimpleWorkerRequest would take a page in a folder as the folder plus path info; a web service's method
+            // (Service/X.asmx/Method) is the path info after the file.
+            public override string GetFilePath()
+            {
+                Match m = Regex.Match(page, @"^[^?]*?\.as[hmp]x(?=/)");
+                return "/" + (m.Success ? m.Value : page);
+            }
+            public override string GetUriPath() { return "/" + page; }
+            public override string GetPathInfo() { return GetUriPath().Substring(GetFilePath().Length); }
             public override string GetHttpVerbName() { return Verb; }
             public override byte[] GetPreloadedEntityBody() { return Body; }
             public override bool IsEntireEntityBodyIsPreloaded() { return true; }
