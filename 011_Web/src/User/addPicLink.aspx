@@ -1,0 +1,23 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Web.User.addPicLink" %>
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
+    <title>图片链接</title>
+    <script type="text/javascript">
+        function delayClose() { setTimeout(function () { if (parent.$ && parent.$.fancybox) parent.$.fancybox.close(); else window.close(); }, 1000); }
+        function delayClose1(bigClassId, menuId) { setTimeout(function () { parent.location.reload(); }, 1000); }
+    </script>
+</head>
+<body>
+    <form id="addNews" runat="server">
+        <p>名称：<asp:TextBox ID="name" runat="server" /> <asp:CheckBox ID="isTop" runat="server" Text="置顶" /></p>
+        <p>图片：<span id="pho" runat="server"></span><input type="hidden" id="pic" runat="server" />
+           宽：<asp:TextBox ID="width" runat="server" /> 高：<asp:TextBox ID="height" runat="server" /></p>
+        <p>地址：<asp:TextBox ID="url" runat="server" /></p>
+        <p>级别：<asp:DropDownList ID="grade" runat="server" /></p>
+        <asp:Button ID="add" runat="server" OnClick="add_Click" />
+        <asp:Label ID="lbTip" runat="server" />
+    </form>
+</body>
+</html>
