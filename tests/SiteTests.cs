@@ -81,13 +81,16 @@ namespace Tests
         }
     }
 
-    /// <summary>The site database (tests/App.config's connectionString), for a test's own rows and read-backs.</summary>
+    /// <summary>The site database (as tests/App.config names it), for a test's own rows and read-backs.</summary>
     public static class SiteDb
     {
+        // not read through ConfigurationManager: once a test has made an HttpContext, System.Web answers for it
+        public const string Connection = "server=127.0.0.1,14330;uid=sa;pwd=x;database=site";
+
         /// <summary>Runs SQL whose values are @p0, @p1, ... and returns the first column of the first row.</summary>
         public static object Scalar(string sql, params object[] args)
         {
-            using (var con = new System.Data.SqlClient.SqlConnection(System.Configuration.ConfigurationManager.AppSettings["connectionString"]))
+            using (var con = new System.Data.SqlClient.SqlConnection(Connection))
             {
                 con.Open();
                 var cmd = new System.Data.SqlClient.SqlCommand(sql, con);
