@@ -103,6 +103,26 @@ namespace Tests
         }
 
         [Fact]
+        public void NewsListGivesAColumnsPassedArticlesAsJson()
+        {
+            int bigClass = SiteDb.Insert("bigClass", "name, templateId, adminId, isSystemItem", "接口栏目", 1, 1, 0);
+            foreach (var a in new[] { new { Title = "接口文章一", Passed = 1 }, new { Title = "接口文章二", Passed = 1 }, new { Title = "接口未审", Passed = 0 } })
+            {
+                int id = SiteDb.Insert("news", "specialId, gradeId, gate, departmentId, listTitle, intactTitle, useListTitle, isTop, "
+                    + "updateTime, passed, bigClassId, usersId, isStatic", 0, 1, 0, 0, "", a.Title, 0, 0, DateTime.Now, a.Passed, bigClass, 1, 0);
+                SiteDb.Scalar("INSERT INTO newsContent (newsid, content) VALUES (@p0, @p1)", id, "正文");
+            }
+            site.NewBrowser();
+            string json = site.Get("API/newsList.ashx", "bcid=" + bigClass + "&begin=1&count=10&type=1", false).Body;
+            Assert.Contains("\"appmsg_list\":[", json);
+            Assert.Contains("接口文章一", json);
+            Assert.Contains("接口文章二", json);
+            Assert.DoesNotContain("接口未审", json);
+            Assert.Contains("/newsInfo.aspx?pkId=", json);
+            Assert.Contains("\"ret\":1", site.Get("API/newsList.ashx", "bcid=" + bigClass + "&begin=0&count=10&type=1", false).Body);
+        }
+
+        [Fact]
         public void SiteDataRefusesACallWithoutTheLicencesKey()
         {
             Response r = site.Get("API/siteDataEX.ashx", "ak=0123456789abcdef&code=x", false);

@@ -25,10 +25,10 @@ CREATE PROCEDURE GetNewsByBigClassIdAndpassed
     @gradeId int, @gateId int, @bigClassId int, @currentPage int, @pageSize int, @passed int
 AS
 SELECT * FROM (
-    SELECT n.*, d.name AS Department, b.name AS BigClassName,
+    SELECT n.*, d.name AS Department, b.name AS BigClassName, u.userName AS UserName,
         ROW_NUMBER() OVER (ORDER BY n.isTop DESC, n.updateTime DESC, n.pkId DESC) AS rowNo
     FROM news n LEFT JOIN department d ON n.departmentId = d.pkId
-        LEFT JOIN bigClass b ON n.bigClassId = b.pkId
+        LEFT JOIN bigClass b ON n.bigClassId = b.pkId LEFT JOIN users u ON n.usersId = u.pkId
     WHERE n.bigClassId = @bigClassId AND n.passed = @passed AND n.gradeId <= @gradeId AND n.gate <> @gateId
 ) x
 WHERE rowNo > (@currentPage - 1) * @pageSize AND rowNo <= @currentPage * @pageSize
