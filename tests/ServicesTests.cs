@@ -122,6 +122,58 @@ namespace Tests
             Assert.Contains("\"ret\":1", site.Get("API/newsList.ashx", "bcid=" + bigClass + "&begin=0&count=10&type=1", false).Body);
         }
 
+        // The site's SSO settings (sitePara group SSO, as ManageSSOProperty saves them), reloaded as it does.
+        void SingleSignOn(bool on)
+        {
+            var settings = new Dictionary<string, string>
+            {
+                { "control", on ? "1" : "0" }, { "ssotype", "1" }, { "serviceUrl", "http://127.0.0.1:15110/" }, { "serverId", "7" }, { "serverKey", "sso-key" }
+            };
+            foreach (var p in settings)
+            {
+                if (SiteDb.Scalar("SELECT pkId FROM sitePara WHERE ptype = 'SSO' AND pcode = @p0", p.Key) == null)
+                    SiteDb.Insert("sitePara", "ptype, pcode, pvalue", "SSO", p.Key, p.Value);
+                SiteDb.Scalar("UPDATE sitePara SET pvalue = @p1 WHERE ptype = 'SSO' AND pcode = @p0", p.Key, p.Value);
+            }
+            site.Call("Common.Config", "configSSO");
+        }
+
+        [Fact]
+        public void SingleSignOnThroughThePassportCopiesTheAccountIntoUsers()
+        {
+            string name = "sso" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (new PassPortServer.PassPortStandIn(15110, 7, "sso-key", "http://127.0.0.1/PassPortLogin/Login.aspx", name, "pw", "统一用户"))
+            {
+                SingleSignOn(true);
+                try
+                {
+                    // an editor's page sends a visitor who is not signed in to the passport ...
+                    site.NewBrowser();
+                    Response r = site.Get("User/manageInfos.aspx", "", false);
+                    Assert.StartsWith("http://127.0.0.1:15110/login?server=7&", r.Location);
+                    // ... which signs the account in and sends the browser back with a ticket
+                    var passport = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(r.Location);
+                    passport.AllowAutoRedirect = false;
+                    string back;
+                    using (var answer = passport.GetResponse()) back = answer.Headers["Location"];
+                    Assert.StartsWith("http://127.0.0.1/PassPortLogin/Login.aspx?ticket=", back);
+
+                    r = site.Get("PassPortLogin/Login.aspx", back.Substring(back.IndexOf('?') + 1), false);
+                    Assert.Equal(302, r.Status);
+                    Assert.Equal("统一用户", SiteDb.Scalar("SELECT fullName FROM users WHERE userName = @p0", name));
+                    Assert.Equal(name, site.Session("userName"));
+
+                    // a ticket the passport did not give
+                    site.NewBrowser();
+                    Assert.Contains("passport用户不存在", site.Get("PassPortLogin/Login.aspx", "ticket=forged", false).Body);
+                }
+                finally
+                {
+                    SingleSignOn(false);
+                }
+            }
+        }
+
         [Fact]
         public void SiteDataRefusesACallWithoutTheLicencesKey()
         {
