@@ -15,6 +15,16 @@ namespace Tests
 
         public ServicesTests(Site s) { site = s.Host; }
 
+        static string SiteRoot
+        {
+            get
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "caldero.sln"))) dir = System.IO.Path.GetDirectoryName(dir);
+                return System.IO.Path.Combine(dir, "011_Web", "src");
+            }
+        }
+
         // A CommonService method called as an outside program does (HTTP POST from this machine); its XML answer's text.
         string Common(string method, params string[] fields)
         {
@@ -55,11 +65,31 @@ namespace Tests
             Assert.Equal("来稿" + code + "," + bigClass, Common("GetServiceClassList", "serviceCode", "article", "ticket", ticket));
 
             string body = Convert.ToBase64String(Encoding.UTF8.GetBytes("<p>来自办公系统</p>"));
-            string id = Common("PostArticle", "serviceCode", "article", "ticket", ticket, "title", "办公系统来稿", "body", body,
-                "annex", "", "username", code, "id", "0", "datetime", "2026-12-01 10:00:00", "classId", bigClass.ToString());
+            string id;
+            // its attachment is fetched from the address the program gives (served here from this machine)
+            using (var annex = new System.Net.HttpListener())
+            {
+                annex.Prefixes.Add("http://127.0.0.1:15111/");
+                annex.Start();
+                annex.BeginGetContext(a =>
+                {
+                    var c = annex.EndGetContext(a);
+                    byte[] doc = Encoding.ASCII.GetBytes("attachment");
+                    c.Response.OutputStream.Write(doc, 0, doc.Length);
+                    c.Response.Close();
+                }, null);
+                id = Common("PostArticle", "serviceCode", "article", "ticket", ticket, "title", "办公系统来稿", "body", body,
+                    "annex", "http://127.0.0.1:15111/f.doc,通知.doc", "username", code, "id", "0", "datetime", "2026-12-01 10:00:00",
+                    "classId", bigClass.ToString());
+            }
             Assert.True(int.Parse(id) > 0, id);
             Assert.Equal("办公系统来稿", SiteDb.Scalar("SELECT intactTitle FROM news WHERE pkId = @p0 AND bigClassId = @p1", int.Parse(id), bigClass));
-            Assert.Equal("<p>来自办公系统</p>", SiteDb.Scalar("SELECT content FROM newsContent WHERE newsid = @p0", int.Parse(id)));
+            string content = (string)SiteDb.Scalar("SELECT content FROM newsContent WHERE newsid = @p0", int.Parse(id));
+            Match link = Regex.Match(content, "^<p>来自办公系统</p><br><div align=\"right\"><img src=\"/images/resfile/file/doc.gif\" ><a href=\"[^\"]*/images/uploadfiles/([0-9]+\\.doc)\" target=\"_blank\">通知.doc</a></div>$");
+            Assert.True(link.Success, content);
+            string saved = System.IO.Path.Combine(SiteRoot, "images", "uploadfiles", link.Groups[1].Value);
+            Assert.Equal("attachment", System.IO.File.ReadAllText(saved));
+            System.IO.File.Delete(saved);
 
             // a column the registration was not given, an unknown user, and a ticket the service did not give
             Assert.Equal("-2", Common("PostArticle", "serviceCode", "article", "ticket", ticket, "title", "t", "body", body,
