@@ -54,7 +54,7 @@ namespace Tests
         readonly List<IUpgrade> plan = new List<IUpgrade>();
         static readonly string Central = Environment.GetEnvironmentVariable("CALDERO_CENTRAL") ?? "server=127.0.0.1,14330;uid=sa;pwd=x;database=central";
         // The hosted sub-site's own database (a site database, .ci/services).
-        const string SubSite = "server=127.0.0.1,14330;uid=sa;pwd=x;database=patchunit";
+        const string SubSiteDb = "server=127.0.0.1,14330;uid=sa;pwd=x;database=patchunit";
 
         public PatchTests()
         {
@@ -173,18 +173,18 @@ namespace Tests
             Assert.Equal(new object[] { "升级成功！", "升级成功！" }, new[] { initState.Rows[0]["升级结果说明"], initState.Rows[1]["升级结果说明"] });
         }
 
-        [Fact]
-        public void SubSiteFilesAreCopiedAndItsDatabaseVersionBecomesTheTarget()
+        // A node with one sub-site at v7.0.0.16818 (a WebInfo row of this node in the central database, its folder, its
+        // own database) and the patch's unit package: a file, the file list of v7.1.0.17001, that version's database
+        // upgrader and its database change. Returns the sub-site's folder.
+        string SubSite(string change)
         {
-            // The sub-site: a WebInfo row of this node in the central database, its folder, and its own database.
             string node = "patch-" + Guid.NewGuid().ToString("N"), site = Path.Combine(root, "unit1");
             object server = Sql(Central, "INSERT INTO ServerList (serverName, remark, onUsing) VALUES (@p0, @p0, 1); SELECT @@IDENTITY", node);
             object service = Sql(Central, "INSERT INTO ServiceList (serviceName, ip, webPath, webPort, onUsing, serverId) VALUES (@p0, '127.0.0.1', @p1, 80, 1, @p2); SELECT @@IDENTITY", node, root, server);
             object db = Sql(Central, "INSERT INTO DBService (serviceName, ip, dbUser, dbPwd, dbPort, onUsing) VALUES (@p0, '127.0.0.1,14330', 'sa', 'x', 1433, 1); SELECT @@IDENTITY", node);
             Sql(Central, "INSERT INTO WebInfo (schoolName, serialNO, domainName, destinationPath, webState, dbAdmin, dbAdminPwd, dbName, webId, dbId) VALUES (@p0, 'S1', 'unit1.example', @p1, 0, 'sa', 'x', 'patchunit', @p2, @p3)", node, site, service, db);
-            Sql(SubSite, "DELETE FROM unitInfo; INSERT INTO unitInfo (siteName, versionId) VALUES ('unit1', 'v7.0.0.16818')");
-            Write(Path.Combine(site, "WebApp", "web.config"), "<configuration><appSettings><add key=\"connectionString\" value=\"" + SubSite + "\" /></appSettings></configuration>");
-            // The unit package: its files, the file list of v7.1.0.17001, and that version's database upgrader and change.
+            Sql(SubSiteDb, "DELETE FROM unitInfo; INSERT INTO unitInfo (siteName, versionId) VALUES ('unit1', 'v7.0.0.16818')");
+            Write(Path.Combine(site, "WebApp", "web.config"), "<configuration><appSettings><add key=\"connectionString\" value=\"" + SubSiteDb + "\" /></appSettings></configuration>");
             PatchConfig(0, 1, 1);
             Node(node);
             Write(Path.Combine(patch, "unit", "filesData", "js", "site.js"), "js");
@@ -193,14 +193,34 @@ namespace Tests
             string data = Path.Combine(patch, "unit", "upgradeData", "v7.1.0.17001");
             Directory.CreateDirectory(data);
             File.Copy(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/WindowsTools/upgradeData/bin/Debug/upgradeDataCreate.exe")), Path.Combine(data, "create"));
-            File.WriteAllText(Path.Combine(data, "siteBasicProperty.sql"), "INSERT INTO siteBasicProperty (keyword) VALUES ('v7.1.0.17001')\nGO\n");
+            File.WriteAllText(Path.Combine(data, "change.sql"), change + "\nGO\n");
+            return site;
+        }
+
+        [Fact]
+        public void SubSiteFilesAreCopiedAndItsDatabaseVersionBecomesTheTarget()
+        {
+            string site = SubSite("INSERT INTO siteBasicProperty (keyword) VALUES ('v7.1.0.17001')");
 
             Run(Plan(ServerType.calderoClient));
 
             Assert.Equal("升级成功！", unitState.Rows[0]["升级结果说明"]);
             Assert.Equal("js", File.ReadAllText(Path.Combine(site, "WebApp", "js", "site.js")));
-            Assert.Equal(1, Convert.ToInt32(Sql(SubSite, "SELECT COUNT(*) FROM siteBasicProperty WHERE keyword = 'v7.1.0.17001'")));
-            Assert.Equal("v7.1.0.17001", Sql(SubSite, "SELECT versionId FROM unitInfo"));
+            Assert.Equal(1, Convert.ToInt32(Sql(SubSiteDb, "SELECT COUNT(*) FROM siteBasicProperty WHERE keyword = 'v7.1.0.17001'")));
+            Assert.Equal("v7.1.0.17001", Sql(SubSiteDb, "SELECT versionId FROM unitInfo"));
+        }
+
+        [Fact]
+        public void FailedDatabaseChangeStopsTheSubSiteBeforeItsVersion()
+        {
+            string site = SubSite("UPDATE noSuchTable SET x = 1");
+
+            Run(Plan(ServerType.calderoClient));
+
+            Assert.Equal("数据库升级失败！", unitState.Rows[0]["升级结果说明"]);
+            Assert.Equal(false, unitState.Rows[0]["升级结果"]);
+            Assert.Equal("v7.0.0.16818", Sql(SubSiteDb, "SELECT versionId FROM unitInfo"));
+            Assert.Contains("<升级结果>" + (int)PatchResult.databasePatchFail + "</升级结果>", File.ReadAllText(Path.Combine(site, "WebApp", "UpgradeConfig.xml")));
         }
 
         [Fact]
