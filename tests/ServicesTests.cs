@@ -193,9 +193,15 @@ namespace Tests
                     Assert.Equal("统一用户", SiteDb.Scalar("SELECT fullName FROM users WHERE userName = @p0", name));
                     Assert.Equal(name, site.Session("userName"));
 
-                    // a ticket the passport did not give
+                    // signing out goes through the passport, which forgets the ticket: it no longer signs anyone in
+                    string ticket = back.Substring(back.IndexOf("ticket=") + 7).Split('&')[0];
+                    r = site.Get("User/quit.aspx", "", false);
+                    Assert.StartsWith("http://127.0.0.1:15110/logout?server=7&ticket=" + ticket + "&", r.Location);
+                    var logout = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(r.Location);
+                    logout.AllowAutoRedirect = false;
+                    logout.GetResponse().Close();
                     site.NewBrowser();
-                    Assert.Contains("passport用户不存在", site.Get("PassPortLogin/Login.aspx", "ticket=forged", false).Body);
+                    Assert.Contains("passport用户不存在", site.Get("PassPortLogin/Login.aspx", "ticket=" + ticket, false).Body);
                 }
                 finally
                 {
