@@ -21,7 +21,7 @@ GO
 SET IDENTITY_INSERT templateType ON
 INSERT INTO templateType (pkId, type) VALUES (1, '文字信息')
 INSERT INTO templateType (pkId, type) VALUES (2, '图片信息')
-INSERT INTO templateType (pkId, type) VALUES (3, '网址')
+INSERT INTO templateType (pkId, type) VALUES (3, '链接')
 INSERT INTO templateType (pkId, type) VALUES (4, '互动')
 INSERT INTO templateType (pkId, type) VALUES (5, '功能')
 SET IDENTITY_INSERT templateType OFF
