@@ -1037,9 +1037,9 @@ CREATE TABLE siteDataex (
 )
 GO
 
+-- verification codes sent by SMS (SmSSend.aspx); ModifyData.SMSRecord binds it by position, Sid first
 CREATE TABLE SMSRecord (
-    pkId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    Sid int NULL,
+    Sid int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     SPhone varchar(50) NULL,
     SCode varchar(50) NULL,
     STime datetime NULL
