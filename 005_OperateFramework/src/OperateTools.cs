@@ -15,7 +15,7 @@ namespace OperateFramework
             Console.WriteLine("{0}", sourcePath);
             Console.WriteLine("{0}", operateCmd);
             System.Diagnostics.ProcessStartInfo Info = new System.Diagnostics.ProcessStartInfo();
-            Info.FileName = operateCmd;
+            Info.FileName = operateCmd.Trim('"');
             Info.Arguments = refering;
             Info.WorkingDirectory = sourcePath;
             System.Diagnostics.Process Proc;

@@ -93,7 +93,7 @@ namespace OperateFramework
             }
             else
             {
-                args[0] = destinationPath + @"\DataBase";
+                args[0] = destinationPath + @"\database";
             }
             args[1] = sourcePath + @"\" + zipFileName;
             args[2] = backupType.ToString();
@@ -320,7 +320,7 @@ namespace OperateFramework
             conn = new SqlConnection(connStr);
             xmlPath = destinationPath + @"\webAPP\images\database\";
             backupData = new DataSet();
-            backupData.ReadXml(destinationPath + @"\WebApp\Admin\Backup\resumeTable.xml");
+            backupData.ReadXml(destinationPath + @"\webAPP\Admin\Backup\resumeTable.xml");
             conn.Open();
 
             // k counts down while the array fills, so reload runs in reverse list order. For

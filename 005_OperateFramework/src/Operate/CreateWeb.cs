@@ -111,12 +111,12 @@ namespace OperateFramework.Operate
         /// <param name="destinationPath">拷贝至目录</param>
         private void accredit(string sourcePath, string destinationPath)
         {
-            OperateTools.operateCmd(sourcePath, "\"" + sourcePath + "\\cacls.exe\"", "\"" + destinationPath + "\\Webapp\\Backup\\*.*\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
-            OperateTools.operateCmd(sourcePath, "\"" + sourcePath + "\\cacls.exe\"", "\"" + destinationPath + "\\Webapp\\Images\\*.*\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
-            OperateTools.operateCmd(sourcePath, "\"" + sourcePath + "\\cacls.exe\"", "\"" + destinationPath + "\\Webapp\\Web.config\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
-            OperateTools.operateCmd(sourcePath, "\"" + sourcePath + "\\cacls.exe\"", "\"" + destinationPath + "\\Webapp\\FPFLogin\\SSOConfig.xml\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
-            OperateTools.operateCmd(sourcePath, "\"" + sourcePath + "\\cacls.exe\"", "\"" + destinationPath + "\\Webapp\\Admin\\Backup\\resumeTable.xml\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
-            OperateTools.operateCmd(sourcePath, "\"" + sourcePath + "\\cacls.exe\"", "\"" + destinationPath + "\\Webapp\\Config\\*.*\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
+            OperateTools.operateCmd(sourcePath, "\"" + sourcePath + "\\cacls.exe\"", "\"" + destinationPath + "\\webAPP\\Backup\\*.*\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
+            OperateTools.operateCmd(sourcePath, "\"" + sourcePath + "\\cacls.exe\"", "\"" + destinationPath + "\\webAPP\\images\\*.*\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
+            OperateTools.operateCmd(sourcePath, "\"" + sourcePath + "\\cacls.exe\"", "\"" + destinationPath + "\\webAPP\\web.config\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
+            OperateTools.operateCmd(sourcePath, "\"" + sourcePath + "\\cacls.exe\"", "\"" + destinationPath + "\\webAPP\\FPFLogin\\SSOConfig.xml\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
+            OperateTools.operateCmd(sourcePath, "\"" + sourcePath + "\\cacls.exe\"", "\"" + destinationPath + "\\webAPP\\Admin\\Backup\\resumeTable.xml\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
+            OperateTools.operateCmd(sourcePath, "\"" + sourcePath + "\\cacls.exe\"", "\"" + destinationPath + "\\webAPP\\Config\\*.*\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
         }
 
         /// <summary>
@@ -247,8 +247,8 @@ namespace OperateFramework.Operate
 
             try
             {
-                usedImageSpace = GetFilesSize(destinationPath + "\\WebApp\\Images", 0);
-                usedBackupSpace = GetFilesSize(destinationPath + "\\WebApp\\Backup", 0);
+                usedImageSpace = GetFilesSize(destinationPath + "\\webAPP\\images", 0);
+                usedBackupSpace = GetFilesSize(destinationPath + "\\webAPP\\Backup", 0);
             }
             catch
             {

@@ -24,8 +24,8 @@ namespace OperateFramework.Operate
 					OperateChain.iisManager.DelIIS(operateRefering.schoolName);//删除老的虚拟目录
 				}
 				
-				OperateChain.iisManager.SetIIS(operateRefering.destinationPath+"\\webApp",operateRefering.schoolName,operateRefering.domainName,operateRefering.port,operateRefering.ip);//建立新的IIS虚拟目录
-                setWebconfig(operateRefering.sourcePath,operateRefering.destinationPath+"\\webApp",operateRefering.schoolName,operateRefering.serialno);//设置Web.Config的单位名称
+				OperateChain.iisManager.SetIIS(operateRefering.destinationPath+"\\webAPP",operateRefering.schoolName,operateRefering.domainName,operateRefering.port,operateRefering.ip);//建立新的IIS虚拟目录
+                setWebconfig(operateRefering.sourcePath,operateRefering.destinationPath+"\\webAPP",operateRefering.schoolName,operateRefering.serialno);//设置Web.Config的单位名称
 				try
 				{
 					SaveAspProperty(operateRefering.destinationPath,operateRefering.aspUrl,operateRefering.siteSpace,operateRefering.dbName,operateRefering.dbIP,operateRefering.dbUser,operateRefering.dbPwd,operateRefering.schoolName,operateRefering.serialno);
@@ -73,8 +73,8 @@ namespace OperateFramework.Operate
 
 			try
 			{
-				usedImageSpace=GetFilesSize(destinationPath+"\\WebApp\\Images",0);//计算空间大小
-				usedBackupSpace=GetFilesSize(destinationPath+"\\WebApp\\Backup",0);//计算空间大小
+				usedImageSpace=GetFilesSize(destinationPath+"\\webAPP\\images",0);//计算空间大小
+				usedBackupSpace=GetFilesSize(destinationPath+"\\webAPP\\Backup",0);//计算空间大小
 			}
 			catch
 			{}

@@ -16,7 +16,7 @@ namespace OperateFramework.Operate
                 operateDA.settingOperateState(operateRefering.operateID, 1, "正在执行...");
                 operateDA.CreateOperateRefering(operateRefering);                
                 OperateChain.iisManager.DelIIS(operateRefering.schoolName);                
-                OperateChain.iisManager.SetIIS(operateRefering.destinationPath + "\\webApp", operateRefering.schoolName, operateRefering.domainName, operateRefering.port, operateRefering.ip);
+                OperateChain.iisManager.SetIIS(operateRefering.destinationPath + "\\webAPP", operateRefering.schoolName, operateRefering.domainName, operateRefering.port, operateRefering.ip);
                 OperateChain.iisManager.SetAspNet(operateRefering.sourcePath, "v2.0.50727", operateRefering.schoolName, operateRefering.domainName, operateRefering.port);
                 operateDA.settingOperateState(operateRefering.operateID, 2, "成功完成！");
             }

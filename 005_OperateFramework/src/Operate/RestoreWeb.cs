@@ -23,7 +23,7 @@ namespace OperateFramework.Operate
 				}
 				else
 				{
-					compress.delDires(operateRefering.destinationPath+"\\webAPP\\images\\DataBase");
+					compress.delDires(operateRefering.destinationPath+"\\webAPP\\images\\database");
 				}
 				//2.解压文件
 				operateDA.settingOperateInternalState(operateRefering.operateID,2,"正在解压文件...");
@@ -34,7 +34,7 @@ namespace OperateFramework.Operate
 
 				compress.uncomprocess(fileName,operateRefering.sourcePath,operateRefering.destinationPath);
 				//赋权限
-				accredit(operateRefering.sourcePath+"\\..\\..\\..\\webData\\webAppData",operateRefering.destinationPath);
+				accredit(operateRefering.sourcePath+"\\..\\..\\..\\WebData\\WebAppData",operateRefering.destinationPath);
 				//3.恢复数据库
 				operateDA.settingOperateInternalState(operateRefering.operateID,3,"正在恢复数据...");
 				compress.resumeTable(operateRefering.sourcePath,operateRefering.destinationPath,operateRefering.name,operateRefering.dbName,operateRefering.dbUser,operateRefering.dbPwd,operateRefering.dbIP);
@@ -64,11 +64,11 @@ namespace OperateFramework.Operate
 		/// </summary>
 		private void accredit(string sourcePath,string destinationPath)
 		{
-            OperateTools.operateCmd(sourcePath,"\""+sourcePath+"\\cacls.exe\"","\""+destinationPath+"\\Webapp\\Backup\\*.*\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
-            OperateTools.operateCmd(sourcePath,"\""+sourcePath+"\\cacls.exe\"","\""+destinationPath+"\\Webapp\\Images\\*.*\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
-            OperateTools.operateCmd(sourcePath,"\""+sourcePath+"\\cacls.exe\"","\""+destinationPath+"\\Webapp\\Web.config\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
-            OperateTools.operateCmd(sourcePath,"\""+sourcePath+"\\cacls.exe\"","\""+destinationPath+"\\Webapp\\FPFLogin\\SSOConfig.xml\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
-            OperateTools.operateCmd(sourcePath,"\""+sourcePath+"\\cacls.exe\"","\""+destinationPath+"\\Webapp\\Admin\\Backup\\resumeTable.xml\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
+            OperateTools.operateCmd(sourcePath,"\""+sourcePath+"\\cacls.exe\"","\""+destinationPath+"\\webAPP\\Backup\\*.*\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
+            OperateTools.operateCmd(sourcePath,"\""+sourcePath+"\\cacls.exe\"","\""+destinationPath+"\\webAPP\\images\\*.*\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
+            OperateTools.operateCmd(sourcePath,"\""+sourcePath+"\\cacls.exe\"","\""+destinationPath+"\\webAPP\\web.config\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
+            OperateTools.operateCmd(sourcePath,"\""+sourcePath+"\\cacls.exe\"","\""+destinationPath+"\\webAPP\\FPFLogin\\SSOConfig.xml\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
+            OperateTools.operateCmd(sourcePath,"\""+sourcePath+"\\cacls.exe\"","\""+destinationPath+"\\webAPP\\Admin\\Backup\\resumeTable.xml\" /T /E /G \"NT AUTHORITY\\NETWORK SERVICE\":F");
 		}
 	}
 }
