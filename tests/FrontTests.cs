@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.IO;
+using System.Text;
+using System.Web;
+using System.Web.Hosting;
+using Xunit;
+
+namespace Tests
+{
+    // The front pages as a visitor reaches them: index.aspx with its modules, moreInfo.aspx, newsInfo.aspx, search,
+    // the calendar service, RSS and downloads. index/moreInfo/newsInfo are behind the licence gate: each test that
+    // needs them sets Application["SNstate"] to "Bingle" in its own call and puts it back in finally.
+    [Collection("Site")]
+    public class FrontTests
+    {
+        const string Db = "server=127.0.0.1,14330;uid=sa;pwd=x;database=site";
+        readonly SiteHost site;
+
+        public FrontTests(Site s) { site = s.Host; }
+
+        static object Scalar(string sql, params object[] args)
+        {
+            using (var con = new SqlConnection(Db))
+            {
+                con.Open();
+                var cmd = new SqlCommand(sql, con);
+                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        static int Insert(string table, string columns, params object[] args)
+        {
+            var names = new List<string>();
+            for (int i = 0; i < args.Length; i++) names.Add("@p" + i);
+            Scalar("INSERT INTO " + table + " (" + columns + ") VALUES (" + string.Join(", ", names) + ")", args);
+            return Convert.ToInt32(Scalar("SELECT MAX(pkId) FROM " + table));
+        }
+
+        /// <summary>A column (bigClass) of the given module code, shown in slot 1 of a channel page's layout, and the
+        /// more-page/article layout templates; returns the channel menu, the column's menu and the column.</summary>
+        class Column
+        {
+            public int Channel, Menu, BigClass, MoreTemplate, NewsTemplate;
+        }
+
+        static Column MakeColumn(string name, string code)
+        {
+            var c = new Column();
+            int admin = Insert("users", "userName, fullName, password, gradeId", name + "-admin", name, "x", 1);
+            int type = Insert("templateType", "type", "文章");
+            int template = Insert("template", "name, code, typeId", name, code, type);
+            c.BigClass = Insert("bigClass", "name, templateId, adminId, updateTime, cssName, morePageSize",
+                name, template, admin, DateTime.Now, "", 2);
+            int index = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+                name + "-index", "<div id=\"main\"><button id=\"QXNSY2005\" class=\"DRATAVEL2005\">slot</button></div>", 1,
+                "300?itemid=1@width=500", 0, 0, admin, "");
+            c.MoreTemplate = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+                name + "-more", "<div id=\"more\"><button class=\"DRATAVEL2005\">list</button></div>", 1,
+                "201?isArtDesign=0@width=500@artDesignTemplateId=0", 0, 1, admin, "");
+            c.NewsTemplate = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+                name + "-news", "<h1><button class=\"DRATAVEL2005\">title</button></h1><p><button class=\"DRATAVEL2005\">clicks</button></p>"
+                + "<div><button class=\"DRATAVEL2005\">text</button></div>", 3, "102?width=500,110?width=100,201?width=500", 0, 0, admin, "");
+            c.Channel = Insert("menu", "parentId, name, ordering, bigClassId, modeId, gradeId, gate, layoutTemplateId, itemId",
+                0, name + "-channel", 0, 0, 2, 1, 0, index, "0");
+            c.Menu = Insert("menu", "parentId, name, ordering, bigClassId, modeId, gradeId, gate, recorderNum, itemId, layoutTemplateId, "
+                + "newsTemplateId, artDesignTemplateId, userIntercept, interceptNums, columnNum, displayRoot",
+                c.Channel, name, 0, c.BigClass, 1, 1, 0, 10, "1", c.MoreTemplate, c.NewsTemplate, 0, 0, 0, 1, 0);
+            return c;
+        }
+
+        static int Article(Column c, string title, string text, DateTime time, int passed)
+        {
+            int id = Insert("news", "specialId, gradeId, gate, departmentId, listTitle, intactTitle, subheading, isRecommand, isTop, "
+                + "useListTitle, Author, AuthorMail, CopyFrom, copyFromLink, about, pageType, itemType, click, updateTime, passed, "
+                + "MenuId, bigClassId, useSubHeading, isStatic",
+                0, 1, 0, 0, "", title, "", 0, 0, 0, "editor", "", "", "", "", 0, c.NewsTemplate, 0, time, passed, c.Menu, c.BigClass, 0, 0);
+            Scalar("INSERT INTO newsContent (newsid, content) VALUES (@p0, @p1)", id, text);
+            return id;
+        }
+
+        T Licensed<T>(Func<T> call)
+        {
+            site.Get("Error.aspx", "", false);
+            string state = site.GetApplication("SNstate");
+            site.SetApplication("SNstate", "Bingle");
+            try { return call(); }
+            finally { site.SetApplication("SNstate", state); }
+        }
+
+        [Fact]
+        public void FrontPageShowsAColumnsPassedArticlesNewestFirstThroughItsModule()
+        {
+            Column c = MakeColumn("front-index-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
+            Article(c, "older-article-fi", "a", DateTime.Now.AddDays(-2), 1);
+            Article(c, "newer-article-fi", "b", DateTime.Now.AddDays(-1), 1);
+            Article(c, "unpassed-article-fi", "c", DateTime.Now, 0);
+
+            Response r = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
+
+            Assert.Equal(200, r.Status);
+            Assert.Contains("<div id=\"main\">", r.Body);
+            int newer = r.Body.IndexOf("newer-article-fi"), older = r.Body.IndexOf("older-article-fi");
+            Assert.True(newer > 0 && older > newer, r.Body);
+            Assert.DoesNotContain("unpassed-article-fi", r.Body);
+            Assert.Contains("newsInfo.aspx?pkId=", r.Body);
+        }
+
+        [Fact]
+        public void MorePagePagesThroughAColumn()
+        {
+            Column c = MakeColumn("front-more-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
+            Article(c, "first-article-mp", "a", DateTime.Now.AddDays(-3), 1);
+            Article(c, "second-article-mp", "b", DateTime.Now.AddDays(-2), 1);
+            Article(c, "third-article-mp", "c", DateTime.Now.AddDays(-1), 1);
+
+            Response page1 = Licensed(() => site.Get("moreInfo.aspx", "menuId=" + c.Menu, false));
+            Response page2 = Licensed(() => site.Get("moreInfo.aspx", "menuId=" + c.Menu + "&currentPageIndex=2", false));
+
+            Assert.Equal(200, page1.Status);
+            Assert.Contains("third-article-mp", page1.Body);
+            Assert.Contains("second-article-mp", page1.Body);
+            Assert.DoesNotContain("first-article-mp", page1.Body);
+            Assert.Contains("共<span class=\"nsy-num\" >3</span>条记录", page1.Body);
+            Assert.Contains("first-article-mp", page2.Body);
+            Assert.DoesNotContain("third-article-mp", page2.Body);
+        }
+
+        [Fact]
+        public void ArticlePageShowsTitleAndTextAndCountsTheVisit()
+        {
+            Column c = MakeColumn("front-news-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
+            int id = Article(c, "article-page-title", "<p>article page text</p>", DateTime.Now, 1);
+
+            Response r = Licensed(() => site.Get("newsInfo.aspx", "pkId=" + id, false));
+
+            Assert.Equal(200, r.Status);
+            Assert.Contains("article-page-title", r.Body);
+            Assert.Contains("<p>article page text</p>", r.Body);
+            Assert.Contains("访问次数：1", r.Body);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT click FROM news WHERE pkId = @p0", id)));
+        }
+
+        [Fact]
+        public void ArticlePageRefusesAnUnknownOrUnpassedArticle()
+        {
+            Column c = MakeColumn("front-refuse-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
+            int unpassed = Article(c, "unpassed-title", "x", DateTime.Now, 0);
+
+            foreach (string query in new[] { "pkId=999999", "pkId=" + unpassed })
+            {
+                Response r = Licensed(() => site.Get("newsInfo.aspx", query, false));
+                Assert.Equal(302, r.Status);
+                Assert.EndsWith("/Error.aspx?type=404", r.Location);
+            }
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT click FROM news WHERE pkId = @p0", unpassed)));
+        }
+
+        [Fact]
+        public void KeywordSearchFindsOneArticleAndMissesAnother()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            Column news = MakeColumn("front-searched-" + tag, "news");
+            Column search = MakeColumn("front-search-" + tag, "search");
+            Article(news, "kw" + tag + " found article", "a", DateTime.Now.AddDays(-1), 1);
+            Article(news, "other missed article " + tag, "b", DateTime.Now, 1);
+
+            Response r = Licensed(() => site.Get("moreInfo.aspx", "layoutTemplateId=" + search.MoreTemplate + "&bigClassPkId="
+                + search.BigClass + "&searchtype=1&newstype=" + news.BigClass + "&search=kw" + tag, false));
+
+            Assert.Equal(200, r.Status);
+            Assert.Contains("kw" + tag + " found article", r.Body);
+            Assert.DoesNotContain("other missed article " + tag, r.Body);
+            Assert.Contains("共<span class=\"nsy-num\" >1</span>条记录", r.Body);
+        }
+
+        [Fact]
+        public void CalendarServiceCountsArticlesPerDay()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            Column news = MakeColumn("front-calendar-news-" + tag, "news");
+            Column calendar = MakeColumn("front-calendar-" + tag, "newsCalendar");
+            Scalar("INSERT INTO SearchOptions (bigClassId, OptionsName, OptionsValue) VALUES (@p0, @p1, @p2)",
+                calendar.BigClass, "|" + news.BigClass + "|", "|" + news.BigClass + "|");
+            Article(news, "march 5 a", "a", new DateTime(2001, 3, 5, 9, 0, 0), 1);
+            Article(news, "march 5 b", "b", new DateTime(2001, 3, 5, 17, 0, 0), 1);
+            Article(news, "march 7", "c", new DateTime(2001, 3, 7, 12, 0, 0), 1);
+            Article(news, "march 7 unpassed", "d", new DateTime(2001, 3, 7, 13, 0, 0), 0);
+            Article(news, "april 1", "e", new DateTime(2001, 4, 1, 8, 0, 0), 1);
+
+            // as the calendar module's script calls it (ScriptService, JSON)
+            string json = ScriptServiceHost.Instance.PostJson("/Service/CanlendarService.asmx", "/GetNewsCountByDay",
+                "{\"NewCanlendarBigClassId\":\"" + calendar.BigClass + "\",\"month\":\"3\",\"year\":\"2001\"}");
+
+            Assert.Equal("{\"d\":\"5|2@7|1@\"}", json);
+        }
+
+        [Fact]
+        public void RssListsAColumn()
+        {
+            Column c = MakeColumn("front-rss-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
+            int id = Article(c, "rss-listed-article", "a", DateTime.Now, 1);
+            Article(c, "rss-unpassed-article", "b", DateTime.Now, 0);
+
+            Response r = site.Get("Rss.aspx", "id=" + c.BigClass, false);
+
+            Assert.Equal(200, r.Status);
+            Assert.Contains("<rss version=\"2.0\">", r.Body);
+            Assert.Contains("<title>rss-listed-article</title>", r.Body);
+            Assert.Contains("newsInfo.aspx?pkId=" + id + "</link>", r.Body);
+            Assert.DoesNotContain("rss-unpassed-article", r.Body);
+        }
+    }
+
+    /// <summary>The site in a second application domain, for what SiteHost's requests do not carry: a path after the
+    /// page (a web service's method) and a JSON body, as ASP.NET AJAX scripts post them.</summary>
+    public class ScriptServiceHost : MarshalByRefObject
+    {
+        static ScriptServiceHost instance;
+
+        public static ScriptServiceHost Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    string dir = AppDomain.CurrentDomain.BaseDirectory;
+                    while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
+                    instance = (ScriptServiceHost)ApplicationHost.CreateApplicationHost(typeof(ScriptServiceHost), "/",
+                        Path.Combine(dir, "011_Web", "src"));
+                }
+                return instance;
+            }
+        }
+
+        public override object InitializeLifetimeService() { return null; }
+
+        public string PostJson(string file, string pathInfo, string json)
+        {
+            var output = new StringWriter();
+            HttpRuntime.ProcessRequest(new JsonRequest(file, pathInfo, Encoding.UTF8.GetBytes(json), output));
+            return output.ToString();
+        }
+
+        class JsonRequest : SimpleWorkerRequest
+        {
+            readonly string file, pathInfo;
+            readonly byte[] body;
+
+            public JsonRequest(string file, string pathInfo, byte[] body, TextWriter output) : base(file.TrimStart('/'), "", output)
+            {
+                this.file = file;
+                this.pathInfo = pathInfo;
+                this.body = body;
+            }
+
+            public override string GetFilePath() { return file; }
+            public override string GetUriPath() { return file + pathInfo; }
+            public override string GetPathInfo() { return pathInfo; }
+            public override string GetHttpVerbName() { return "POST"; }
+            public override byte[] GetPreloadedEntityBody() { return body; }
+            public override bool IsEntireEntityBodyIsPreloaded() { return true; }
+
+            public override string GetKnownRequestHeader(int index)
+            {
+                if (index == HeaderContentType) return "application/json; charset=utf-8";
+                if (index == HeaderContentLength) return body.Length.ToString();
+                return base.GetKnownRequestHeader(index);
+            }
+        }
+    }
+}
