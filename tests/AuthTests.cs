@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Security.Cryptography;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Tests
@@ -33,7 +36,7 @@ namespace Tests
 
         static Response SignIn(SiteHost host, string name, string password, string code)
         {
-            Dictionary<string, string> fields = host.Get("User/zmkm.aspx", "", false).Hidden();
+            Dictionary<string, string> fields = Hidden(host.Get("User/zmkm.aspx", "", false));
             host.Get("User/verifyImg.aspx", "", false);
             fields["zm"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(name));
             fields["km"] = Md5(password);
@@ -42,10 +45,80 @@ namespace Tests
             return host.Post("User/zmkm.aspx", "", fields);
         }
 
+        // Response.Hidden() decodes with System.Web's HttpUtility, which in this (non-web) domain swaps the configuration
+        // system for the web one: ConfigurationManager.AppSettings (connectionString) is then empty here. So the hidden
+        // fields are read with System.Net's decoder, and the database through the connection string in this assembly's
+        // own config file.
+        static Dictionary<string, string> Hidden(Response r)
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(r.Body, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
+            {
+                Match name = Regex.Match(m.Value, "name=\"([^\"]*)\""), value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                if (name.Success) fields[name.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(value.Groups[1].Value);
+            }
+            return fields;
+        }
+
+        static readonly string connection = XDocument.Load(typeof(AuthTests).Assembly.Location + ".config")
+            .Descendants("add").First(a => (string)a.Attribute("key") == "connectionString").Attribute("value").Value;
+
+        static object Scalar(string sql, params object[] args)
+        {
+            using (var con = new SqlConnection(connection))
+            {
+                con.Open();
+                var cmd = new SqlCommand(sql, con);
+                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        static int Insert(string table, string columns, params object[] args)
+        {
+            string values = string.Join(", ", args.Select((a, i) => "@p" + i).ToArray());
+            return Convert.ToInt32(Scalar("INSERT INTO " + table + " (" + columns + ") VALUES (" + values + "); SELECT SCOPE_IDENTITY()", args));
+        }
+
         static string Md5(string text)
         {
             using (MD5 md5 = MD5.Create())
                 return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "");
+        }
+
+        static readonly Random random = new Random();
+
+        static string Unique(string prefix)
+        {
+            lock (random) return prefix + random.Next(1000000, 9999999);
+        }
+
+        /// <summary>Runs an admin page's steps with the licence state "Bingle" (as a test may), signed in as the first
+        /// administrator in a new browser.</summary>
+        T AsAdministrator<T>(Func<T> steps)
+        {
+            site.NewBrowser();
+            Assert.Equal(302, SignIn(site, FirstAdmin, FirstAdminPassword).Status);
+            string state = site.GetApplication("SNstate");
+            site.SetApplication("SNstate", "Bingle");
+            try
+            {
+                return steps();
+            }
+            finally
+            {
+                site.SetApplication("SNstate", state);
+            }
+        }
+
+        /// <summary>GETs a page and posts it back with its hidden fields and the given control values.</summary>
+        Response PostBack(string page, string query, Dictionary<string, string> values)
+        {
+            Response get = site.Get(page, query, false);
+            Assert.Equal(200, get.Status);
+            Dictionary<string, string> fields = Hidden(get);
+            foreach (var v in values) fields[v.Key] = v.Value;
+            return site.Post(page, query, fields);
         }
 
         [Fact]
@@ -84,6 +157,122 @@ namespace Tests
             Response r = SignIn(site, FirstAdmin, FirstAdminPassword, "");
             Assert.Equal(200, r.Status);
             Assert.Contains("验证码错误", r.Body);
+        }
+    
+        // The intranet check (Utility.internalNetwork) reads the ranges lockIP/addIP keep; the page logs the addition.
+        [Fact]
+        public void AdministratorAddsAnIpRangeAndTheLogShowsIt()
+        {
+            string name = Unique("range");
+            Response r = AsAdministrator(() => PostBack("Alsaren/addIP.aspx", "", new Dictionary<string, string>
+            {
+                { "sip1", name }, { "sip2", "lab" }, { "ip1", "10.77.1.1" }, { "ip2", "10.77.1.200" }, { "ok", "确定" }
+            }));
+            Assert.Equal(200, r.Status);
+            Assert.Contains("divClose();", r.Body);
+            Assert.Equal("10.77.1.200", Scalar("SELECT ipString2 FROM lockIp WHERE sip1 = @p0", name));
+            Assert.Equal(1, Common.Utility.internalNetwork("10.77.1.100"));
+
+            // the action's operation-log row, under the administrator's name, listed by ManageOperationLog
+            Assert.Equal("admin", Scalar("SELECT operationUserName FROM OperationLog WHERE remark LIKE @p0", "%" + name + "%"));
+            Response log = AsAdministrator(() => site.Get("Alsaren/ManageOperationLog.aspx", "type=0", false));
+            Assert.Equal(200, log.Status);
+            Assert.Contains("新增内网IP地址管理：" + name, log.Body);
+        }
+
+        // manageSMTP updates the SMTP group of sitePara in place; PageBase.sendMail reads it back from there (Common.Config
+        // holds no SMTP setting).
+        [Fact]
+        public void SmtpSettingIsSavedAndReadBack()
+        {
+            string host = Unique("smtp") + ".example";
+            Response r = AsAdministrator(() => PostBack("Alsaren/manageSMTP.aspx", "", new Dictionary<string, string>
+            {
+                { "smtpHost", host }, { "mailFrom", "站点" }, { "btnSave", "保存" }
+            }));
+            Assert.Equal(200, r.Status);
+            Assert.Contains("alert('", r.Body);   // 保存成功 (the page's alert, its text \u-escaped)
+            Assert.Equal(host, Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtphost'"));
+            Assert.Equal("站点", Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'"));
+            Assert.Contains(host, AsAdministrator(() => site.Get("Alsaren/manageSMTP.aspx", "", false)).Body);
+        }
+
+        // regUserInfo's registration settings (sitePara RegUser) decide the sign-in page: with ordinary users' sign-in
+        // closed it shows the reason and refuses them, while an administrator still signs in.
+        [Fact]
+        public void ClosedSignInRefusesOrdinaryUsers()
+        {
+            string name = Unique("user"), reason = Unique("维护");
+            Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine, gradeId, departmentId, networkTest, "
+                + "Auditing, topRight, recommandRight, readInfoType, isCalderoUser", name, name, Md5("pw"), 0, 1, 0, 1, 1, 1, 0, 0, 0, 0, 0, 0);
+            site.NewBrowser();
+            Assert.Equal(302, SignIn(site, name, "pw").Status);
+            Response r = AsAdministrator(() => PostBack("Alsaren/regUserInfo.aspx", "", new Dictionary<string, string>
+            {
+                { "allowReg", "on" }, { "forbidLoginExplain", reason }, { "btnSave", "保存" }
+            }));
+            try
+            {
+                Assert.Equal(200, r.Status);
+                Assert.Equal("0", Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'RegUser' AND pcode = 'allowlogin'"));
+                site.NewBrowser();
+                Assert.Contains(reason, site.Get("User/zmkm.aspx", "", false).Body);
+                Response refused = SignIn(site, name, "pw");
+                Assert.Equal(200, refused.Status);
+                Assert.Contains("网站已关闭普通用户登录", refused.Body);
+                Assert.Equal(302, SignIn(site, FirstAdmin, FirstAdminPassword).Status);
+            }
+            finally
+            {
+                AsAdministrator(() => PostBack("Alsaren/regUserInfo.aspx", "", new Dictionary<string, string>
+                {
+                    { "allowReg", "on" }, { "allowLogin", "on" }, { "forbidLoginExplain", "" }, { "btnSave", "保存" }
+                }));
+            }
+        }
+
+        // A user group made on manageUsersGroup; an administrator given a top menu on managerAccredit.
+        [Fact]
+        public void AdministratorAddsAGroupAndGivesAnAdministratorATopMenu()
+        {
+            string group = Unique("group");
+            AsAdministrator(() => PostBack("Alsaren/manageUsersGroup.aspx", "", new Dictionary<string, string>
+            {
+                { "groupName", group }, { "explain", "x" }, { "add", "添 加" }
+            }));
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM usersgroup WHERE groupName = @p0", group)));
+
+            string name = Unique("adm");
+            int admin = Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine", name, name, Md5("x"), 1, 1, 0, 1);
+            string menuName = Unique("menu");
+            int menu = Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", 0, menuName, 2, 1, 0, 0);
+            Response r = AsAdministrator(() =>
+            {
+                Response get = site.Get("Alsaren/managerAccredit.aspx", "adminId=" + admin + "&name=" + name, false);
+                Assert.Equal(200, get.Status);
+                Dictionary<string, string> fields = Hidden(get);
+                // the menu's check box: ckbAssign$<its place in the list>, found by its label
+                string place = System.Text.RegularExpressions.Regex.Match(get.Body, "<label for=\"ckbAssign_(\\d+)\">" + menuName + "</label>").Groups[1].Value;
+                Assert.NotEqual("", place);
+                fields["ckbAssign$" + place] = "on";
+                fields["ok"] = "授权";
+                return site.Post("Alsaren/managerAccredit.aspx", "adminId=" + admin + "&name=" + name, fields);
+            });
+            Assert.Contains("授权成功", r.Body);
+            Assert.Equal(menu, Convert.ToInt32(Scalar("SELECT menuId FROM AdminAssign WHERE adminId = @p0", admin)));
+        }
+
+        // Adding a user (User/UserInfo?mode=add) and giving a user a column's right (Alsaren/accredit) ask the licence
+        // library (IsEditUser, SupportASP), which is absent: the pages stop there even past the licence state.
+        [Fact]
+        public void AddingAUserAndGivingAColumnRightAskTheLicenceLibrary()
+        {
+            Response add = AsAdministrator(() => site.Get("User/UserInfo.aspx", "mode=add", false));
+            Assert.Equal(500, add.Status);
+            Assert.Contains("jserial3", add.Body);
+            Response accredit = AsAdministrator(() => site.Get("Alsaren/accredit.aspx", "userId=1&userName=admin", false));
+            Assert.Equal(500, accredit.Status);
+            Assert.Contains("jserial3", accredit.Body);
         }
     }
 }

@@ -12,6 +12,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <p>名称：<asp:TextBox ID="sip1" runat="server" /></p>
         <p>说明：<asp:TextBox ID="sip2" runat="server" /></p>
         <p>起始IP：<asp:TextBox ID="ip1" runat="server" /></p>

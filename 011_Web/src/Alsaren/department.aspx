@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="grade" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         名称：<asp:TextBox ID="name" runat="server" />
         <asp:HiddenField ID="HiddenFieldDepId" runat="server" Value="0" />
         <asp:Button ID="ok" runat="server" Text="添加" OnClick="Btn_Click" />

@@ -32,6 +32,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <h3><asp:Label ID="groupName" runat="server" /></h3>
         <asp:TreeView ID="treeMenu" runat="server" ShowCheckBoxes="All" ExpandDepth="3" />
         <asp:Label ID="checkLabel" runat="server" Visible="false" ForeColor="Red" />

@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="grade" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <input id="btnAdd" type="button" value="新增内网IP段" runat="server" onclick="window.open('addIP.aspx','','width=420,height=260')" />
         <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" DataKeyNames="pkId" OnRowCommand="GridView1_RowCommand">
             <Columns>

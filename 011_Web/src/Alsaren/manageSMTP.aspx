@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="system" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <p>SMTP服务器：<asp:TextBox ID="smtpHost" runat="server" /></p>
         <p>帐号：<asp:TextBox ID="mailName" runat="server" /></p>
         <p>密码：<asp:TextBox ID="mailPwd" runat="server" /></p>

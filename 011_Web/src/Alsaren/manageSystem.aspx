@@ -22,7 +22,7 @@
             <a href="manageNewsCount.aspx">信息统计</a> <a href="ManageContributePostil.aspx">投稿批注</a>
             <a href="SensitiveWordimport.aspx">敏感词</a></li>
         <li>设置：<a href="lockIP.aspx">内网IP</a> <a href="manageSMTP.aspx">邮件服务器</a>
-            <a href="ManageSSOProperty.aspx">单点登录</a> <a href="watermark.aspx">上传与水印</a>
+            <a href="SSO/ManageSSOProperty.aspx">单点登录</a> <a href="watermark.aspx">上传与水印</a>
             <a href="ManageOperationLog.aspx">操作日志</a> <a href="backup.aspx">备份</a> <a href="SNcheck.aspx">序列号</a></li>
         <li><a href="../User/manageInfos.aspx">内容管理</a> <a href="../User/quit.aspx">退出</a></li>
     </ul>

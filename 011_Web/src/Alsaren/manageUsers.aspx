@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="userManage" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:DropDownList ID="ddlUserType" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlUserType_SelectedIndexChanged">
             <asp:ListItem Value="0">全部用户</asp:ListItem><asp:ListItem Value="1">基础平台用户</asp:ListItem></asp:DropDownList>
         <asp:TextBox ID="userName" runat="server" />

@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         组名：<asp:TextBox ID="groupName" runat="server" />
         说明：<asp:TextBox ID="explain" runat="server" />
         <asp:HiddenField ID="HiddenField1" runat="server" Value="0" />

@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <p><input id="allowReg" type="checkbox" runat="server" />允许注册</p>
         <p>注册协议：<asp:TextBox ID="regProtocol" runat="server" TextMode="MultiLine" Rows="6" Columns="60" /></p>
         <p><input id="allowLogin" type="checkbox" runat="server" />允许普通用户登录</p>

@@ -13,6 +13,7 @@
 </head>
 <body>
     <form id="system" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <p>使用水印：<asp:DropDownList ID="watermarkUseMode" runat="server">
             <asp:ListItem Value="0">不使用</asp:ListItem><asp:ListItem Value="1">使用</asp:ListItem></asp:DropDownList></p>
         <p>水印类型：<asp:DropDownList ID="watermarkStat" runat="server">

@@ -17,6 +17,7 @@
 </head>
 <body>
     <form id="user" runat="server" onsubmit="return setValues();">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <h3><asp:Label ID="labtitle" runat="server" /></h3>
         <p>帐号：<asp:TextBox ID="name" runat="server" /> <asp:Label ID="nameExit" runat="server" Visible="false" Text="该帐号已存在" ForeColor="Red" /></p>
         <p>姓名：<asp:TextBox ID="fullName" runat="server" /></p>

@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Web.Alsaren.ManageSSOProperty" %>
+<%-- Two folders below the root: the page finds ../../PassPortLogin/PPLConfig.xml and ../../FPFLogin/SSOConfig.xml. --%>
 <!DOCTYPE html>
 <html>
 <head>
@@ -7,6 +8,7 @@
 </head>
 <body>
     <form id="system" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <p><input id="rbControl" type="checkbox" runat="server" />接入单点登录</p>
         <p><input id="rbPassportSel" type="checkbox" runat="server" />从通行证登录</p>
         <p>接口类型：<asp:DropDownList ID="ddlType" runat="server">
