@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.IO;
 using Xunit;
 
 namespace Tests
@@ -97,7 +98,52 @@ namespace Tests
             });
         }
 
+        // The layout designer's editor: an image uploaded through upload_json lands under images/banner/ and
+        // file_manager_json lists it; a page's type (.aspx) is refused.
+        [Fact]
+        public void EditorUploadsAnImageAndListsIt()
+        {
+            string dir = Path.Combine(Root, "images", "banner");
+            bool made = !Directory.Exists(Path.Combine(Root, "images")), madeDir = !Directory.Exists(dir);
+            string file = "up" + u + ".png";
+            try
+            {
+                site.Get("managerBanner.aspx", "", true);   // signed in (upload_json asks the session for an administrator)
+                Response r = site.Post("Valreza/AlsarenEditor/aspnet/upload_json.asmx", "dir=banner", new Dictionary<string, string>(),
+                    new Dictionary<string, KeyValuePair<string, byte[]>> { { "imgFile", new KeyValuePair<string, byte[]>(file, new byte[] { 137, 80, 78, 71, 1 }) } });
+                Assert.True(r.Body.Contains("\"error\":0"), r.Body);
+                Assert.Contains("images/banner/" + file, r.Body);
+                Assert.True(File.Exists(Path.Combine(dir, file)));
+
+                r = site.Get("Valreza/AlsarenEditor/aspnet/file_manager_json.asmx", "dir=banner", false);
+                Assert.Contains("\"filename\":\"" + file + "\"", r.Body);
+                Assert.Contains("\"is_photo\":true", r.Body);
+
+                r = site.Post("Valreza/AlsarenEditor/aspnet/upload_json.asmx", "dir=banner", new Dictionary<string, string>(),
+                    new Dictionary<string, KeyValuePair<string, byte[]>> { { "imgFile", new KeyValuePair<string, byte[]>("up" + u + ".aspx", new byte[] { 60, 37 }) } });
+                Assert.Contains("\"error\":1", r.Body);
+                Assert.False(File.Exists(Path.Combine(dir, "up" + u + ".aspx")));
+            }
+            finally
+            {
+                File.Delete(Path.Combine(dir, file));
+                if (madeDir && Directory.Exists(dir) && Directory.GetFileSystemEntries(dir).Length == 0) Directory.Delete(dir);
+                if (made && Directory.Exists(Path.Combine(Root, "images")) && Directory.GetFileSystemEntries(Path.Combine(Root, "images")).Length == 0)
+                    Directory.Delete(Path.Combine(Root, "images"));
+            }
+        }
+
         // ---- helpers ----
+
+        static string Root
+        {
+            get
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
+                return Path.Combine(dir, "011_Web", "src");
+            }
+        }
 
         static string Module(string name, string text)
         {

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="Web.Valreza.AlsarenEditor.aspnet.upload_json" %>
