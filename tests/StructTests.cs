@@ -133,7 +133,87 @@ namespace Tests
             }
         }
 
+        // A channel page written as a static page by manageStaticPage: the page fetches its own index.aspx over HTTP
+        // (PathPrefix, the address it was asked at: here a listener on 127.0.0.1 hands the fetch to the site).
+        [Fact]
+        public void ChannelPageIsWrittenAsAStaticPage()
+        {
+            string file = null;
+            int menuId = 0;
+            using (var relay = new Relay(site))
+            Licensed(() =>
+            {
+                menuId = NewChannel("静态" + u);
+                Response form = site.Get("Alsaren/manageMenuEditor.aspx", "pkid=" + menuId, true);   // saved again: its address
+                Post("Alsaren/manageMenuEditor.aspx", "pkid=" + menuId, form, "btnSave", new Dictionary<string, string>());
+                Assert.Equal("index.aspx?pkId=" + menuId, Id<string>("select address from menu where pkId = " + menuId, ""));
+
+                form = site.Get("Alsaren/manageStaticPage.aspx", "", true);
+                string box = System.Text.RegularExpressions.Regex.Match(form.Body,
+                    "name=\"(GridView1\\$ctl\\d+\\$cbthis)\"[^<]*(</span>)?</td><td>" + menuId + "</td>").Groups[1].Value;
+                Assert.NotEqual("", box);
+                Post("Alsaren/manageStaticPage.aspx", "", form, "btnSave", new Dictionary<string, string> { { box, "on" } });
+                Assert.Equal(1, Id("select isStatic from menu where pkId = " + menuId, ""));
+
+                file = Path.Combine(Root, "index_" + menuId + ".html");
+                Response r = Save("Alsaren/manageStaticPage.aspx", "", "btnCreate", new Dictionary<string, string> { { box, "on" } });
+                Assert.True(r.Body.Contains("生成成功"), r.Body);
+                Assert.Contains("频道页静态" + u, File.ReadAllText(file));
+                Assert.NotNull(Id<object>("select staticTime from menu where pkId = " + menuId, ""));
+            });
+            if (file != null) File.Delete(file);
+            Execute("update menu set isStatic = 0 where pkId = " + menuId);
+        }
+
         // ---- helpers ----
+
+        // A channel (mode 1) menu in a new channel layout template that shows the template's text
+        int NewChannel(string name)
+        {
+            SaveLayout("频道页" + name, 2, "<div>频道页" + name + "</div>" + Module("300?itemid=1@width=200", "栏目区"));
+            int layoutId = Id("select pkId from layoutTemplate where name = @n", "频道页" + name);
+            Response form = site.Get("Alsaren/manageMenuEditor.aspx", "", true);
+            Post("Alsaren/manageMenuEditor.aspx", "", form, "btnSave", new Dictionary<string, string> {
+                { "ddlParentMenu", "0" }, { "mode", "1" }, { "name", name }, { "remark", "" }, { "grade", "1" },
+                { "gate", "0" }, { "layoutTemplate", layoutId.ToString() } });
+            return Id("select pkId from menu where name = @n", name);
+        }
+
+        // Hands the requests the site makes to itself (http://127.0.0.1/...) to the in-process site, as a new browser
+        // (the page that asks holds its session). Afterwards the test's browser is a new one too.
+        class Relay : IDisposable
+        {
+            readonly System.Net.HttpListener listener = new System.Net.HttpListener();
+            public Relay(SiteHost site)
+            {
+                listener.Prefixes.Add("http://127.0.0.1:80/");
+                listener.Start();
+                new System.Threading.Thread(() =>
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            var c = listener.GetContext();
+                            site.NewBrowser();
+                            Response r = site.Get(c.Request.Url.AbsolutePath.TrimStart('/'), c.Request.Url.Query.TrimStart('?'), false);
+                            byte[] b = System.Text.Encoding.UTF8.GetBytes(r.Body);
+                            c.Response.StatusCode = r.Status;
+                            c.Response.ContentType = "text/html; charset=utf-8";
+                            c.Response.OutputStream.Write(b, 0, b.Length);
+                            c.Response.Close();
+                        }
+                    }
+                    catch (Exception) { }
+                }) { IsBackground = true }.Start();
+            }
+            public void Dispose() { listener.Close(); }
+        }
+
+        static void Execute(string sql)
+        {
+            using (var c = new SqlConnection(Dsn)) { c.Open(); new SqlCommand(sql, c).ExecuteNonQuery(); }
+        }
 
         static string Root
         {

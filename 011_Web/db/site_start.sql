@@ -13,3 +13,8 @@ INSERT INTO mode (name) VALUES ('网址')
 INSERT INTO mode (name) VALUES ('多栏目')
 INSERT INTO grade (name) VALUES ('普通')
 GO
+
+-- site structure (struct): menu pages may be written as static pages (Config.IsStatic 1: Alsaren/manageStaticPage
+-- shows its create button; 2 would also link articles to their static pages)
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('static', 'IsStatic', '1', 1, '')
+GO
