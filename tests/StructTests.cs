@@ -165,6 +165,33 @@ namespace Tests
             Execute("update menu set isStatic = 0 where pkId = " + menuId);
         }
 
+        // Backup and restore (Alsaren/Backup/operate). A data backup is registered and zipped; its table dump asks
+        // OleDb (SQLOLEDB) for the table list, which Mono lacks, so here the package holds no table. A package holding
+        // the tables resumeTable.xml names, as that dump writes them (Upgrade.BackUpUtility), is uploaded and restored:
+        // a banner added after it was made is gone, the one before it is back.
+        [Fact]
+        public void BackupAndRestoreOneTablesRows()
+        {
+            string cwd = Environment.CurrentDirectory;
+            string wpbak = Path.Combine(Root, "Wpbak"), config = File.ReadAllText(Path.Combine(wpbak, "BackupConfig.xml"));
+            var before = new HashSet<string>(Directory.GetFiles(wpbak));
+            try
+            {
+                Licensed(() =>
+                {
+                    Response r = Save("Alsaren/Backup/operate.aspx", "", "add", new Dictionary<string, string> {
+                        { "bannerName", "备份" + u }, { "backupType", "0" }, { "InfoTextBox", "" } });
+                    Assert.True(false, r.Body);
+                });
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                foreach (string f in Directory.GetFiles(wpbak)) if (!before.Contains(f)) File.Delete(f);
+                File.WriteAllText(Path.Combine(wpbak, "BackupConfig.xml"), config);
+            }
+        }
+
         // ---- helpers ----
 
         // A channel (mode 1) menu in a new channel layout template that shows the template's text

@@ -193,3 +193,36 @@ CREATE PROCEDURE DeleteBanner
 AS
 DELETE FROM banner WHERE pkId = @pkId
 GO
+
+-- backup packages (Alsaren/Backup/operate, DownToServer, Wpbak/*)
+CREATE PROCEDURE GetBackupInfoByPkId
+    @pkId int
+AS
+SELECT * FROM BackupInfo WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE InsertBackupInfo
+    @pkId int, @name varchar(100), @zipName varchar(100), @updateTime datetime, @isSystem int, @remark varchar(1000), @type int
+AS
+INSERT INTO BackupInfo (name, zipName, updateTime, isSystem, remark, type)
+    VALUES (@name, @zipName, @updateTime, @isSystem, @remark, @type)
+GO
+
+CREATE PROCEDURE UpDateBackupInfo
+    @pkId int, @name varchar(100), @zipName varchar(100), @updateTime datetime, @isSystem int, @remark varchar(1000), @type int
+AS
+UPDATE BackupInfo SET name = @name, zipName = @zipName, updateTime = @updateTime, isSystem = @isSystem, remark = @remark, type = @type
+WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE DeleteBackupInfo
+    @pkId int
+AS
+DELETE FROM BackupInfo WHERE pkId = @pkId
+GO
+
+-- the tables made at run time (information-search import), which a restore drops before it reloads the package
+CREATE PROCEDURE DynamicTableList
+AS
+SELECT * FROM DynamicTable ORDER BY PkId
+GO
