@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.IO;
 using Xunit;
 
 namespace Tests
@@ -97,7 +98,159 @@ namespace Tests
             });
         }
 
+        // The layout designer's editor: an image uploaded through upload_json lands under images/banner/ and
+        // file_manager_json lists it; a page's type (.aspx) is refused.
+        [Fact]
+        public void EditorUploadsAnImageAndListsIt()
+        {
+            string dir = Path.Combine(Root, "images", "banner");
+            bool made = !Directory.Exists(Path.Combine(Root, "images")), madeDir = !Directory.Exists(dir);
+            string file = "up" + u + ".png";
+            try
+            {
+                site.Get("managerBanner.aspx", "", true);   // signed in (upload_json asks the session for an administrator)
+                Response r = site.Post("Valreza/AlsarenEditor/aspnet/upload_json.asmx", "dir=banner", new Dictionary<string, string>(),
+                    new Dictionary<string, KeyValuePair<string, byte[]>> { { "imgFile", new KeyValuePair<string, byte[]>(file, new byte[] { 137, 80, 78, 71, 1 }) } });
+                Assert.True(r.Body.Contains("\"error\":0"), r.Body);
+                Assert.Contains("images/banner/" + file, r.Body);
+                Assert.True(File.Exists(Path.Combine(dir, file)));
+
+                r = site.Get("Valreza/AlsarenEditor/aspnet/file_manager_json.asmx", "dir=banner", false);
+                Assert.Contains("\"filename\":\"" + file + "\"", r.Body);
+                Assert.Contains("\"is_photo\":true", r.Body);
+
+                r = site.Post("Valreza/AlsarenEditor/aspnet/upload_json.asmx", "dir=banner", new Dictionary<string, string>(),
+                    new Dictionary<string, KeyValuePair<string, byte[]>> { { "imgFile", new KeyValuePair<string, byte[]>("up" + u + ".aspx", new byte[] { 60, 37 }) } });
+                Assert.Contains("\"error\":1", r.Body);
+                Assert.False(File.Exists(Path.Combine(dir, "up" + u + ".aspx")));
+            }
+            finally
+            {
+                File.Delete(Path.Combine(dir, file));
+                if (madeDir && Directory.Exists(dir) && Directory.GetFileSystemEntries(dir).Length == 0) Directory.Delete(dir);
+                if (made && Directory.Exists(Path.Combine(Root, "images")) && Directory.GetFileSystemEntries(Path.Combine(Root, "images")).Length == 0)
+                    Directory.Delete(Path.Combine(Root, "images"));
+            }
+        }
+
+        // A channel page written as a static page by manageStaticPage: the page fetches its own index.aspx over HTTP
+        // (PathPrefix, the address it was asked at: here a listener on 127.0.0.1 hands the fetch to the site).
+        [Fact]
+        public void ChannelPageIsWrittenAsAStaticPage()
+        {
+            string file = null;
+            int menuId = 0;
+            using (var relay = new Relay(site))
+            Licensed(() =>
+            {
+                menuId = NewChannel("静态" + u);
+                Response form = site.Get("Alsaren/manageMenuEditor.aspx", "pkid=" + menuId, true);   // saved again: its address
+                Post("Alsaren/manageMenuEditor.aspx", "pkid=" + menuId, form, "btnSave", new Dictionary<string, string>());
+                Assert.Equal("index.aspx?pkId=" + menuId, Id<string>("select address from menu where pkId = " + menuId, ""));
+
+                form = site.Get("Alsaren/manageStaticPage.aspx", "", true);
+                string box = System.Text.RegularExpressions.Regex.Match(form.Body,
+                    "name=\"(GridView1\\$ctl\\d+\\$cbthis)\"[^<]*(</span>)?</td><td>" + menuId + "</td>").Groups[1].Value;
+                Assert.NotEqual("", box);
+                Post("Alsaren/manageStaticPage.aspx", "", form, "btnSave", new Dictionary<string, string> { { box, "on" } });
+                Assert.Equal(1, Id("select isStatic from menu where pkId = " + menuId, ""));
+
+                file = Path.Combine(Root, "index_" + menuId + ".html");
+                Response r = Save("Alsaren/manageStaticPage.aspx", "", "btnCreate", new Dictionary<string, string> { { box, "on" } });
+                Assert.True(r.Body.Contains("生成成功"), r.Body);
+                Assert.Contains("频道页静态" + u, File.ReadAllText(file));
+                Assert.NotNull(Id<object>("select staticTime from menu where pkId = " + menuId, ""));
+            });
+            if (file != null) File.Delete(file);
+            Execute("update menu set isStatic = 0 where pkId = " + menuId);
+        }
+
+        // Backup and restore (Alsaren/Backup/operate). A data backup is registered and zipped; its table dump asks
+        // OleDb (SQLOLEDB) for the table list, which Mono lacks, so here the package holds no table. A package holding
+        // the tables resumeTable.xml names, as that dump writes them (Upgrade.BackUpUtility), is uploaded and restored:
+        // a banner added after it was made is gone, the one before it is back.
+        [Fact]
+        public void BackupAndRestoreOneTablesRows()
+        {
+            string cwd = Environment.CurrentDirectory;
+            string wpbak = Path.Combine(Root, "Wpbak"), config = File.ReadAllText(Path.Combine(wpbak, "BackupConfig.xml"));
+            var before = new HashSet<string>(Directory.GetFiles(wpbak));
+            try
+            {
+                Licensed(() =>
+                {
+                    Response r = Save("Alsaren/Backup/operate.aspx", "", "add", new Dictionary<string, string> {
+                        { "bannerName", "备份" + u }, { "backupType", "0" }, { "InfoTextBox", "" } });
+                    Assert.True(false, r.Body);
+                });
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                foreach (string f in Directory.GetFiles(wpbak)) if (!before.Contains(f)) File.Delete(f);
+                File.WriteAllText(Path.Combine(wpbak, "BackupConfig.xml"), config);
+            }
+        }
+
         // ---- helpers ----
+
+        // A channel (mode 1) menu in a new channel layout template that shows the template's text
+        int NewChannel(string name)
+        {
+            SaveLayout("频道页" + name, 2, "<div>频道页" + name + "</div>" + Module("300?itemid=1@width=200", "栏目区"));
+            int layoutId = Id("select pkId from layoutTemplate where name = @n", "频道页" + name);
+            Response form = site.Get("Alsaren/manageMenuEditor.aspx", "", true);
+            Post("Alsaren/manageMenuEditor.aspx", "", form, "btnSave", new Dictionary<string, string> {
+                { "ddlParentMenu", "0" }, { "mode", "1" }, { "name", name }, { "remark", "" }, { "grade", "1" },
+                { "gate", "0" }, { "layoutTemplate", layoutId.ToString() } });
+            return Id("select pkId from menu where name = @n", name);
+        }
+
+        // Hands the requests the site makes to itself (http://127.0.0.1/...) to the in-process site, as a new browser
+        // (the page that asks holds its session). Afterwards the test's browser is a new one too.
+        class Relay : IDisposable
+        {
+            readonly System.Net.HttpListener listener = new System.Net.HttpListener();
+            public Relay(SiteHost site)
+            {
+                listener.Prefixes.Add("http://127.0.0.1:80/");
+                listener.Start();
+                new System.Threading.Thread(() =>
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            var c = listener.GetContext();
+                            site.NewBrowser();
+                            Response r = site.Get(c.Request.Url.AbsolutePath.TrimStart('/'), c.Request.Url.Query.TrimStart('?'), false);
+                            byte[] b = System.Text.Encoding.UTF8.GetBytes(r.Body);
+                            c.Response.StatusCode = r.Status;
+                            c.Response.ContentType = "text/html; charset=utf-8";
+                            c.Response.OutputStream.Write(b, 0, b.Length);
+                            c.Response.Close();
+                        }
+                    }
+                    catch (Exception) { }
+                }) { IsBackground = true }.Start();
+            }
+            public void Dispose() { listener.Close(); }
+        }
+
+        static void Execute(string sql)
+        {
+            using (var c = new SqlConnection(Dsn)) { c.Open(); new SqlCommand(sql, c).ExecuteNonQuery(); }
+        }
+
+        static string Root
+        {
+            get
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
+                return Path.Combine(dir, "011_Web", "src");
+            }
+        }
 
         static string Module(string name, string text)
         {

@@ -172,3 +172,8 @@ INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'w
 INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarkplace', 'RB', 10, '位置')
 INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarkclarity', '10', 11, '透明度')
 GO
+
+-- site structure (struct): menu pages may be written as static pages (Config.IsStatic 1: Alsaren/manageStaticPage
+-- shows its create button; 2 would also link articles to their static pages)
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('static', 'IsStatic', '1', 1, '')
+GO
