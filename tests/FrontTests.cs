@@ -100,7 +100,7 @@ namespace Tests
 
             Response r = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
 
-            Assert.Equal(200, r.Status);
+            Assert.True(200 == r.Status, r.Body);
             Assert.Contains("<div id=\"main\">", r.Body);
             int newer = r.Body.IndexOf("newer-article-fi"), older = r.Body.IndexOf("older-article-fi");
             Assert.True(newer > 0 && older > newer, r.Body);
@@ -119,7 +119,7 @@ namespace Tests
             Response page1 = Licensed(() => site.Get("moreInfo.aspx", "menuId=" + c.Menu, false));
             Response page2 = Licensed(() => site.Get("moreInfo.aspx", "menuId=" + c.Menu + "&currentPageIndex=2", false));
 
-            Assert.Equal(200, page1.Status);
+            Assert.True(200 == page1.Status, page1.Body);
             Assert.Contains("third-article-mp", page1.Body);
             Assert.Contains("second-article-mp", page1.Body);
             Assert.DoesNotContain("first-article-mp", page1.Body);
@@ -136,7 +136,7 @@ namespace Tests
 
             Response r = Licensed(() => site.Get("newsInfo.aspx", "pkId=" + id, false));
 
-            Assert.Equal(200, r.Status);
+            Assert.True(200 == r.Status, r.Body);
             Assert.Contains("article-page-title", r.Body);
             Assert.Contains("<p>article page text</p>", r.Body);
             Assert.Contains("访问次数：1", r.Body);
@@ -170,7 +170,7 @@ namespace Tests
             Response r = Licensed(() => site.Get("moreInfo.aspx", "layoutTemplateId=" + search.MoreTemplate + "&bigClassPkId="
                 + search.BigClass + "&searchtype=1&newstype=" + news.BigClass + "&search=kw" + tag, false));
 
-            Assert.Equal(200, r.Status);
+            Assert.True(200 == r.Status, r.Body);
             Assert.Contains("kw" + tag + " found article", r.Body);
             Assert.DoesNotContain("other missed article " + tag, r.Body);
             Assert.Contains("共<span class=\"nsy-num\" >1</span>条记录", r.Body);
@@ -206,11 +206,27 @@ namespace Tests
 
             Response r = site.Get("Rss.aspx", "id=" + c.BigClass, false);
 
-            Assert.Equal(200, r.Status);
+            Assert.True(200 == r.Status, r.Body);
             Assert.Contains("<rss version=\"2.0\">", r.Body);
             Assert.Contains("<title>rss-listed-article</title>", r.Body);
             Assert.Contains("newsInfo.aspx?pkId=" + id + "</link>", r.Body);
             Assert.DoesNotContain("rss-unpassed-article", r.Body);
+        }
+
+        [Fact]
+        public void DownloadColumnListsItsFilesAndADownloadIsServed()
+        {
+            Column c = MakeColumn("front-download-" + Guid.NewGuid().ToString("N").Substring(0, 6), "download");
+            int file = Insert("DownloadFile", "DownloadSpecialId, FileSize, FileName, FilePath, createtime, updatetime, click",
+                c.BigClass, 10, "front-download-file.doc", "Images/uploadfiles/front-download-file.doc", DateTime.Now, DateTime.Now, 0);
+
+            Response index = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
+            Response served = site.Get("_DownloadFile.aspx", "pkId=" + file, false);
+
+            Assert.Contains("_DownloadFile.aspx?pkId=" + file + "\"", index.Body);
+            Assert.Contains("front-download-file.doc", index.Body);
+            Assert.Contains("window.location.href='Images/uploadfiles/front-download-file.doc'", served.Body);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT click FROM DownloadFile WHERE pkId = @p0", file)));
         }
     }
 

@@ -36,13 +36,13 @@ ORDER BY rowNo
 GO
 
 -- how many rows a column's more-page pages through (RunProce returns @count): the column's passed articles, or its
--- passed messages for a message board; the editors' lists (@isForeGround 0) count every article of the column
+-- checked messages for a message board; the editors' lists (@isForeGround 0) count every article of the column
 CREATE PROCEDURE GetNewsByBigClassIdCount
     @bigClassId int, @gradeId int, @gateId int, @table varchar(100), @count int OUTPUT, @isForeGround int,
     @searchStr varchar(100)
 AS
 IF @table = 'messageBoard'
-    SELECT @count = COUNT(*) FROM messageBoard WHERE bigClassId = @bigClassId AND (@isForeGround = 0 OR passed = 1)
+    SELECT @count = COUNT(*) FROM messageBoard WHERE bigClassId = @bigClassId AND (@isForeGround = 0 OR checked = 1)
 ELSE
     SELECT @count = COUNT(*) FROM news
     WHERE bigClassId = @bigClassId AND (@isForeGround = 0 OR (passed = 1 AND gradeId <= @gradeId AND gate <> @gateId))
@@ -267,4 +267,40 @@ SET @pageCount = (@recordCount + @pageSize - 1) / @pageSize
 SET @sql = N'SELECT * FROM (SELECT *, ROW_NUMBER() OVER (ORDER BY updateTime DESC, pkId DESC) AS rowNo FROM news'
     + N' WHERE passed = 1 AND (' + @searchStr + N')) x WHERE rowNo > @first AND rowNo <= @last ORDER BY rowNo'
 EXEC sp_executesql @sql, N'@first int, @last int', @first = @first, @last = @last
+GO
+
+-- table needed by front: the download module (Module/download) names its files' list ResourceList and their clicks
+-- ResourceClick ("ResourceList.pkId = ResourceClick.ResourceId and DownloadSpecialId=N"): both are DownloadFile
+CREATE VIEW ResourceList AS SELECT * FROM DownloadFile
+GO
+
+CREATE VIEW ResourceClick AS SELECT pkId AS ResourceId, click FROM DownloadFile
+GO
+
+-- the files of a download column (Module/download: @searchStr is the condition above), newest first
+CREATE PROCEDURE GetDownloadFileListBypkId
+    @searchStr varchar(500), @pageIndex int, @pageSize int, @recordCount int OUTPUT, @pageCount int OUTPUT
+AS
+DECLARE @sql nvarchar(4000), @first int, @last int
+SET @first = (@pageIndex - 1) * @pageSize
+SET @last = @pageIndex * @pageSize
+SET @sql = N'SELECT @c = COUNT(*) FROM ResourceList, ResourceClick WHERE ' + @searchStr
+EXEC sp_executesql @sql, N'@c int OUTPUT', @c = @recordCount OUTPUT
+SET @pageCount = (@recordCount + @pageSize - 1) / @pageSize
+SET @sql = N'SELECT * FROM (SELECT ResourceList.*, ROW_NUMBER() OVER (ORDER BY ResourceList.pkId DESC) AS rowNo'
+    + N' FROM ResourceList, ResourceClick WHERE ' + @searchStr + N') x WHERE rowNo > @first AND rowNo <= @last ORDER BY rowNo'
+EXEC sp_executesql @sql, N'@first int, @last int', @first = @first, @last = @last
+GO
+
+-- one file (_DownloadFile.aspx) and its download counted
+CREATE PROCEDURE GetDownloadFileBypkId
+    @pkId int
+AS
+SELECT * FROM DownloadFile WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE InsertResourceClick
+    @pkId int
+AS
+UPDATE DownloadFile SET click = ISNULL(click, 0) + 1 WHERE pkId = @pkId
 GO
