@@ -1298,9 +1298,10 @@ ELSE
     INSERT INTO Stat (statDate, dayCount) VALUES (@today, 1)
 GO
 
+-- the visit counters (Module/visitorsSessions, Module/CurrentFlow) read the first cell as the total
 CREATE PROCEDURE GetStat
 AS
-SELECT statDate, dayCount, (SELECT SUM(dayCount) FROM Stat) AS totalCount FROM Stat ORDER BY statDate DESC
+SELECT (SELECT SUM(dayCount) FROM Stat) AS totalCount, statDate, dayCount FROM Stat ORDER BY statDate DESC
 GO
 
 -- the editor's login: records this login (the previous one moves to logIp/logTime) and returns the user's row

@@ -1,9 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="Web.Module.special" %>
 <asp:TextBox ID="itemParameters" runat="server" Visible="false" />
-<div class="">
-<ul>
-<asp:Repeater ID="specialRepeater" runat="server"><ItemTemplate>
-<li><a href="<%# Eval("newHref") %>"><%# Eval("name") %></a></li>
-</ItemTemplate></asp:Repeater>
+<div><ul>
+<asp:Repeater ID="specialRepeater" runat="server"><ItemTemplate><li><%# Eval("newHref") %></li></ItemTemplate></asp:Repeater>
 </ul>
 </div>
