@@ -304,3 +304,264 @@ CREATE PROCEDURE InsertResourceClick
 AS
 UPDATE DownloadFile SET click = ISNULL(click, 0) + 1 WHERE pkId = @pkId
 GO
+
+-- the newest passed articles of the whole site (Module/LatestNews, LatestImageNews); @menuId is the module's own column
+-- and @sortType its publishing mode, which choose no rows of their own
+CREATE PROCEDURE GetLatestNewsByPassed
+    @gradeId int, @gateId int, @pageIndex int, @pageSize int, @passed int, @menuId int, @sortType int
+AS
+SELECT * FROM (
+    SELECT n.*, d.name AS Department, b.name AS BigClassName,
+        ROW_NUMBER() OVER (ORDER BY n.updateTime DESC, n.pkId DESC) AS rowNo
+    FROM news n LEFT JOIN department d ON n.departmentId = d.pkId LEFT JOIN bigClass b ON n.bigClassId = b.pkId
+    WHERE n.passed = @passed AND n.gradeId <= @gradeId AND n.gate <> @gateId
+) x
+WHERE rowNo > (@pageIndex - 1) * @pageSize AND rowNo <= @pageIndex * @pageSize
+ORDER BY rowNo
+GO
+
+-- the newest passed picture articles of the whole site (Module/latestscrollFlashNews)
+CREATE PROCEDURE GetLatestScrollFlashNews
+    @gradeId int, @gateId int, @pageIndex int, @pageSize int, @passed int, @menuId int
+AS
+SELECT * FROM (
+    SELECT n.*, ROW_NUMBER() OVER (ORDER BY n.updateTime DESC, n.pkId DESC) AS rowNo
+    FROM news n
+    WHERE n.isImageNews = 1 AND n.passed = @passed AND n.gradeId <= @gradeId AND n.gate <> @gateId
+) x
+WHERE rowNo > (@pageIndex - 1) * @pageSize AND rowNo <= @pageIndex * @pageSize
+ORDER BY rowNo
+GO
+
+-- a column's passed picture articles (picnews, PicNews1/2, mediaNews, scroll and slide modules), newest first,
+-- or in random order when @isRandom is 1
+CREATE PROCEDURE GetNewsByBigClassIdAndisImageNewsAndPassed
+    @gradeId int, @gateId int, @bigClassId int, @currentPage int, @pageSize int, @isRandom int
+AS
+IF @isRandom = 1
+    SELECT * FROM (
+        SELECT n.*, d.name AS Department, ROW_NUMBER() OVER (ORDER BY NEWID()) AS rowNo
+        FROM news n LEFT JOIN department d ON n.departmentId = d.pkId
+        WHERE n.bigClassId = @bigClassId AND n.isImageNews = 1 AND n.passed = 1 AND n.gradeId <= @gradeId AND n.gate <> @gateId
+    ) x
+    WHERE rowNo <= @pageSize
+ELSE
+    SELECT * FROM (
+        SELECT n.*, d.name AS Department, ROW_NUMBER() OVER (ORDER BY n.isTop DESC, n.updateTime DESC, n.pkId DESC) AS rowNo
+        FROM news n LEFT JOIN department d ON n.departmentId = d.pkId
+        WHERE n.bigClassId = @bigClassId AND n.isImageNews = 1 AND n.passed = 1 AND n.gradeId <= @gradeId AND n.gate <> @gateId
+    ) x
+    WHERE rowNo > (@currentPage - 1) * @pageSize AND rowNo <= @currentPage * @pageSize
+    ORDER BY rowNo
+GO
+
+-- the most visited passed articles of the whole site (Module/newsTop)
+CREATE PROCEDURE GetNewsByClick
+    @gradeId int, @gateId int, @pageSize int, @menuId int
+AS
+SELECT * FROM (
+    SELECT n.*, d.name AS Department, ROW_NUMBER() OVER (ORDER BY n.click DESC, n.updateTime DESC) AS rowNo
+    FROM news n LEFT JOIN department d ON n.departmentId = d.pkId
+    WHERE n.passed = 1 AND n.gradeId <= @gradeId AND n.gate <> @gateId
+) x
+WHERE rowNo <= @pageSize
+ORDER BY rowNo
+GO
+
+-- the newest passed articles of several columns (Module/newsSummary: @bigClassIds "1,2,3")
+CREATE PROCEDURE GetNewsByBigClassIds
+    @bigClassIds varchar(250), @pageSize int
+AS
+SELECT * FROM (
+    SELECT n.*, d.name AS Department, ROW_NUMBER() OVER (ORDER BY n.isTop DESC, n.updateTime DESC, n.pkId DESC) AS rowNo
+    FROM news n LEFT JOIN department d ON n.departmentId = d.pkId
+    WHERE n.passed = 1 AND ',' + @bigClassIds + ',' LIKE '%,' + CAST(n.bigClassId AS varchar(20)) + ',%'
+) x
+WHERE rowNo <= @pageSize
+ORDER BY rowNo
+GO
+
+-- recommended passed articles, and recommended picture articles (Module/nav)
+CREATE PROCEDURE GetNewsByRecommand
+    @pageSize int, @gradeId int, @gateId int
+AS
+SELECT * FROM (
+    SELECT n.*, d.name AS Department, ROW_NUMBER() OVER (ORDER BY n.updateTime DESC, n.pkId DESC) AS rowNo
+    FROM news n LEFT JOIN department d ON n.departmentId = d.pkId
+    WHERE n.isRecommand = 1 AND n.passed = 1 AND n.gradeId <= @gradeId AND n.gate <> @gateId
+) x
+WHERE rowNo <= @pageSize
+ORDER BY rowNo
+GO
+
+CREATE PROCEDURE GetImageNewsByRecommand
+    @pageSize int, @gradeId int, @gateId int
+AS
+SELECT * FROM (
+    SELECT n.*, d.name AS Department, ROW_NUMBER() OVER (ORDER BY n.updateTime DESC, n.pkId DESC) AS rowNo
+    FROM news n LEFT JOIN department d ON n.departmentId = d.pkId
+    WHERE n.isRecommand = 1 AND n.isImageNews = 1 AND n.passed = 1 AND n.gradeId <= @gradeId AND n.gate <> @gateId
+) x
+WHERE rowNo <= @pageSize
+ORDER BY rowNo
+GO
+
+-- the passed articles of one special topic (Module/specialNews)
+CREATE PROCEDURE GetNewsBySpecialAndpassed
+    @gradeId int, @gateId int, @special int, @currentPage int, @pageSize int, @passed int
+AS
+SELECT * FROM (
+    SELECT n.*, d.name AS Department, ROW_NUMBER() OVER (ORDER BY n.isTop DESC, n.updateTime DESC, n.pkId DESC) AS rowNo
+    FROM news n LEFT JOIN department d ON n.departmentId = d.pkId
+    WHERE n.specialId = @special AND n.passed = @passed AND n.gradeId <= @gradeId AND n.gate <> @gateId
+) x
+WHERE rowNo > (@currentPage - 1) * @pageSize AND rowNo <= @currentPage * @pageSize
+ORDER BY rowNo
+GO
+
+-- the photos of one album (Module/photos)
+CREATE PROCEDURE GetNewsByAlbumIdAndPassed
+    @gradeId int, @gateId int, @albumid int, @currentPage int, @pageSize int, @passed int
+AS
+SELECT * FROM (
+    SELECT n.*, ROW_NUMBER() OVER (ORDER BY n.isTop DESC, n.updateTime DESC, n.pkId DESC) AS rowNo
+    FROM news n
+    WHERE n.albumId = @albumid AND n.passed = @passed AND n.gradeId <= @gradeId AND n.gate <> @gateId
+) x
+WHERE rowNo > (@currentPage - 1) * @pageSize AND rowNo <= @currentPage * @pageSize
+ORDER BY rowNo
+GO
+
+-- related articles (Module/correlation builds the whole statement)
+CREATE PROCEDURE GetNewsByAbout
+    @about varchar(1000)
+AS
+EXEC (@about)
+GO
+
+-- how many passed articles the site shows this reader (Module/ArticleStatistics: the module's column holds none)
+CREATE PROCEDURE GetArticleStatistics
+    @bigClassId int, @passed int, @gradeid int, @gateid int
+AS
+SELECT COUNT(*) AS articleCount FROM news WHERE passed = @passed AND gradeId <= @gradeid AND gate <> @gateid
+GO
+
+-- a column's passed people (Module/people reads the picture at column 5)
+CREATE PROCEDURE GetPeopleByBigClassIdAndPassed
+    @gradeId int, @gateId int, @bigClassId int, @currentPage int, @pageSize int, @passed int
+AS
+SELECT * FROM (
+    SELECT p.*, ROW_NUMBER() OVER (ORDER BY p.isTop DESC, p.ordering DESC, p.pkId DESC) AS rowNo
+    FROM people p
+    WHERE p.bigClassId = @bigClassId AND p.passed = @passed AND p.gradeId <= @gradeId AND p.gate <> @gateId
+) x
+WHERE rowNo > (@currentPage - 1) * @pageSize AND rowNo <= @currentPage * @pageSize
+ORDER BY rowNo
+GO
+
+-- a column's passed notices (Module/board)
+CREATE PROCEDURE GetBoardByBigClassIdAndPassed
+    @gradeId int, @gateId int, @bigClassId int
+AS
+SELECT * FROM board
+WHERE bigClassId = @bigClassId AND passed = 1 AND gradeId <= @gradeId AND gate <> @gateId
+ORDER BY IsTop DESC, ordering DESC, pkId DESC
+GO
+
+-- a column's included pages (Module/includePage)
+CREATE PROCEDURE GetIncludePageByBigClassId
+    @gradeId int, @gateId int, @bigClassId int, @currentPage int, @pageSize int
+AS
+SELECT * FROM (
+    SELECT i.*, ROW_NUMBER() OVER (ORDER BY i.isTop DESC, i.pkId DESC) AS rowNo
+    FROM includePage i
+    WHERE i.bigClassId = @bigClassId AND i.passed = 1 AND i.gradeId <= @gradeId AND i.gate <> @gateId
+) x
+WHERE rowNo > (@currentPage - 1) * @pageSize AND rowNo <= @currentPage * @pageSize
+ORDER BY rowNo
+GO
+
+-- a column's passed advertisements (Module/ad); @type 0 takes every kind
+CREATE PROCEDURE GetAdByBigClassIdAndType
+    @gradeId int, @gateId int, @bigClassId int, @type int
+AS
+SELECT * FROM ad
+WHERE bigClassId = @bigClassId AND passed = 1 AND gradeId <= @gradeId AND gate <> @gateId AND (@type = 0 OR type = @type)
+ORDER BY isTop DESC, ordering DESC, pkId DESC
+GO
+
+-- an article's passed comments, newest first (Module/itemReview)
+CREATE PROCEDURE GetReviewByNewsIdAndPassed
+    @NewsId int, @gradeId int
+AS
+SELECT * FROM review WHERE newsId = @NewsId AND passed = 1 ORDER BY updateTime DESC, pkId DESC
+GO
+
+-- a message board's checked messages (Module/askAnswer, Module/messageBoardSummary as messageBoard), newest first
+CREATE PROCEDURE GetMessageBoardByBigClassIdAndpassed
+    @gradeId int, @gateId int, @bigClassId int, @currentPage int, @pageSize int, @passed int, @recordCount int OUTPUT
+AS
+SELECT @recordCount = COUNT(*) FROM messageBoard
+WHERE bigClassId = @bigClassId AND checked = @passed AND gradeId <= @gradeId AND gate <> @gateId
+SELECT * FROM (
+    SELECT m.*, ROW_NUMBER() OVER (ORDER BY m.isTop DESC, m.updateTime DESC, m.pkId DESC) AS rowNo
+    FROM messageBoard m
+    WHERE m.bigClassId = @bigClassId AND m.checked = @passed AND m.gradeId <= @gradeId AND m.gate <> @gateId
+) x
+WHERE rowNo > (@currentPage - 1) * @pageSize AND rowNo <= @currentPage * @pageSize
+ORDER BY rowNo
+GO
+
+CREATE PROCEDURE GetMessageBoardSummaryByBigClassIdAndpassed
+    @gradeId int, @gateId int, @bigClassId int, @currentPage int, @pageSize int, @passed int, @recordCount int OUTPUT
+AS
+SELECT @recordCount = COUNT(*) FROM messageBoard
+WHERE bigClassId = @bigClassId AND checked = @passed AND gradeId <= @gradeId AND gate <> @gateId
+SELECT * FROM (
+    SELECT m.*, ROW_NUMBER() OVER (ORDER BY m.isTop DESC, m.updateTime DESC, m.pkId DESC) AS rowNo
+    FROM messageBoard m
+    WHERE m.bigClassId = @bigClassId AND m.checked = @passed AND m.gradeId <= @gradeId AND m.gate <> @gateId
+) x
+WHERE rowNo > (@currentPage - 1) * @pageSize AND rowNo <= @currentPage * @pageSize
+ORDER BY rowNo
+GO
+
+-- the newest checked messages of every board (Module/LatestMessage)
+CREATE PROCEDURE GetLatestMessageBoardByPassed
+    @gradeId int, @gateId int, @currentPage int, @pageSize int, @passed int
+AS
+SELECT * FROM (
+    SELECT m.*, ROW_NUMBER() OVER (ORDER BY m.updateTime DESC, m.pkId DESC) AS rowNo
+    FROM messageBoard m
+    WHERE m.checked = @passed AND m.gradeId <= @gradeId AND m.gate <> @gateId
+) x
+WHERE rowNo > (@currentPage - 1) * @pageSize AND rowNo <= @currentPage * @pageSize
+ORDER BY rowNo
+GO
+
+-- banners of a group (Module/banner shows one at random) and the library fragments (Module/library, code 003)
+CREATE PROCEDURE GetBannerByGroupingId
+    @groupingId int
+AS
+SELECT * FROM banner WHERE grouping = @groupingId
+GO
+
+CREATE PROCEDURE GetLibrariesTemplateByPkId
+    @pkId int
+AS
+SELECT * FROM librariesTemplate WHERE pkId = @pkId
+GO
+
+-- the frame a decorated module is drawn in (index.aspx, moreInfo.aspx: artCode, artStyle, zdyName, ...)
+CREATE PROCEDURE GetArtDesignTemplateByPkId
+    @pkId int
+AS
+SELECT * FROM artDesigntemplate WHERE pkId = @pkId
+GO
+
+-- a column's menu entries, those marked for navigation (@navigate 1) or not (moreInfo.aspx's breadcrumb)
+CREATE PROCEDURE GetMenuByBigClassidAndNavigate
+    @bigClassId int, @navigate int
+AS
+SELECT * FROM menu WHERE bigClassId = @bigClassId AND ISNULL(navigate, 0) = @navigate ORDER BY pkId
+GO
