@@ -1,0 +1,1 @@
+<div id="@divx" style="position:absolute;left:@leftpx;top:@toppx"><embed src="@insertimg" type="application/x-shockwave-flash" width="@width" height="@height" /></div><div id="@divx_r" style="position:absolute;right:@leftpx;top:@toppx"><embed src="@insertimg" type="application/x-shockwave-flash" width="@width" height="@height" /></div>

@@ -1,0 +1,1 @@
+<div id="@divx"><embed src="@insertimg" type="application/x-shockwave-flash" width="@width" height="@height" /></div>

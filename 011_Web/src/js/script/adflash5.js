@@ -1,0 +1,1 @@
+<div id="@divx" style="position:absolute;left:40%;top:30%"><embed src="@insertimg" type="application/x-shockwave-flash" /></div><script type="text/javascript">setTimeout(function(){document.getElementById("@divx").style.display="none";}, @timing*1000);</script>

@@ -1,0 +1,1 @@
+<div id="@divx" style="position:absolute;left:@leftpx;top:@toppx"><embed src="@insertimg" type="application/x-shockwave-flash" width="@width" height="@height" /></div><script type="text/javascript">setTimeout(function(){document.getElementById("@divx").style.display="none";}, @timing*1000);</script>

@@ -1,0 +1,1 @@
+<div id="@divx"><marquee scrollamount="@insertspeed"><embed src="@insertimg" type="application/x-shockwave-flash" width="@width" height="@height" /></marquee><a href="javascript:void(0)" onclick="document.getElementById('@divx').style.display='none'">关闭</a></div>

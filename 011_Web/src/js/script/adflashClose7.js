@@ -1,0 +1,1 @@
+<div id="@divx" style="position:fixed;left:@leftpx;top:@toppx"><embed src="@insertimg" type="application/x-shockwave-flash" width="@width" height="@height" /><a href="javascript:void(0)" onclick="document.getElementById('@divx').style.display='none'">关闭</a></div>

@@ -1,0 +1,1 @@
+<div id="@divx" style="position:absolute;left:40%;top:30%"><a href="@inserturl" target="_blank" title="@title"><img src="@insertimg" alt="@title" /></a></div><script type="text/javascript">setTimeout(function(){document.getElementById("@divx").style.display="none";}, @timing*1000);</script>

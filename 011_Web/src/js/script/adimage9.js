@@ -1,0 +1,1 @@
+<div id="@divx" style="position:absolute;left:@leftpx;top:@toppx"><a href="@inserturl" target="_blank" title="@title"><img src="@insertimg" alt="@title" width="@width" height="@height" /></a></div><script type="text/javascript">setTimeout(function(){document.getElementById("@divx").style.display="none";}, @timing*1000);</script>

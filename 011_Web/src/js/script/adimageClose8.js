@@ -1,0 +1,1 @@
+<div id="@divx" style="position:fixed;right:@leftpx;top:@toppx"><a href="@inserturl" target="_blank" title="@title"><img src="@insertimg" alt="@title" width="@width" height="@height" /></a><a href="javascript:void(0)" onclick="document.getElementById('@divx').style.display='none'">关闭</a></div>
