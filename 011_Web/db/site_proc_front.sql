@@ -565,3 +565,162 @@ CREATE PROCEDURE GetMenuByBigClassidAndNavigate
 AS
 SELECT * FROM menu WHERE bigClassId = @bigClassId AND ISNULL(navigate, 0) = @navigate ORDER BY pkId
 GO
+
+-- who released most (Module/releaseTop): passed articles of the whole site since @aparamTime counted per editor or per
+-- department (name, newsCount), most first; @bigClassPkId is the module's own column, @selectType its publishing mode
+CREATE PROCEDURE GetNewsReleaseTopByUser
+    @bigClassPkId int, @pageIndex int, @pageSize int, @selectType int, @aparamTime datetime
+AS
+SELECT * FROM (
+    SELECT x.*, ROW_NUMBER() OVER (ORDER BY x.newsCount DESC, x.name) AS rowNo FROM (
+        SELECT ISNULL(u.fullName, u.userName) AS name, COUNT(*) AS newsCount
+        FROM news n INNER JOIN users u ON n.usersId = u.pkId
+        WHERE n.passed = 1 AND n.updateTime >= @aparamTime
+        GROUP BY ISNULL(u.fullName, u.userName)) x
+) y
+WHERE rowNo > (@pageIndex - 1) * @pageSize AND rowNo <= @pageIndex * @pageSize
+ORDER BY rowNo
+GO
+
+CREATE PROCEDURE GetNewsReleaseTopByDepartment
+    @bigClassPkId int, @pageIndex int, @pageSize int, @selectType int, @aparamTime datetime
+AS
+SELECT * FROM (
+    SELECT x.*, ROW_NUMBER() OVER (ORDER BY x.newsCount DESC, x.name) AS rowNo FROM (
+        SELECT d.name AS name, COUNT(*) AS newsCount
+        FROM news n INNER JOIN department d ON n.departmentId = d.pkId
+        WHERE n.passed = 1 AND n.updateTime >= @aparamTime
+        GROUP BY d.name) x
+) y
+WHERE rowNo > (@pageIndex - 1) * @pageSize AND rowNo <= @pageIndex * @pageSize
+ORDER BY rowNo
+GO
+
+-- contributors ranked by their contributions (Module/contributeTop, contributeMore; contributeStat within a time)
+CREATE PROCEDURE GetContributesByPage
+    @pageIndex int, @pageSize int, @contributeSortType int, @recordCount int OUTPUT
+AS
+SELECT @recordCount = COUNT(DISTINCT userId) FROM contribute
+SELECT * FROM (
+    SELECT x.*, ROW_NUMBER() OVER (ORDER BY x.contributeCount DESC, x.userId) AS rowNo FROM (
+        SELECT c.userId, ISNULL(u.fullName, u.userName) AS fullName, COUNT(*) AS contributeCount
+        FROM contribute c INNER JOIN users u ON c.userId = u.pkId
+        GROUP BY c.userId, ISNULL(u.fullName, u.userName)) x
+) y
+WHERE rowNo > (@pageIndex - 1) * @pageSize AND rowNo <= @pageIndex * @pageSize
+ORDER BY rowNo
+GO
+
+CREATE PROCEDURE GetContributeByStatTime
+    @beginTime varchar(20), @endTime varchar(20), @pageIndex int, @pageSize int, @recordCount int OUTPUT,
+    @contributeSortType int
+AS
+SELECT @recordCount = COUNT(DISTINCT userId) FROM contribute WHERE updateTime >= @beginTime AND updateTime < @endTime
+SELECT * FROM (
+    SELECT x.*, ROW_NUMBER() OVER (ORDER BY x.contributeCount DESC, x.userId) AS rowNo FROM (
+        SELECT c.userId, ISNULL(u.fullName, u.userName) AS fullName, COUNT(*) AS contributeCount
+        FROM contribute c INNER JOIN users u ON c.userId = u.pkId
+        WHERE c.updateTime >= @beginTime AND c.updateTime < @endTime
+        GROUP BY c.userId, ISNULL(u.fullName, u.userName)) x
+) y
+WHERE rowNo > (@pageIndex - 1) * @pageSize AND rowNo <= @pageIndex * @pageSize
+ORDER BY rowNo
+GO
+
+-- the passed articles that came from contributions (Module/latestContribute), or from one contributor
+-- (Module/contributorArticles), newest first
+CREATE PROCEDURE GetContributesByPassed
+    @pageIndex int, @pageSize int, @gradeId int, @gateId int, @passed int, @recordCount int OUTPUT
+AS
+SELECT @recordCount = COUNT(*) FROM news n INNER JOIN contribute c ON c.newsId = n.pkId
+WHERE n.passed = @passed AND n.gradeId <= @gradeId AND n.gate <> @gateId
+SELECT * FROM (
+    SELECT n.*, d.name AS Department, ROW_NUMBER() OVER (ORDER BY n.updateTime DESC, n.pkId DESC) AS rowNo
+    FROM news n INNER JOIN contribute c ON c.newsId = n.pkId LEFT JOIN department d ON n.departmentId = d.pkId
+    WHERE n.passed = @passed AND n.gradeId <= @gradeId AND n.gate <> @gateId
+) x
+WHERE rowNo > (@pageIndex - 1) * @pageSize AND rowNo <= @pageIndex * @pageSize
+ORDER BY rowNo
+GO
+
+CREATE PROCEDURE GetContributesByUserId
+    @pageIndex int, @pageSize int, @gradeId int, @gateId int, @userId int, @recordCount int OUTPUT
+AS
+SELECT @recordCount = COUNT(*) FROM news n INNER JOIN contribute c ON c.newsId = n.pkId
+WHERE c.userId = @userId AND n.passed = 1 AND n.gradeId <= @gradeId AND n.gate <> @gateId
+SELECT * FROM (
+    SELECT n.*, ROW_NUMBER() OVER (ORDER BY n.updateTime DESC, n.pkId DESC) AS rowNo
+    FROM news n INNER JOIN contribute c ON c.newsId = n.pkId
+    WHERE c.userId = @userId AND n.passed = 1 AND n.gradeId <= @gradeId AND n.gate <> @gateId
+) x
+WHERE rowNo > (@pageIndex - 1) * @pageSize AND rowNo <= @pageIndex * @pageSize
+ORDER BY rowNo
+GO
+
+-- the fields of a column's sign-up form (Module/SignUp): those of the table the column is related to
+CREATE PROCEDURE GetSignUpBuildFieldByBigClassId
+    @BigClassId int
+AS
+SELECT f.* FROM SignUpBuildField f INNER JOIN SignUpRelation r ON f.TableName = r.TableName
+WHERE r.BigClassId = @BigClassId
+ORDER BY f.PkId
+GO
+
+-- the surveys of a column (Module/WebResear), their questions and each question's options
+CREATE PROCEDURE GetWebResearList
+    @gradeId int, @gateId int, @bigClassPkId int, @currentPage int, @pageSize int
+AS
+SELECT * FROM (
+    SELECT q.*, ROW_NUMBER() OVER (ORDER BY q.pkId DESC) AS rowNo
+    FROM questionnaireSpecial q
+    WHERE q.bigClassId = @bigClassPkId AND q.gradeId <= @gradeId AND q.gate <> @gateId
+) x
+WHERE rowNo > (@currentPage - 1) * @pageSize AND rowNo <= @currentPage * @pageSize
+ORDER BY rowNo
+GO
+
+CREATE PROCEDURE GetWebResearQuestionByBigClassId
+    @bigClassId int
+AS
+SELECT * FROM question WHERE questionnaireSpecialId = @bigClassId ORDER BY pkId
+GO
+
+CREATE PROCEDURE GetWebResearOptionsBypkId
+    @pkId int
+AS
+SELECT * FROM options WHERE questionId = @pkId ORDER BY pkId
+GO
+
+-- a column's information query, and the one placed in an article (Module/infoSearch, infoSearchResult1)
+CREATE PROCEDURE GetInfoSearch
+    @BigClassID int
+AS
+SELECT * FROM InfoSearch WHERE BigClassID = @BigClassID
+GO
+
+CREATE PROCEDURE GetInfoSearchByNewsId
+    @NewsID int
+AS
+SELECT * FROM InfoSearch WHERE newsId = @NewsID
+GO
+
+-- a discussion topic's settings and its comments (Module/discussReview: @searchStr is a condition on review)
+CREATE PROCEDURE GetdiscussPropertyByPkId
+    @pkId int
+AS
+SELECT * FROM discussProperty WHERE discussid = @pkId
+GO
+
+CREATE PROCEDURE GetTopicReviewByNewsId
+    @searchStr varchar(500), @pageIndex int, @pageSize int, @recordCount int OUTPUT, @pageCount int OUTPUT
+AS
+DECLARE @sql nvarchar(4000), @first int, @last int
+SET @first = (@pageIndex - 1) * @pageSize
+SET @last = @pageIndex * @pageSize
+SET @sql = N'SELECT @c = COUNT(*) FROM review WHERE ' + @searchStr
+EXEC sp_executesql @sql, N'@c int OUTPUT', @c = @recordCount OUTPUT
+SET @pageCount = (@recordCount + @pageSize - 1) / @pageSize
+SET @sql = N'SELECT * FROM (SELECT *, ROW_NUMBER() OVER (ORDER BY updateTime DESC, pkId DESC) AS rowNo FROM review WHERE '
+    + @searchStr + N') x WHERE rowNo > @first AND rowNo <= @last ORDER BY rowNo'
+EXEC sp_executesql @sql, N'@first int, @last int', @first = @first, @last = @last
+GO
