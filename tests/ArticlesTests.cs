@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
@@ -8,7 +7,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
-using DataAccess;
 using Xunit;
 
 namespace Tests
@@ -46,7 +44,9 @@ namespace Tests
             lock (random) return prefix + random.Next(1000000, 9999999);
         }
 
-        static string Dsn { get { return ConfigurationManager.AppSettings["connectionString"]; } }
+        // the site database on the stand-in (tests/App.config); System.Web takes this domain's configuration over once
+        // the site has run
+        const string Dsn = "server=127.0.0.1,14330;uid=sa;pwd=x;database=site";
 
         static object Scalar(string sql, params object[] args)
         {
@@ -136,11 +136,32 @@ namespace Tests
 
         string AddNewsQuery(int bigClass, int menu) { return "bigClassId=" + bigClass + "&menuId=" + menu + "&code=news"; }
 
+        static DataTable Table(string sql, CommandType type, params SqlParameter[] args)
+        {
+            using (SqlConnection con = new SqlConnection(Dsn))
+            using (SqlDataAdapter da = new SqlDataAdapter(sql, con))
+            {
+                da.SelectCommand.CommandType = type;
+                da.SelectCommand.Parameters.AddRange(args);
+                DataTable t = new DataTable();
+                da.Fill(t);
+                return t;
+            }
+        }
+
         static DataRow News(string title)
         {
-            DataTable t = new GetData().FillDataSet("select n.*, c.content from news n left join newsContent c on c.newsid = n.pkId where n.intactTitle=@t",
-                CommandType.Text, new SqlParameter("@t", title)).Tables[0];
+            DataTable t = Table("select n.*, c.content from news n left join newsContent c on c.newsid = n.pkId where n.intactTitle=@t",
+                CommandType.Text, new SqlParameter("@t", title));
             return t.Rows.Count == 1 ? t.Rows[0] : null;
+        }
+
+        // the front page's list of a column's passed articles (procedure GetNewsByBigClassIdAndpassed, as GetData calls it)
+        static bool OnFront(int bigClass, string title)
+        {
+            return Table("GetNewsByBigClassIdAndpassed", CommandType.StoredProcedure, new SqlParameter("@gradeId", 1), new SqlParameter("@gateId", -1),
+                new SqlParameter("@bigClassId", bigClass), new SqlParameter("@currentPage", 1), new SqlParameter("@pageSize", 100), new SqlParameter("@passed", 1))
+                .Rows.Cast<DataRow>().Any(r => r["intactTitle"].ToString() == title);
         }
 
         int Write(int bigClass, int menu, string title, string button, string buttonText)
@@ -165,10 +186,9 @@ namespace Tests
             Assert.Equal(0, Convert.ToInt32(row["passed"]));
             Assert.Equal(columns.A, Convert.ToInt32(row["bigClassId"]));
             Assert.Contains(title + "的正文", row["content"].ToString());
-            Assert.Contains(title, site.Get("User/myNews.aspx", "", false).Body);
-            Func<bool> onFront = () => new GetData().NewsByBigClassIdAndpassed(1, -1, columns.A, 1, 20, 1).Tables[0].Rows
-                .Cast<DataRow>().Any(r => r["intactTitle"].ToString() == title);
-            Assert.False(onFront());
+            Response mine = site.Get("User/myNews.aspx", "", false);
+            Assert.Contains(title, mine.Body);
+            Assert.False(OnFront(columns.A, title));
 
             SignIn(columns.Auditor);
             Response audit = site.Get("User/AuditingNews.aspx", "", false);
@@ -183,7 +203,7 @@ namespace Tests
             Response passed = site.Post("User/AuditingNews.aspx", "", f);
             Assert.Contains("操作成功 1 行", passed.Body);
             Assert.Equal(1, Convert.ToInt32(News(title)["passed"]));
-            Assert.True(onFront());
+            Assert.True(OnFront(columns.A, title));
         }
     }
 }

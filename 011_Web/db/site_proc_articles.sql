@@ -96,19 +96,19 @@ WHERE n.checked = 0 AND n.gradeId <= @gradeId AND n.gate <> @gateId AND n.bigCla
     (SELECT m.bigClassId FROM menu m, ModuleAssign a WHERE @usersGroupId = 1 AND m.pkId = a.menuId AND a.usersId = @userId AND charindex('canAuditNews=1', a.privilegeSet) > 0
      UNION SELECT m.bigClassId FROM menu m, GroupAssign a WHERE @usersGroupId <> 1 AND m.pkId = a.menuId AND a.groupId = @usersGroupId AND charindex('canAuditNews=1', a.privilegeSet) > 0)
 SELECT @linkCount = COUNT(*) FROM link n
-WHERE n.passed = 0 AND n.bigClassId IN
+WHERE n.passed = 0 AND n.gradeId <= @gradeId AND n.gate <> @gateId AND n.bigClassId IN
     (SELECT m.bigClassId FROM menu m, ModuleAssign a WHERE @usersGroupId = 1 AND m.pkId = a.menuId AND a.usersId = @userId AND charindex('canAuditNews=1', a.privilegeSet) > 0
      UNION SELECT m.bigClassId FROM menu m, GroupAssign a WHERE @usersGroupId <> 1 AND m.pkId = a.menuId AND a.groupId = @usersGroupId AND charindex('canAuditNews=1', a.privilegeSet) > 0)
 SELECT @peopleCount = COUNT(*) FROM people n
-WHERE n.passed = 0 AND n.bigClassId IN
+WHERE n.passed = 0 AND n.gradeId <= @gradeId AND n.gate <> @gateId AND n.bigClassId IN
     (SELECT m.bigClassId FROM menu m, ModuleAssign a WHERE @usersGroupId = 1 AND m.pkId = a.menuId AND a.usersId = @userId AND charindex('canAuditNews=1', a.privilegeSet) > 0
      UNION SELECT m.bigClassId FROM menu m, GroupAssign a WHERE @usersGroupId <> 1 AND m.pkId = a.menuId AND a.groupId = @usersGroupId AND charindex('canAuditNews=1', a.privilegeSet) > 0)
 SELECT @boardCount = COUNT(*) FROM board n
-WHERE n.passed = 0 AND n.bigClassId IN
+WHERE n.passed = 0 AND n.gradeId <= @gradeId AND n.gate <> @gateId AND n.bigClassId IN
     (SELECT m.bigClassId FROM menu m, ModuleAssign a WHERE @usersGroupId = 1 AND m.pkId = a.menuId AND a.usersId = @userId AND charindex('canAuditNews=1', a.privilegeSet) > 0
      UNION SELECT m.bigClassId FROM menu m, GroupAssign a WHERE @usersGroupId <> 1 AND m.pkId = a.menuId AND a.groupId = @usersGroupId AND charindex('canAuditNews=1', a.privilegeSet) > 0)
-SELECT @linkGangCount = COUNT(*) FROM linkGang n
-WHERE n.passed = 0 AND n.bigClassId IN
+SELECT @linkGangCount = COUNT(*) FROM linkGang n, linkGroup l
+WHERE n.groupId = l.pkId AND n.passed = 0 AND n.gradeId <= @gradeId AND n.gate <> @gateId AND l.bigClassId IN
     (SELECT m.bigClassId FROM menu m, ModuleAssign a WHERE @usersGroupId = 1 AND m.pkId = a.menuId AND a.usersId = @userId AND charindex('canAuditNews=1', a.privilegeSet) > 0
      UNION SELECT m.bigClassId FROM menu m, GroupAssign a WHERE @usersGroupId <> 1 AND m.pkId = a.menuId AND a.groupId = @usersGroupId AND charindex('canAuditNews=1', a.privilegeSet) > 0)
 GO
@@ -151,4 +151,20 @@ CREATE PROCEDURE GetPushNewsByNewsId
     @type varchar(250), @newsid int
 AS
 SELECT * FROM pushnews WHERE type = @type AND newsid = @newsid ORDER BY pkid DESC
+GO
+
+-- GetData.GetTemplatePrivilegeSet (TemplatePrivilegeSet, InitControl): every module type's privileges; InitControl
+-- lists a privilege's states from itemChinese ("a|b|c", the state's value is its index): an article's audit state
+-- (0 waiting, 1 passed, 2 not passed), top and recommend (0 no, 1 yes), a contribution's state, a reply's audit state
+CREATE PROCEDURE GetTemplatePrivilegeSet
+AS
+SELECT p.*,
+    CASE p.privilegeName
+        WHEN 'canAuditNews' THEN N'待审|通过|未通过'
+        WHEN 'canAuditReply' THEN N'待审|通过|未通过'
+        WHEN 'canAuditContribute' THEN N'未审|采用|退稿|未投稿'
+        ELSE N'否|是'
+    END AS itemChinese
+FROM templatePrivilegeSet p
+ORDER BY p.templateId, p.pkId
 GO
