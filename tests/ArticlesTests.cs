@@ -115,9 +115,14 @@ namespace Tests
 
         static string Input(string body, string name)
         {
-            Match input = Regex.Match(body, "<input[^>]*name=\"" + Regex.Escape(name) + "\"[^>]*>");
-            Assert.True(input.Success, "no input " + name);
-            return HttpUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value);
+            // attribute values may hold '>' (a hidden field's HTML)
+            foreach (Match input in Regex.Matches(body, "<input((?:\\s+[\\w:-]+=\"[^\"]*\")*)\\s*/?>"))
+            {
+                if (!input.Groups[1].Value.Contains(" name=\"" + name + "\"")) continue;
+                return HttpUtility.HtmlDecode(Regex.Match(input.Groups[1].Value, " value=\"([^\"]*)\"").Groups[1].Value);
+            }
+            Assert.True(false, "no input " + name);
+            return null;
         }
 
         // addNews.aspx of a column as the editor fills it in: the page's own values, a title and a text.
@@ -204,6 +209,96 @@ namespace Tests
             Assert.Contains("操作成功 1 行", passed.Body);
             Assert.Equal(1, Convert.ToInt32(News(title)["passed"]));
             Assert.True(OnFront(columns.A, title));
+        }
+
+        // the postback target of a row's LinkButton (e.g. "edit") in the row that shows the title
+        static string RowButton(string body, string title, string id)
+        {
+            Match row = Regex.Match(body, "<tr[^>]*>(?:(?!</tr>).)*" + Regex.Escape(title) + "(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);
+            Assert.True(row.Success, "no row " + title);
+            Match target = Regex.Match(row.Value, "__doPostBack\\(&#39;([^&]*\\$" + id + ")&#39;|__doPostBack\\('([^']*\\$" + id + ")'");
+            Assert.True(target.Success, "no " + id + " in the row of " + title);
+            return target.Groups[1].Success && target.Groups[1].Value != "" ? target.Groups[1].Value : target.Groups[2].Value;
+        }
+
+        [Fact]
+        public void ADraftIsSavedAndReopened()
+        {
+            string title = Unique("草稿");
+            SignIn(columns.Editor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnDraft", "存草稿");
+            Assert.Equal(3, Convert.ToInt32(News(title)["passed"]));
+            Assert.DoesNotContain(title, site.Get("User/myNews.aspx", "", false).Body);
+
+            Response drafts = site.Get("User/myDraft.aspx", "", false);
+            Assert.Contains(title, drafts.Body);
+            Dictionary<string, string> f = drafts.Hidden();
+            f["__EVENTTARGET"] = RowButton(drafts.Body, title, "edit");
+            f["__EVENTARGUMENT"] = "";
+            Response open = site.Post("User/myDraft.aspx", "", f);
+            Assert.Equal(302, open.Status);
+            Assert.Contains("addNews.aspx?bigClassId=" + columns.A + "&menuId=" + columns.MenuA + "&code=news&pkId=" + pkId, open.Location);
+
+            Response editor = site.Get("User/addNews.aspx", open.Location.Substring(open.Location.IndexOf('?') + 1), false);
+            Assert.Equal(title, Input(editor.Body, "intactTitle"));
+            Assert.Equal("提 交", Input(editor.Body, "btnOk"));
+            Assert.Equal("<p>" + title + "的正文</p>", Input(editor.Body, "content1"));
+        }
+
+        [Fact]
+        public void AnArticleMovesToAnotherColumnOfTheEditor()
+        {
+            string title = Unique("移动");
+            SignIn(columns.Editor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+
+            // the column picker offers the editor's other column of the same module type, not the one it has no right to
+            Response picker = site.Get("User/MoveSaveForSingle.aspx", "menuID=" + columns.MenuA + "&oid=" + pkId, false);
+            Assert.Matches("<option[^>]*value=\"" + columns.B + "\"[^>]*MenuID=\"" + columns.MenuB + "\"|<option[^>]*MenuID=\"" + columns.MenuB + "\"[^>]*value=\"" + columns.B + "\"", picker.Body);
+            Assert.DoesNotContain("value=\"" + columns.C + "\"", picker.Body);
+            Assert.DoesNotContain("value=\"" + columns.A + "\"", picker.Body);
+
+            Response mine = site.Get("User/myNews.aspx", "", false);
+            Dictionary<string, string> f = mine.Hidden();
+            f["MoveTargetBigClassID"] = columns.B.ToString();
+            f["MoveTargetMenuID"] = columns.MenuB.ToString();
+            f["MoveObjectId"] = pkId.ToString();
+            f["btnMoveSave"] = "移动";
+            site.Post("User/myNews.aspx", "", f);
+            DataRow row = News(title);
+            Assert.Equal(columns.B, Convert.ToInt32(row["bigClassId"]));
+            Assert.Equal(columns.MenuB, Convert.ToInt32(row["MenuId"]));
+        }
+
+        [Fact]
+        public void AListTitleLeftEmptyIsRefused()
+        {
+            string title = Unique("列表标题");
+            SignIn(columns.Editor);
+            Response page = site.Get("User/addNews.aspx", AddNewsQuery(columns.A, columns.MenuA), false);
+            Dictionary<string, string> f = ArticleForm(page, title, "<p>正文</p>");
+            f["useListTitle"] = "on";
+            f["listTitleUrl"] = "";
+            f["btnOk"] = "添 加";
+            Response r = site.Post("User/addNews.aspx", AddNewsQuery(columns.A, columns.MenuA), f);
+            Assert.Contains("使用列表标题时不能为空", r.Body);
+            Assert.Null(News(title));
+        }
+
+        [Fact]
+        public void AColumnWithoutTheRightIsRefused()
+        {
+            string title = Unique("越权");
+            SignIn(columns.Editor);
+            Response page = site.Get("User/addNews.aspx", AddNewsQuery(columns.A, columns.MenuA), false);
+            Dictionary<string, string> f = ArticleForm(page, title, "<p>正文</p>");
+            f["btnOk"] = "添 加";
+            Response g = site.Get("User/addNews.aspx", AddNewsQuery(columns.C, columns.MenuC), false);
+            System.IO.File.WriteAllText("/tmp/art_c.html", g.Status + " " + g.Location + "\n" + g.Body);
+            Response r = site.Post("User/addNews.aspx", AddNewsQuery(columns.C, columns.MenuC), f);
+            Assert.Equal(302, r.Status);
+            Assert.EndsWith("zmkm.aspx", r.Location);
+            Assert.Null(News(title));
         }
     }
 }
