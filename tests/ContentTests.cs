@@ -35,10 +35,23 @@ namespace Tests
         {
             int template = Convert.ToInt32(Scalar("SELECT pkId FROM template WHERE code = @p0", code));
             int bigClass = Convert.ToInt32(Scalar("INSERT INTO bigClass (name, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, @p1, 0, GETDATE(), 0); SELECT SCOPE_IDENTITY()", name, template));
-            int menu = Convert.ToInt32(Scalar("INSERT INTO menu (parentId, name, ordering, address, bigClassId, modeId, gradeId, gate) VALUES (0, @p0, 0, '', @p1, 4, 1, 0); SELECT SCOPE_IDENTITY()", name, bigClass));
+            int menu = Convert.ToInt32(Scalar("INSERT INTO menu (parentId, name, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId) VALUES (0, @p0, 0, '', @p1, 4, 1, 0, 0); SELECT SCOPE_IDENTITY()", name, bigClass));
             Scalar("INSERT INTO ModuleAssign (usersId, moduleId, privilegeSet, menuId) VALUES (1, @p0, @p1, @p2)", template,
                 "canAuditNews=1|canSetRecommand=1|canSetTop=1|canAdd=1|canEdit=1|canDelete=1|manageAll=1", menu);
             return "bigClassId=" + bigClass + "&menuId=" + menu;
+        }
+
+        static DataTable Rows(string sql, CommandType type, params SqlParameter[] args)
+        {
+            using (var con = new SqlConnection(Dsn))
+            using (var da = new SqlDataAdapter(sql, con))
+            {
+                da.SelectCommand.CommandType = type;
+                da.SelectCommand.Parameters.AddRange(args);
+                var dt = new DataTable();
+                da.Fill(dt);
+                return dt;
+            }
         }
 
         static int Id(string query, int position)
@@ -62,6 +75,9 @@ namespace Tests
         public void AnAdSavedByTheEditorIsTheOneTheFrontShows()
         {
             string column = Column("ad", "广告栏目" + Guid.NewGuid().ToString("N"));
+            var empty = new Dictionary<string, string> { { "title", " " }, { "width", "1" }, { "height", "1" }, { "add", "添 加" } };
+            Save("User/addAd.aspx", column, empty);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ad WHERE bigClassId = @p0", Id(column, 0))));
             string title = "广告" + Guid.NewGuid().ToString("N");
             Response r = Save("User/addAd.aspx", column, new Dictionary<string, string> {
                 { "title", title }, { "url", "http://example.org/" }, { "showUrl", "images/ad.gif" }, { "adtype", "4" },
@@ -70,6 +86,45 @@ namespace Tests
             Assert.Equal(302, r.Status);
             Assert.Contains("success.aspx", r.Location);
             Assert.Equal(4, Convert.ToInt32(Scalar("SELECT type FROM ad WHERE title = @p0 AND bigClassId = @p1", title, Id(column, 0))));
+        }
+
+        [Fact]
+        public void APopUpWindowSavedByTheEditorIsTheOneThePopUpPageShows()
+        {
+            // the pop-up windows' rights are the ones of the menu named 弹出窗口
+            string column = Column("ad", "弹出窗口");
+            string menuId = Id(column, 1).ToString();
+            string title = "弹窗" + Guid.NewGuid().ToString("N");
+            Response r = Save("User/addpopWindow.aspx", "menuId=" + menuId, new Dictionary<string, string> {
+                { "title", title }, { "order", "0" }, { "popDay", "7" }, { "width", "400" }, { "height", "300" },
+                { "gate", "0" }, { "content1", "<p>弹出内容</p>" }, { "ok", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM popWindow WHERE title = @p0", title));
+            // popwindow.aspx?pkId= reads it through GetData.PopWindowByPkId
+            DataTable shown = Rows("GetPopWindowByPkId", CommandType.StoredProcedure, new SqlParameter("@pkId", pkId),
+                new SqlParameter("@gradeId", 1), new SqlParameter("@gateId", 1));
+            Assert.Equal("<p>弹出内容</p>", shown.Rows[0]["content"]);
+        }
+
+        [Fact]
+        public void NoticesPeopleAndIncludedPagesAreSavedForTheirColumn()
+        {
+            string board = Column("board", "公告栏目" + Guid.NewGuid().ToString("N"));
+            Response r = Save("User/addBoard.aspx", board, new Dictionary<string, string> {
+                { "name", "放假通知" }, { "showDay", "30" }, { "content1", "<p>国庆放假</p>" }, { "ok", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            Assert.Equal("<p>国庆放假</p>", Scalar("SELECT boardContent FROM board WHERE bigClassId = @p0", Id(board, 0)));
+
+            string people = Column("people", "人物栏目" + Guid.NewGuid().ToString("N"));
+            r = Save("User/addPeople.aspx", people, new Dictionary<string, string> {
+                { "introduceType", "0" }, { "name", "张老师" }, { "sex", "女" }, { "department", "语文组" },
+                { "honorType", "优秀教师" }, { "honorGrade", "市级" }, { "content1", "<p>教龄二十年</p>" }, { "btn_ok", "添 加" } });
+            Assert.Equal("语文组", Scalar("SELECT department FROM people WHERE bigClassId = @p0 AND name = '张老师'", Id(people, 0)));
+
+            string include = Column("includePage", "嵌入栏目" + Guid.NewGuid().ToString("N"));
+            r = Save("User/addIncludePage.aspx", include, new Dictionary<string, string> {
+                { "pageUrl", "http://example.org/page.html" }, { "height", "300" }, { "iframeborder", "on" }, { "add", "添 加" } });
+            Assert.Equal(300, Convert.ToInt32(Scalar("SELECT height FROM includePage WHERE bigClassId = @p0 AND pageUrl = 'http://example.org/page.html'", Id(include, 0))));
         }
     }
 }

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="Web.User.addBoard" %>
+<%@ Page Language="C#" AutoEventWireup="true" ValidateRequest="false" Inherits="Web.User.addBoard" %>
 <!DOCTYPE html>
 <html>
 <head runat="server">

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="Web.User.addPeople" %>
+<%@ Page Language="C#" AutoEventWireup="true" ValidateRequest="false" Inherits="Web.User.addPeople" %>
 <!DOCTYPE html>
 <html>
 <head runat="server">

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="Web.User.addpopWindow" %>
+<%@ Page Language="C#" AutoEventWireup="true" ValidateRequest="false" Inherits="Web.User.addpopWindow" %>
 <!DOCTYPE html>
 <html>
 <head runat="server">
