@@ -81,6 +81,32 @@ namespace Tests
         }
     }
 
+    /// <summary>The site database (as tests/App.config names it), for a test's own rows and read-backs.</summary>
+    public static class SiteDb
+    {
+        // not read through ConfigurationManager: once a test has made an HttpContext, System.Web answers for it
+        public const string Connection = "server=127.0.0.1,14330;uid=sa;pwd=x;database=site";
+
+        /// <summary>Runs SQL whose values are @p0, @p1, ... and returns the first column of the first row.</summary>
+        public static object Scalar(string sql, params object[] args)
+        {
+            using (var con = new System.Data.SqlClient.SqlConnection(Connection))
+            {
+                con.Open();
+                var cmd = new System.Data.SqlClient.SqlCommand(sql, con);
+                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        /// <summary>Inserts one row and returns its pkId.</summary>
+        public static int Insert(string table, string columns, params object[] args)
+        {
+            string values = string.Join(", ", args.Select((a, i) => "@p" + i).ToArray());
+            return Convert.ToInt32(Scalar("INSERT INTO " + table + " (" + columns + ") VALUES (" + values + "); SELECT SCOPE_IDENTITY()", args));
+        }
+    }
+
     [Serializable]
     public class Response
     {
@@ -124,6 +150,18 @@ namespace Tests
                 body.Append(HttpUtility.UrlEncode(f.Key)).Append('=').Append(HttpUtility.UrlEncode(f.Value ?? ""));
             }
             return Send(page, query, "POST", Encoding.UTF8.GetBytes(body.ToString()), "application/x-www-form-urlencoded", false);
+        }
+
+        /// <summary>Posts a body as it is (e.g. JSON to a script service, or a SOAP envelope).</summary>
+        public Response Post(string page, string query, string body, string contentType)
+        {
+            return Send(page, query, "POST", Encoding.UTF8.GetBytes(body), contentType, false);
+        }
+
+        /// <summary>Runs a static method of the site's own code in its application domain (e.g. a settings reload).</summary>
+        public void Call(string type, string method)
+        {
+            System.Web.Compilation.BuildManager.GetType(type, true).GetMethod(method, Type.EmptyTypes).Invoke(null, null);
         }
 
         /// <summary>Posts form fields and files (multipart/form-data); a file is given as field name → (file name, bytes).</summary>
@@ -204,10 +242,15 @@ namespace Tests
                 this.administrator = administrator;
             }
 
-            // SimpleWorkerRequest would take a page in a folder as the folder plus path info.
-            public override string GetFilePath() { return "/" + page; }
-            public override string GetUriPath() { return GetFilePath(); }
-            public override string GetPathInfo() { return ""; }
+            // SimpleWorkerRequest would take a page in a folder as the folder plus path info; a web service's method
+            // (Service/X.asmx/Method) is the path info after the file.
+            public override string GetFilePath()
+            {
+                Match m = Regex.Match(page, @"^[^?]*?\.as[hmp]x(?=/)");
+                return "/" + (m.Success ? m.Value : page);
+            }
+            public override string GetUriPath() { return "/" + page; }
+            public override string GetPathInfo() { return GetUriPath().Substring(GetFilePath().Length); }
             public override string GetHttpVerbName() { return Verb; }
             public override byte[] GetPreloadedEntityBody() { return Body; }
             public override bool IsEntireEntityBodyIsPreloaded() { return true; }
