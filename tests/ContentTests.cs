@@ -31,7 +31,7 @@ namespace Tests
 
         // A column of the given module (template code) with a menu the administrator (user 1) holds every right on;
         // returns "bigClassId=..&menuId=.." as the editor pages take it.
-        static string Column(string code, string name)
+        internal static string Column(string code, string name)
         {
             int template = Convert.ToInt32(Scalar("SELECT pkId FROM template WHERE code = @p0", code));
             int bigClass = Convert.ToInt32(Scalar("INSERT INTO bigClass (name, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, @p1, 0, GETDATE(), 0); SELECT SCOPE_IDENTITY()", name, template));
@@ -76,7 +76,7 @@ namespace Tests
         {
             string column = Column("ad", "广告栏目" + Guid.NewGuid().ToString("N"));
             var empty = new Dictionary<string, string> { { "title", " " }, { "width", "1" }, { "height", "1" }, { "add", "添 加" } };
-            Save("User/addAd.aspx", column, empty);
+            Assert.Contains("alert('广告标题不能为空')", Save("User/addAd.aspx", column, empty).Body);
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ad WHERE bigClassId = @p0", Id(column, 0))));
             string title = "广告" + Guid.NewGuid().ToString("N");
             Response r = Save("User/addAd.aspx", column, new Dictionary<string, string> {
@@ -125,6 +125,103 @@ namespace Tests
             r = Save("User/addIncludePage.aspx", include, new Dictionary<string, string> {
                 { "pageUrl", "http://example.org/page.html" }, { "height", "300" }, { "iframeborder", "on" }, { "add", "添 加" } });
             Assert.Equal(300, Convert.ToInt32(Scalar("SELECT height FROM includePage WHERE bigClassId = @p0 AND pageUrl = 'http://example.org/page.html'", Id(include, 0))));
+        }
+
+        [Fact]
+        public void AnAdIsEditedAndDeletedThroughManageAd()
+        {
+            string column = Column("ad", "广告栏目" + Guid.NewGuid().ToString("N"));
+            var fields = new Dictionary<string, string> {
+                { "title", "旧广告" }, { "url", "http://example.org/" }, { "showUrl", "images/ad.gif" }, { "adtype", "1" },
+                { "width", "200" }, { "height", "100" }, { "dating", "5" }, { "timing", "0" }, { "right", "0" }, { "top", "0" },
+                { "speed", "1" }, { "add", "添 加" } };
+            Save("User/addAd.aspx", column, fields);
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM ad WHERE bigClassId = @p0", Id(column, 0)));
+
+            // manageAd's edit opens addAd on the row (the session remembers it is an edit)
+            Response list = site.Get("User/manageAd.aspx", column, false);
+            Assert.Contains("旧广告", list.Body);
+            var post = list.Hidden();
+            post["__EVENTTARGET"] = "GridView1$ctl02$edit";
+            Response edit = site.Post("User/manageAd.aspx", column, post);
+            Assert.Contains("addAd.aspx?" + column + "&pkId=" + pkId, edit.Location);
+            string query = column + "&pkId=" + pkId;
+            Response form = site.Get("User/addAd.aspx", query, false);
+            Assert.Contains("旧广告", form.Body);
+            post = form.Hidden();
+            foreach (var f in fields) post[f.Key] = f.Value;
+            post["title"] = "新广告";
+            post["add"] = "更 新";
+            site.Post("User/addAd.aspx", query, post);
+            Assert.Equal("新广告", Scalar("SELECT title FROM ad WHERE pkId = @p0", pkId));
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ad WHERE bigClassId = @p0", Id(column, 0))));
+
+            list = site.Get("User/manageAd.aspx", column, false);
+            post = list.Hidden();
+            post["hfidstr"] = pkId + ",";
+            post["hftitlestr"] = "新广告";
+            post["btnDel"] = "删 除";
+            Response del = site.Post("User/manageAd.aspx", column, post);
+            Assert.Contains("已删除 1 行", del.Body);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ad WHERE pkId = @p0", pkId)));
+        }
+
+        [Fact]
+        public void APictureLinkShowsOnTheFrontOnceAudited()
+        {
+            string column = Column("picLink", "图片链接栏目" + Guid.NewGuid().ToString("N"));
+            string name = "链接" + Guid.NewGuid().ToString("N");
+            Response r = Save("User/addPicLink.aspx", column, new Dictionary<string, string> {
+                { "name", name }, { "url", "http://example.org/" }, { "pic", "../images/uploadfiles/logo.gif" },
+                { "width", "88" }, { "height", "31" }, { "add", "添 加" } });
+            Assert.Contains("操作成功", r.Body);
+            int bigClassId = Id(column, 0);
+            // the picture-link module's query (Module/picLink: GetData.LinkByBigClassIdAndPassed)
+            Func<int> shown = () => Rows(new DataAccess.GetData().LinkByBigClassIdAndPassed(1, 1, bigClassId, 0, 1, 10), CommandType.Text).Rows.Count;
+            Assert.Equal(0, shown());
+
+            // the audit list holds every pending link of the editor's columns: pass this one
+            Response list = site.Get("User/AuditingLink.aspx", "", false);
+            var post = list.Hidden();
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM link WHERE name = @p0", name));
+            post[FindRow(list.Body, name)] = "on";
+            post["hfidstr"] = pkId + ",";
+            post["hftitlestr"] = name;
+            post["btnPass"] = "审核通过";
+            site.Post("User/AuditingLink.aspx", "", post);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT passed FROM link WHERE pkId = @p0", pkId)));
+            Assert.Equal(1, shown());
+        }
+
+        // the check box of the grid row that shows the given text
+        static string FindRow(string body, string text)
+        {
+            int at = body.IndexOf(text);
+            Assert.True(at > 0, text + " is not listed");
+            var boxes = System.Text.RegularExpressions.Regex.Matches(body.Substring(0, at), "name=\"(GridView1\\$ctl\\d\\d\\$cbthis)\"");
+            return boxes[boxes.Count - 1].Groups[1].Value;
+        }
+
+        [Fact]
+        public void AnAlbumWithAPhotoIsWhatTheAlbumModuleReads()
+        {
+            string column = Column("album", "相册栏目" + Guid.NewGuid().ToString("N"));
+            string album = "相册" + Guid.NewGuid().ToString("N");
+            Response r = Save("User/addAlbum.aspx", column, new Dictionary<string, string> {
+                { "albumName", album }, { "releasetime", "" }, { "ok", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            int bigClassId = Id(column, 0), menuId = Id(column, 1);
+            // the album module's query (Module/album: GetData.GetAlbumData)
+            DataTable albums = Rows("select * from album where menuid=" + menuId + " and bigclassid=" + bigClassId + " ORDER BY istop desc,Priority desc,updateTime desc,pkid desc", CommandType.Text);
+            Assert.Equal(album, albums.Rows[0]["albumname"]);
+            int albumId = Convert.ToInt32(albums.Rows[0]["pkId"]);
+
+            r = Save("User/addPhoto.aspx", column + "&albumid=" + albumId, new Dictionary<string, string> {
+                { "photoName", "第一张" }, { "tbDescript", "说明" }, { "releasetime", "" }, { "ok", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            DataTable photos = Rows("select * from news where albumid=" + albumId, CommandType.Text);
+            Assert.Equal("第一张", photos.Rows[0]["intactTitle"]);
+            Assert.Equal(1, Convert.ToInt32(photos.Rows[0]["isImageNews"]));
         }
     }
 }

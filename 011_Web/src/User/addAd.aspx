@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="adform" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <p>标题：<asp:TextBox ID="title" runat="server" /> <asp:CheckBox ID="isTop" runat="server" Text="置顶" /></p>
         <p>图片或动画：<asp:TextBox ID="showUrl" runat="server" /> 链接：<asp:TextBox ID="url" runat="server" /></p>
         <p>级别：<asp:DropDownList ID="grade" runat="server" /> 可见范围：<asp:DropDownList ID="gate" runat="server" /></p>

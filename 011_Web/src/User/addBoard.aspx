@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="addNews" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <p>标题：<asp:TextBox ID="name" runat="server" /> <asp:CheckBox ID="IsTop" runat="server" Text="置顶" /></p>
         <p>显示天数：<asp:TextBox ID="showDay" runat="server" Text="30" />
            可见范围：<asp:DropDownList ID="gate" runat="server" /> 级别：<asp:DropDownList ID="grade" runat="server" /></p>

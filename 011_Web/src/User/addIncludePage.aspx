@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="addFileDown" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <p>页面地址：<asp:TextBox ID="pageUrl" runat="server" /> <asp:CheckBox ID="isTop" runat="server" Text="置顶" /></p>
         <p>高度：<asp:TextBox ID="height" runat="server" Text="300" />
            <asp:CheckBox ID="iframeborder" runat="server" Text="显示边框" /> <asp:CheckBox ID="iframescroll" runat="server" Text="显示滚动条" /></p>

@@ -11,6 +11,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <p>名称：<asp:TextBox ID="name" runat="server" /> <asp:CheckBox ID="isTop" runat="server" Text="置顶" /></p>
         <p>地址：<asp:TextBox ID="url" runat="server" /></p>
         <p>级别：<asp:DropDownList ID="grade" runat="server" /></p>

@@ -11,6 +11,7 @@
 </head>
 <body>
     <form id="addNews" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <p>名称：<asp:TextBox ID="name" runat="server" /> <asp:CheckBox ID="isTop" runat="server" Text="置顶" /></p>
         <p>图片：<span id="pho" runat="server"></span><input type="hidden" id="pic" runat="server" />
            宽：<asp:TextBox ID="width" runat="server" /> 高：<asp:TextBox ID="height" runat="server" /></p>

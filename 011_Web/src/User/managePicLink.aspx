@@ -8,6 +8,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <p><asp:Label ID="lbpageNav" runat="server" /></p>
         <asp:Button ID="btnAdd" runat="server" Text="新 增" OnClick="Btn_Click" />
         <asp:Button ID="btnSave" runat="server" Text="保 存" OnClick="Btn_Click" />
