@@ -71,60 +71,52 @@ namespace Tests
             return site.Post(page, query, post);
         }
 
+        // Ticks the grid row that shows the given text on a list page (manage* or Auditing*), sets that row's drop-down
+        // lists as given, and posts the page back with the button.
+        Response Tick(string page, string query, string text, int pkId, string button, Dictionary<string, string> row)
+        {
+            Response list = site.Get(page, query, false);
+            int at = list.Body.IndexOf(text);
+            Assert.True(at > 0, text + " is not listed on " + page);
+            var boxes = System.Text.RegularExpressions.Regex.Matches(list.Body.Substring(0, at), "name=\"(GridView1\\$ctl\\d\\d\\$)cbthis\"");
+            string prefix = boxes[boxes.Count - 1].Groups[1].Value;
+            var post = list.Hidden();
+            post[prefix + "cbthis"] = "on";
+            foreach (var f in row) post[prefix + f.Key] = f.Value;
+            post["hfidstr"] = pkId + ",";
+            post["hftitlestr"] = text;
+            post[button] = button;
+            return site.Post(page, query, post);
+        }
+
+        static DataTable Proc(string name, params object[] args)
+        {
+            var parms = new SqlParameter[args.Length / 2];
+            for (int i = 0; i < parms.Length; i++) parms[i] = new SqlParameter((string)args[2 * i], args[2 * i + 1]);
+            return Rows(name, CommandType.StoredProcedure, parms);
+        }
+
         [Fact]
-        public void AnAdSavedByTheEditorIsTheOneTheFrontShows()
+        public void AnAdSavedByTheEditorIsTheOneTheAdModuleShows()
         {
             string column = Column("ad", "广告栏目" + Guid.NewGuid().ToString("N"));
+            int bigClassId = Id(column, 0);
             var empty = new Dictionary<string, string> { { "title", " " }, { "width", "1" }, { "height", "1" }, { "add", "添 加" } };
             Assert.Contains("alert('广告标题不能为空')", Save("User/addAd.aspx", column, empty).Body);
-            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ad WHERE bigClassId = @p0", Id(column, 0))));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ad WHERE bigClassId = @p0", bigClassId)));
+
             string title = "广告" + Guid.NewGuid().ToString("N");
             Response r = Save("User/addAd.aspx", column, new Dictionary<string, string> {
                 { "title", title }, { "url", "http://example.org/" }, { "showUrl", "images/ad.gif" }, { "adtype", "4" },
                 { "width", "200" }, { "height", "100" }, { "dating", "5" }, { "timing", "0" }, { "right", "0" }, { "top", "0" },
                 { "speed", "1" }, { "add", "添 加" } });
-            Assert.Equal(302, r.Status);
             Assert.Contains("success.aspx", r.Location);
-            Assert.Equal(4, Convert.ToInt32(Scalar("SELECT type FROM ad WHERE title = @p0 AND bigClassId = @p1", title, Id(column, 0))));
-        }
-
-        [Fact]
-        public void APopUpWindowSavedByTheEditorIsTheOneThePopUpPageShows()
-        {
-            // the pop-up windows' rights are the ones of the menu named 弹出窗口
-            string column = Column("ad", "弹出窗口");
-            string menuId = Id(column, 1).ToString();
-            string title = "弹窗" + Guid.NewGuid().ToString("N");
-            Response r = Save("User/addpopWindow.aspx", "menuId=" + menuId, new Dictionary<string, string> {
-                { "title", title }, { "order", "0" }, { "popDay", "7" }, { "width", "400" }, { "height", "300" },
-                { "gate", "0" }, { "content1", "<p>弹出内容</p>" }, { "ok", "添 加" } });
-            Assert.Contains("success.aspx", r.Location);
-            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM popWindow WHERE title = @p0", title));
-            // popwindow.aspx?pkId= reads it through GetData.PopWindowByPkId
-            DataTable shown = Rows("GetPopWindowByPkId", CommandType.StoredProcedure, new SqlParameter("@pkId", pkId),
-                new SqlParameter("@gradeId", 1), new SqlParameter("@gateId", 1));
-            Assert.Equal("<p>弹出内容</p>", shown.Rows[0]["content"]);
-        }
-
-        [Fact]
-        public void NoticesPeopleAndIncludedPagesAreSavedForTheirColumn()
-        {
-            string board = Column("board", "公告栏目" + Guid.NewGuid().ToString("N"));
-            Response r = Save("User/addBoard.aspx", board, new Dictionary<string, string> {
-                { "name", "放假通知" }, { "showDay", "30" }, { "content1", "<p>国庆放假</p>" }, { "ok", "添 加" } });
-            Assert.Contains("success.aspx", r.Location);
-            Assert.Equal("<p>国庆放假</p>", Scalar("SELECT boardContent FROM board WHERE bigClassId = @p0", Id(board, 0)));
-
-            string people = Column("people", "人物栏目" + Guid.NewGuid().ToString("N"));
-            r = Save("User/addPeople.aspx", people, new Dictionary<string, string> {
-                { "introduceType", "0" }, { "name", "张老师" }, { "sex", "女" }, { "department", "语文组" },
-                { "honorType", "优秀教师" }, { "honorGrade", "市级" }, { "content1", "<p>教龄二十年</p>" }, { "btn_ok", "添 加" } });
-            Assert.Equal("语文组", Scalar("SELECT department FROM people WHERE bigClassId = @p0 AND name = '张老师'", Id(people, 0)));
-
-            string include = Column("includePage", "嵌入栏目" + Guid.NewGuid().ToString("N"));
-            r = Save("User/addIncludePage.aspx", include, new Dictionary<string, string> {
-                { "pageUrl", "http://example.org/page.html" }, { "height", "300" }, { "iframeborder", "on" }, { "add", "添 加" } });
-            Assert.Equal(300, Convert.ToInt32(Scalar("SELECT height FROM includePage WHERE bigClassId = @p0 AND pageUrl = 'http://example.org/page.html'", Id(include, 0))));
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM ad WHERE title = @p0", title));
+            // new ads wait for the audit; manageAd's save passes it, and the ad module (GetData.AdByBigClassIdAndType) shows it
+            Func<DataTable> shown = () => Proc("GetAdByBigClassIdAndType", "@gradeId", 1, "@gateId", 1, "@bigClassId", bigClassId, "@type", 4);
+            Assert.Equal(0, shown().Rows.Count);
+            Assert.Contains("保存成功 1 行", Tick("User/manageAd.aspx", column, title, pkId, "btnSave", new Dictionary<string, string> { { "pass", "1" } }).Body);
+            Assert.Equal("images/ad.gif", shown().Rows[0]["showUrl"]);
         }
 
         [Fact]
@@ -140,7 +132,6 @@ namespace Tests
 
             // manageAd's edit opens addAd on the row (the session remembers it is an edit)
             Response list = site.Get("User/manageAd.aspx", column, false);
-            Assert.Contains("旧广告", list.Body);
             var post = list.Hidden();
             post["__EVENTTARGET"] = "GridView1$ctl02$edit";
             Response edit = site.Post("User/manageAd.aspx", column, post);
@@ -161,8 +152,7 @@ namespace Tests
             post["hfidstr"] = pkId + ",";
             post["hftitlestr"] = "新广告";
             post["btnDel"] = "删 除";
-            Response del = site.Post("User/manageAd.aspx", column, post);
-            Assert.Contains("已删除 1 行", del.Body);
+            Assert.Contains("已删除 1 行", site.Post("User/manageAd.aspx", column, post).Body);
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ad WHERE pkId = @p0", pkId)));
         }
 
@@ -181,29 +171,14 @@ namespace Tests
             Assert.Equal(0, shown());
 
             // the audit list holds every pending link of the editor's columns: pass this one
-            Response list = site.Get("User/AuditingLink.aspx", "", false);
-            var post = list.Hidden();
             int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM link WHERE name = @p0", name));
-            post[FindRow(list.Body, name)] = "on";
-            post["hfidstr"] = pkId + ",";
-            post["hftitlestr"] = name;
-            post["btnPass"] = "审核通过";
-            site.Post("User/AuditingLink.aspx", "", post);
+            Tick("User/AuditingLink.aspx", "", name, pkId, "btnPass", new Dictionary<string, string>());
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT passed FROM link WHERE pkId = @p0", pkId)));
             Assert.Equal(1, shown());
         }
 
-        // the check box of the grid row that shows the given text
-        static string FindRow(string body, string text)
-        {
-            int at = body.IndexOf(text);
-            Assert.True(at > 0, text + " is not listed");
-            var boxes = System.Text.RegularExpressions.Regex.Matches(body.Substring(0, at), "name=\"(GridView1\\$ctl\\d\\d\\$cbthis)\"");
-            return boxes[boxes.Count - 1].Groups[1].Value;
-        }
-
         [Fact]
-        public void AnAlbumWithAPhotoIsWhatTheAlbumModuleReads()
+        public void AnAlbumWithAPhotoIsWhatTheAlbumModulesShow()
         {
             string column = Column("album", "相册栏目" + Guid.NewGuid().ToString("N"));
             string album = "相册" + Guid.NewGuid().ToString("N");
@@ -216,12 +191,82 @@ namespace Tests
             Assert.Equal(album, albums.Rows[0]["albumname"]);
             int albumId = Convert.ToInt32(albums.Rows[0]["pkId"]);
 
-            r = Save("User/addPhoto.aspx", column + "&albumid=" + albumId, new Dictionary<string, string> {
+            string photos = column + "&albumid=" + albumId;
+            r = Save("User/addPhoto.aspx", photos, new Dictionary<string, string> {
                 { "photoName", "第一张" }, { "tbDescript", "说明" }, { "releasetime", "" }, { "ok", "添 加" } });
             Assert.Contains("success.aspx", r.Location);
-            DataTable photos = Rows("select * from news where albumid=" + albumId, CommandType.Text);
-            Assert.Equal("第一张", photos.Rows[0]["intactTitle"]);
-            Assert.Equal(1, Convert.ToInt32(photos.Rows[0]["isImageNews"]));
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM news WHERE albumId = @p0", albumId));
+            // the photos module (GetData.PhotosByAlbumIdAndPassed) shows the photos managePhoto has passed
+            Func<DataTable> shown = () => Proc("GetNewsByAlbumIdAndPassed", "@gradeId", 1, "@gateId", 1, "@albumid", albumId,
+                "@currentPage", 1, "@pageSize", 10, "@passed", 1);
+            Assert.Equal(0, shown().Rows.Count);
+            Tick("User/managePhoto.aspx", photos, "第一张", pkId, "btnSave", new Dictionary<string, string> { { "pass", "1" } });
+            Assert.Equal("第一张", shown().Rows[0]["intactTitle"]);
+        }
+
+        [Fact]
+        public void ANoticeShowsOnTheBoardOnceAudited()
+        {
+            string column = Column("board", "公告栏目" + Guid.NewGuid().ToString("N"));
+            string name = "放假通知" + Guid.NewGuid().ToString("N");
+            Response r = Save("User/addBoard.aspx", column, new Dictionary<string, string> {
+                { "name", name }, { "showDay", "30" }, { "content1", "<p>国庆放假</p>" }, { "ok", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM board WHERE name = @p0", name));
+            Func<DataTable> shown = () => Proc("GetBoardByBigClassIdAndPassed", "@gradeId", 1, "@gateId", 1, "@bigClassId", Id(column, 0));
+            Assert.Equal(0, shown().Rows.Count);
+            Tick("User/AuditingBoard.aspx", "", name, pkId, "btnPass", new Dictionary<string, string>());
+            Assert.Equal("<p>国庆放假</p>", shown().Rows[0]["boardContent"]);
+        }
+
+        [Fact]
+        public void APersonShowsOnThePeopleModuleOnceAudited()
+        {
+            string column = Column("people", "人物栏目" + Guid.NewGuid().ToString("N"));
+            string name = "张老师" + Guid.NewGuid().ToString("N");
+            Response r = Save("User/addPeople.aspx", column, new Dictionary<string, string> {
+                { "introduceType", "0" }, { "name", name }, { "sex", "女" }, { "department", "语文组" },
+                { "honorType", "优秀教师" }, { "honorGrade", "市级" }, { "content1", "<p>教龄二十年</p>" }, { "btn_ok", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM people WHERE name = @p0", name));
+            Func<DataTable> shown = () => Proc("GetPeopleByBigClassIdAndPassed", "@gradeId", 1, "@gateId", 1, "@bigClassId", Id(column, 0),
+                "@currentPage", 1, "@pageSize", 10, "@passed", 1);
+            Assert.Equal(0, shown().Rows.Count);
+            Tick("User/AuditingPeople.aspx", "", name, pkId, "btnPass", new Dictionary<string, string>());
+            Assert.Equal("语文组", shown().Rows[0]["department"]);
+        }
+
+        [Fact]
+        public void AnIncludedPageShowsOnceManageIncludePagePassesIt()
+        {
+            string column = Column("includePage", "嵌入栏目" + Guid.NewGuid().ToString("N"));
+            string url = "http://example.org/" + Guid.NewGuid().ToString("N") + ".html";
+            Response r = Save("User/addIncludePage.aspx", column, new Dictionary<string, string> {
+                { "pageUrl", url }, { "height", "300" }, { "iframeborder", "on" }, { "add", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM includePage WHERE pageUrl = @p0", url));
+            Func<DataTable> shown = () => Proc("GetIncludePageByBigClassId", "@gradeId", 1, "@gateId", 1, "@bigClassId", Id(column, 0),
+                "@currentPage", 1, "@pageSize", 10);
+            Assert.Equal(0, shown().Rows.Count);
+            Tick("User/manageIncludePage.aspx", column, url, pkId, "btnSave", new Dictionary<string, string> { { "pass", "1" } });
+            Assert.Equal(300, Convert.ToInt32(shown().Rows[0]["height"]));
+        }
+
+        [Fact]
+        public void APopUpWindowSavedByTheEditorIsTheOneThePopUpPageShows()
+        {
+            // the pop-up windows' rights are the ones of the menu named 弹出窗口
+            string column = Column("ad", "弹出窗口");
+            string menuId = Id(column, 1).ToString();
+            string title = "弹窗" + Guid.NewGuid().ToString("N");
+            Response r = Save("User/addpopWindow.aspx", "menuId=" + menuId, new Dictionary<string, string> {
+                { "title", title }, { "order", "0" }, { "popDay", "7" }, { "width", "400" }, { "height", "300" },
+                { "gate", "0" }, { "content1", "<p>弹出内容</p>" }, { "ok", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM popWindow WHERE title = @p0", title));
+            // popwindow.aspx?pkId= reads it through GetData.PopWindowByPkId
+            Assert.Equal("<p>弹出内容</p>", Proc("GetPopWindowByPkId", "@pkId", pkId, "@gradeId", 1, "@gateId", 1).Rows[0]["content"]);
+            Assert.Contains(title, site.Get("User/managePopWindow.aspx", "menuId=" + menuId, false).Body);
         }
     }
 }
