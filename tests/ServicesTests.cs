@@ -157,7 +157,7 @@ namespace Tests
         {
             var settings = new Dictionary<string, string>
             {
-                { "control", on ? "1" : "0" }, { "ssotype", "1" }, { "serviceUrl", "http://127.0.0.1:15110/" }, { "serverId", "7" }, { "serverKey", "sso-key" }
+                { "control", on ? "1" : "0" }, { "ssotype", on ? "1" : "0" }, { "serviceUrl", "http://127.0.0.1:15110/" }, { "serverId", "7" }, { "serverKey", "sso-key" }
             };
             foreach (var p in settings)
             {
