@@ -113,7 +113,9 @@ namespace Tests
         public int Status;
         public string Location, Body;
 
-        /// <summary>The page's hidden fields (__VIEWSTATE, __EVENTVALIDATION, ...), to post it back as a browser does.</summary>
+        /// <summary>The page's hidden fields (__VIEWSTATE, __EVENTVALIDATION, ...), to post it back as a browser does.
+        /// (Decoded with System.Net's decoder: System.Web's HttpUtility would turn this test domain's configuration
+        /// over to System.Web.)</summary>
         public Dictionary<string, string> Hidden()
         {
             var fields = new Dictionary<string, string>();
@@ -121,7 +123,7 @@ namespace Tests
             {
                 Match name = Regex.Match(m.Value, "name=\"([^\"]*)\"");
                 Match value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
-                if (name.Success) fields[name.Groups[1].Value] = HttpUtility.HtmlDecode(value.Groups[1].Value);
+                if (name.Success) fields[name.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(value.Groups[1].Value);
             }
             return fields;
         }
