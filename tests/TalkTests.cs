@@ -83,13 +83,24 @@ namespace Tests
             return m.Groups[1].Value;
         }
 
-        // the subject of a mail as PageBase.sendMail writes it (code page 936, encoded word)
+        // the subject of a mail as PageBase.sendMail writes it (code page 936, in encoded words)
         static string Subject(string data)
         {
             Match m = Regex.Match(data, @"^Subject: (.*(?:\r\n[ \t].*)*)", RegexOptions.Multiline);
             Assert.True(m.Success, "no subject in " + data);
-            return string.Concat(Regex.Matches(m.Groups[1].Value, @"=\?([^?]+)\?B\?([^?]*)\?=").Cast<Match>()
-                .Select(w => Encoding.GetEncoding(w.Groups[1].Value).GetString(Convert.FromBase64String(w.Groups[2].Value))));
+            return string.Concat(Regex.Matches(m.Groups[1].Value, @"=\?([^?]+)\?([BbQq])\?([^?]*)\?=").Cast<Match>().Select(w =>
+            {
+                Encoding encoding = Encoding.GetEncoding(w.Groups[1].Value);
+                if (w.Groups[2].Value.ToUpper() == "B") return encoding.GetString(Convert.FromBase64String(w.Groups[3].Value));
+                string q = w.Groups[3].Value.Replace('_', ' ');
+                var bytes = new List<byte>();
+                for (int i = 0; i < q.Length; i++)
+                {
+                    if (q[i] == '=') { bytes.Add(Convert.ToByte(q.Substring(i + 1, 2), 16)); i += 2; }
+                    else bytes.Add((byte)q[i]);
+                }
+                return encoding.GetString(bytes.ToArray());
+            }));
         }
 
         [Fact]
@@ -106,7 +117,6 @@ namespace Tests
                 { "title", title }, { "author", "王先生" }, { "sex", "男" }, { "tel", "" }, { "email", mail }, { "homePage", "" },
                 { "content", "学校门口的路灯坏了" }, { "username", "" }, { "password", "" }, { "btnRelease", "提交" }
             }));
-            System.IO.File.WriteAllText("/tmp/talk_post.html", posted.Body);
             Assert.Contains("留言已提交", posted.Body);
             int pkId = Int(SiteDb.Scalar("SELECT pkId FROM messageBoard WHERE title = @p0", title));
             Assert.Equal(0, Int(SiteDb.Scalar("SELECT checked FROM messageBoard WHERE pkId = @p0", pkId)));
@@ -114,8 +124,7 @@ namespace Tests
             // the column's editor passes it among the messages waiting for him
             SignIn(c.EditorName);
             Response list = site.Get("User/AuditingMessageBoard.aspx", "", false);
-            System.IO.File.WriteAllText("/tmp/talk_list.html", list.Body);
-            Assert.True(list.Body.Contains(title), list.Location + list.Body);
+            Assert.Contains(title, list.Body);
             PostBack("User/AuditingMessageBoard.aspx", "", list, new Dictionary<string, string>
             {
                 { CheckBoxOf(list.Body, "cbthis"), "on" }, { "hfidstr", pkId + "," }, { "hftitlestr", "," + title }, { "btnPass", "审核通过" }

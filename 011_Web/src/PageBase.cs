@@ -665,9 +665,8 @@ namespace Web
                     client.DeliveryMethod = SmtpDeliveryMethod.Network; //指定电子邮件发送方式 
                     client.EnableSsl = false; //指定smtp服务器是否要启用SSL加密 
                     client.Host = smtpHost;  //指定SMTP服务器 
-                    // Order matters: setting UseDefaultCredentials replaces Credentials, so the
-                    // explicit account assigned on the next line is the one that is actually used.
-                    client.UseDefaultCredentials = true; //如果此属性为true,则随请求一起发送的身份验证将是当前经过身份验证的用户的证书 
+                    // The explicit account assigned on the next line is the one used (UseDefaultCredentials, which it
+                    // would replace anyway, is not set: Mono does not implement default credentials and throws).
                     client.Credentials = new System.Net.NetworkCredential(smtpUserId, smtppwd); //smtp邮件服务器需要身份认证 
                     MailMessage message = new MailMessage();
                     message.Priority = MailPriority.Normal; //邮件优先级 
