@@ -37,17 +37,19 @@ namespace Tests
         // A column with one menu, and an editor who may add, edit, delete and audit in it.
         class Column { public int BigClass, Menu, Editor; public string EditorName; }
 
-        static Column MakeColumn()
+        static Column MakeColumn(int bigClass = 0)
         {
             Column c = new Column();
             int admin = Int(SiteDb.Scalar("SELECT pkId FROM users WHERE userName='admin'"));
             int department = Int(SiteDb.Scalar("SELECT MIN(pkId) FROM department"));
-            c.BigClass = SiteDb.Insert("bigClass", "name, remark, templateId, adminId, updateTime, isSystemItem", Unique("board"), "", 1, admin, DateTime.Now, 0);
+            if (bigClass != 0 && SiteDb.Scalar("SELECT pkId FROM bigClass WHERE pkId = @p0", bigClass) == null)
+                SiteDb.Scalar("INSERT INTO bigClass (pkId, name, remark, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, @p1, '', 1, @p2, GETDATE(), 0)", bigClass, Unique("board"), admin);
+            c.BigClass = bigClass != 0 ? bigClass : SiteDb.Insert("bigClass", "name, remark, templateId, adminId, updateTime, isSystemItem", Unique("board"), "", 1, admin, DateTime.Now, 0);
             c.Menu = SiteDb.Insert("menu", "parentId, name, remark, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId, isStatic",
                 0, Unique("menu"), "", 1, "", c.BigClass, 4, 1, 0, 0, 0);
             c.EditorName = Unique("talker");
-            c.Editor = SiteDb.Insert("users", "userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel",
-                c.EditorName, "编辑" + c.EditorName, Md5(Password), 1, 1, department, 0, 1, 0, 0, 0, 0);
+            c.Editor = SiteDb.Insert("users", "userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel, sex",
+                c.EditorName, "编辑" + c.EditorName, Md5(Password), 1, 1, department, 0, 1, 0, 0, 0, 0, "男");
             SiteDb.Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", c.Editor, 1, "canAdd=1|canEdit=1|canDelete=1|canAuditNews=1", c.Menu);
             return c;
         }
@@ -150,6 +152,41 @@ namespace Tests
                 Assert.Equal("site@example.com", sent.From);
                 Assert.Contains("管理员已经回复您的留言", Subject(sent.Data));
             }
+        }
+
+        // A message waiting on a board, as a visitor left it.
+        static int Message(Column c, string title)
+        {
+            return SiteDb.Insert("messageBoard", "title, checked, author, tel, isSecrecy, email, sex, homePage, Content, reContent, userId, updateTime, updateIp, click, isTop, MenuId, gradeId, bigClassId, gate, username, password, redept, reAudit",
+                title, 0, "李女士", "", 0, "", "女", "", "食堂的饭菜太咸", "", 0, DateTime.Now, "127.0.0.1", 0, 0, c.Menu, 1, c.BigClass, 0, "", "", "", 0);
+        }
+
+        [Fact]
+        public void ForwardedMessageReachesTheMessageService()
+        {
+            // the boards whose forwarded messages also go to the message service are named in forwardmessageboard
+            Column c = MakeColumn(266596);
+            Column other = MakeColumn();
+            string title = Unique("转发");
+            int pkId = Message(c, title);
+            SignIn(c.EditorName);
+            using (MessageServiceStandIn service = new MessageServiceStandIn(80))
+            {
+                service.Start();
+                string query = "bigClassId=" + c.BigClass + "&menuId=" + c.Menu + "&pkId=" + pkId;
+                Response form = site.Get("User/forwardmessageboard.aspx", query, false);
+                Assert.Contains(title, form.Body);
+                Response r = PostBack("User/forwardmessageboard.aspx", query, form, new Dictionary<string, string>
+                {
+                    { "selectedTxt", other.EditorName + "@编辑" + other.EditorName + "|" }, { "Save", "转发" }
+                });
+                Assert.Contains("留言成功转发给", r.Body);
+                SentMessage sent = service.Messages.Single(m => m.Title == title);
+                Assert.Equal(c.EditorName, sent.Sender);
+                Assert.Equal(new[] { "编辑" + other.EditorName }, sent.Receivers);
+                Assert.Equal("食堂的饭菜太咸", sent.Content);
+            }
+            Assert.Equal(other.EditorName, SiteDb.Scalar("SELECT ForwardToUserName FROM messageForward WHERE messageId = @p0", pkId));
         }
     }
 }

@@ -87,3 +87,10 @@ AS
 SELECT a.* FROM ModuleAssign a INNER JOIN menu m ON a.menuId = m.pkId
 WHERE a.usersId = @usersId AND m.bigClassId = @bigClassId
 GO
+
+-- forwardmessageboard: a message forwarded to an editor (Status 0: not yet read)
+CREATE PROCEDURE InsertMessageForward
+    @messageId int, @ForwardToUserName nvarchar(50), @Status int
+AS
+INSERT INTO messageForward (messageId, ForwardToUserName, Status) VALUES (@messageId, @ForwardToUserName, @Status)
+GO
