@@ -188,5 +188,48 @@ namespace Tests
             }
             Assert.Equal(other.EditorName, SiteDb.Scalar("SELECT ForwardToUserName FROM messageForward WHERE messageId = @p0", pkId));
         }
+
+        [Fact]
+        public void SensitiveWordPushedWithTheKeyIsStoredAndWithAnotherRefused()
+        {
+            string id = Unique("sw"), word = Unique("违禁");
+            site.Call("Tests.TalkSiteSide", "UseKey");
+            try
+            {
+                string xml = "<SensitiveWords><W><ID>" + id + "</ID><Level>2</Level><Word>" + word + "</Word></W></SensitiveWords>";
+                site.Post("Service/SensitiveWordMonitor.asmx/Insert", "", new Dictionary<string, string> { { "xml", xml }, { "key", "another-key" } });
+                Assert.Null(SiteDb.Scalar("SELECT Word FROM SensitiveWords WHERE ID = @p0", id));
+                site.Post("Service/SensitiveWordMonitor.asmx/Insert", "", new Dictionary<string, string> { { "xml", xml }, { "key", TalkSiteSide.Key } });
+                Assert.Equal(word, SiteDb.Scalar("SELECT Word FROM SensitiveWords WHERE ID = @p0", id));
+                Assert.Equal(2, Int(SiteDb.Scalar("SELECT Level FROM SensitiveWords WHERE ID = @p0", id)));
+                site.Post("Service/SensitiveWordMonitor.asmx/Delete", "", new Dictionary<string, string> { { "id", id }, { "key", "another-key" } });
+                Assert.NotNull(SiteDb.Scalar("SELECT Word FROM SensitiveWords WHERE ID = @p0", id));
+            }
+            finally
+            {
+                site.Post("Service/SensitiveWordMonitor.asmx/Delete", "", new Dictionary<string, string> { { "id", id }, { "key", TalkSiteSide.Key } });
+                site.Call("Tests.TalkSiteSide", "DropKey");
+            }
+            Assert.Null(SiteDb.Scalar("SELECT Word FROM SensitiveWords WHERE ID = @p0", id));
+        }
+    }
+
+    // Runs in the site's application domain (SiteHost.Call): the key the sensitive-word platform and the site agree on,
+    // which Web.config leaves empty (none pass).
+    public static class TalkSiteSide
+    {
+        public const string Key = "talk-test-key";
+        static string saved;
+
+        public static void UseKey()
+        {
+            saved = DataAccess.Model.SensitiveWords.convention;
+            DataAccess.Model.SensitiveWords.convention = Key;
+        }
+
+        public static void DropKey()
+        {
+            DataAccess.Model.SensitiveWords.convention = saved ?? "";
+        }
     }
 }
