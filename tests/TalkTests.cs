@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using MessageServer;
+using MonitorPlatform;
 using SmtpServer;
 using Xunit;
 
@@ -212,14 +213,85 @@ namespace Tests
             }
             Assert.Null(SiteDb.Scalar("SELECT Word FROM SensitiveWords WHERE ID = @p0", id));
         }
+
+        // An article whose page shows the comment module (article-page element 106, Module/itemReview).
+        static int ArticleWithComments(Column c, string title)
+        {
+            int admin = Int(SiteDb.Scalar("SELECT pkId FROM users WHERE userName='admin'"));
+            int template = SiteDb.Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+                Unique("review"), "<div><button class=\"DRATAVEL2005\">comments</button></div>", 1, "106?width=500", 0, 0, admin, "");
+            int id = SiteDb.Insert("news", "specialId, gradeId, gate, departmentId, listTitle, intactTitle, subheading, isRecommand, isTop, "
+                + "useListTitle, Author, AuthorMail, CopyFrom, copyFromLink, about, pageType, itemType, click, updateTime, passed, "
+                + "MenuId, bigClassId, useSubHeading, isStatic, usersId",
+                0, 1, 0, 0, "", title, "", 0, 0, 0, "editor", "", "", "", "", 0, template, 0, DateTime.Now, 1, c.Menu, c.BigClass, 0, 0, c.Editor);
+            SiteDb.Scalar("INSERT INTO newsContent (newsid, content) VALUES (@p0, @p1)", id, "正文");
+            return id;
+        }
+
+        // The article page with a comment posted through its comment module.
+        Response Comment(int article, string text)
+        {
+            Response page = site.Get("newsInfo.aspx", "pkId=" + article, false);
+            Match button = Regex.Match(page.Body, @"__doPostBack\((?:'|&#39;)([^'&]*okReview)");
+            Assert.True(button.Success, page.Body);
+            return PostBack("newsInfo.aspx", "pkId=" + article, page, new Dictionary<string, string>
+            {
+                { Regex.Match(page.Body, "name=\"([^\"]*reviewContent)\"").Groups[1].Value, text }, { "__EVENTTARGET", button.Groups[1].Value }, { "__EVENTARGUMENT", "" }
+            });
+        }
+
+        [Fact]
+        public void CommentWithASensitiveWordIsMaskedOrRefusedAsItsLevelSays()
+        {
+            Column c = MakeColumn();
+            string title = Unique("评论文章"), masked = Unique("谣言"), banned = Unique("禁词");
+            int article = ArticleWithComments(c, title);
+            SiteDb.Insert("SensitiveWords", "ID, Level, Word", Unique("m"), 1, masked);
+            SiteDb.Insert("SensitiveWords", "ID, Level, Word", Unique("b"), 3, banned);
+            // the settings: comments open to visitors and published at once, the filter on, reports to the platform
+            var settings = new Dictionary<string, string>
+            {
+                { "review", "1" }, { "reviewCheck", "1" }, { "reviewAlternation", "0" }, { "SensitiveWordMonitorEnable", "1" },
+                { "SensitiveWordMonitorPostPlatform", "1" }, { "SensitiveWordMonitorPostPlatformServiceUrl", "http://127.0.0.1:18096/report" }
+            };
+            var rows = settings.Select(p => SiteDb.Insert("sitePara", "ptype, pcode, pvalue, pseq, pnote", "talk", p.Key, p.Value, 0, "")).ToList();
+            site.Call("Tests.TalkSiteSide", "LoadConfig");
+            try
+            {
+                using (MonitorPlatformStandIn platform = new MonitorPlatformStandIn(18096))
+                {
+                    platform.Start();
+                    site.NewBrowser();
+                    Response r = Licensed(() => Comment(article, "这是" + masked + "吗"));
+                    Assert.Contains("评论发表成功", r.Body);
+                    Assert.Equal("这是" + new string('*', masked.Length) + "吗", SiteDb.Scalar("SELECT content FROM review WHERE newsId = @p0", article));
+                    Assert.Equal(1, Int(SiteDb.Scalar("SELECT passed FROM review WHERE newsId = @p0", article)));
+
+                    r = Licensed(() => Comment(article, "又是" + banned));
+                    Assert.Contains("存在敏感词(" + banned + ")", r.Body);
+                    Assert.Equal(1, Int(SiteDb.Scalar("SELECT COUNT(*) FROM review WHERE newsId = @p0", article)));
+
+                    // each post with sensitive words was reported to the monitoring platform
+                    Assert.Equal(new[] { masked + ",1", banned + ",3" }, platform.Reports.Where(p => p["title"] == title).Select(p => p["words"]).ToArray());
+                }
+            }
+            finally
+            {
+                foreach (int row in rows) SiteDb.Scalar("DELETE FROM sitePara WHERE pkId = @p0", row);
+                site.Call("Tests.TalkSiteSide", "RestoreConfig");
+            }
+        }
     }
 
     // Runs in the site's application domain (SiteHost.Call): the key the sensitive-word platform and the site agree on,
-    // which Web.config leaves empty (none pass).
+    // which Web.config leaves empty (none pass); the settings a test changes in sitePara, read again and put back.
     public static class TalkSiteSide
     {
         public const string Key = "talk-test-key";
         static string saved;
+        static readonly string[] settings = { "review", "reviewCheck", "reviewAlternation", "SensitiveWordMonitorEnable",
+            "SensitiveWordMonitorPostPlatform", "SensitiveWordMonitorPostPlatformServiceUrl", "MessageVerifyMode" };
+        static Dictionary<string, object> savedConfig;
 
         public static void UseKey()
         {
@@ -230,6 +302,17 @@ namespace Tests
         public static void DropKey()
         {
             DataAccess.Model.SensitiveWords.convention = saved ?? "";
+        }
+
+        public static void LoadConfig()
+        {
+            savedConfig = settings.ToDictionary(n => n, n => typeof(Common.Config).GetField(n).GetValue(null));
+            Common.Config.init(0);
+        }
+
+        public static void RestoreConfig()
+        {
+            foreach (var s in savedConfig) typeof(Common.Config).GetField(s.Key).SetValue(null, s.Value);
         }
     }
 }

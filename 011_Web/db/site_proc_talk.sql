@@ -94,3 +94,22 @@ CREATE PROCEDURE InsertMessageForward
 AS
 INSERT INTO messageForward (messageId, ForwardToUserName, Status) VALUES (@messageId, @ForwardToUserName, @Status)
 GO
+
+-- Module/itemReview (a visitor's comment on an article) and manageReview (an editor's edit): rows bind by position
+-- in ModifyData.review (pkId 0 inserts)
+CREATE PROCEDURE InsertReview
+    @pkId int, @newsId int, @name varchar(100), @content ntext, @title varchar(100), @updateTime datetime,
+    @ipAddress varchar(100), @gradeId int, @passed int, @userPhoto nvarchar(100)
+AS
+INSERT INTO review (newsId, name, content, title, updateTime, ipAddress, gradeId, passed, userPhoto)
+VALUES (@newsId, @name, @content, @title, @updateTime, @ipAddress, @gradeId, @passed, @userPhoto)
+GO
+
+CREATE PROCEDURE UpDateReview
+    @pkId int, @newsId int, @name varchar(100), @content ntext, @title varchar(100), @updateTime datetime,
+    @ipAddress varchar(100), @gradeId int, @passed int, @userPhoto nvarchar(100)
+AS
+UPDATE review SET newsId = @newsId, name = @name, content = @content, title = @title, updateTime = @updateTime,
+    ipAddress = @ipAddress, gradeId = @gradeId, passed = @passed, userPhoto = @userPhoto
+WHERE pkId = @pkId
+GO
