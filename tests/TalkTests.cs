@@ -281,6 +281,39 @@ namespace Tests
                 site.Call("Tests.TalkSiteSide", "RestoreConfig");
             }
         }
+
+        [Fact]
+        public void VoteIsCountedAndShownOnTheResultPageAndTheSameAddressIsRefusedAgain()
+        {
+            Column c = MakeColumn();
+            string yes = Unique("赞成"), no = Unique("反对");
+            // a survey answered once per address within 24 hours (restrictObject 2, restrictMode 2)
+            int survey = SiteDb.Insert("questionnaireSpecial", "bigClassId, questionnaireSpecialName, validDays, gate, gradeId, IsAnonymity, restrictObject, restrictMode, restrictTime, IsVerify, generateDate, IsShow, IsShowNumber",
+                c.BigClass, Unique("调查"), 0, 0, 1, 0, 2, 2, 24, 0, DateTime.Now, 1, 1);
+            int question = SiteDb.Insert("question", "questionnaireSpecialId, questionName, NotNull, optionsType, optionsCount", survey, "是否延长午休", 1, 1, 2);
+            int a = SiteDb.Insert("options", "questionId, IsTextBox, optionsName, counter, isPic, txtName", question, 0, yes, 0, 0, "");
+            SiteDb.Insert("options", "questionId, IsTextBox, optionsName, counter, isPic, txtName", question, 0, no, 0, 0, "");
+            string query = "ResearPkId=" + survey + "&WebResearClientID=WebResear1";
+            Func<Response> vote = () => PostBack("WebResearVote.aspx", query, site.Get("WebResearVote.aspx", query, false), new Dictionary<string, string>
+            {
+                { "Data", "*" + question + "|<ID%" + a + "%ID>=<Text%%Text>|" }, { "Save1", "投票" }
+            });
+
+            site.NewBrowser();
+            Response r = vote();
+            Assert.Equal(302, r.Status);
+            Assert.EndsWith("/Wpet/WebResearResultPole.aspx?bigClassPkId=" + survey, r.Location);
+            Assert.Equal(1, Int(SiteDb.Scalar("SELECT counter FROM options WHERE pkId = @p0", a)));
+            Assert.Equal(a, Int(SiteDb.Scalar("SELECT optionsId FROM answer WHERE questionId = @p0", question)));
+            string result = site.Get("Wpet/WebResearResultPole.aspx", "bigClassPkId=" + survey, false).Body;
+            Assert.Matches(Regex.Escape(yes) + @"</span></td><td class=""nsy-note"" align=""center"">1</td>.*?100%", result);
+            Assert.Matches(Regex.Escape(no) + @"</span></td><td class=""nsy-note"" align=""center"">0</td>", result);
+
+            site.NewBrowser();
+            r = vote();
+            Assert.Contains("你的IP不能重复投票！", r.Body);
+            Assert.Equal(1, Int(SiteDb.Scalar("SELECT counter FROM options WHERE pkId = @p0", a)));
+        }
     }
 
     // Runs in the site's application domain (SiteHost.Call): the key the sensitive-word platform and the site agree on,

@@ -113,3 +113,35 @@ UPDATE review SET newsId = @newsId, name = @name, content = @content, title = @t
     ipAddress = @ipAddress, gradeId = @gradeId, passed = @passed, userPhoto = @userPhoto
 WHERE pkId = @pkId
 GO
+
+-- WebResearVote: one chosen option of one question (Message: the text of an "other" option); the option's count
+-- goes up by one, as the result pages (WebResearResultPole/Cake) read it
+CREATE PROCEDURE InsertWebResearAnswer
+    @pkId int, @questionId int, @optionsId int, @userId int, @IP varchar(20), @date datetime, @Message text,
+    @userName varchar(100)
+AS
+INSERT INTO answer (questionId, optionsId, userId, IP, Date, Message, userName)
+VALUES (@questionId, @optionsId, @userId, @IP, @date, @Message, @userName)
+UPDATE options SET counter = ISNULL(counter, 0) + 1 WHERE pkId = @optionsId
+GO
+
+-- WebResearVote: the address a survey was answered from, and when (restrictMode 2 refuses it again within restrictTime hours)
+CREATE PROCEDURE InsertWebResearAnswerIP
+    @pkId int, @questionnaireSpecialId int, @IP varchar(20), @date datetime
+AS
+INSERT INTO answerIP (questionnaireSpecialId, IP, date) VALUES (@questionnaireSpecialId, @IP, @date)
+GO
+
+-- the last time this address answered the survey
+CREATE PROCEDURE GetWebResearVoteIPByPkId
+    @bigClassPkId int, @IP bigint
+AS
+SELECT TOP 1 * FROM answerIP WHERE questionnaireSpecialId = @bigClassPkId AND IP = CAST(@IP AS varchar(20)) ORDER BY date DESC
+GO
+
+-- WebResearResultPole/Cake: one question's options with their counts, the "other" option last
+CREATE PROCEDURE GetWebResearOptionsBybigClassID
+    @bigClassId int
+AS
+SELECT * FROM options WHERE questionId = @bigClassId ORDER BY IsTextBox, pkId
+GO
