@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using MessageServer;
 using MonitorPlatform;
 using SmtpServer;
+using SmsGateway;
 using Xunit;
 
 namespace Tests
@@ -313,6 +314,40 @@ namespace Tests
             r = vote();
             Assert.Contains("你的IP不能重复投票！", r.Body);
             Assert.Equal(1, Int(SiteDb.Scalar("SELECT counter FROM options WHERE pkId = @p0", a)));
+        }
+
+        [Fact]
+        public void SmsCodeIsSentThroughTheGatewayUntilTheDailyLimit()
+        {
+            string mobile;
+            lock (random) mobile = "138" + random.Next(10000000, 99999999);
+            int row = SiteDb.Insert("sitePara", "ptype, pcode, pvalue, pseq, pnote", "talk", "MessageVerifyMode", "1", 0, "");
+            site.Call("Tests.TalkSiteSide", "LoadConfig");
+            SiteDb.Scalar("UPDATE SMSServer SET ServerName = 'school', ServerPwd = 'secret', SendNumber = 2 WHERE Sid = 1");
+            try
+            {
+                using (GatewayStandIn gateway = new GatewayStandIn(15002, "school", "secret"))
+                {
+                    gateway.Start();
+                    site.NewBrowser();
+                    Assert.Contains("手机号码不能为空", site.Get("SmSSend.aspx", "mobile=", false).Body);
+
+                    Assert.Contains("短信验证码已发送", site.Get("SmSSend.aspx", "mobile=" + mobile, false).Body);
+                    string code = site.Session("u_postcode");
+                    Assert.Equal("您的验证码是：" + code + "。如非本人操作，请忽略本短信。", gateway.Messages.Single(m => m.Phone == mobile).Content.Content);
+                    Assert.Equal(code, SiteDb.Scalar("SELECT SCode FROM SMSRecord WHERE SPhone = @p0", mobile));
+
+                    Assert.Contains("短信验证码已发送", site.Get("SmSSend.aspx", "mobile=" + mobile, false).Body);
+                    Assert.Contains("每天只能获取2次验证短信", site.Get("SmSSend.aspx", "mobile=" + mobile, false).Body);
+                    Assert.Equal(2, gateway.Messages.Count(m => m.Phone == mobile));
+                }
+            }
+            finally
+            {
+                SiteDb.Scalar("UPDATE SMSServer SET ServerName = '', ServerPwd = '', SendNumber = 5 WHERE Sid = 1");
+                SiteDb.Scalar("DELETE FROM sitePara WHERE pkId = @p0", row);
+                site.Call("Tests.TalkSiteSide", "RestoreConfig");
+            }
         }
     }
 

@@ -145,3 +145,29 @@ CREATE PROCEDURE GetWebResearOptionsBybigClassID
 AS
 SELECT * FROM options WHERE questionId = @bigClassId ORDER BY IsTextBox, pkId
 GO
+
+-- SmSSend: the SMS gateway account and its addresses (Sid 1), with the number of codes a mobile may get a day
+CREATE PROCEDURE GetSMSServer
+    @sid int
+AS
+SELECT * FROM SMSServer WHERE Sid = @sid
+GO
+
+-- SmSSend: the codes sent to a mobile on one day (@stime: the day as the site writes it), the newest first
+CREATE PROCEDURE GetSMSRecord
+    @sphone varchar(50), @stime varchar(50)
+AS
+SELECT * FROM SMSRecord WHERE SPhone = @sphone AND DATEDIFF(day, STime, @stime) = 0 ORDER BY Sid DESC
+GO
+
+CREATE PROCEDURE InsertSMSRecord
+    @Sid int, @SPhone varchar(50), @SCode varchar(50), @STime datetime
+AS
+INSERT INTO SMSRecord (SPhone, SCode, STime) VALUES (@SPhone, @SCode, @STime)
+GO
+
+CREATE PROCEDURE UpDateSMSRecord
+    @Sid int, @SPhone varchar(50), @SCode varchar(50), @STime datetime
+AS
+UPDATE SMSRecord SET SPhone = @SPhone, SCode = @SCode, STime = @STime WHERE Sid = @Sid
+GO

@@ -177,3 +177,8 @@ GO
 -- shows its create button; 2 would also link articles to their static pages)
 INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('static', 'IsStatic', '1', 1, '')
 GO
+
+-- talk: the SMS gateway that SmSSend sends verification codes through (Sid 1): on this machine (the gateway stand-in,
+-- stubs/SmsGateway, at port 15002); its account is the gateway's, set here by the administrator; five codes a day
+INSERT INTO SMSServer (ServerName, ServerPwd, UpHost, UpPort, DownHost, DownPort, SendNumber) VALUES ('', '', '127.0.0.1', 15002, '127.0.0.1', 15002, 5)
+GO
