@@ -1265,6 +1265,14 @@ SELECT n.*, c.content, u.userName, u.fullName
 FROM news n LEFT JOIN newsContent c ON c.newsid = n.pkId LEFT JOIN users u ON u.pkId = n.usersId
 GO
 
+-- the download module (Module/download) names the files' list ResourceList and their clicks ResourceClick
+-- ("ResourceList.pkId = ResourceClick.ResourceId and DownloadSpecialId=N"): both are DownloadFile
+CREATE VIEW ResourceList AS SELECT * FROM DownloadFile
+GO
+
+CREATE VIEW ResourceClick AS SELECT pkId AS ResourceId, click FROM DownloadFile
+GO
+
 CREATE PROCEDURE UpdateSitePara
     @ptype nvarchar(20), @pcode nvarchar(20), @pvalue nvarchar(50), @pseq int, @pnote nvarchar(50)
 AS

@@ -269,14 +269,6 @@ SET @sql = N'SELECT * FROM (SELECT *, ROW_NUMBER() OVER (ORDER BY updateTime DES
 EXEC sp_executesql @sql, N'@first int, @last int', @first = @first, @last = @last
 GO
 
--- table needed by front: the download module (Module/download) names its files' list ResourceList and their clicks
--- ResourceClick ("ResourceList.pkId = ResourceClick.ResourceId and DownloadSpecialId=N"): both are DownloadFile
-CREATE VIEW ResourceList AS SELECT * FROM DownloadFile
-GO
-
-CREATE VIEW ResourceClick AS SELECT pkId AS ResourceId, click FROM DownloadFile
-GO
-
 -- the files of a download column (Module/download: @searchStr is the condition above), newest first
 CREATE PROCEDURE GetDownloadFileListBypkId
     @searchStr varchar(500), @pageIndex int, @pageSize int, @recordCount int OUTPUT, @pageCount int OUTPUT
