@@ -231,6 +231,30 @@ namespace Tests
             }
         }
 
+        // department.aspx adds a department (updateRow) and deletes it again from its row (DeleteDepartment), which it may
+        // while no user is in it.
+        [Fact]
+        public void AdministratorAddsAndDeletesADepartment()
+        {
+            string name = Unique("dept");
+            AsAdministrator(() =>
+            {
+                Response added = PostBack("Alsaren/department.aspx", "", new Dictionary<string, string> { { "name", name }, { "ok", "添加" } });
+                Assert.Equal(200, added.Status);
+                Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM department WHERE name = @p0", name)));
+
+                // the row's delete link posts back as __doPostBack('GridView1$ctlNN$lbdelete', '')
+                string target = Regex.Match(added.Body, "<td>" + name + "</td>.*?__doPostBack\\(&#39;([^&]*lbdelete)&#39;", RegexOptions.Singleline).Groups[1].Value;
+                Assert.NotEqual("", target);
+                Dictionary<string, string> fields = Hidden(added);
+                fields["__EVENTTARGET"] = target;
+                fields["__EVENTARGUMENT"] = "";
+                Assert.Equal(200, site.Post("Alsaren/department.aspx", "", fields).Status);
+                return 0;
+            });
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM department WHERE name = @p0", name)));
+        }
+
         // A user group made on manageUsersGroup; an administrator given a top menu on managerAccredit.
         [Fact]
         public void AdministratorAddsAGroupAndGivesAnAdministratorATopMenu()
@@ -260,6 +284,35 @@ namespace Tests
             });
             Assert.Contains("授权成功", r.Body);
             Assert.Equal(menu, Convert.ToInt32(Scalar("SELECT menuId FROM AdminAssign WHERE adminId = @p0", admin)));
+        }
+
+        // An editor keeps his own details on User/UserInfo?mode=edit (ModifyData.users, UpDateUsers), a new password too.
+        [Fact]
+        public void EditorChangesHisOwnDetailsAndPassword()
+        {
+            string name = Unique("editor");
+            Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine, gradeId, departmentId, networkTest, "
+                + "Auditing, topRight, recommandRight, readInfoType, isCalderoUser, sex, born", name, "old", Md5("pw"), 0, 1, 0, 1, 1, 1, 0, 0, 0, 0, 0, 0, "男", "2000-1-1");
+            site.NewBrowser();
+            Response signedIn = SignIn(site, name, "pw");
+            Assert.Equal(302, signedIn.Status);
+            Assert.EndsWith("/User/manageInfos.aspx", signedIn.Location);
+
+            Dictionary<string, string> fields = Hidden(site.Get("User/UserInfo.aspx", "mode=edit", false));
+            fields["fullName"] = "新名字";
+            fields["sex"] = "女";
+            fields["born"] = "2000-1-1";
+            fields["allow"] = "on";
+            fields["km"] = Convert.ToBase64String(Encoding.UTF8.GetBytes("new-pw9"));
+            fields["ok"] = "确 定";
+            Response r = site.Post("User/UserInfo.aspx", "mode=edit", fields);
+            Assert.Equal(200, r.Status);
+            Assert.Contains("修改成功", r.Body);
+            Assert.Equal("新名字", Scalar("SELECT fullName FROM users WHERE userName = @p0", name));
+
+            site.NewBrowser();
+            Assert.Equal(200, SignIn(site, name, "pw").Status);
+            Assert.Equal(302, SignIn(site, name, "new-pw9").Status);
         }
 
         // Adding a user (User/UserInfo?mode=add) and giving a user a column's right (Alsaren/accredit) ask the licence
