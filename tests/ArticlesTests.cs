@@ -1,0 +1,304 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+using Xunit;
+
+namespace Tests
+{
+    // The editors' articles (User/addNews, myNews, myDraft, AuditingNews, MoveSaveForSingle, pushmark, PushWeixin, the
+    // statistics pages) through the site's own pages, signed in as an editor or an auditor made here.
+    [Collection("Site")]
+    public class ArticlesTests
+    {
+        // Two columns the editor may write in (A, B: add/edit/delete), one it has no right to (C); the auditor may audit A.
+        class Columns
+        {
+            public int A, MenuA, B, MenuB, C, MenuC;
+            public string Editor, Auditor;
+        }
+
+        const string Password = "pw123";
+        static Columns columns;
+        static readonly object gate = new object();
+        static readonly Random random = new Random();
+
+        readonly SiteHost site;
+
+        public ArticlesTests(Site s)
+        {
+            site = s.Host;
+            lock (gate)
+            {
+                if (columns == null) columns = MakeColumns();
+            }
+        }
+
+        static string Unique(string prefix)
+        {
+            lock (random) return prefix + random.Next(1000000, 9999999);
+        }
+
+        // the site database on the stand-in (tests/App.config); System.Web takes this domain's configuration over once
+        // the site has run
+        const string Dsn = "server=127.0.0.1,14330;uid=sa;pwd=x;database=site";
+
+        static object Scalar(string sql, params object[] args)
+        {
+            using (SqlConnection con = new SqlConnection(Dsn))
+            using (SqlCommand cmd = new SqlCommand(sql, con))
+            {
+                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i] ?? DBNull.Value);
+                con.Open();
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        static int Insert(string sql, params object[] args)
+        {
+            return Convert.ToInt32(Scalar(sql + "; SELECT CAST(SCOPE_IDENTITY() AS int)", args));
+        }
+
+        static string Md5(string text)
+        {
+            using (MD5 md5 = MD5.Create())
+                return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "");
+        }
+
+        static Columns MakeColumns()
+        {
+            Columns c = new Columns();
+            int admin = Convert.ToInt32(Scalar("SELECT pkId FROM users WHERE userName='admin'"));
+            int department = Convert.ToInt32(Scalar("SELECT MIN(pkId) FROM department"));
+            // an article's content template (addNews lists layoutTemplate type 0)
+            if (Convert.ToInt32(Scalar("SELECT COUNT(*) FROM layoutTemplate WHERE layoutTemplateType=0")) == 0)
+                Insert("INSERT INTO layoutTemplate (name, template, layoutTemplateType, issystem, adminId) VALUES (@p0, '', 0, 1, @p1)", "文章页", admin);
+            Func<string, int> column = name => Insert("INSERT INTO bigClass (name, remark, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, '', 1, @p1, GETDATE(), 0)", name, admin);
+            Func<string, int, int> menu = (name, bigClass) => Insert("INSERT INTO menu (parentId, name, remark, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId, isStatic) "
+                + "VALUES (0, @p0, '', 1, '', @p1, 4, 1, 0, 0, 0)", name, bigClass);
+            c.A = column(Unique("colA")); c.MenuA = menu(Unique("menuA"), c.A);
+            c.B = column(Unique("colB")); c.MenuB = menu(Unique("menuB"), c.B);
+            c.C = column(Unique("colC")); c.MenuC = menu(Unique("menuC"), c.C);
+            Func<string, int> user = name => Insert("INSERT INTO users (userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel) "
+                + "VALUES (@p0, @p0, @p1, 1, 1, @p2, 0, 1, 0, 0, 0, 0)", name, Md5(Password), department);
+            c.Editor = Unique("editor");
+            c.Auditor = Unique("auditor");
+            int editor = user(c.Editor), auditor = user(c.Auditor);
+            const string write = "canAdd=1|canEdit=1|canDelete=1|canAuditNews=0";
+            Insert("INSERT INTO ModuleAssign (usersId, moduleId, privilegeSet, menuId) VALUES (@p0, 1, @p1, @p2)", editor, write, c.MenuA);
+            Insert("INSERT INTO ModuleAssign (usersId, moduleId, privilegeSet, menuId) VALUES (@p0, 1, @p1, @p2)", editor, write, c.MenuB);
+            Insert("INSERT INTO ModuleAssign (usersId, moduleId, privilegeSet, menuId) VALUES (@p0, 1, @p1, @p2)", auditor, "canAdd=1|canEdit=1|canDelete=1|canAuditNews=1", c.MenuA);
+            return c;
+        }
+
+        void SignIn(string name)
+        {
+            site.NewBrowser();
+            Response r = AuthTests.SignIn(site, name, Password);
+            Assert.Equal(302, r.Status);
+        }
+
+        // The value a browser posts for a <select>: its selected option, else the first.
+        static string Selected(string body, string name)
+        {
+            Match select = Regex.Match(body, "<select[^>]*name=\"" + Regex.Escape(name) + "\"[^>]*>(.*?)</select>", RegexOptions.Singleline);
+            Assert.True(select.Success, "no select " + name);
+            Match selected = Regex.Match(select.Groups[1].Value, "<option[^>]*selected=\"selected\"[^>]*value=\"([^\"]*)\"|<option[^>]*value=\"([^\"]*)\"[^>]*selected=\"selected\"");
+            if (selected.Success) return HttpUtility.HtmlDecode(selected.Groups[1].Success && selected.Groups[1].Value != "" ? selected.Groups[1].Value : selected.Groups[2].Value);
+            return HttpUtility.HtmlDecode(Regex.Match(select.Groups[1].Value, "<option[^>]*value=\"([^\"]*)\"").Groups[1].Value);
+        }
+
+        static string Input(string body, string name)
+        {
+            // attribute values may hold '>' (a hidden field's HTML)
+            foreach (Match input in Regex.Matches(body, "<input((?:\\s+[\\w:-]+=\"[^\"]*\")*)\\s*/?>"))
+            {
+                if (!input.Groups[1].Value.Contains(" name=\"" + name + "\"")) continue;
+                return HttpUtility.HtmlDecode(Regex.Match(input.Groups[1].Value, " value=\"([^\"]*)\"").Groups[1].Value);
+            }
+            Assert.True(false, "no input " + name);
+            return null;
+        }
+
+        // addNews.aspx of a column as the editor fills it in: the page's own values, a title and a text.
+        Dictionary<string, string> ArticleForm(Response page, string title, string content)
+        {
+            Dictionary<string, string> f = page.Hidden();
+            foreach (string text in new[] { "releasetime", "author", "authorMail", "copyFrom", "copyFromLink", "about", "defaultClick", "ValidDays", "autoPageCharNum", "readPoint", "listTitleUrl", "subheading" })
+                f[text] = Input(page.Body, text);
+            foreach (string select in new[] { "ddlspecial", "department", "gate", "grade", "itemType", "ValidDaysOption", "pageType" })
+                f[select] = Selected(page.Body, select);
+            f["intactTitle"] = title;
+            f["author"] = "张老师";
+            f["content1"] = content;
+            return f;
+        }
+
+        string AddNewsQuery(int bigClass, int menu) { return "bigClassId=" + bigClass + "&menuId=" + menu + "&code=news"; }
+
+        static DataTable Table(string sql, CommandType type, params SqlParameter[] args)
+        {
+            using (SqlConnection con = new SqlConnection(Dsn))
+            using (SqlDataAdapter da = new SqlDataAdapter(sql, con))
+            {
+                da.SelectCommand.CommandType = type;
+                da.SelectCommand.Parameters.AddRange(args);
+                DataTable t = new DataTable();
+                da.Fill(t);
+                return t;
+            }
+        }
+
+        static DataRow News(string title)
+        {
+            DataTable t = Table("select n.*, c.content from news n left join newsContent c on c.newsid = n.pkId where n.intactTitle=@t",
+                CommandType.Text, new SqlParameter("@t", title));
+            return t.Rows.Count == 1 ? t.Rows[0] : null;
+        }
+
+        // the front page's list of a column's passed articles (procedure GetNewsByBigClassIdAndpassed, as GetData calls it)
+        static bool OnFront(int bigClass, string title)
+        {
+            return Table("GetNewsByBigClassIdAndpassed", CommandType.StoredProcedure, new SqlParameter("@gradeId", 1), new SqlParameter("@gateId", -1),
+                new SqlParameter("@bigClassId", bigClass), new SqlParameter("@currentPage", 1), new SqlParameter("@pageSize", 100), new SqlParameter("@passed", 1))
+                .Rows.Cast<DataRow>().Any(r => r["intactTitle"].ToString() == title);
+        }
+
+        int Write(int bigClass, int menu, string title, string button, string buttonText)
+        {
+            Response page = site.Get("User/addNews.aspx", AddNewsQuery(bigClass, menu), false);
+            Assert.Contains("intactTitle", page.Body);
+            Dictionary<string, string> f = ArticleForm(page, title, "<p>" + title + "的正文</p>");
+            f[button] = buttonText;
+            site.Post("User/addNews.aspx", AddNewsQuery(bigClass, menu), f);
+            DataRow row = News(title);
+            Assert.NotNull(row);
+            return Convert.ToInt32(row["pkId"]);
+        }
+
+        [Fact]
+        public void AnArticleWaitsForAuditAndOnceAuditedShowsOnTheFront()
+        {
+            string title = Unique("校园新闻");
+            SignIn(columns.Editor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            DataRow row = News(title);
+            Assert.Equal(0, Convert.ToInt32(row["passed"]));
+            Assert.Equal(columns.A, Convert.ToInt32(row["bigClassId"]));
+            Assert.Contains(title + "的正文", row["content"].ToString());
+            Response mine = site.Get("User/myNews.aspx", "", false);
+            Assert.Contains(title, mine.Body);
+            Assert.False(OnFront(columns.A, title));
+
+            SignIn(columns.Auditor);
+            Response audit = site.Get("User/AuditingNews.aspx", "", false);
+            Assert.Contains(title, audit.Body);
+            Dictionary<string, string> f = audit.Hidden();
+            string box = Regex.Match(audit.Body, "name=\"([^\"]*cbthis)\"[^>]*>(?:(?!</tr>).)*" + Regex.Escape(title), RegexOptions.Singleline).Groups[1].Value;
+            Assert.NotEqual("", box);
+            f[box] = "on";
+            f["hfidstr"] = "," + pkId + ",";
+            f["hftitlestr"] = title;
+            f["btnPass"] = "审核通过";
+            Response passed = site.Post("User/AuditingNews.aspx", "", f);
+            Assert.Contains("操作成功 1 行", passed.Body);
+            Assert.Equal(1, Convert.ToInt32(News(title)["passed"]));
+            Assert.True(OnFront(columns.A, title));
+        }
+
+        // the postback target of a row's LinkButton (e.g. "edit") in the row that shows the title
+        static string RowButton(string body, string title, string id)
+        {
+            Match row = Regex.Match(body, "<tr[^>]*>(?:(?!</tr>).)*" + Regex.Escape(title) + "(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);
+            Assert.True(row.Success, "no row " + title);
+            Match target = Regex.Match(row.Value, "__doPostBack\\(&#39;([^&]*\\$" + id + ")&#39;|__doPostBack\\('([^']*\\$" + id + ")'");
+            Assert.True(target.Success, "no " + id + " in the row of " + title);
+            return target.Groups[1].Success && target.Groups[1].Value != "" ? target.Groups[1].Value : target.Groups[2].Value;
+        }
+
+        [Fact]
+        public void ADraftIsSavedAndReopened()
+        {
+            string title = Unique("草稿");
+            SignIn(columns.Editor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnDraft", "存草稿");
+            Assert.Equal(3, Convert.ToInt32(News(title)["passed"]));
+            Assert.DoesNotContain(title, site.Get("User/myNews.aspx", "", false).Body);
+
+            Response drafts = site.Get("User/myDraft.aspx", "", false);
+            Assert.Contains(title, drafts.Body);
+            Dictionary<string, string> f = drafts.Hidden();
+            f["__EVENTTARGET"] = RowButton(drafts.Body, title, "edit");
+            f["__EVENTARGUMENT"] = "";
+            Response open = site.Post("User/myDraft.aspx", "", f);
+            Assert.Equal(302, open.Status);
+            Assert.Contains("addNews.aspx?bigClassId=" + columns.A + "&menuId=" + columns.MenuA + "&code=news&pkId=" + pkId, open.Location);
+
+            Response editor = site.Get("User/addNews.aspx", open.Location.Substring(open.Location.IndexOf('?') + 1), false);
+            Assert.Equal(title, Input(editor.Body, "intactTitle"));
+            Assert.Equal("提 交", Input(editor.Body, "btnOk"));
+            Assert.Equal("<p>" + title + "的正文</p>", Input(editor.Body, "content1"));
+        }
+
+        [Fact]
+        public void AnArticleMovesToAnotherColumnOfTheEditor()
+        {
+            string title = Unique("移动");
+            SignIn(columns.Editor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+
+            // the column picker offers the editor's other column of the same module type, not the one it has no right to
+            Response picker = site.Get("User/MoveSaveForSingle.aspx", "menuID=" + columns.MenuA + "&oid=" + pkId, false);
+            Assert.Matches("<option[^>]*value=\"" + columns.B + "\"[^>]*MenuID=\"" + columns.MenuB + "\"|<option[^>]*MenuID=\"" + columns.MenuB + "\"[^>]*value=\"" + columns.B + "\"", picker.Body);
+            Assert.DoesNotContain("value=\"" + columns.C + "\"", picker.Body);
+            Assert.DoesNotContain("value=\"" + columns.A + "\"", picker.Body);
+
+            Response mine = site.Get("User/myNews.aspx", "", false);
+            Dictionary<string, string> f = mine.Hidden();
+            f["MoveTargetBigClassID"] = columns.B.ToString();
+            f["MoveTargetMenuID"] = columns.MenuB.ToString();
+            f["MoveObjectId"] = pkId.ToString();
+            f["btnMoveSave"] = "移动";
+            site.Post("User/myNews.aspx", "", f);
+            DataRow row = News(title);
+            Assert.Equal(columns.B, Convert.ToInt32(row["bigClassId"]));
+            Assert.Equal(columns.MenuB, Convert.ToInt32(row["MenuId"]));
+        }
+
+        [Fact]
+        public void AListTitleLeftEmptyIsRefused()
+        {
+            string title = Unique("列表标题");
+            SignIn(columns.Editor);
+            Response page = site.Get("User/addNews.aspx", AddNewsQuery(columns.A, columns.MenuA), false);
+            Dictionary<string, string> f = ArticleForm(page, title, "<p>正文</p>");
+            f["useListTitle"] = "on";
+            f["listTitleUrl"] = "";
+            f["btnOk"] = "添 加";
+            Response r = site.Post("User/addNews.aspx", AddNewsQuery(columns.A, columns.MenuA), f);
+            Assert.Contains("使用列表标题时不能为空", r.Body);
+            Assert.Null(News(title));
+        }
+
+        [Fact]
+        public void AColumnWithoutTheRightIsRefused()
+        {
+            string title = Unique("越权");
+            SignIn(columns.Editor);
+            Response page = site.Get("User/addNews.aspx", AddNewsQuery(columns.A, columns.MenuA), false);
+            Dictionary<string, string> f = ArticleForm(page, title, "<p>正文</p>");
+            f["btnOk"] = "添 加";
+            Response g = site.Get("User/addNews.aspx", AddNewsQuery(columns.C, columns.MenuC), false);
+            System.IO.File.WriteAllText("/tmp/art_c.html", g.Status + " " + g.Location + "\n" + g.Body);
+            Response r = site.Post("User/addNews.aspx", AddNewsQuery(columns.C, columns.MenuC), f);
+            Assert.Equal(302, r.Status);
+            Assert.EndsWith("zmkm.aspx", r.Location);
+            Assert.Null(News(title));
+        }
+    }
+}
