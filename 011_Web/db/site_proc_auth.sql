@@ -270,12 +270,6 @@ WHERE ISNULL(m.gradeId, 0) <= @gradeId AND (m.pkId IN (
 ORDER BY m.ordering, m.pkId
 GO
 
--- what may be given on a column of each module type (TemplatePrivilegeSet.cs)
-CREATE PROCEDURE GetTemplatePrivilegeSet
-AS
-SELECT * FROM templatePrivilegeSet ORDER BY templateId, pkId
-GO
-
 -- the operation log a page at a time, newest first (ManageOperationLog: @searchStr is "[type]=0" or "[type]=1")
 CREATE PROCEDURE GetOperationLogByPage
     @searchStr varchar(500), @pageIndex int, @pageSize int, @recordCount int OUTPUT, @pageCount int OUTPUT
