@@ -46,7 +46,7 @@ namespace Tests
             public int Channel, Menu, BigClass, MoreTemplate, NewsTemplate;
         }
 
-        static Column MakeColumn(string name, string code)
+        static Column MakeColumn(string name, string code, string indexItems = "300?itemid=1@width=500")
         {
             var c = new Column();
             int admin = Insert("users", "userName, fullName, password, gradeId", name + "-admin", name, "x", 1);
@@ -55,8 +55,8 @@ namespace Tests
             c.BigClass = Insert("bigClass", "name, templateId, adminId, updateTime, cssName, morePageSize",
                 name, template, admin, DateTime.Now, "", 2);
             int index = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
-                name + "-index", "<div id=\"main\"><button id=\"QXNSY2005\" class=\"DRATAVEL2005\">slot</button></div>", 1,
-                "300?itemid=1@width=500", 0, 0, admin, "");
+                name + "-index", "<div id=\"main\">" + string.Concat(Array.ConvertAll(indexItems.Split(','),
+                    item => "<button id=\"QXNSY2005\" class=\"DRATAVEL2005\">slot</button>")) + "</div>", 1, indexItems, 0, 0, admin, "");
             c.MoreTemplate = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
                 name + "-more", "<div id=\"more\"><button class=\"DRATAVEL2005\">list</button></div>", 1,
                 "201?isArtDesign=0@width=500@artDesignTemplateId=0", 0, 1, admin, "");
@@ -227,6 +227,23 @@ namespace Tests
             Assert.Contains("front-download-file.doc", index.Body);
             Assert.Contains("window.location.href='Images/uploadfiles/front-download-file.doc'", served.Body);
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT click FROM DownloadFile WHERE pkId = @p0", file)));
+        }
+
+        [Fact]
+        public void StatisticsModulesShowTheCountsGlobalKeeps()
+        {
+            Column c = MakeColumn("front-stat-" + Guid.NewGuid().ToString("N").Substring(0, 6), "VisitorsSessions",
+                "000?width=100,300?itemid=1@width=500");
+
+            Response r = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
+
+            Assert.True(200 == r.Status, r.Body);
+            // OnlineStatistics (code 000): the sessions Global counts as they start and end
+            Assert.Matches("当前在线：<span id=\"[^\"]*\">[1-9][0-9]*</span>", r.Body);
+            // VisitorsSessions: the visits UpDateStat has counted per day, in all
+            int visits = Convert.ToInt32(Scalar("SELECT SUM(dayCount) FROM Stat"));
+            Assert.Contains("访问人次：<span id=\"", r.Body);
+            Assert.Matches("访问人次：<span id=\"[^\"]*\">" + visits + "</span>", r.Body);
         }
     }
 
