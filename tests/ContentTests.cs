@@ -31,14 +31,27 @@ namespace Tests
 
         // A column of the given module (template code) with a menu the administrator (user 1) holds every right on;
         // returns "bigClassId=..&menuId=.." as the editor pages take it.
-        static string Column(string code, string name)
+        internal static string Column(string code, string name)
         {
             int template = Convert.ToInt32(Scalar("SELECT pkId FROM template WHERE code = @p0", code));
             int bigClass = Convert.ToInt32(Scalar("INSERT INTO bigClass (name, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, @p1, 0, GETDATE(), 0); SELECT SCOPE_IDENTITY()", name, template));
-            int menu = Convert.ToInt32(Scalar("INSERT INTO menu (parentId, name, ordering, address, bigClassId, modeId, gradeId, gate) VALUES (0, @p0, 0, '', @p1, 4, 1, 0); SELECT SCOPE_IDENTITY()", name, bigClass));
+            int menu = Convert.ToInt32(Scalar("INSERT INTO menu (parentId, name, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId) VALUES (0, @p0, 0, '', @p1, 4, 1, 0, 0); SELECT SCOPE_IDENTITY()", name, bigClass));
             Scalar("INSERT INTO ModuleAssign (usersId, moduleId, privilegeSet, menuId) VALUES (1, @p0, @p1, @p2)", template,
                 "canAuditNews=1|canSetRecommand=1|canSetTop=1|canAdd=1|canEdit=1|canDelete=1|manageAll=1", menu);
             return "bigClassId=" + bigClass + "&menuId=" + menu;
+        }
+
+        static DataTable Rows(string sql, CommandType type, params SqlParameter[] args)
+        {
+            using (var con = new SqlConnection(Dsn))
+            using (var da = new SqlDataAdapter(sql, con))
+            {
+                da.SelectCommand.CommandType = type;
+                da.SelectCommand.Parameters.AddRange(args);
+                var dt = new DataTable();
+                da.Fill(dt);
+                return dt;
+            }
         }
 
         static int Id(string query, int position)
@@ -58,18 +71,202 @@ namespace Tests
             return site.Post(page, query, post);
         }
 
+        // Ticks the grid row that shows the given text on a list page (manage* or Auditing*), sets that row's drop-down
+        // lists as given, and posts the page back with the button.
+        Response Tick(string page, string query, string text, int pkId, string button, Dictionary<string, string> row)
+        {
+            Response list = site.Get(page, query, false);
+            int at = list.Body.IndexOf(text);
+            Assert.True(at > 0, text + " is not listed on " + page);
+            var boxes = System.Text.RegularExpressions.Regex.Matches(list.Body.Substring(0, at), "name=\"(GridView1\\$ctl\\d\\d\\$)cbthis\"");
+            string prefix = boxes[boxes.Count - 1].Groups[1].Value;
+            var post = list.Hidden();
+            post[prefix + "cbthis"] = "on";
+            foreach (var f in row) post[prefix + f.Key] = f.Value;
+            post["hfidstr"] = pkId + ",";
+            post["hftitlestr"] = text;
+            post[button] = button;
+            return site.Post(page, query, post);
+        }
+
+        static DataTable Proc(string name, params object[] args)
+        {
+            var parms = new SqlParameter[args.Length / 2];
+            for (int i = 0; i < parms.Length; i++) parms[i] = new SqlParameter((string)args[2 * i], args[2 * i + 1]);
+            return Rows(name, CommandType.StoredProcedure, parms);
+        }
+
         [Fact]
-        public void AnAdSavedByTheEditorIsTheOneTheFrontShows()
+        public void AnAdSavedByTheEditorIsTheOneTheAdModuleShows()
         {
             string column = Column("ad", "广告栏目" + Guid.NewGuid().ToString("N"));
+            int bigClassId = Id(column, 0);
+            var empty = new Dictionary<string, string> { { "title", " " }, { "width", "1" }, { "height", "1" }, { "add", "添 加" } };
+            Assert.Contains("alert('广告标题不能为空')", Save("User/addAd.aspx", column, empty).Body);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ad WHERE bigClassId = @p0", bigClassId)));
+
             string title = "广告" + Guid.NewGuid().ToString("N");
             Response r = Save("User/addAd.aspx", column, new Dictionary<string, string> {
                 { "title", title }, { "url", "http://example.org/" }, { "showUrl", "images/ad.gif" }, { "adtype", "4" },
                 { "width", "200" }, { "height", "100" }, { "dating", "5" }, { "timing", "0" }, { "right", "0" }, { "top", "0" },
                 { "speed", "1" }, { "add", "添 加" } });
-            Assert.Equal(302, r.Status);
             Assert.Contains("success.aspx", r.Location);
-            Assert.Equal(4, Convert.ToInt32(Scalar("SELECT type FROM ad WHERE title = @p0 AND bigClassId = @p1", title, Id(column, 0))));
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM ad WHERE title = @p0", title));
+            // new ads wait for the audit; manageAd's save passes it, and the ad module (GetData.AdByBigClassIdAndType) shows it
+            Func<DataTable> shown = () => Proc("GetAdByBigClassIdAndType", "@gradeId", 1, "@gateId", 1, "@bigClassId", bigClassId, "@type", 4);
+            Assert.Equal(0, shown().Rows.Count);
+            Assert.Contains("保存成功 1 行", Tick("User/manageAd.aspx", column, title, pkId, "btnSave", new Dictionary<string, string> { { "pass", "1" } }).Body);
+            Assert.Equal("images/ad.gif", shown().Rows[0]["showUrl"]);
+        }
+
+        [Fact]
+        public void AnAdIsEditedAndDeletedThroughManageAd()
+        {
+            string column = Column("ad", "广告栏目" + Guid.NewGuid().ToString("N"));
+            var fields = new Dictionary<string, string> {
+                { "title", "旧广告" }, { "url", "http://example.org/" }, { "showUrl", "images/ad.gif" }, { "adtype", "1" },
+                { "width", "200" }, { "height", "100" }, { "dating", "5" }, { "timing", "0" }, { "right", "0" }, { "top", "0" },
+                { "speed", "1" }, { "add", "添 加" } };
+            Save("User/addAd.aspx", column, fields);
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM ad WHERE bigClassId = @p0", Id(column, 0)));
+
+            // manageAd's edit opens addAd on the row (the session remembers it is an edit)
+            Response list = site.Get("User/manageAd.aspx", column, false);
+            var post = list.Hidden();
+            post["__EVENTTARGET"] = "GridView1$ctl02$edit";
+            Response edit = site.Post("User/manageAd.aspx", column, post);
+            Assert.Contains("addAd.aspx?" + column + "&pkId=" + pkId, edit.Location);
+            string query = column + "&pkId=" + pkId;
+            Response form = site.Get("User/addAd.aspx", query, false);
+            Assert.Contains("旧广告", form.Body);
+            post = form.Hidden();
+            foreach (var f in fields) post[f.Key] = f.Value;
+            post["title"] = "新广告";
+            post["add"] = "更 新";
+            site.Post("User/addAd.aspx", query, post);
+            Assert.Equal("新广告", Scalar("SELECT title FROM ad WHERE pkId = @p0", pkId));
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ad WHERE bigClassId = @p0", Id(column, 0))));
+
+            list = site.Get("User/manageAd.aspx", column, false);
+            post = list.Hidden();
+            post["hfidstr"] = pkId + ",";
+            post["hftitlestr"] = "新广告";
+            post["btnDel"] = "删 除";
+            Assert.Contains("已删除 1 行", site.Post("User/manageAd.aspx", column, post).Body);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ad WHERE pkId = @p0", pkId)));
+        }
+
+        [Fact]
+        public void APictureLinkShowsOnTheFrontOnceAudited()
+        {
+            string column = Column("picLink", "图片链接栏目" + Guid.NewGuid().ToString("N"));
+            string name = "链接" + Guid.NewGuid().ToString("N");
+            Response r = Save("User/addPicLink.aspx", column, new Dictionary<string, string> {
+                { "name", name }, { "url", "http://example.org/" }, { "pic", "../images/uploadfiles/logo.gif" },
+                { "width", "88" }, { "height", "31" }, { "add", "添 加" } });
+            Assert.Contains("操作成功", r.Body);
+            int bigClassId = Id(column, 0);
+            // the picture-link module's query (Module/picLink: GetData.LinkByBigClassIdAndPassed)
+            Func<int> shown = () => Rows(new DataAccess.GetData().LinkByBigClassIdAndPassed(1, 1, bigClassId, 0, 1, 10), CommandType.Text).Rows.Count;
+            Assert.Equal(0, shown());
+
+            // the audit list holds every pending link of the editor's columns: pass this one
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM link WHERE name = @p0", name));
+            Tick("User/AuditingLink.aspx", "", name, pkId, "btnPass", new Dictionary<string, string>());
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT passed FROM link WHERE pkId = @p0", pkId)));
+            Assert.Equal(1, shown());
+        }
+
+        [Fact]
+        public void AnAlbumWithAPhotoIsWhatTheAlbumModulesShow()
+        {
+            string column = Column("album", "相册栏目" + Guid.NewGuid().ToString("N"));
+            string album = "相册" + Guid.NewGuid().ToString("N");
+            Response r = Save("User/addAlbum.aspx", column, new Dictionary<string, string> {
+                { "albumName", album }, { "releasetime", "" }, { "ok", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            int bigClassId = Id(column, 0), menuId = Id(column, 1);
+            // the album module's query (Module/album: GetData.GetAlbumData)
+            DataTable albums = Rows("select * from album where menuid=" + menuId + " and bigclassid=" + bigClassId + " ORDER BY istop desc,Priority desc,updateTime desc,pkid desc", CommandType.Text);
+            Assert.Equal(album, albums.Rows[0]["albumname"]);
+            int albumId = Convert.ToInt32(albums.Rows[0]["pkId"]);
+
+            string photos = column + "&albumid=" + albumId;
+            r = Save("User/addPhoto.aspx", photos, new Dictionary<string, string> {
+                { "photoName", "第一张" }, { "tbDescript", "说明" }, { "releasetime", "" }, { "ok", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM news WHERE albumId = @p0", albumId));
+            // the photos module (GetData.PhotosByAlbumIdAndPassed) shows the photos managePhoto has passed
+            Func<DataTable> shown = () => Proc("GetNewsByAlbumIdAndPassed", "@gradeId", 1, "@gateId", 1, "@albumid", albumId,
+                "@currentPage", 1, "@pageSize", 10, "@passed", 1);
+            Assert.Equal(0, shown().Rows.Count);
+            Tick("User/managePhoto.aspx", photos, "第一张", pkId, "btnSave", new Dictionary<string, string> { { "pass", "1" } });
+            Assert.Equal("第一张", shown().Rows[0]["intactTitle"]);
+        }
+
+        [Fact]
+        public void ANoticeShowsOnTheBoardOnceAudited()
+        {
+            string column = Column("board", "公告栏目" + Guid.NewGuid().ToString("N"));
+            string name = "放假通知" + Guid.NewGuid().ToString("N");
+            Response r = Save("User/addBoard.aspx", column, new Dictionary<string, string> {
+                { "name", name }, { "showDay", "30" }, { "content1", "<p>国庆放假</p>" }, { "ok", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM board WHERE name = @p0", name));
+            Func<DataTable> shown = () => Proc("GetBoardByBigClassIdAndPassed", "@gradeId", 1, "@gateId", 1, "@bigClassId", Id(column, 0));
+            Assert.Equal(0, shown().Rows.Count);
+            Tick("User/AuditingBoard.aspx", "", name, pkId, "btnPass", new Dictionary<string, string>());
+            Assert.Equal("<p>国庆放假</p>", shown().Rows[0]["boardContent"]);
+        }
+
+        [Fact]
+        public void APersonShowsOnThePeopleModuleOnceAudited()
+        {
+            string column = Column("people", "人物栏目" + Guid.NewGuid().ToString("N"));
+            string name = "张老师" + Guid.NewGuid().ToString("N");
+            Response r = Save("User/addPeople.aspx", column, new Dictionary<string, string> {
+                { "introduceType", "0" }, { "name", name }, { "sex", "女" }, { "department", "语文组" },
+                { "honorType", "优秀教师" }, { "honorGrade", "市级" }, { "content1", "<p>教龄二十年</p>" }, { "btn_ok", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM people WHERE name = @p0", name));
+            Func<DataTable> shown = () => Proc("GetPeopleByBigClassIdAndPassed", "@gradeId", 1, "@gateId", 1, "@bigClassId", Id(column, 0),
+                "@currentPage", 1, "@pageSize", 10, "@passed", 1);
+            Assert.Equal(0, shown().Rows.Count);
+            Tick("User/AuditingPeople.aspx", "", name, pkId, "btnPass", new Dictionary<string, string>());
+            Assert.Equal("语文组", shown().Rows[0]["department"]);
+        }
+
+        [Fact]
+        public void AnIncludedPageShowsOnceManageIncludePagePassesIt()
+        {
+            string column = Column("includePage", "嵌入栏目" + Guid.NewGuid().ToString("N"));
+            string url = "http://example.org/" + Guid.NewGuid().ToString("N") + ".html";
+            Response r = Save("User/addIncludePage.aspx", column, new Dictionary<string, string> {
+                { "pageUrl", url }, { "height", "300" }, { "iframeborder", "on" }, { "add", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM includePage WHERE pageUrl = @p0", url));
+            Func<DataTable> shown = () => Proc("GetIncludePageByBigClassId", "@gradeId", 1, "@gateId", 1, "@bigClassId", Id(column, 0),
+                "@currentPage", 1, "@pageSize", 10);
+            Assert.Equal(0, shown().Rows.Count);
+            Tick("User/manageIncludePage.aspx", column, url, pkId, "btnSave", new Dictionary<string, string> { { "pass", "1" } });
+            Assert.Equal(300, Convert.ToInt32(shown().Rows[0]["height"]));
+        }
+
+        [Fact]
+        public void APopUpWindowSavedByTheEditorIsTheOneThePopUpPageShows()
+        {
+            // the pop-up windows' rights are the ones of the menu named 弹出窗口
+            string column = Column("ad", "弹出窗口");
+            string menuId = Id(column, 1).ToString();
+            string title = "弹窗" + Guid.NewGuid().ToString("N");
+            Response r = Save("User/addpopWindow.aspx", "menuId=" + menuId, new Dictionary<string, string> {
+                { "title", title }, { "order", "0" }, { "popDay", "7" }, { "width", "400" }, { "height", "300" },
+                { "gate", "0" }, { "content1", "<p>弹出内容</p>" }, { "ok", "添 加" } });
+            Assert.Contains("success.aspx", r.Location);
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM popWindow WHERE title = @p0", title));
+            // popwindow.aspx?pkId= reads it through GetData.PopWindowByPkId
+            Assert.Equal("<p>弹出内容</p>", Proc("GetPopWindowByPkId", "@pkId", pkId, "@gradeId", 1, "@gateId", 1).Rows[0]["content"]);
+            Assert.Contains(title, site.Get("User/managePopWindow.aspx", "menuId=" + menuId, false).Body);
         }
     }
 }
