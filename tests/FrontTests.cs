@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Text;
 using System.Web;
 using System.Web.Hosting;
@@ -167,8 +168,21 @@ namespace Tests
             Article(news, "kw" + tag + " found article", "a", DateTime.Now.AddDays(-1), 1);
             Article(news, "other missed article " + tag, "b", DateTime.Now, 1);
 
-            Response r = Licensed(() => site.Get("moreInfo.aspx", "layoutTemplateId=" + search.MoreTemplate + "&bigClassPkId="
-                + search.BigClass + "&searchtype=1&newstype=" + news.BigClass + "&search=kw" + tag, false));
+            // the search module on the search column's channel page posts the keyword and sends the browser to the
+            // column's more-page, which shows the result
+            Response page = Licensed(() => site.Get("index.aspx", "pkId=" + search.Channel, false));
+            Dictionary<string, string> fields = page.Hidden();
+            string module = Regex.Match(page.Body, "name=\"([^\"]*)\\$content\"").Groups[1].Value;
+            fields[module + "$type"] = "1";
+            fields[module + "$newsType"] = news.BigClass.ToString();
+            fields[module + "$content"] = "kw" + tag;
+            fields[module + "$Button1"] = "搜索";
+            Response posted = Licensed(() => site.Post("index.aspx", "pkId=" + search.Channel, fields));
+            Assert.Equal(302, posted.Status);
+            string query = posted.Location.Substring(posted.Location.IndexOf('?') + 1);
+            Assert.Equal("layoutTemplateId=" + search.MoreTemplate + "&bigClassPkId=" + search.BigClass + "&searchtype=1&newstype="
+                + news.BigClass + "&search=kw" + tag, query);
+            Response r = Licensed(() => site.Get("moreInfo.aspx", query, false));
 
             Assert.True(200 == r.Status, r.Body);
             Assert.Contains("kw" + tag + " found article", r.Body);
