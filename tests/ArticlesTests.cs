@@ -7,6 +7,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
+using PushPlatform;
 using Xunit;
 
 namespace Tests
@@ -299,6 +300,67 @@ namespace Tests
             Assert.Equal(302, r.Status);
             Assert.EndsWith("zmkm.aspx", r.Location);
             Assert.Null(News(title));
+        }
+
+        // Run in the site's application domain (SiteHost.Call): the push switches of the site's settings, which the site
+        // reads from sitePara at its start (Common.Config.IsPushwx, IsPushwk).
+        public static void PushOn() { Common.Config.IsPushwx = 1; Common.Config.IsPushwk = 1; }
+        public static void PushOff() { Common.Config.IsPushwx = 0; Common.Config.IsPushwk = 0; }
+
+        static void SitePara(string type, string code, string value)
+        {
+            Scalar("IF NOT EXISTS (SELECT * FROM sitePara WHERE ptype=@p0 AND pcode=@p1) INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES (@p0, @p1, @p2, 0, '')"
+                + " ELSE UPDATE sitePara SET pvalue=@p2 WHERE ptype=@p0 AND pcode=@p1", type, code, value);
+        }
+
+        [Fact]
+        public void APushToWeChatCarriesTheArticlesTitle()
+        {
+            // the WeChat account (sitePara group mobile); its API is the stand-in at the site's weixinApi address
+            SitePara("mobile", "wxname", "校园公众号");
+            SitePara("mobile", "wxappid", "wx-app");
+            SitePara("mobile", "wxappsecret", "wx-secret");
+            string title = Unique("推送");
+            SignIn(columns.Editor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            Scalar("UPDATE news SET passed=1 WHERE pkId=@p0", pkId);
+
+            using (PushPlatform.PushPlatformStandIn platform = new PushPlatform.PushPlatformStandIn(18090, "follower-1", "follower-2"))
+            {
+                platform.Start();
+                site.Call("Tests.ArticlesTests", "PushOn");
+                try
+                {
+                    // pushmark queues the passed article for WeChat
+                    Response mark = site.Get("User/pushmark.aspx", "pkid=" + pkId, false);
+                    Dictionary<string, string> f = mark.Hidden();
+                    f["chkWeixin"] = "on";
+                    f["edit"] = "确 定";
+                    Assert.Contains("已添加到微信", site.Post("User/pushmark.aspx", "pkid=" + pkId, f).Body);
+                    Assert.Equal("未推送", Scalar("SELECT state FROM pushnews WHERE type='weixin' AND newsid=@p0", pkId));
+
+                    // PushWeixin shows the queue and sends it: token, thumb, news, followers, mass send
+                    Response page = site.Get("User/PushWeixin.aspx", "", false);
+                    Assert.Contains(title, page.Body);
+                    f = page.Hidden();
+                    foreach (string text in new[] { "intactTitle", "txtAuthor", "tburl" }) f[text] = Input(page.Body, text);
+                    f["tbDescript"] = "";
+                    f["ok"] = "推 送";
+                    Response sent = site.Post("User/PushWeixin.aspx", "", f);
+                    System.IO.File.WriteAllText("/tmp/art_push.html", sent.Status + " " + sent.Location + "\n" + string.Join("\n", platform.Received.Select(r => r.Path + "?" + r.Query + " " + r.Body)) + "\n" + sent.Body);
+                }
+                finally
+                {
+                    site.Call("Tests.ArticlesTests", "PushOff");
+                }
+                Received news = platform.Received.Single(r => r.Path == "/cgi-bin/media/uploadnews");
+                Assert.Contains("\"title\":\"" + title + "\"", news.Body);
+                Assert.Contains("access_token=stand-in-token", news.Query);
+                Assert.Contains(platform.Received, r => r.Path == "/cgi-bin/media/upload" && r.Query.Contains("type=image"));
+                Received send = platform.Received.Single(r => r.Path == "/cgi-bin/message/mass/send");
+                Assert.Contains("\"touser\":[\"follower-1\",\"follower-2\"]", send.Body);
+            }
+            Assert.Equal("code:1,msg:推送成功!", Scalar("SELECT state FROM pushnews WHERE type='weixin' AND newsid=@p0", pkId));
         }
     }
 }

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 
@@ -20,7 +21,7 @@ namespace PushPlatform
 
     public class PushPlatformStandIn : IDisposable
     {
-        private readonly HttpListener listener = new HttpListener();
+        private readonly TcpListener listener;
         private readonly List<Received> received = new List<Received>();
         private readonly string[] followers;
         private int media;
@@ -30,7 +31,7 @@ namespace PushPlatform
         public PushPlatformStandIn(int port, params string[] followers)
         {
             this.followers = followers;
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener = new TcpListener(IPAddress.Loopback, port);
         }
 
         /// <summary>Requests received, in arrival order.</summary>
@@ -55,37 +56,103 @@ namespace PushPlatform
             {
                 while (true)
                 {
-                    HttpListenerContext context = listener.GetContext();
-                    ThreadPool.QueueUserWorkItem(_ => Serve(context));
+                    TcpClient tcp = listener.AcceptTcpClient();
+                    Thread serve = new Thread(() =>
+                    {
+                        try { using (tcp) Serve(tcp.GetStream()); }
+                        catch (IOException) { }
+                        catch (ObjectDisposedException) { }
+                    });
+                    serve.IsBackground = true;
+                    serve.Start();
                 }
             }
-            catch (HttpListenerException) { }
+            catch (SocketException) { }
             catch (ObjectDisposedException) { }
             catch (InvalidOperationException) { }
         }
 
-        private void Serve(HttpListenerContext context)
+        // One HTTP/1.1 request a connection. The platforms' callers post some requests with no body and no
+        // Content-Length (the WeChat token call), which a strict server refuses and these platforms accept.
+        private void Serve(NetworkStream stream)
         {
-            Received r = new Received();
-            r.Path = context.Request.Url.AbsolutePath;
-            r.Query = context.Request.Url.Query.TrimStart('?');
-            using (StreamReader sr = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+            List<byte> head = new List<byte>();
+            while (head.Count < 4 || !(head[head.Count - 4] == 13 && head[head.Count - 3] == 10 && head[head.Count - 2] == 13 && head[head.Count - 1] == 10))
             {
-                r.Body = sr.ReadToEnd();
+                int b = stream.ReadByte();
+                if (b < 0) return;
+                head.Add((byte)b);
             }
+            string[] lines = Encoding.ASCII.GetString(head.ToArray()).Split(new[] { "\r\n" }, StringSplitOptions.None);
+            string[] requestLine = lines[0].Split(' ');
+            Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            for (int i = 1; i < lines.Length; i++)
+            {
+                int colon = lines[i].IndexOf(':');
+                if (colon > 0) headers[lines[i].Substring(0, colon).Trim()] = lines[i].Substring(colon + 1).Trim();
+            }
+            MemoryStream body = new MemoryStream();
+            string value;
+            if (headers.TryGetValue("Expect", out value) && value.ToLowerInvariant().Contains("100-continue"))
+            {
+                byte[] go = Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n");
+                stream.Write(go, 0, go.Length);
+            }
+            if (headers.TryGetValue("Content-Length", out value))
+            {
+                Copy(stream, body, int.Parse(value));
+            }
+            else if (headers.TryGetValue("Transfer-Encoding", out value) && value.ToLowerInvariant().Contains("chunked"))
+            {
+                while (true)
+                {
+                    int size = Convert.ToInt32(ReadLine(stream).Split(';')[0].Trim(), 16);
+                    if (size == 0) { ReadLine(stream); break; }
+                    Copy(stream, body, size);
+                    ReadLine(stream);
+                }
+            }
+
+            string target = requestLine.Length > 1 ? requestLine[1] : "/";
+            int q = target.IndexOf('?');
+            Received r = new Received();
+            r.Path = q < 0 ? target : target.Substring(0, q);
+            r.Query = q < 0 ? "" : target.Substring(q + 1);
+            r.Body = Encoding.UTF8.GetString(body.ToArray());
             lock (received) { received.Add(r); }
             if (OnReceived != null) OnReceived(r);
 
             string answer = Answer(r);
-            byte[] bytes = Encoding.UTF8.GetBytes(answer);
-            context.Response.StatusCode = answer == null ? 404 : 200;
-            if (answer != null)
+            byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "");
+            string status = answer == null ? "404 Not Found" : "200 OK";
+            byte[] top = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: "
+                + bytes.Length + "\r\nConnection: close\r\n\r\n");
+            stream.Write(top, 0, top.Length);
+            stream.Write(bytes, 0, bytes.Length);
+            stream.Flush();
+        }
+
+        private static void Copy(Stream from, Stream to, int count)
+        {
+            byte[] buffer = new byte[8192];
+            while (count > 0)
             {
-                context.Response.ContentType = "application/json; charset=utf-8";
-                context.Response.ContentLength64 = bytes.Length;
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                int n = from.Read(buffer, 0, Math.Min(buffer.Length, count));
+                if (n <= 0) throw new IOException("connection closed");
+                to.Write(buffer, 0, n);
+                count -= n;
             }
-            context.Response.Close();
+        }
+
+        private static string ReadLine(Stream stream)
+        {
+            StringBuilder sb = new StringBuilder();
+            int b;
+            while ((b = stream.ReadByte()) >= 0 && b != 10)
+            {
+                if (b != 13) sb.Append((char)b);
+            }
+            return sb.ToString();
         }
 
         private string Answer(Received r)
@@ -147,7 +214,7 @@ namespace PushPlatform
 
         public void Dispose()
         {
-            try { listener.Stop(); listener.Close(); } catch (ObjectDisposedException) { }
+            listener.Stop();
         }
     }
 }
