@@ -524,7 +524,8 @@ CREATE TABLE DownloadFile (
 )
 GO
 
-CREATE TABLE File (
+-- FILE is a keyword of T-SQL: the name goes in brackets
+CREATE TABLE [File] (
     pkId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     fileName varchar(1000) NULL,
     TableName varchar(100) NULL,
@@ -1036,9 +1037,9 @@ CREATE TABLE siteDataex (
 )
 GO
 
+-- verification codes sent by SMS (SmSSend.aspx); ModifyData.SMSRecord binds it by position, Sid first
 CREATE TABLE SMSRecord (
-    pkId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    Sid int NULL,
+    Sid int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     SPhone varchar(50) NULL,
     SCode varchar(50) NULL,
     STime datetime NULL
@@ -1298,9 +1299,10 @@ ELSE
     INSERT INTO Stat (statDate, dayCount) VALUES (@today, 1)
 GO
 
+-- the visit counters (Module/visitorsSessions, Module/CurrentFlow) read the first cell as the total
 CREATE PROCEDURE GetStat
 AS
-SELECT statDate, dayCount, (SELECT SUM(dayCount) FROM Stat) AS totalCount FROM Stat ORDER BY statDate DESC
+SELECT (SELECT SUM(dayCount) FROM Stat) AS totalCount, statDate, dayCount FROM Stat ORDER BY statDate DESC
 GO
 
 -- the editor's login: records this login (the previous one moves to logIp/logTime) and returns the user's row

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    // 011_Web's web services (Service/CommonService.asmx, LoginService.asmx), the JSON API (API/*.ashx) and single
+    // sign-on through the passport stand-in (stubs/PassPort), driven over HTTP through the in-process site.
+    [Collection("Site")]
+    public class ServicesTests
+    {
+        readonly SiteHost site;
+
+        public ServicesTests(Site s) { site = s.Host; }
+
+        static string SiteRoot
+        {
+            get
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "caldero.sln"))) dir = System.IO.Path.GetDirectoryName(dir);
+                return System.IO.Path.Combine(dir, "011_Web", "src");
+            }
+        }
+
+        // A CommonService method called as an outside program does (HTTP POST from this machine); its XML answer's text.
+        string Common(string method, params string[] fields)
+        {
+            var form = new Dictionary<string, string>();
+            for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+            Response r = site.Post("Service/CommonService.asmx/" + method, "", form);
+            Assert.True(r.Status == 200, r.Body);
+            return Regex.Match(r.Body, ">([^<]*)</[a-z]+>\\s*$").Groups[1].Value;
+        }
+
+        // The ticket an outside program sends: the service's ticket value and its own code with the ticket's time,
+        // encrypted with the key both sides hold.
+        string Ticket(string regServiceCode)
+        {
+            var des = new SystemFramework.des();
+            string value = des.Decrypto(Common("GetTicket", "regServiceCode", regServiceCode));
+            return des.Encrypto(value + "," + regServiceCode + "@" + value.Split('@')[1]);
+        }
+
+        [Fact]
+        public void ARegisteredProgramPostsAnArticleIntoItsColumn()
+        {
+            string code = "office" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int bigClass = SiteDb.Insert("bigClass", "name, templateId, adminId, isSystemItem", "来稿" + code, 1, 1, 0);
+            SiteDb.Insert("menu", "parentId, name, bigClassId, modeId, gradeId, gate", 0, "来稿", bigClass, 4, 1, 0);
+            SiteDb.Insert("users", "userName, fullName, password, departmentId", code, "来稿人", "x", 1);
+            Assert.Contains("ServiceCode=article", Common("GetServiceList"));
+
+            string ticket = Ticket(code);
+            Assert.Equal("-1", Common("RegisterService", "serviceCode", "article", "ticket", ticket));
+            Assert.Equal("-6", Common("RegisterService", "serviceCode", "article", "ticket", ticket));
+            // not yet allowed by the administrator: no columns
+            Assert.Equal("", Common("GetServiceClassList", "serviceCode", "article", "ticket", ticket));
+            // the administrator allows the registration and gives it the column (selectServiceClass)
+            int reg = Convert.ToInt32(SiteDb.Scalar("SELECT pkId FROM RegServiceList WHERE regServiceCode = @p0", code));
+            SiteDb.Scalar("UPDATE RegServiceList SET isAllowService = 1 WHERE pkId = @p0", reg);
+            SiteDb.Insert("ServiceClass", "bigClassId, RegServiceListId", bigClass, reg);
+            Assert.Equal("来稿" + code + "," + bigClass, Common("GetServiceClassList", "serviceCode", "article", "ticket", ticket));
+
+            string body = Convert.ToBase64String(Encoding.UTF8.GetBytes("<p>来自办公系统</p>"));
+            string id;
+            // its attachment is fetched from the address the program gives (served here from this machine)
+            using (var annex = new System.Net.HttpListener())
+            {
+                annex.Prefixes.Add("http://127.0.0.1:15111/");
+                annex.Start();
+                annex.BeginGetContext(a =>
+                {
+                    var c = annex.EndGetContext(a);
+                    byte[] doc = Encoding.ASCII.GetBytes("attachment");
+                    c.Response.OutputStream.Write(doc, 0, doc.Length);
+                    c.Response.Close();
+                }, null);
+                id = Common("PostArticle", "serviceCode", "article", "ticket", ticket, "title", "办公系统来稿", "body", body,
+                    "annex", "http://127.0.0.1:15111/f.doc,通知.doc", "username", code, "id", "0", "datetime", "2026-12-01 10:00:00",
+                    "classId", bigClass.ToString());
+            }
+            Assert.True(int.Parse(id) > 0, id);
+            Assert.Equal("办公系统来稿", SiteDb.Scalar("SELECT intactTitle FROM news WHERE pkId = @p0 AND bigClassId = @p1", int.Parse(id), bigClass));
+            string content = (string)SiteDb.Scalar("SELECT content FROM newsContent WHERE newsid = @p0", int.Parse(id));
+            Match link = Regex.Match(content, "^<p>来自办公系统</p><br><div align=\"right\"><img src=\"/images/resfile/file/doc.gif\" ><a href=\"[^\"]*/images/uploadfiles/([0-9]+\\.doc)\" target=\"_blank\">通知.doc</a></div>$");
+            Assert.True(link.Success, content);
+            string saved = System.IO.Path.Combine(SiteRoot, "images", "uploadfiles", link.Groups[1].Value);
+            Assert.Equal("attachment", System.IO.File.ReadAllText(saved));
+            System.IO.File.Delete(saved);
+
+            // a column the registration was not given, an unknown user, and a ticket the service did not give
+            Assert.Equal("-2", Common("PostArticle", "serviceCode", "article", "ticket", ticket, "title", "t", "body", body,
+                "annex", "", "username", code, "id", "0", "datetime", "", "classId", (bigClass + 1000).ToString()));
+            Assert.Equal("-3", Common("PostArticle", "serviceCode", "article", "ticket", ticket, "title", "t", "body", body,
+                "annex", "", "username", "nobody" + code, "id", "0", "datetime", "", "classId", bigClass.ToString()));
+            string forged = new SystemFramework.des().Encrypto("CALDERO@1/1/2020 0:00:00," + code + "@1/1/2020 0:00:00");
+            Assert.Equal("-4", Common("PostArticle", "serviceCode", "article", "ticket", forged, "title", "t", "body", body,
+                "annex", "", "username", code, "id", "0", "datetime", "", "classId", bigClass.ToString()));
+        }
+
+        // LoginService, as the front's sign-in boxes call it (JSON): 0-5 as its comment lists them.
+        int CheckUserLogin(string name, string password, string code)
+        {
+            Response r = site.Post("Service/LoginService.asmx/CheckUserLogin", "", "{\"userName\":\"" + name + "\",\"userPwd\":\""
+                + password + "\",\"verifyCode\":\"" + code + "\"}", "application/json; charset=utf-8");
+            Assert.True(r.Status == 200, r.Body);
+            return int.Parse(Regex.Match(r.Body, "\"d\":(\\d+)").Groups[1].Value);
+        }
+
+        [Fact]
+        public void LoginServiceSignsAUserInAndOut()
+        {
+            string name = "member" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteDb.Insert("users", "userName, fullName, password, departmentId, examine",
+                name, "会员", System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile("secret", "MD5"), 1, 1);
+            if (SiteDb.Scalar("SELECT pkId FROM sitePara WHERE ptype = 'RegUser' AND pcode = 'allowLogin'") == null)
+                SiteDb.Insert("sitePara", "ptype, pcode, pvalue", "RegUser", "allowLogin", "1");
+            SiteDb.Scalar("UPDATE sitePara SET pvalue = '1' WHERE ptype = 'RegUser' AND pcode = 'allowLogin'");
+
+            site.NewBrowser();
+            Assert.Equal(4, CheckUserLogin(name, "secret", "1234"));   // no code drawn yet
+            site.Get("User/verifyImg.aspx", "", false);
+            string code = site.Session("u_verifycode");
+            Assert.Equal(5, CheckUserLogin(name, "secret", code + "x"));
+            Assert.Equal(3, CheckUserLogin(name, "wrong", code));
+            Assert.Equal(1, CheckUserLogin(name, "SECRET", code));
+            Assert.Contains(name, site.Post("Service/LoginService.asmx/CheckUserIsLogin", "", "{}", "application/json; charset=utf-8").Body);
+            site.Post("Service/LoginService.asmx/LogOut", "", "{}", "application/json; charset=utf-8");
+            Assert.Contains("\"0\"", site.Post("Service/LoginService.asmx/CheckUserIsLogin", "", "{}", "application/json; charset=utf-8").Body);
+        }
+
+        [Fact]
+        public void NewsListGivesAColumnsPassedArticlesAsJson()
+        {
+            int bigClass = SiteDb.Insert("bigClass", "name, templateId, adminId, isSystemItem", "接口栏目", 1, 1, 0);
+            foreach (var a in new[] { new { Title = "接口文章一", Passed = 1 }, new { Title = "接口文章二", Passed = 1 }, new { Title = "接口未审", Passed = 0 } })
+            {
+                int id = SiteDb.Insert("news", "specialId, gradeId, gate, departmentId, listTitle, intactTitle, useListTitle, isTop, "
+                    + "updateTime, passed, bigClassId, usersId, isStatic", 0, 1, 0, 0, "", a.Title, 0, 0, DateTime.Now, a.Passed, bigClass, 1, 0);
+                SiteDb.Scalar("INSERT INTO newsContent (newsid, content) VALUES (@p0, @p1)", id, "正文");
+            }
+            site.NewBrowser();
+            string json = site.Get("API/newsList.ashx", "bcid=" + bigClass + "&begin=1&count=10&type=1", false).Body;
+            Assert.Contains("\"appmsg_list\":[", json);
+            Assert.Contains("接口文章一", json);
+            Assert.Contains("接口文章二", json);
+            Assert.DoesNotContain("接口未审", json);
+            Assert.Contains("/newsInfo.aspx?pkId=", json);
+            Assert.Contains("\"ret\":1", site.Get("API/newsList.ashx", "bcid=" + bigClass + "&begin=0&count=10&type=1", false).Body);
+        }
+
+        // The site's SSO settings (sitePara group SSO, as ManageSSOProperty saves them), reloaded as it does.
+        void SingleSignOn(bool on)
+        {
+            var settings = new Dictionary<string, string>
+            {
+                { "control", on ? "1" : "0" }, { "ssotype", "1" }, { "serviceUrl", "http://127.0.0.1:15110/" }, { "serverId", "7" }, { "serverKey", "sso-key" }
+            };
+            foreach (var p in settings)
+            {
+                if (SiteDb.Scalar("SELECT pkId FROM sitePara WHERE ptype = 'SSO' AND pcode = @p0", p.Key) == null)
+                    SiteDb.Insert("sitePara", "ptype, pcode, pvalue", "SSO", p.Key, p.Value);
+                SiteDb.Scalar("UPDATE sitePara SET pvalue = @p1 WHERE ptype = 'SSO' AND pcode = @p0", p.Key, p.Value);
+            }
+            site.Call("Common.Config", "configSSO");
+        }
+
+        [Fact]
+        public void SingleSignOnThroughThePassportCopiesTheAccountIntoUsers()
+        {
+            string name = "sso" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (new PassPortServer.PassPortStandIn(15110, 7, "sso-key", "http://127.0.0.1/PassPortLogin/Login.aspx", name, "pw", "统一用户"))
+            {
+                SingleSignOn(true);
+                try
+                {
+                    // an editor's page sends a visitor who is not signed in to the passport ...
+                    site.NewBrowser();
+                    Response r = site.Get("User/manageInfos.aspx", "", false);
+                    Assert.StartsWith("http://127.0.0.1:15110/login?server=7&", r.Location);
+                    // ... which signs the account in and sends the browser back with a ticket
+                    var passport = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(r.Location);
+                    passport.AllowAutoRedirect = false;
+                    string back;
+                    using (var answer = passport.GetResponse()) back = answer.Headers["Location"];
+                    Assert.StartsWith("http://127.0.0.1/PassPortLogin/Login.aspx?ticket=", back);
+
+                    r = site.Get("PassPortLogin/Login.aspx", back.Substring(back.IndexOf('?') + 1), false);
+                    Assert.Equal(302, r.Status);
+                    Assert.Equal("统一用户", SiteDb.Scalar("SELECT fullName FROM users WHERE userName = @p0", name));
+                    Assert.Equal(name, site.Session("userName"));
+
+                    // signing out goes through the passport, which forgets the ticket: it no longer signs anyone in
+                    string ticket = back.Substring(back.IndexOf("ticket=") + 7).Split('&')[0];
+                    r = site.Get("User/quit.aspx", "", false);
+                    Assert.StartsWith("http://127.0.0.1:15110/logout?server=7&ticket=" + ticket + "&", r.Location);
+                    var logout = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(r.Location);
+                    logout.AllowAutoRedirect = false;
+                    logout.GetResponse().Close();
+                    site.NewBrowser();
+                    Assert.Contains("passport用户不存在", site.Get("PassPortLogin/Login.aspx", "ticket=" + ticket, false).Body);
+                }
+                finally
+                {
+                    SingleSignOn(false);
+                }
+            }
+        }
+
+        [Fact]
+        public void SiteDataRefusesACallWithoutTheLicencesKey()
+        {
+            Response r = site.Get("API/siteDataEX.ashx", "ak=0123456789abcdef&code=x", false);
+            Assert.Contains("\"ret\":", r.Body);
+            Assert.DoesNotContain("\"ret\":0", r.Body);
+        }
+    }
+}
