@@ -170,11 +170,13 @@ namespace Tests
                 .Rows.Cast<DataRow>().Any(r => r["intactTitle"].ToString() == title);
         }
 
-        int Write(int bigClass, int menu, string title, string button, string buttonText)
+        int Write(int bigClass, int menu, string title, string button, string buttonText, string picture = null)
         {
             Response page = site.Get("User/addNews.aspx", AddNewsQuery(bigClass, menu), false);
             Assert.Contains("intactTitle", page.Body);
             Dictionary<string, string> f = ArticleForm(page, title, "<p>" + title + "的正文</p>");
+            // the picture the editor chose (the page's picker fills imageName with its address on the site)
+            if (picture != null) f["imageName"] = f["imageName"].Substring(0, f["imageName"].IndexOf("/Images/") + 1) + picture;
             f[button] = buttonText;
             site.Post("User/addNews.aspx", AddNewsQuery(bigClass, menu), f);
             DataRow row = News(title);
@@ -322,7 +324,7 @@ namespace Tests
             SitePara("mobile", "wxappsecret", "wx-secret");
             string title = Unique("推送");
             SignIn(columns.Editor);
-            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加", "images/uploadfiles/default.jpg");
             Scalar("UPDATE news SET passed=1 WHERE pkId=@p0", pkId);
 
             using (PushPlatform.PushPlatformStandIn platform = new PushPlatform.PushPlatformStandIn(18090, "follower-1", "follower-2"))
@@ -346,8 +348,7 @@ namespace Tests
                     foreach (string text in new[] { "intactTitle", "txtAuthor", "tburl" }) f[text] = Input(page.Body, text);
                     f["tbDescript"] = "";
                     f["ok"] = "推 送";
-                    Response sent = site.Post("User/PushWeixin.aspx", "", f);
-                    System.IO.File.WriteAllText("/tmp/art_push.html", sent.Status + " " + sent.Location + "\n" + string.Join("\n", platform.Received.Select(r => r.Path + "?" + r.Query + " " + r.Body)) + "\n" + sent.Body);
+                    site.Post("User/PushWeixin.aspx", "", f);
                 }
                 finally
                 {
