@@ -363,5 +363,40 @@ namespace Tests
             }
             Assert.Equal("code:1,msg:推送成功!", Scalar("SELECT state FROM pushnews WHERE type='weixin' AND newsid=@p0", pkId));
         }
+
+        [Fact]
+        public void TheUnitStatisticsExportListsTheUnitsArticles()
+        {
+            // a unit (UserApply) whose account is the editor; its articles, and another editor's that is no unit
+            string unit = Unique("unit");
+            int unitId = Insert("INSERT INTO UserApply (UnitType, UnitName, UserName) VALUES (1, @p0, @p1)", unit, columns.Editor);
+            string title = Unique("unitnews"), other = Unique("othernews");
+            SignIn(columns.Editor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            SignIn(columns.Auditor);
+            Write(columns.A, columns.MenuA, other, "btnOk", "添 加");
+            Scalar("UPDATE news SET passed=1, AuditUserID=(SELECT pkId FROM users WHERE userName=@p1) WHERE pkId=@p0", pkId, columns.Auditor);
+
+            string query = "st=&et=&utype=" + HttpUtility.UrlEncode("全部") + "&un=" + unitId;
+            Response page = site.Get("Customize/BrineRia/UnitStat.aspx", query, false);
+            Assert.Equal(200, page.Status);
+            Assert.Contains(title, page.Body);
+            Assert.DoesNotContain(other, page.Body);
+            Assert.Contains(unit, page.Body);
+
+            Dictionary<string, string> f = page.Hidden();
+            f["txtStartDate"] = "";
+            f["txtEndDate"] = "";
+            f["txttype"] = "全部";
+            f["txtsource"] = unitId.ToString();
+            f["btn_out"] = "导出Excel";
+            Response xls = site.Post("Customize/BrineRia/UnitStat.aspx", query, f);
+            Assert.Equal(200, xls.Status);
+            Assert.DoesNotContain("<html", xls.Body);
+            // the sheet's text cells hold the title (plain ASCII is kept one byte a character) and its auditor
+            Assert.Contains(title, xls.Body);
+            Assert.Contains(columns.Auditor, xls.Body);
+            Assert.DoesNotContain(other, xls.Body);
+        }
     }
 }

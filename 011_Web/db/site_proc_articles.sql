@@ -168,3 +168,82 @@ SELECT p.*,
 FROM templatePrivilegeSet p
 ORDER BY p.templateId, p.pkId
 GO
+
+-- The statistics of the units' articles (Customize/BrineRia: UnitStat, AsseStat, eduStat). A unit is a UserApply row;
+-- its articles are those of the editor account of its UserName. @UnitIds is a comma list of UserApply.PkId, '0' for
+-- every unit. Drafts (passed 3) are not counted. One page: rows (@PageIndex - 1) * @PageSize + 1 to
+-- @PageIndex * @PageSize, newest first (the export asks for one page of int.MaxValue rows).
+
+-- GetData.GetUnitsNewsList (UnitStat): the units' articles, with the column, the auditor and whether it passed
+CREATE PROCEDURE GetUnitsNewsList
+    @PageIndex int, @PageSize int, @StartTime datetime, @EndTime datetime, @UnitIds varchar(8000),
+    @Totalpass int OUTPUT, @Totalnews int OUTPUT
+AS
+SELECT @Totalnews = COUNT(*), @Totalpass = ISNULL(SUM(CASE WHEN n.passed = 1 THEN 1 ELSE 0 END), 0)
+FROM news n, users u, UserApply a
+WHERE n.usersId = u.pkId AND u.userName = a.UserName AND n.passed < 3
+    AND n.updateTime >= @StartTime AND n.updateTime <= @EndTime
+    AND (@UnitIds = '0' OR charindex(',' + CAST(a.PkId AS varchar(20)) + ',', ',' + @UnitIds + ',') > 0)
+SELECT bigClassName, intactTitle, times, Author, UserName, pass FROM (
+    SELECT b.name AS bigClassName, n.intactTitle, n.updateTime AS times, n.Author, au.userName AS UserName,
+        CASE WHEN n.passed = 1 THEN 1 ELSE 0 END AS pass,
+        ROW_NUMBER() OVER (ORDER BY n.updateTime DESC, n.pkId DESC) AS rowNo
+    FROM news n INNER JOIN users u ON n.usersId = u.pkId INNER JOIN UserApply a ON u.userName = a.UserName
+        LEFT JOIN bigClass b ON n.bigClassId = b.pkId LEFT JOIN users au ON n.AuditUserID = au.pkId
+    WHERE n.passed < 3 AND n.updateTime >= @StartTime AND n.updateTime <= @EndTime
+        AND (@UnitIds = '0' OR charindex(',' + CAST(a.PkId AS varchar(20)) + ',', ',' + @UnitIds + ',') > 0)
+) x
+WHERE rowNo > CAST(@PageIndex - 1 AS bigint) * @PageSize AND rowNo <= CAST(@PageIndex AS bigint) * @PageSize
+ORDER BY rowNo
+GO
+
+-- GetData.GetAuditUserName (AsseStat's auditor list): the user names of those who audited an article
+CREATE PROCEDURE GetAuditUserName
+AS
+SELECT DISTINCT u.userName FROM news n, users u WHERE n.AuditUserID = u.pkId ORDER BY u.userName
+GO
+
+-- GetData.GetAssessorNewsStat (AsseStat): the articles one auditor (@UserName, '' for all) audited, with the author's
+-- unit (UnitId, 0 when the author is no unit)
+CREATE PROCEDURE GetAssessorNewsStat
+    @PageIndex int, @PageSize int, @StartTime datetime, @EndTime datetime, @UserName varchar(100), @Totalnews int OUTPUT
+AS
+SELECT @Totalnews = COUNT(*) FROM news n, users au
+WHERE n.AuditUserID = au.pkId AND n.passed < 3 AND n.updateTime >= @StartTime AND n.updateTime <= @EndTime
+    AND (@UserName = '' OR au.userName = @UserName)
+SELECT bigClassName, intactTitle, times, Author, UnitId, UserName, pass FROM (
+    SELECT b.name AS bigClassName, n.intactTitle, n.updateTime AS times, n.Author,
+        ISNULL((SELECT MIN(a.PkId) FROM users u, UserApply a WHERE u.pkId = n.usersId AND a.UserName = u.userName), 0) AS UnitId,
+        au.userName AS UserName, CASE WHEN n.passed = 1 THEN 1 ELSE 0 END AS pass,
+        ROW_NUMBER() OVER (ORDER BY n.updateTime DESC, n.pkId DESC) AS rowNo
+    FROM news n INNER JOIN users au ON n.AuditUserID = au.pkId LEFT JOIN bigClass b ON n.bigClassId = b.pkId
+    WHERE n.passed < 3 AND n.updateTime >= @StartTime AND n.updateTime <= @EndTime
+        AND (@UserName = '' OR au.userName = @UserName)
+) x
+WHERE rowNo > CAST(@PageIndex - 1 AS bigint) * @PageSize AND rowNo <= CAST(@PageIndex AS bigint) * @PageSize
+ORDER BY rowNo
+GO
+
+-- GetData.GetNewsUnitStat (eduStat): per unit with passed items, its articles, its media (isImageNews 2) and their
+-- sum, which is also its score (one an item); the totals over the units listed
+CREATE PROCEDURE GetNewsUnitStat
+    @StartTime datetime, @EndTime datetime, @UnitIds varchar(8000),
+    @TotalUnits int OUTPUT, @Totalnews int OUTPUT, @Totalmedias int OUTPUT, @Totalnums int OUTPUT
+AS
+SELECT @TotalUnits = COUNT(DISTINCT a.PkId), @Totalnews = ISNULL(SUM(CASE WHEN n.isImageNews = 2 THEN 0 ELSE 1 END), 0),
+    @Totalmedias = ISNULL(SUM(CASE WHEN n.isImageNews = 2 THEN 1 ELSE 0 END), 0), @Totalnums = COUNT(*)
+FROM news n, users u, UserApply a
+WHERE n.usersId = u.pkId AND u.userName = a.UserName AND n.passed = 1
+    AND n.updateTime >= @StartTime AND n.updateTime <= @EndTime
+    AND (@UnitIds = '0' OR charindex(',' + CAST(a.PkId AS varchar(20)) + ',', ',' + @UnitIds + ',') > 0)
+SELECT a.PkId AS UnitId,
+    SUM(CASE WHEN n.isImageNews = 2 THEN 0 ELSE 1 END) AS articlenum,
+    SUM(CASE WHEN n.isImageNews = 2 THEN 1 ELSE 0 END) AS medianum,
+    COUNT(*) AS num, COUNT(*) AS score
+FROM news n, users u, UserApply a
+WHERE n.usersId = u.pkId AND u.userName = a.UserName AND n.passed = 1
+    AND n.updateTime >= @StartTime AND n.updateTime <= @EndTime
+    AND (@UnitIds = '0' OR charindex(',' + CAST(a.PkId AS varchar(20)) + ',', ',' + @UnitIds + ',') > 0)
+GROUP BY a.PkId
+ORDER BY COUNT(*) DESC, a.PkId
+GO
