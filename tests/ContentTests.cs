@@ -268,5 +268,30 @@ namespace Tests
             Assert.Equal("<p>弹出内容</p>", Proc("GetPopWindowByPkId", "@pkId", pkId, "@gradeId", 1, "@gateId", 1).Rows[0]["content"]);
             Assert.Contains(title, site.Get("User/managePopWindow.aspx", "menuId=" + menuId, false).Body);
         }
+
+        [Fact]
+        public void ALinkGroupAndItsLinkShowOnTheFrontOnceAudited()
+        {
+            string column = Column("linkGroup", "链接组栏目" + Guid.NewGuid().ToString("N"));
+            int bigClassId = Id(column, 0);
+            string group = "友情链接" + Guid.NewGuid().ToString("N");
+            Assert.Contains("操作成功", Save("User/addlinkgroup.aspx", column, new Dictionary<string, string> {
+                { "name", group }, { "isShow", "on" }, { "ordering", "0" }, { "add", "添 加" } }).Body);
+            // the link-group module's queries (Module/linkGroup: its shown groups, then their passed links)
+            var front = new DataAccess.GetData();
+            DataTable groups = Rows(front.LinkGroupByBigClassId(1, 1, bigClassId, 0, -1), CommandType.Text);
+            Assert.Equal(group, groups.Rows[0]["name"]);
+            Assert.Equal(1, Convert.ToInt32(groups.Rows[0]["isShow"]));
+            int groupId = Convert.ToInt32(groups.Rows[0]["pkId"]);
+
+            string name = "链接" + Guid.NewGuid().ToString("N");
+            Assert.Contains("操作成功", Save("User/addLinkGang.aspx", column + "&groupId=" + groupId, new Dictionary<string, string> {
+                { "name", name }, { "url", "http://example.org/" }, { "add", "添 加" } }).Body);
+            Func<DataRow[]> shown = () => Rows(front.LinkGangsByGroupId(1, 1, groupId, 0), CommandType.Text).Select("passed = 1");
+            Assert.Empty(shown());
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM linkGang WHERE name = @p0", name));
+            Tick("User/AuditingLinkGang.aspx", "", name, pkId, "btnPass", new Dictionary<string, string>());
+            Assert.Equal(name, shown()[0]["name"]);
+        }
     }
 }

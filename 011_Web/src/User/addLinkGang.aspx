@@ -5,8 +5,8 @@
     <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
     <title>链接组的链接</title>
     <script type="text/javascript">
-        function delayClose() { setTimeout(function () { if (parent.$ && parent.$.fancybox) parent.$.fancybox.close(); else window.close(); }, 1000); }
-        function delayClosed() { setTimeout(function () { parent.location.reload(); }, 1000); }
+        function delayClose() { setTimeout(function () { if (parent !== window) parent.location.reload(); else if (document.referrer) location.href = document.referrer; }, 1000); }
+        function delayClosed() { setTimeout(function () { if (parent !== window) parent.location.reload(); else if (document.referrer) location.href = document.referrer; }, 1000); }
     </script>
 </head>
 <body>

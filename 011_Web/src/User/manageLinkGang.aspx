@@ -9,7 +9,7 @@
 <body>
     <form id="newsMange" runat="server">
         <p><asp:Label ID="lbpageNav" runat="server" /></p>
-        <asp:Button ID="btnAdd" runat="server" Text="新 增" OnClick="Btn_Click" />
+        <asp:Button ID="btnAdd" runat="server" Text="新 增" OnClientClick="location.href = 'addLinkGang.aspx' + location.search; return false;" />
         <asp:Button ID="btnSave" runat="server" Text="保 存" OnClick="Btn_Click" />
         <asp:Button ID="btnDel" runat="server" Text="删 除" OnClick="Btn_Click" />
         <asp:Button ID="btnCancel" runat="server" Text="返 回" OnClick="Btn_Click" />

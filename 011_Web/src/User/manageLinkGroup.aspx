@@ -10,7 +10,7 @@
     <form id="newsMange" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <p><asp:Label ID="lbpageNav" runat="server" /></p>
-        <asp:Button ID="btnAdd" runat="server" Text="新 增" OnClick="Btn_Click" />
+        <asp:Button ID="btnAdd" runat="server" Text="新 增" OnClientClick="location.href = 'addlinkgroup.aspx' + location.search; return false;" />
         <asp:Button ID="btnSave" runat="server" Text="保 存" OnClick="Btn_Click" />
         <asp:Button ID="btnDel" runat="server" Text="删 除" OnClick="Btn_Click" />
         <asp:Label ID="lbTip" runat="server" />
