@@ -59,11 +59,17 @@ namespace Tests
             return Convert.ToInt32(query.Split('&')[position].Split('=')[1]);
         }
 
-        // Signs the administrator in (a fresh browser), then opens the page and posts it back with the given fields.
-        Response Save(string page, string query, Dictionary<string, string> fields)
+        // Signs the administrator in (a fresh browser): his rights are read then, so after his columns are made.
+        void SignIn()
         {
             site.NewBrowser();
             site.Get("index.aspx", "", true);
+        }
+
+        // Signs the administrator in, then opens the page and posts it back with the given fields.
+        Response Save(string page, string query, Dictionary<string, string> fields)
+        {
+            SignIn();
             Response form = site.Get(page, query, false);
             Assert.Contains("<form", form.Body);
             var post = form.Hidden();
@@ -292,6 +298,32 @@ namespace Tests
             int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM linkGang WHERE name = @p0", name));
             Tick("User/AuditingLinkGang.aspx", "", name, pkId, "btnPass", new Dictionary<string, string>());
             Assert.Equal(name, shown()[0]["name"]);
+        }
+
+        [Fact]
+        public void DiscussionTopicsAndQuestionsArePassedByTheirModerators()
+        {
+            // a topic as addNews saves it in a discussion column (news, its text, its rules), waiting for the audit
+            string discuss = Column("discuss", "讨论栏目" + Guid.NewGuid().ToString("N"));
+            string topic = "话题" + Guid.NewGuid().ToString("N");
+            int newsId = Convert.ToInt32(Scalar("INSERT INTO news (specialId, gradeId, gate, departmentId, intactTitle, isRecommand, isTop, useListTitle, usersId, click, updateTime, passed, isDuplicated, validDays, MenuId, bigClassId, Priority) VALUES (1, 1, 0, 1, @p0, 0, 0, 0, 1, 0, GETDATE(), 0, 0, -1, @p1, @p2, 0); SELECT SCOPE_IDENTITY()", topic, Id(discuss, 1), Id(discuss, 0)));
+            Scalar("INSERT INTO newsContent (newsid, content) VALUES (@p0, '讨论内容'); INSERT INTO discussProperty (discussid, mustLogin, mustCheckPass) VALUES (@p0, 0, 0)", newsId);
+            SignIn();
+            Assert.Contains("保存成功 1 行", Tick("User/discussManage.aspx", discuss, topic, newsId, "btnSave",
+                new Dictionary<string, string> { { "pass", "1" }, { "mustlogin", "1" } }).Body);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT mustLogin FROM discussProperty WHERE discussid = @p0", newsId)));
+            // the discussion module (GetData.NewsByBigClassIdAndpassed) lists the passed topics
+            Assert.Equal(topic, Proc("GetNewsByBigClassIdAndpassed", "@gradeId", 1, "@gateId", 1, "@bigClassId", Id(discuss, 0),
+                "@currentPage", 1, "@pageSize", 10, "@passed", 1).Rows[0]["intactTitle"]);
+
+            // a question as the Q&A module saves it, waiting for the audit
+            string ask = Column("askAnswer", "问答栏目" + Guid.NewGuid().ToString("N"));
+            string question = "问题" + Guid.NewGuid().ToString("N");
+            int messageId = Convert.ToInt32(Scalar("INSERT INTO messageBoard (title, checked, author, isSecrecy, Content, updateTime, click, isTop, MenuId, gradeId, bigClassId, gate, reAudit) VALUES (@p0, 0, '访客', 0, '怎么报名？', GETDATE(), 0, 0, @p1, 1, @p2, 0, 0); SELECT SCOPE_IDENTITY()", question, Id(ask, 1), Id(ask, 0)));
+            SignIn();
+            Assert.Contains("保存成功 1 行", Tick("User/manageaskAnswer.aspx", ask, question, messageId, "btnSave",
+                new Dictionary<string, string> { { "pass", "1" } }).Body);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT checked FROM messageBoard WHERE pkId = @p0", messageId)));
         }
     }
 }

@@ -137,3 +137,9 @@ INSERT INTO layoutTemplate (name, template, simple, itemNum, itemName, isArtDesi
     + '<div><button class="DRATAVEL2005">正文</button></div>', '', 3, '102?width=760,110?width=760,201?width=760',
     0, 0, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
 GO
+
+-- content: a Q&A column's moderator audits the follow-up questions too (manageaskAnswer's 追问审核 list,
+-- InitControl.InitSetMessageAuditDropDownList)
+INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showType, accreditRemark, accreditValue)
+    SELECT pkId, 'canAuditReply', '追问审核', 'select', '否|是', '0|1' FROM template WHERE code = 'askAnswer'
+GO
