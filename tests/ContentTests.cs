@@ -325,5 +325,40 @@ namespace Tests
                 new Dictionary<string, string> { { "pass", "1" } }).Body);
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT checked FROM messageBoard WHERE pkId = @p0", messageId)));
         }
+
+        [Fact]
+        public void TheColumnListAndTheSearchBoxKeepWhatTheirEditorsChoose()
+        {
+            // the column list shows the menu chosen for it (Module/ColumnList: ColumnList.Search)
+            string list = Column("ColumnList", "栏目列表" + Guid.NewGuid().ToString("N"));
+            string shown = Column("news", "新闻" + Guid.NewGuid().ToString("N"));
+            Save("User/ManageColumnList.aspx", list, new Dictionary<string, string> { { "menu", Id(shown, 1).ToString() }, { "Save", "保 存" } });
+            Assert.Equal(Id(shown, 1), Convert.ToInt32(Scalar("SELECT MenuID FROM ColumnList WHERE BigClassID = @p0", Id(list, 0))));
+
+            // the search box searches the columns picked on ManageSearchSelectBigClass (opened from ManageSearch)
+            string search = Column("search", "搜索" + Guid.NewGuid().ToString("N"));
+            SignIn();
+            site.Get("User/ManageSearch.aspx", search, false);
+            Response pick = site.Get("User/ManageSearchSelectBigClass.aspx", "canEdit=1", false);
+            Assert.Contains("<select", pick.Body);
+            var post = pick.Hidden();
+            post["hiddenName"] = "|新闻|";
+            post["hiddenValue"] = "|" + Id(shown, 0) + "|";
+            post["Submit"] = "确 定";
+            site.Post("User/ManageSearchSelectBigClass.aspx", "canEdit=1", post);
+            Assert.Equal("|" + Id(shown, 0) + "|", Proc("GetsearchOptions", "@bigClassId", Id(search, 0)).Rows[0]["OptionsValue"]);
+        }
+
+        [Fact]
+        public void ALinkMenuIsRenamedAndReaddressed()
+        {
+            string column = Column("news", "链接菜单" + Guid.NewGuid().ToString("N"));
+            int menuId = Id(column, 1);
+            string query = "pkId=" + menuId + "&menuId=" + menuId;
+            Response r = Save("User/editLinkMenu.aspx", query, new Dictionary<string, string> {
+                { "title", "学校主页" }, { "link", "http://example.org/school" }, { "Button1", "保 存" } });
+            Assert.Contains("success.aspx", r.Location);
+            Assert.Equal("http://example.org/school", Scalar("SELECT address FROM menu WHERE pkId = @p0 AND name = '学校主页'", menuId));
+        }
     }
 }
