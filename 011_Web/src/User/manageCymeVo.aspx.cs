@@ -196,7 +196,7 @@ namespace Web.User
                 if (sfw != null)
                 {
                     List<string> files = new List<string>();
-                    string filename = HttpContext.Current.Server.MapPath("~/images/cymevo/" + sfw.ID.ToString() + "/");
+                    string filename = HttpContext.Current.Server.MapPath("~/images/CymeVo/" + sfw.ID.ToString() + "/");
                     string item = null;
                     foreach (CymeVoUsers user in sfw.Users)
                     {
