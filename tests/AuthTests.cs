@@ -80,7 +80,7 @@ namespace Tests
             return Convert.ToInt32(Scalar("INSERT INTO " + table + " (" + columns + ") VALUES (" + values + "); SELECT SCOPE_IDENTITY()", args));
         }
 
-        static string Md5(string text)
+        internal static string Md5(string text)
         {
             using (MD5 md5 = MD5.Create())
                 return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "");

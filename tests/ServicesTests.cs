@@ -115,7 +115,7 @@ namespace Tests
         {
             string name = "member" + Guid.NewGuid().ToString("N").Substring(0, 8);
             SiteDb.Insert("users", "userName, fullName, password, departmentId, examine",
-                name, "会员", System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile("secret", "MD5"), 1, 1);
+                name, "会员", AuthTests.Md5("secret"), 1, 1);
             if (SiteDb.Scalar("SELECT pkId FROM sitePara WHERE ptype = 'RegUser' AND pcode = 'allowLogin'") == null)
                 SiteDb.Insert("sitePara", "ptype, pcode, pvalue", "RegUser", "allowLogin", "1");
             SiteDb.Scalar("UPDATE sitePara SET pvalue = '1' WHERE ptype = 'RegUser' AND pcode = 'allowLogin'");
