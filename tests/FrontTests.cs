@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Text;
 using System.Web;
 using System.Web.Hosting;
@@ -46,7 +47,7 @@ namespace Tests
             public int Channel, Menu, BigClass, MoreTemplate, NewsTemplate;
         }
 
-        static Column MakeColumn(string name, string code)
+        static Column MakeColumn(string name, string code, string indexItems = "300?itemid=1@width=500")
         {
             var c = new Column();
             int admin = Insert("users", "userName, fullName, password, gradeId", name + "-admin", name, "x", 1);
@@ -55,8 +56,8 @@ namespace Tests
             c.BigClass = Insert("bigClass", "name, templateId, adminId, updateTime, cssName, morePageSize",
                 name, template, admin, DateTime.Now, "", 2);
             int index = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
-                name + "-index", "<div id=\"main\"><button id=\"QXNSY2005\" class=\"DRATAVEL2005\">slot</button></div>", 1,
-                "300?itemid=1@width=500", 0, 0, admin, "");
+                name + "-index", "<div id=\"main\">" + string.Concat(Array.ConvertAll(indexItems.Split(','),
+                    item => "<button id=\"QXNSY2005\" class=\"DRATAVEL2005\">slot</button>")) + "</div>", 1, indexItems, 0, 0, admin, "");
             c.MoreTemplate = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
                 name + "-more", "<div id=\"more\"><button class=\"DRATAVEL2005\">list</button></div>", 1,
                 "201?isArtDesign=0@width=500@artDesignTemplateId=0", 0, 1, admin, "");
@@ -167,8 +168,21 @@ namespace Tests
             Article(news, "kw" + tag + " found article", "a", DateTime.Now.AddDays(-1), 1);
             Article(news, "other missed article " + tag, "b", DateTime.Now, 1);
 
-            Response r = Licensed(() => site.Get("moreInfo.aspx", "layoutTemplateId=" + search.MoreTemplate + "&bigClassPkId="
-                + search.BigClass + "&searchtype=1&newstype=" + news.BigClass + "&search=kw" + tag, false));
+            // the search module on the search column's channel page posts the keyword and sends the browser to the
+            // column's more-page, which shows the result
+            Response page = Licensed(() => site.Get("index.aspx", "pkId=" + search.Channel, false));
+            Dictionary<string, string> fields = page.Hidden();
+            string module = Regex.Match(page.Body, "name=\"([^\"]*)\\$content\"").Groups[1].Value;
+            fields[module + "$type"] = "1";
+            fields[module + "$newsType"] = news.BigClass.ToString();
+            fields[module + "$content"] = "kw" + tag;
+            fields[module + "$Button1"] = "搜索";
+            Response posted = Licensed(() => site.Post("index.aspx", "pkId=" + search.Channel, fields));
+            Assert.Equal(302, posted.Status);
+            string query = posted.Location.Substring(posted.Location.IndexOf('?') + 1);
+            Assert.Equal("layoutTemplateId=" + search.MoreTemplate + "&bigClassPkId=" + search.BigClass + "&searchtype=1&newstype="
+                + news.BigClass + "&search=kw" + tag, query);
+            Response r = Licensed(() => site.Get("moreInfo.aspx", query, false));
 
             Assert.True(200 == r.Status, r.Body);
             Assert.Contains("kw" + tag + " found article", r.Body);
@@ -227,6 +241,23 @@ namespace Tests
             Assert.Contains("front-download-file.doc", index.Body);
             Assert.Contains("window.location.href='Images/uploadfiles/front-download-file.doc'", served.Body);
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT click FROM DownloadFile WHERE pkId = @p0", file)));
+        }
+
+        [Fact]
+        public void StatisticsModulesShowTheCountsGlobalKeeps()
+        {
+            Column c = MakeColumn("front-stat-" + Guid.NewGuid().ToString("N").Substring(0, 6), "VisitorsSessions",
+                "000?width=100,300?itemid=1@width=500");
+
+            Response r = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
+
+            Assert.True(200 == r.Status, r.Body);
+            // OnlineStatistics (code 000): the sessions Global counts as they start and end
+            Assert.Matches("当前在线：<span id=\"[^\"]*\">[1-9][0-9]*</span>", r.Body);
+            // VisitorsSessions: the visits UpDateStat has counted per day, in all
+            int visits = Convert.ToInt32(Scalar("SELECT SUM(dayCount) FROM Stat"));
+            Assert.Contains("访问人次：<span id=\"", r.Body);
+            Assert.Matches("访问人次：<span id=\"[^\"]*\">" + visits + "</span>", r.Body);
         }
     }
 

@@ -178,6 +178,12 @@ GO
 INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('static', 'IsStatic', '1', 1, '')
 GO
 
+-- content: a Q&A column's moderator audits the follow-up questions too (manageaskAnswer's 追问审核 list,
+-- InitControl.InitSetMessageAuditDropDownList)
+INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showType, accreditRemark, accreditValue)
+    SELECT pkId, 'canAuditReply', '追问审核', 'select', '否|是', '0|1' FROM template WHERE code = 'askAnswer'
+GO
+
 -- talk: the SMS gateway that SmSSend sends verification codes through (Sid 1): on this machine (the gateway stand-in,
 -- stubs/SmsGateway, at port 15002); its account is the gateway's, set here by the administrator; five codes a day
 INSERT INTO SMSServer (ServerName, ServerPwd, UpHost, UpPort, DownHost, DownPort, SendNumber) VALUES ('', '', '127.0.0.1', 15002, '127.0.0.1', 15002, 5)
