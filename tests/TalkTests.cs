@@ -255,8 +255,7 @@ namespace Tests
                 { "review", "1" }, { "reviewCheck", "1" }, { "reviewAlternation", "0" }, { "SensitiveWordMonitorEnable", "1" },
                 { "SensitiveWordMonitorPostPlatform", "1" }, { "SensitiveWordMonitorPostPlatformServiceUrl", "http://127.0.0.1:18096/report" }
             };
-            var rows = settings.Select(p => SiteDb.Insert("sitePara", "ptype, pcode, pvalue, pseq, pnote", "talk", p.Key, p.Value, 0, "")).ToList();
-            site.Call("Tests.TalkSiteSide", "LoadConfig");
+            Action undo = Settings(settings);
             try
             {
                 using (MonitorPlatformStandIn platform = new MonitorPlatformStandIn(18096))
@@ -276,11 +275,7 @@ namespace Tests
                     Assert.Equal(new[] { masked + ",1", banned + ",3" }, platform.Reports.Where(p => p["title"] == title).Select(p => p["words"]).ToArray());
                 }
             }
-            finally
-            {
-                foreach (int row in rows) SiteDb.Scalar("DELETE FROM sitePara WHERE pkId = @p0", row);
-                site.Call("Tests.TalkSiteSide", "RestoreConfig");
-            }
+            finally { undo(); }
         }
 
         [Fact]
@@ -321,8 +316,7 @@ namespace Tests
         {
             string mobile;
             lock (random) mobile = "138" + random.Next(10000000, 99999999);
-            int row = SiteDb.Insert("sitePara", "ptype, pcode, pvalue, pseq, pnote", "talk", "MessageVerifyMode", "1", 0, "");
-            site.Call("Tests.TalkSiteSide", "LoadConfig");
+            Action undo = Settings(new Dictionary<string, string> { { "MessageVerifyMode", "1" } });
             SiteDb.Scalar("UPDATE SMSServer SET ServerName = 'school', ServerPwd = 'secret', SendNumber = 2 WHERE Sid = 1");
             try
             {
@@ -345,9 +339,54 @@ namespace Tests
             finally
             {
                 SiteDb.Scalar("UPDATE SMSServer SET ServerName = '', ServerPwd = '', SendNumber = 5 WHERE Sid = 1");
-                SiteDb.Scalar("DELETE FROM sitePara WHERE pkId = @p0", row);
-                site.Call("Tests.TalkSiteSide", "RestoreConfig");
+                undo();
             }
+        }
+
+        // sitePara rows of the settings given, read into the site's settings; undone by the returned action
+        Action Settings(Dictionary<string, string> settings)
+        {
+            var rows = settings.Select(p => SiteDb.Insert("sitePara", "ptype, pcode, pvalue, pseq, pnote", "talk", p.Key, p.Value, 0, "")).ToList();
+            site.Call("Tests.TalkSiteSide", "LoadConfig");
+            return () =>
+            {
+                foreach (int row in rows) SiteDb.Scalar("DELETE FROM sitePara WHERE pkId = @p0", row);
+                site.Call("Tests.TalkSiteSide", "RestoreConfig");
+            };
+        }
+
+        [Fact]
+        public void CommentWaitsForTheAuditorAndASecondTooSoonIsRefused()
+        {
+            Column c = MakeColumn();
+            string title = Unique("待审评论");
+            int article = ArticleWithComments(c, title);
+            Action undo = Settings(new Dictionary<string, string>
+            {
+                { "review", "1" }, { "reviewCheck", "0" }, { "reviewAlternation", "600" }, { "SensitiveWordMonitorEnable", "0" }
+            });
+            try
+            {
+                site.NewBrowser();
+                Assert.Contains("审核通过后将发布到网上", Licensed(() => Comment(article, "第一条评论")).Body);
+                Assert.Contains("频率过于频繁", Licensed(() => Comment(article, "第二条评论")).Body);
+                Assert.Equal(1, Int(SiteDb.Scalar("SELECT COUNT(*) FROM review WHERE newsId = @p0", article)));
+                Assert.Equal(0, Int(SiteDb.Scalar("SELECT passed FROM review WHERE newsId = @p0", article)));
+            }
+            finally { undo(); }
+
+            // the column's auditor finds the article among those with comments waiting, and passes the comment
+            SignIn(c.EditorName);
+            Assert.Contains(title, site.Get("User/AuditingReviews.aspx", "", false).Body);
+            Response list = site.Get("User/manageReview.aspx", "newsId=" + article, false);
+            Assert.Contains("第一条评论", list.Body);
+            Match save = Regex.Match(list.Body, @"__doPostBack\((?:'|&#39;)([^'&]*saveCheck)");
+            Assert.True(save.Success, list.Body);
+            PostBack("User/manageReview.aspx", "newsId=" + article, list, new Dictionary<string, string>
+            {
+                { CheckBoxOf(list.Body, "pass"), "1" }, { "__EVENTTARGET", save.Groups[1].Value }, { "__EVENTARGUMENT", "" }
+            });
+            Assert.Equal(1, Int(SiteDb.Scalar("SELECT passed FROM review WHERE newsId = @p0", article)));
         }
     }
 

@@ -171,3 +171,17 @@ CREATE PROCEDURE UpDateSMSRecord
 AS
 UPDATE SMSRecord SET SPhone = @SPhone, SCode = @SCode, STime = @STime WHERE Sid = @Sid
 GO
+
+-- Customize/welvilia/dgsqmy: a column's passed articles (the public-opinion items; validDays 0: ended), a page of them,
+-- newest first, with their number
+CREATE PROCEDURE GetNewsByDGSQMY
+    @currentPage int, @PageSize int, @BigClassID int, @NewsRecords int OUTPUT
+AS
+SELECT @NewsRecords = COUNT(*) FROM news WHERE bigClassId = @BigClassID AND passed = 1
+SELECT * FROM (
+    SELECT n.*, ROW_NUMBER() OVER (ORDER BY n.updateTime DESC, n.pkId DESC) AS rowNo
+    FROM news n WHERE n.bigClassId = @BigClassID AND n.passed = 1
+) x
+WHERE rowNo > (@currentPage - 1) * @PageSize AND rowNo <= @currentPage * @PageSize
+ORDER BY rowNo
+GO
