@@ -388,6 +388,26 @@ namespace Tests
             });
             Assert.Equal(1, Int(SiteDb.Scalar("SELECT passed FROM review WHERE newsId = @p0", article)));
         }
+
+        [Fact]
+        public void EditorAddsASurveyToHisColumn()
+        {
+            Column c = MakeColumn();
+            string name = Unique("survey");
+            SignIn(c.EditorName);
+            string query = "bigClassId=" + c.BigClass + "&menuId=" + c.Menu;
+            Response form = site.Get("User/addWebResear.aspx", query, false);
+            Response r = PostBack("User/addWebResear.aspx", query, form, new Dictionary<string, string>
+            {
+                { "title", name }, { "ItemType", Regex.Match(form.Body, "<select[^>]*name=\"ItemType\"[^>]*>\\s*<option[^>]*value=\"([^\"]*)\"").Groups[1].Value },
+                { "IsShow", "1" }, { "IsShowNumber", "1" }, { "IsAnonymity", "0" }, { "IsVerify", "0" }, { "validDays", "3" }, { "Days", "10" },
+                { "restrictMode", "2" }, { "restrictObject", "2" }, { "restrictDays", "2" }, { "day2", "1" }, { "ok", "添 加" }
+            });
+            Assert.Contains("divClose(" + c.BigClass + "," + c.Menu, r.Body);
+            Assert.Equal(c.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name)));
+            Assert.Equal(10, Int(SiteDb.Scalar("SELECT validDays FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name)));
+            Assert.Equal(48, Int(SiteDb.Scalar("SELECT restrictTime FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name)));
+        }
     }
 
     // Runs in the site's application domain (SiteHost.Call): the key the sensitive-word platform and the site agree on,

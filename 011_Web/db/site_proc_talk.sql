@@ -185,3 +185,26 @@ SELECT * FROM (
 WHERE rowNo > (@currentPage - 1) * @PageSize AND rowNo <= @currentPage * @PageSize
 ORDER BY rowNo
 GO
+
+-- User/addWebResear: a column's survey (questionnaire), added (pkId 0) or changed
+CREATE PROCEDURE InsertWebResearList
+    @pkId int, @bigClassId int, @questionnaireSpecialName varchar(1000), @validDays int, @gate int, @gradeId int,
+    @IsAnonymity int, @restrictObject int, @restrictMode int, @restrictTime int, @IsVerify int, @generateDate datetime,
+    @IsShow int, @IsShowNumber int, @ItemType int
+AS
+INSERT INTO questionnaireSpecial (bigClassId, questionnaireSpecialName, validDays, gate, gradeId, IsAnonymity, restrictObject,
+    restrictMode, restrictTime, IsVerify, generateDate, IsShow, IsShowNumber, ItemType)
+VALUES (@bigClassId, @questionnaireSpecialName, @validDays, @gate, @gradeId, @IsAnonymity, @restrictObject,
+    @restrictMode, @restrictTime, @IsVerify, @generateDate, @IsShow, @IsShowNumber, @ItemType)
+GO
+
+CREATE PROCEDURE UpdateWebResearList
+    @pkId int, @bigClassId int, @questionnaireSpecialName varchar(1000), @validDays int, @gate int, @gradeId int,
+    @IsAnonymity int, @restrictObject int, @restrictMode int, @restrictTime int, @IsVerify int, @generateDate datetime,
+    @IsShow int, @IsShowNumber int, @ItemType int
+AS
+UPDATE questionnaireSpecial SET bigClassId = @bigClassId, questionnaireSpecialName = @questionnaireSpecialName,
+    validDays = @validDays, IsAnonymity = @IsAnonymity, restrictObject = @restrictObject, restrictMode = @restrictMode,
+    restrictTime = @restrictTime, IsVerify = @IsVerify, IsShow = @IsShow, IsShowNumber = @IsShowNumber, ItemType = @ItemType
+WHERE pkId = @pkId
+GO
