@@ -408,6 +408,35 @@ namespace Tests
             Assert.Equal(10, Int(SiteDb.Scalar("SELECT validDays FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name)));
             Assert.Equal(48, Int(SiteDb.Scalar("SELECT restrictTime FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name)));
         }
+
+        // A sub-site's SaveContribute as its ContributeServiceProxy sends it (document/literal, namespace tempuri.org),
+        // in SOAP 1.2, which names its action in the content type.
+        Response SaveContribute(Dictionary<string, string> sc)
+        {
+            string fields = string.Concat(sc.Select(f => "<" + f.Key + ">" + System.Security.SecurityElement.Escape(f.Value) + "</" + f.Key + ">"));
+            return site.Post("Service/Contribute.asmx", "", "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap12:Envelope xmlns:soap12=\"http://www.w3.org/2003/05/soap-envelope\">"
+                + "<soap12:Body><SaveContribute xmlns=\"http://tempuri.org/\"><sc>" + fields + "</sc></SaveContribute></soap12:Body></soap12:Envelope>",
+                "application/soap+xml; charset=utf-8; action=\"http://tempuri.org/SaveContribute\"");
+        }
+
+        [Fact]
+        public void SubSiteContributionReachesTheMainSitesService()
+        {
+            Column c = MakeColumn();
+            string title = Unique("投稿");
+            Response r = SaveContribute(new Dictionary<string, string>
+            {
+                { "PkId", "0" }, { "IntactTitle", title }, { "Author", "分校" }, { "AuthorMail", "" }, { "CopyFrom", "分校网站" },
+                { "CopyFromLink", "http://127.0.0.1:8081/" }, { "About", "" }, { "PageType", "0" }, { "AutoPageCharNum", "0" },
+                { "Content", "<p>运动会</p>" }, { "UpdateTime", "2026-12-01T10:00:00" }, { "State", "0" }, { "BigClassId", c.BigClass.ToString() },
+                { "UpdateIp", "127.0.0.1" }, { "AuditRemark", "" }, { "UserName", "sub" }, { "NewsId", "0" }, { "OriginalNewsId", "41" }
+            });
+            Assert.True(r.Status == 200, r.Body);
+            Assert.Equal("<p>运动会</p>", SiteDb.Scalar("SELECT content FROM SiteContribute WHERE intactTitle = @p0", title));
+            Assert.Equal(c.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM SiteContribute WHERE intactTitle = @p0", title)));
+            Assert.Equal(0, Int(SiteDb.Scalar("SELECT state FROM SiteContribute WHERE intactTitle = @p0", title)));
+            Assert.Equal(41, Int(SiteDb.Scalar("SELECT originalNewsId FROM SiteContribute WHERE intactTitle = @p0", title)));
+        }
     }
 
     // Runs in the site's application domain (SiteHost.Call): the key the sensitive-word platform and the site agree on,
