@@ -96,15 +96,26 @@ namespace Tests
             {
                 Encoding encoding = Encoding.GetEncoding(w.Groups[1].Value);
                 if (w.Groups[2].Value.ToUpper() == "B") return encoding.GetString(Convert.FromBase64String(w.Groups[3].Value));
-                string q = w.Groups[3].Value.Replace('_', ' ');
-                var bytes = new List<byte>();
-                for (int i = 0; i < q.Length; i++)
-                {
-                    if (q[i] == '=') { bytes.Add(Convert.ToByte(q.Substring(i + 1, 2), 16)); i += 2; }
-                    else bytes.Add((byte)q[i]);
-                }
-                return encoding.GetString(bytes.ToArray());
+                return encoding.GetString(QuotedPrintable(w.Groups[3].Value.Replace('_', ' ')));
             }));
+        }
+
+        // the text of a mail as PageBase.sendMail writes it (code page 936, quoted-printable)
+        static string Body(string data)
+        {
+            string body = data.Substring(data.IndexOf("\r\n\r\n") + 4).Replace("=\r\n", "");
+            return Encoding.GetEncoding(936).GetString(QuotedPrintable(body));
+        }
+
+        static byte[] QuotedPrintable(string q)
+        {
+            var bytes = new List<byte>();
+            for (int i = 0; i < q.Length; i++)
+            {
+                if (q[i] == '=') { bytes.Add(Convert.ToByte(q.Substring(i + 1, 2), 16)); i += 2; }
+                else bytes.Add((byte)q[i]);
+            }
+            return bytes.ToArray();
         }
 
         [Fact]
@@ -436,6 +447,31 @@ namespace Tests
             Assert.Equal(c.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM SiteContribute WHERE intactTitle = @p0", title)));
             Assert.Equal(0, Int(SiteDb.Scalar("SELECT state FROM SiteContribute WHERE intactTitle = @p0", title)));
             Assert.Equal(41, Int(SiteDb.Scalar("SELECT originalNewsId FROM SiteContribute WHERE intactTitle = @p0", title)));
+        }
+
+        [Fact]
+        public void ForgottenPasswordIsMailedAfterTheRightAnswer()
+        {
+            string name = Unique("member"), mail = name + "@example.com";
+            int department = Int(SiteDb.Scalar("SELECT MIN(pkId) FROM department"));
+            SiteDb.Insert("users", "userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel, question, answer, email",
+                name, name, "PW-" + name, 1, 1, department, 0, 1, 0, 0, 0, 0, "母校", "一中", mail);
+            SiteDb.Scalar("UPDATE sitePara SET pvalue = '127.0.0.1' WHERE ptype = 'SMTP' AND pcode = 'smtphost'");
+            SiteDb.Scalar("UPDATE sitePara SET pvalue = 'site@example.com' WHERE ptype = 'SMTP' AND pcode = 'smtpadress'");
+            using (SmtpStandIn smtp = new SmtpStandIn(25))
+            {
+                smtp.Start();
+                site.NewBrowser();
+                Response question = PostBack("retake.aspx", "", site.Get("retake.aspx", "", false), new Dictionary<string, string> { { "name", name }, { "next", "下一步" } });
+                Assert.Contains("母校", question.Body);
+                Response wrong = PostBack("retake.aspx", "", question, new Dictionary<string, string> { { "answer", "二中" }, { "next", "下一步" } });
+                Assert.Empty(smtp.Messages.Where(m => m.To.Contains(mail)));
+                Response done = PostBack("retake.aspx", "", wrong, new Dictionary<string, string> { { "answer", "一中" }, { "next", "下一步" } });
+                Assert.Contains("邮件发送成功", done.Body);
+                MailReceived sent = smtp.Messages.Single(m => m.To.Contains(mail));
+                Assert.Contains("的密码", Subject(sent.Data));
+                Assert.Contains("的密码为：[PW-" + name + "]", Body(sent.Data));
+            }
         }
     }
 
