@@ -418,6 +418,17 @@ namespace Tests
             Assert.Equal(c.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name)));
             Assert.Equal(10, Int(SiteDb.Scalar("SELECT validDays FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name)));
             Assert.Equal(48, Int(SiteDb.Scalar("SELECT restrictTime FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name)));
+
+            // it is listed in the column's surveys, and a question is added to it
+            int survey = Int(SiteDb.Scalar("SELECT pkId FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name));
+            Assert.Contains(name, site.Get("User/manageWebResear.aspx", "type=" + c.BigClass + "&menuId=" + c.Menu, false).Body);
+            string questions = "pkId=" + survey + "&menuId=" + c.Menu + "&bigClassId=" + c.BigClass;
+            PostBack("User/manageWebResearQuestion.aspx", questions, site.Get("User/manageWebResearQuestion.aspx", questions, false), new Dictionary<string, string>
+            {
+                { "txtName", "食堂满意度" }, { "ddlType", "check" }, { "ddlAllowNull", "0" }, { "update", "添 加" }
+            });
+            Assert.Equal(2, Int(SiteDb.Scalar("SELECT optionsType FROM question WHERE questionnaireSpecialId = @p0 AND questionName = @p1", survey, "食堂满意度")));
+            Assert.Equal(0, Int(SiteDb.Scalar("SELECT NotNull FROM question WHERE questionnaireSpecialId = @p0", survey)));
         }
 
         // A sub-site's SaveContribute as its ContributeServiceProxy sends it (document/literal, namespace tempuri.org),

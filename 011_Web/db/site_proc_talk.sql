@@ -247,3 +247,23 @@ CREATE PROCEDURE GetSiteContributeClass
 AS
 SELECT s.pkId, s.bigClassId, b.name FROM SiteContributeClass s INNER JOIN bigClass b ON s.bigClassId = b.pkId ORDER BY s.pkId
 GO
+
+-- manageWebResearQuestion: a question with its options and answers
+CREATE PROCEDURE DeleteWebResear
+    @pkId int
+AS
+DELETE FROM answer WHERE questionId = @pkId
+DELETE FROM options WHERE questionId = @pkId
+DELETE FROM question WHERE pkId = @pkId
+GO
+
+-- manageWebResear: a survey with its questions, their options and answers, and the addresses that answered it
+CREATE PROCEDURE DeleteWebResearList
+    @pkId int
+AS
+DELETE FROM answer WHERE questionId IN (SELECT pkId FROM question WHERE questionnaireSpecialId = @pkId)
+DELETE FROM options WHERE questionId IN (SELECT pkId FROM question WHERE questionnaireSpecialId = @pkId)
+DELETE FROM question WHERE questionnaireSpecialId = @pkId
+DELETE FROM answerIP WHERE questionnaireSpecialId = @pkId
+DELETE FROM questionnaireSpecial WHERE pkId = @pkId
+GO
