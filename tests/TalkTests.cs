@@ -429,6 +429,16 @@ namespace Tests
             });
             Assert.Equal(2, Int(SiteDb.Scalar("SELECT optionsType FROM question WHERE questionnaireSpecialId = @p0 AND questionName = @p1", survey, "食堂满意度")));
             Assert.Equal(0, Int(SiteDb.Scalar("SELECT NotNull FROM question WHERE questionnaireSpecialId = @p0", survey)));
+
+            // and an option to the question, which then counts it
+            int question = Int(SiteDb.Scalar("SELECT pkId FROM question WHERE questionnaireSpecialId = @p0", survey));
+            string option = "questionId=" + question + "&menuId=" + c.Menu + "&researId=" + survey + "&bigClassPkId=" + c.BigClass + "&type=0";
+            PostBack("User/addWebResearOption.aspx", option, site.Get("User/addWebResearOption.aspx", option, false), new Dictionary<string, string>
+            {
+                { "txtName", "很满意" }, { "ddlIsTextbox", "0" }, { "ddlIsPic", "0" }, { "update", "添 加" }
+            });
+            Assert.Equal(1, Int(SiteDb.Scalar("SELECT optionsCount FROM question WHERE pkId = @p0", question)));
+            Assert.Contains("很满意", site.Get("User/manageWebResearOptions.aspx", "pkId=" + question + "&menuId=" + c.Menu + "&researId=" + survey + "&bigClassPkId=" + c.BigClass + "&type=0", false).Body);
         }
 
         // A sub-site's SaveContribute as its ContributeServiceProxy sends it (document/literal, namespace tempuri.org),

@@ -267,3 +267,24 @@ DELETE FROM question WHERE questionnaireSpecialId = @pkId
 DELETE FROM answerIP WHERE questionnaireSpecialId = @pkId
 DELETE FROM questionnaireSpecial WHERE pkId = @pkId
 GO
+
+-- addWebResearOption: a question's new option; the question counts its options (the vote page skips a question
+-- without any, manageWebResearQuestion shows the number)
+CREATE PROCEDURE InsertWebResearOptions
+    @pkId int, @questionId int, @IsTextbox int, @optionsName varchar(1000), @counter int, @isPic int, @txtName varchar(1000)
+AS
+INSERT INTO options (questionId, IsTextBox, optionsName, counter, isPic, txtName)
+VALUES (@questionId, @IsTextbox, @optionsName, @counter, @isPic, @txtName)
+UPDATE question SET optionsCount = (SELECT COUNT(*) FROM options WHERE questionId = @questionId) WHERE pkId = @questionId
+GO
+
+-- manageWebResearOptions: an option with its answers
+CREATE PROCEDURE DeleteWebResearOptions
+    @pkId int
+AS
+DECLARE @questionId int
+SELECT @questionId = questionId FROM options WHERE pkId = @pkId
+DELETE FROM answer WHERE optionsId = @pkId
+DELETE FROM options WHERE pkId = @pkId
+UPDATE question SET optionsCount = (SELECT COUNT(*) FROM options WHERE questionId = @questionId) WHERE pkId = @questionId
+GO
