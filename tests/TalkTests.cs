@@ -320,6 +320,25 @@ namespace Tests
             r = vote();
             Assert.Contains("你的IP不能重复投票！", r.Body);
             Assert.Equal(1, Int(SiteDb.Scalar("SELECT counter FROM options WHERE pkId = @p0", a)));
+
+            // the column's editor sees the vote among the question's answers
+            SignIn(c.EditorName);
+            Response answers = site.Get("User/VoteReview.aspx", "questionId=" + question + "&menuId=" + c.Menu + "&researId=" + survey + "&bigClassId=" + c.BigClass, false);
+            Assert.Contains(yes, answers.Body);
+        }
+
+        [Fact]
+        public void EditorSetsUpTheColumnsPoll()
+        {
+            Column c = MakeColumn();
+            string subject = Unique("poll"), choice = Unique("选项");
+            SignIn(c.EditorName);
+            string query = "type=" + c.BigClass + "&menuId=" + c.Menu;
+            Response page = PostBack("User/manageResear.aspx", query, site.Get("User/manageResear.aspx", query, false),
+                new Dictionary<string, string> { { "title", subject }, { "name", choice }, { "ok", "添 加" } });
+            Assert.Contains(choice, page.Body);
+            Assert.Equal(subject, SiteDb.Scalar("SELECT title FROM resear WHERE bigClassId = @p0 AND name = @p1", c.BigClass, choice));
+            Assert.Equal(0, Int(SiteDb.Scalar("SELECT counter FROM resear WHERE bigClassId = @p0", c.BigClass)));
         }
 
         [Fact]

@@ -288,3 +288,18 @@ DELETE FROM answer WHERE optionsId = @pkId
 DELETE FROM options WHERE pkId = @pkId
 UPDATE question SET optionsCount = (SELECT COUNT(*) FROM options WHERE questionId = @questionId) WHERE pkId = @questionId
 GO
+
+-- VoteReview: one answer taken back; its option loses the vote
+CREATE PROCEDURE DeleteWebResearAnswerBypkId
+    @pkId int
+AS
+UPDATE options SET counter = counter - 1 WHERE pkId = (SELECT optionsId FROM answer WHERE pkId = @pkId) AND counter > 0
+DELETE FROM answer WHERE pkId = @pkId
+GO
+
+-- manageResear: the subject of a column's poll, written on each of its options
+CREATE PROCEDURE UpdateResearByTitle
+    @title varchar(100), @bigClassId int
+AS
+UPDATE resear SET title = @title WHERE bigClassId = @bigClassId
+GO
