@@ -513,6 +513,28 @@ namespace Tests
                 Assert.Contains("的密码为：[PW-" + name + "]", Body(sent.Data));
             }
         }
+
+        [Fact]
+        public void EditorContributesAnArticleToAColumnHisContributionColumnFeeds()
+        {
+            Column c = MakeColumn();
+            Column target = MakeColumn();
+            SiteDb.Insert("contributeClass", "contributeClassId, bigClassId", c.Menu, target.BigClass);
+            string title = Unique("稿件");
+            SignIn(c.EditorName);
+            string query = "bigClassId=" + c.BigClass + "&menuId=" + c.Menu;
+            Response form = site.Get("User/addContribute.aspx", query, false);
+            Response r = PostBack("User/addContribute.aspx", query, form, new Dictionary<string, string>
+            {
+                { "contributeClass", target.BigClass.ToString() }, { "intactTitle", title }, { "tbDescript", "" }, { "about", "" }, { "author", "王老师" },
+                { "authorMail", "" }, { "copyFrom", "" }, { "copyFromLink", "" }, { "pageType", "0" }, { "autoPageCharNum", "5000" },
+                { "content1", "<p>春游记</p>" }, { "ok", "保 存" }
+            });
+            Assert.Equal(302, r.Status);
+            Assert.Equal(target.BigClass, Int(SiteDb.Scalar("SELECT contributeId FROM contribute WHERE intactTitle = @p0", title)));
+            Assert.Equal(c.Editor, Int(SiteDb.Scalar("SELECT userId FROM contribute WHERE intactTitle = @p0", title)));
+            Assert.Equal("<p>春游记</p>", SiteDb.Scalar("SELECT content FROM contribute WHERE intactTitle = @p0", title));
+        }
     }
 
     // Runs in the site's application domain (SiteHost.Call): the key the sensitive-word platform and the site agree on,
