@@ -110,8 +110,8 @@ namespace Tests
             Match select = Regex.Match(body, "<select[^>]*name=\"" + Regex.Escape(name) + "\"[^>]*>(.*?)</select>", RegexOptions.Singleline);
             Assert.True(select.Success, "no select " + name);
             Match selected = Regex.Match(select.Groups[1].Value, "<option[^>]*selected=\"selected\"[^>]*value=\"([^\"]*)\"|<option[^>]*value=\"([^\"]*)\"[^>]*selected=\"selected\"");
-            if (selected.Success) return HttpUtility.HtmlDecode(selected.Groups[1].Success && selected.Groups[1].Value != "" ? selected.Groups[1].Value : selected.Groups[2].Value);
-            return HttpUtility.HtmlDecode(Regex.Match(select.Groups[1].Value, "<option[^>]*value=\"([^\"]*)\"").Groups[1].Value);
+            if (selected.Success) return System.Net.WebUtility.HtmlDecode(selected.Groups[1].Success && selected.Groups[1].Value != "" ? selected.Groups[1].Value : selected.Groups[2].Value);
+            return System.Net.WebUtility.HtmlDecode(Regex.Match(select.Groups[1].Value, "<option[^>]*value=\"([^\"]*)\"").Groups[1].Value);
         }
 
         static string Input(string body, string name)
@@ -120,7 +120,7 @@ namespace Tests
             foreach (Match input in Regex.Matches(body, "<input((?:\\s+[\\w:-]+=\"[^\"]*\")*)\\s*/?>"))
             {
                 if (!input.Groups[1].Value.Contains(" name=\"" + name + "\"")) continue;
-                return HttpUtility.HtmlDecode(Regex.Match(input.Groups[1].Value, " value=\"([^\"]*)\"").Groups[1].Value);
+                return System.Net.WebUtility.HtmlDecode(Regex.Match(input.Groups[1].Value, " value=\"([^\"]*)\"").Groups[1].Value);
             }
             Assert.True(false, "no input " + name);
             return null;
@@ -377,7 +377,7 @@ namespace Tests
             Write(columns.A, columns.MenuA, other, "btnOk", "添 加");
             Scalar("UPDATE news SET passed=1, AuditUserID=(SELECT pkId FROM users WHERE userName=@p1) WHERE pkId=@p0", pkId, columns.Auditor);
 
-            string query = "st=&et=&utype=" + HttpUtility.UrlEncode("全部") + "&un=" + unitId;
+            string query = "st=&et=&utype=" + System.Net.WebUtility.UrlEncode("全部") + "&un=" + unitId;
             Response page = site.Get("Customize/BrineRia/UnitStat.aspx", query, false);
             Assert.Equal(200, page.Status);
             Assert.Contains(title, page.Body);

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using System.Web.Security;
 using DataAccess;
 using Xunit;
 
@@ -87,7 +86,7 @@ namespace Tests
         [Fact]
         public void TheFirstAdministratorSignsInAsSuperAdministrator()
         {
-            string md5 = FormsAuthentication.HashPasswordForStoringInConfigFile("admin", "MD5");
+            string md5 = AuthTests.Md5("admin");
             DataTable t = new GetData().UsersByNameAndPassword("admin", md5, "127.0.0.1").Tables["table"];
 
             Assert.Equal(1, t.Rows.Count);

@@ -39,7 +39,7 @@ namespace Tests
 
                 Response pv = site.Get("Alsaren/MenuSetPreview.aspx", "", true);
                 // (the generated list holds '>' unencoded, which Response.Hidden does not expect)
-                string menulist = System.Web.HttpUtility.HtmlDecode(
+                string menulist = System.Net.WebUtility.HtmlDecode(
                     System.Text.RegularExpressions.Regex.Match(pv.Body, "id=\"menulist1\" type=\"hidden\" value=\"([^\"]*)\"").Groups[1].Value);
                 Assert.Contains("<span>栏目" + u + "</span>", menulist);
                 Save("Alsaren/menuSet.aspx", "pkid=" + menuSetId, "add", new Dictionary<string, string> { { "menuName", "菜单" + u }, { "content1", menulist } });

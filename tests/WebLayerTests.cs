@@ -7,7 +7,9 @@ using Xunit;
 namespace Tests
 {
     // The shared web layer (004 Common): the input filters the site's search and user pages pass a typed string through
-    // before it goes into SQL, the intranet check, and the settings read at the start.
+    // before it goes into SQL, the intranet check, and the settings read at the start. In the site's collection: the
+    // settings test changes the site database's settings for a while, which no site test may see.
+    [Collection("Site")]
     public class WebLayerTests
     {
         const string Injection = "x' or 1=1; DROP table users--";
@@ -58,21 +60,35 @@ namespace Tests
         [Fact]
         public void ConfigLoadsSiteParaAndUnitInfo()
         {
+            DataRow unit = new GetData().FillDataSet("select * from unitInfo", CommandType.Text, null).Tables[0].Rows[0];
             DataTable t = new DataTable();
             foreach (string c in new[] { "ptype", "pcode", "pvalue", "pseq", "pnote" }) t.Columns.Add(c);
             t.Rows.Add("SSO", "serverid", "4711", "1", "");
             t.Rows.Add("SSO", "control", "1", "2", "");
             t.Rows.Add("watermark", "watermarkfontsize", "23", "1", "");
-            foreach (DataRow dr in t.Rows) new ModifyData().SetSyspara(dr);
-            new ModifyDataBase().RunProcForText("delete from unitInfo; insert into unitInfo (siteName, versionId) values (@siteName, @versionId)",
-                new[] { new SqlParameter("@siteName", "实验小学"), new SqlParameter("@versionId", "v4.6.1.60531") });
+            try
+            {
+                foreach (DataRow dr in t.Rows) new ModifyData().SetSyspara(dr);
+                new ModifyDataBase().RunProcForText("update unitInfo set siteName = @siteName, versionId = @versionId",
+                    new[] { new SqlParameter("@siteName", "实验小学"), new SqlParameter("@versionId", "v4.6.1.60531") });
 
-            Assert.True(Config.init(0));
-            Assert.Equal("4711", Config.SSOServerId);
-            Assert.True(Config.SSOControl);
-            Assert.Equal(23, Config.watermarkFontSize);
-            Assert.Equal("实验小学", Config.siteName);
-            Assert.Equal("v4.6.1.60531", Config.versionId);
+                Assert.True(Config.init(0));
+                Assert.Equal("4711", Config.SSOServerId);
+                Assert.True(Config.SSOControl);
+                Assert.Equal(23, Config.watermarkFontSize);
+                Assert.Equal("实验小学", Config.siteName);
+                Assert.Equal("v4.6.1.60531", Config.versionId);
+            }
+            finally
+            {
+                // the new install's settings and unit rows back
+                t.Rows[0]["pvalue"] = "0";
+                t.Rows[1]["pvalue"] = "0";
+                t.Rows[2]["pvalue"] = "12";
+                foreach (DataRow dr in t.Rows) new ModifyData().SetSyspara(dr);
+                new ModifyDataBase().RunProcForText("update unitInfo set siteName = @siteName, versionId = @versionId",
+                    new[] { new SqlParameter("@siteName", unit["siteName"]), new SqlParameter("@versionId", unit["versionId"]) });
+            }
         }
     }
 }
