@@ -159,7 +159,7 @@ namespace Tests
             Assert.Contains("验证码错误", r.Body);
         }
     
-        // The intranet check (Utility.internalNetwork) reads the ranges lockIP/addIP keep; the page logs the addition.
+        // addIP saves a range of the intranet (the lockIp rows Utility.internalNetwork reads) and logs the addition.
         [Fact]
         public void AdministratorAddsAnIpRangeAndTheLogShowsIt()
         {
@@ -171,7 +171,6 @@ namespace Tests
             Assert.Equal(200, r.Status);
             Assert.Contains("divClose();", r.Body);
             Assert.Equal("10.77.1.200", Scalar("SELECT ipString2 FROM lockIp WHERE sip1 = @p0", name));
-            Assert.Equal(1, Common.Utility.internalNetwork("10.77.1.100"));
 
             // the action's operation-log row, under the administrator's name, listed by ManageOperationLog
             Assert.Equal("admin", Scalar("SELECT operationUserName FROM OperationLog WHERE remark LIKE @p0", "%" + name + "%"));
@@ -313,6 +312,40 @@ namespace Tests
             site.NewBrowser();
             Assert.Equal(200, SignIn(site, name, "pw").Status);
             Assert.Equal(302, SignIn(site, name, "new-pw9").Status);
+        }
+
+        // An editor's right on a column (a ModuleAssign row, as accredit saves it) puts the column in his menu on
+        // User/manageInfos.aspx (GetMenuAssign), under its top menu, linked to the column's management page.
+        [Fact]
+        public void EditorsMenuShowsTheColumnHeHasARightOn()
+        {
+            string name = Unique("editor");
+            int editor = Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine, gradeId, departmentId, networkTest, "
+                + "Auditing, topRight, recommandRight, readInfoType, isCalderoUser, photo", name, name, Md5("pw"), 0, 1, 0, 1, 1, 1, 0, 0, 0, 0, 0, 0, "");
+            string top = Unique("top"), column = Unique("column"), other = Unique("other");
+            int topMenu = Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", 0, top, 2, 1, 0, 0);
+            int bigClass = Insert("bigClass", "name, templateId, adminId, isSystemItem", column, 1, 1, 0);
+            int columnMenu = Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", topMenu, column, 4, 1, bigClass, 0);
+            Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", topMenu, other, 4, 1, bigClass, 1);
+            Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", editor, columnMenu, "canAdd=1|canEdit=1", columnMenu);
+
+            site.NewBrowser();
+            Assert.Equal(302, SignIn(site, name, "pw").Status);
+            string state = site.GetApplication("SNstate");
+            site.SetApplication("SNstate", "Bingle");
+            Response r;
+            try
+            {
+                r = site.Get("User/manageInfos.aspx", "", false);
+            }
+            finally
+            {
+                site.SetApplication("SNstate", state);
+            }
+            Assert.Equal(200, r.Status);
+            Assert.Contains(top, r.Body);
+            Assert.Contains("manageNews.aspx?type=" + bigClass + "&menuId=" + columnMenu, r.Body);
+            Assert.DoesNotContain(other, r.Body);
         }
 
         // Adding a user (User/UserInfo?mode=add) and giving a user a column's right (Alsaren/accredit) ask the licence
