@@ -185,15 +185,25 @@ namespace Tests
         public void SmtpSettingIsSavedAndReadBack()
         {
             string host = Unique("smtp") + ".example";
-            Response r = AsAdministrator(() => PostBack("Alsaren/manageSMTP.aspx", "", new Dictionary<string, string>
+            object oldHost = Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtphost'");
+            object oldFrom = Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'");
+            try
             {
-                { "smtpHost", host }, { "mailFrom", "站点" }, { "btnSave", "保存" }
-            }));
-            Assert.Equal(200, r.Status);
-            Assert.Contains("alert('", r.Body);   // 保存成功 (the page's alert, its text \u-escaped)
-            Assert.Equal(host, Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtphost'"));
-            Assert.Equal("站点", Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'"));
-            Assert.Contains(host, AsAdministrator(() => site.Get("Alsaren/manageSMTP.aspx", "", false)).Body);
+                Response r = AsAdministrator(() => PostBack("Alsaren/manageSMTP.aspx", "", new Dictionary<string, string>
+                {
+                    { "smtpHost", host }, { "mailFrom", "站点" }, { "btnSave", "保存" }
+                }));
+                Assert.Equal(200, r.Status);
+                Assert.Contains("alert('", r.Body);   // 保存成功 (the page's alert, its text \u-escaped)
+                Assert.Equal(host, Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtphost'"));
+                Assert.Equal("站点", Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'"));
+                Assert.Contains(host, AsAdministrator(() => site.Get("Alsaren/manageSMTP.aspx", "", false)).Body);
+            }
+            finally
+            {
+                Scalar("UPDATE sitePara SET pvalue = @p0 WHERE ptype = 'SMTP' AND pcode = 'smtphost'", oldHost);
+                Scalar("UPDATE sitePara SET pvalue = @p0 WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'", oldFrom);
+            }
         }
 
         // regUserInfo's registration settings (sitePara RegUser) decide the sign-in page: with ordinary users' sign-in
