@@ -206,6 +206,28 @@ namespace Tests
             }
         }
 
+        // ManageSSOProperty (two folders deep, as its ../../PassPortLogin paths need) saves the SSO group of sitePara.
+        [Fact]
+        public void SingleSignOnSettingsAreSaved()
+        {
+            string url = "http://" + Unique("web") + ".example/";
+            object old = Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SSO' AND pcode = 'weburl'");
+            try
+            {
+                Response r = AsAdministrator(() => PostBack("Alsaren/SSO/ManageSSOProperty.aspx", "", new Dictionary<string, string>
+                {
+                    { "txtWebUrl", url }, { "btnSave", "保存" }
+                }));
+                Assert.Equal(200, r.Status);
+                Assert.Equal(url, Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SSO' AND pcode = 'weburl'"));
+                Assert.Equal("0", Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SSO' AND pcode = 'control'"));
+            }
+            finally
+            {
+                Scalar("UPDATE sitePara SET pvalue = @p0 WHERE ptype = 'SSO' AND pcode = 'weburl'", old);
+            }
+        }
+
         // regUserInfo's registration settings (sitePara RegUser) decide the sign-in page: with ordinary users' sign-in
         // closed it shows the reason and refuses them, while an administrator still signs in.
         [Fact]
