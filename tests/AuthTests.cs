@@ -31,18 +31,18 @@ namespace Tests
         /// </summary>
         public static Response SignIn(SiteHost host, string name, string password)
         {
-            return SignIn(host, name, password, null);
+            return SignIn(host, name, password, null, "");
         }
 
-        static Response SignIn(SiteHost host, string name, string password, string code)
+        static Response SignIn(SiteHost host, string name, string password, string code, string query)
         {
-            Dictionary<string, string> fields = Hidden(host.Get("User/zmkm.aspx", "", false));
+            Dictionary<string, string> fields = Hidden(host.Get("User/zmkm.aspx", query, false));
             host.Get("User/verifyImg.aspx", "", false);
             fields["zm"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(name));
             fields["km"] = Md5(password);
             fields["verifycode"] = code ?? host.Session("u_verifycode");
             fields["btnlogin"] = "登录";
-            return host.Post("User/zmkm.aspx", "", fields);
+            return host.Post("User/zmkm.aspx", query, fields);
         }
 
         // Response.Hidden() decodes with System.Web's HttpUtility, which in this (non-web) domain swaps the configuration
@@ -141,6 +141,20 @@ namespace Tests
             Assert.EndsWith("ErrorSys.aspx?type=CMCuvSession", after.Location);
         }
 
+        // ?url= sends the signed-in user on, but only to a page of this site
+        [Fact]
+        public void SignInGoesOnToALocalPageOnly()
+        {
+            site.NewBrowser();
+            Response local = SignIn(site, FirstAdmin, FirstAdminPassword, null, "url=" + Uri.EscapeDataString("../index.aspx?pkId=1"));
+            Assert.Equal(302, local.Status);
+            Assert.EndsWith("/index.aspx?pkId=1", local.Location);
+            site.NewBrowser();
+            Response other = SignIn(site, FirstAdmin, FirstAdminPassword, null, "url=" + Uri.EscapeDataString("//example.com/x"));
+            Assert.Equal(302, other.Status);
+            Assert.EndsWith("/alsaren/manageSystem.aspx", other.Location, StringComparison.OrdinalIgnoreCase);
+        }
+
         [Fact]
         public void SignInRefusedForAWrongPassword()
         {
@@ -154,7 +168,7 @@ namespace Tests
         public void SignInRefusedForAnEmptyVerificationCode()
         {
             site.NewBrowser();
-            Response r = SignIn(site, FirstAdmin, FirstAdminPassword, "");
+            Response r = SignIn(site, FirstAdmin, FirstAdminPassword, "", "");
             Assert.Equal(200, r.Status);
             Assert.Contains("验证码错误", r.Body);
         }
