@@ -141,22 +141,23 @@ CREATE TABLE menu (
 )
 GO
 
--- rights of one editor (usersGroupId 1) or of a group, per menu: privilegeSet is "name=value|name=value"
+-- rights of one editor (usersGroupId 1) or of a group, per menu: privilegeSet is "name=value|name=value"; the menu is
+-- column 2, which ModifyData.moduleAssign/groupAssign send as @moduleId from the row accredit/groupAccredit fill by name
 CREATE TABLE ModuleAssign (
     pkId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     usersId int NULL,
-    moduleId int NULL,
+    menuId int NULL,
     privilegeSet varchar(1000) NULL,
-    menuId int NULL
+    moduleId int NULL
 )
 GO
 
 CREATE TABLE GroupAssign (
     pkId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     groupId int NULL,
-    moduleId int NULL,
+    menuId int NULL,
     privilegeSet varchar(1000) NULL,
-    menuId int NULL
+    moduleId int NULL
 )
 GO
 
