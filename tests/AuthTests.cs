@@ -45,10 +45,10 @@ namespace Tests
             return host.Post("User/zmkm.aspx", query, fields);
         }
 
-        // Response.Hidden() decodes with System.Web's HttpUtility, which in this (non-web) domain swaps the configuration
-        // system for the web one: ConfigurationManager.AppSettings (connectionString) is then empty here. So the hidden
-        // fields are read with System.Net's decoder, and the database through the connection string in this assembly's
-        // own config file.
+        // Response.Hidden() decodes with System.Web's HttpUtility: once that decodes an entity in this (non-web) domain,
+        // Mono's System.Web takes over the configuration here and ConfigurationManager.AppSettings (connectionString)
+        // comes back empty. So the hidden fields are read with System.Net's decoder, and the database through the
+        // connection string in this assembly's own config file.
         static Dictionary<string, string> Hidden(Response r)
         {
             var fields = new Dictionary<string, string>();
