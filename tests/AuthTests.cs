@@ -45,7 +45,7 @@ namespace Tests
             return host.Post("User/zmkm.aspx", query, fields);
         }
 
-        // Response.Hidden() decodes with System.Web's HttpUtility: once that decodes an entity in this (non-web) domain,
+        // Response.Hidden() decodes with System.Web's HttpUtility: once that has run in this (non-web) domain,
         // Mono's System.Web takes over the configuration here and ConfigurationManager.AppSettings (connectionString)
         // comes back empty. So the hidden fields are read with System.Net's decoder, and the database through the
         // connection string in this assembly's own config file.
