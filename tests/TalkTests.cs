@@ -505,7 +505,7 @@ namespace Tests
                 Response question = PostBack("retake.aspx", "", site.Get("retake.aspx", "", false), new Dictionary<string, string> { { "name", name }, { "next", "下一步" } });
                 Assert.Contains("母校", question.Body);
                 Response wrong = PostBack("retake.aspx", "", question, new Dictionary<string, string> { { "answer", "二中" }, { "next", "下一步" } });
-                Assert.Empty(smtp.Messages.Where(m => m.To.Contains(mail)));
+                Assert.DoesNotContain(smtp.Messages, m => m.To.Contains(mail));
                 Response done = PostBack("retake.aspx", "", wrong, new Dictionary<string, string> { { "answer", "一中" }, { "next", "下一步" } });
                 Assert.Contains("邮件发送成功", done.Body);
                 MailReceived sent = smtp.Messages.Single(m => m.To.Contains(mail));

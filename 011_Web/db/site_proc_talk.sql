@@ -303,3 +303,28 @@ CREATE PROCEDURE UpdateResearByTitle
 AS
 UPDATE resear SET title = @title WHERE bigClassId = @bigClassId
 GO
+
+-- Alsaren/ManageContributePostil: the remarks an auditor puts on contributions (isSystem 1: the site's own)
+CREATE PROCEDURE GetContributePostilByPkId
+    @pkId int
+AS
+SELECT * FROM ContributePostil WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE InsertContributePostil
+    @pkId int, @title varchar(250), @content text, @isSystem int
+AS
+INSERT INTO ContributePostil (title, content, isSystem) VALUES (@title, @content, @isSystem)
+GO
+
+CREATE PROCEDURE UpdateContributePostil
+    @pkId int, @title varchar(250), @content text, @isSystem int
+AS
+UPDATE ContributePostil SET title = @title, content = @content, isSystem = @isSystem WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE DeleteContributePostil
+    @pkId int
+AS
+DELETE FROM ContributePostil WHERE pkId = @pkId
+GO

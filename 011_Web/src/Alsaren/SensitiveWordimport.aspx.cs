@@ -44,12 +44,12 @@ namespace Web.Alsaren
                 lbmessage.Text = "上传文件格式不正确，只接受.xls或.et或.xlsx格式！";
                 return;
             }
-            if (!Directory.Exists(Server.MapPath("~/Images/uploadfiles/")))
+            if (!Directory.Exists(Server.MapPath("~/images/uploadfiles/")))
             {
-                Directory.CreateDirectory(Server.MapPath("~/Images/uploadfiles/"));
+                Directory.CreateDirectory(Server.MapPath("~/images/uploadfiles/"));
             }
             string savefileName = FileUpload1.FileName;
-            string excelPath = Server.MapPath("~/Images/uploadfiles/" + savefileName);
+            string excelPath = Server.MapPath("~/images/uploadfiles/" + savefileName);
             FileUpload1.SaveAs(excelPath);
             DataSet ds = new DataSet();
             ds = ExcelSqlConnection(excelPath, savefileName);
