@@ -11,7 +11,6 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Threading;
-using System.Web;
 
 namespace MonitorPlatform
 {
@@ -72,7 +71,13 @@ namespace MonitorPlatform
                 {
                     body = reader.ReadToEnd();
                 }
-                NameValueCollection report = HttpUtility.ParseQueryString(body, Encoding.UTF8);
+                NameValueCollection report = new NameValueCollection();
+                foreach (string pair in body.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    int eq = pair.IndexOf('=');
+                    string name = eq < 0 ? pair : pair.Substring(0, eq), value = eq < 0 ? "" : pair.Substring(eq + 1);
+                    report.Add(Uri.UnescapeDataString(name.Replace('+', ' ')), Uri.UnescapeDataString(value.Replace('+', ' ')));
+                }
                 lock (reports) reports.Add(report);
                 if (OnReceived != null) OnReceived(report);
             }
