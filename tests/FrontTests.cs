@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Text;
-using System.Web;
-using System.Web.Hosting;
 using Xunit;
 
 namespace Tests
@@ -205,8 +203,8 @@ namespace Tests
             Article(news, "april 1", "e", new DateTime(2001, 4, 1, 8, 0, 0), 1);
 
             // as the calendar module's script calls it (ScriptService, JSON)
-            string json = ScriptServiceHost.Instance.PostJson("/Service/CanlendarService.asmx", "/GetNewsCountByDay",
-                "{\"NewCanlendarBigClassId\":\"" + calendar.BigClass + "\",\"month\":\"3\",\"year\":\"2001\"}");
+            string json = site.Post("Service/CanlendarService.asmx/GetNewsCountByDay", "",
+                "{\"NewCanlendarBigClassId\":\"" + calendar.BigClass + "\",\"month\":\"3\",\"year\":\"2001\"}", "application/json; charset=utf-8").Body;
 
             Assert.Equal("{\"d\":\"5|2@7|1@\"}", json);
         }
@@ -258,64 +256,6 @@ namespace Tests
             int visits = Convert.ToInt32(Scalar("SELECT SUM(dayCount) FROM Stat"));
             Assert.Contains("访问人次：<span id=\"", r.Body);
             Assert.Matches("访问人次：<span id=\"[^\"]*\">" + visits + "</span>", r.Body);
-        }
-    }
-
-    /// <summary>The site in a second application domain, for what SiteHost's requests do not carry: a path after the
-    /// page (a web service's method) and a JSON body, as ASP.NET AJAX scripts post them.</summary>
-    public class ScriptServiceHost : MarshalByRefObject
-    {
-        static ScriptServiceHost instance;
-
-        public static ScriptServiceHost Instance
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    string dir = AppDomain.CurrentDomain.BaseDirectory;
-                    while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
-                    instance = (ScriptServiceHost)ApplicationHost.CreateApplicationHost(typeof(ScriptServiceHost), "/",
-                        Path.Combine(dir, "011_Web", "src"));
-                }
-                return instance;
-            }
-        }
-
-        public override object InitializeLifetimeService() { return null; }
-
-        public string PostJson(string file, string pathInfo, string json)
-        {
-            var output = new StringWriter();
-            HttpRuntime.ProcessRequest(new JsonRequest(file, pathInfo, Encoding.UTF8.GetBytes(json), output));
-            return output.ToString();
-        }
-
-        class JsonRequest : SimpleWorkerRequest
-        {
-            readonly string file, pathInfo;
-            readonly byte[] body;
-
-            public JsonRequest(string file, string pathInfo, byte[] body, TextWriter output) : base(file.TrimStart('/'), "", output)
-            {
-                this.file = file;
-                this.pathInfo = pathInfo;
-                this.body = body;
-            }
-
-            public override string GetFilePath() { return file; }
-            public override string GetUriPath() { return file + pathInfo; }
-            public override string GetPathInfo() { return pathInfo; }
-            public override string GetHttpVerbName() { return "POST"; }
-            public override byte[] GetPreloadedEntityBody() { return body; }
-            public override bool IsEntireEntityBodyIsPreloaded() { return true; }
-
-            public override string GetKnownRequestHeader(int index)
-            {
-                if (index == HeaderContentType) return "application/json; charset=utf-8";
-                if (index == HeaderContentLength) return body.Length.ToString();
-                return base.GetKnownRequestHeader(index);
-            }
         }
     }
 }
