@@ -205,7 +205,7 @@ namespace Tests
             Article(news, "april 1", "e", new DateTime(2001, 4, 1, 8, 0, 0), 1);
 
             // as the calendar module's script calls it (ScriptService, JSON)
-            string json = ScriptServiceHost.Instance.PostJson("/Service/CanlendarService.asmx", "/GetNewsCountByDay",
+            string json = ScriptServiceHost.Instance.PostJson("/json/Service/CanlendarService.asmx", "/GetNewsCountByDay",
                 "{\"NewCanlendarBigClassId\":\"" + calendar.BigClass + "\",\"month\":\"3\",\"year\":\"2001\"}");
 
             Assert.Equal("{\"d\":\"5|2@7|1@\"}", json);
@@ -275,7 +275,8 @@ namespace Tests
                 {
                     string dir = AppDomain.CurrentDomain.BaseDirectory;
                     while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
-                    instance = (ScriptServiceHost)ApplicationHost.CreateApplicationHost(typeof(ScriptServiceHost), "/",
+                    // under a virtual directory of its own, so that its compiled pages go to a folder of their own
+                    instance = (ScriptServiceHost)ApplicationHost.CreateApplicationHost(typeof(ScriptServiceHost), "/json",
                         Path.Combine(dir, "011_Web", "src"));
                 }
                 return instance;
@@ -296,7 +297,7 @@ namespace Tests
             readonly string file, pathInfo;
             readonly byte[] body;
 
-            public JsonRequest(string file, string pathInfo, byte[] body, TextWriter output) : base(file.TrimStart('/'), "", output)
+            public JsonRequest(string file, string pathInfo, byte[] body, TextWriter output) : base(file.Substring(file.IndexOf('/', 1) + 1), "", output)
             {
                 this.file = file;
                 this.pathInfo = pathInfo;
