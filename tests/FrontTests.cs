@@ -82,6 +82,19 @@ namespace Tests
             return id;
         }
 
+        // as Response.Hidden(), but with System.Net's decoder: System.Web's HttpUtility would swap this (non-web) domain's
+        // configuration system for the web one, and the other test classes' ConfigurationManager.AppSettings with it
+        static Dictionary<string, string> Hidden(Response r)
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(r.Body, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
+            {
+                Match name = Regex.Match(m.Value, "name=\"([^\"]*)\""), value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                if (name.Success) fields[name.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(value.Groups[1].Value);
+            }
+            return fields;
+        }
+
         T Licensed<T>(Func<T> call)
         {
             site.Get("Error.aspx", "", false);
@@ -171,7 +184,7 @@ namespace Tests
             // the search module on the search column's channel page posts the keyword and sends the browser to the
             // column's more-page, which shows the result
             Response page = Licensed(() => site.Get("index.aspx", "pkId=" + search.Channel, false));
-            Dictionary<string, string> fields = page.Hidden();
+            Dictionary<string, string> fields = Hidden(page);
             string module = Regex.Match(page.Body, "name=\"([^\"]*)\\$content\"").Groups[1].Value;
             fields[module + "$type"] = "1";
             fields[module + "$newsType"] = news.BigClass.ToString();
