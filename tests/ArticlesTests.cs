@@ -7,6 +7,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
+using PushPlatform;
 using Xunit;
 
 namespace Tests
@@ -169,11 +170,13 @@ namespace Tests
                 .Rows.Cast<DataRow>().Any(r => r["intactTitle"].ToString() == title);
         }
 
-        int Write(int bigClass, int menu, string title, string button, string buttonText)
+        int Write(int bigClass, int menu, string title, string button, string buttonText, string picture = null)
         {
             Response page = site.Get("User/addNews.aspx", AddNewsQuery(bigClass, menu), false);
             Assert.Contains("intactTitle", page.Body);
             Dictionary<string, string> f = ArticleForm(page, title, "<p>" + title + "的正文</p>");
+            // the picture the editor chose (the page's picker fills imageName with its address on the site)
+            if (picture != null) f["imageName"] = f["imageName"].Substring(0, f["imageName"].IndexOf("/Images/") + 1) + picture;
             f[button] = buttonText;
             site.Post("User/addNews.aspx", AddNewsQuery(bigClass, menu), f);
             DataRow row = News(title);
@@ -299,6 +302,101 @@ namespace Tests
             Assert.Equal(302, r.Status);
             Assert.EndsWith("zmkm.aspx", r.Location);
             Assert.Null(News(title));
+        }
+
+        // Run in the site's application domain (SiteHost.Call): the push switches of the site's settings, which the site
+        // reads from sitePara at its start (Common.Config.IsPushwx, IsPushwk).
+        public static void PushOn() { Common.Config.IsPushwx = 1; Common.Config.IsPushwk = 1; }
+        public static void PushOff() { Common.Config.IsPushwx = 0; Common.Config.IsPushwk = 0; }
+
+        static void SitePara(string type, string code, string value)
+        {
+            Scalar("IF NOT EXISTS (SELECT * FROM sitePara WHERE ptype=@p0 AND pcode=@p1) INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES (@p0, @p1, @p2, 0, '')"
+                + " ELSE UPDATE sitePara SET pvalue=@p2 WHERE ptype=@p0 AND pcode=@p1", type, code, value);
+        }
+
+        [Fact]
+        public void APushToWeChatCarriesTheArticlesTitle()
+        {
+            // the WeChat account (sitePara group mobile); its API is the stand-in at the site's weixinApi address
+            SitePara("mobile", "wxname", "校园公众号");
+            SitePara("mobile", "wxappid", "wx-app");
+            SitePara("mobile", "wxappsecret", "wx-secret");
+            string title = Unique("推送");
+            SignIn(columns.Editor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加", "images/uploadfiles/default.jpg");
+            Scalar("UPDATE news SET passed=1 WHERE pkId=@p0", pkId);
+
+            using (PushPlatform.PushPlatformStandIn platform = new PushPlatform.PushPlatformStandIn(18090, "follower-1", "follower-2"))
+            {
+                platform.Start();
+                site.Call("Tests.ArticlesTests", "PushOn");
+                try
+                {
+                    // pushmark queues the passed article for WeChat
+                    Response mark = site.Get("User/pushmark.aspx", "pkid=" + pkId, false);
+                    Dictionary<string, string> f = mark.Hidden();
+                    f["chkWeixin"] = "on";
+                    f["edit"] = "确 定";
+                    Assert.Contains("已添加到微信", site.Post("User/pushmark.aspx", "pkid=" + pkId, f).Body);
+                    Assert.Equal("未推送", Scalar("SELECT state FROM pushnews WHERE type='weixin' AND newsid=@p0", pkId));
+
+                    // PushWeixin shows the queue and sends it: token, thumb, news, followers, mass send
+                    Response page = site.Get("User/PushWeixin.aspx", "", false);
+                    Assert.Contains(title, page.Body);
+                    f = page.Hidden();
+                    foreach (string text in new[] { "intactTitle", "txtAuthor", "tburl" }) f[text] = Input(page.Body, text);
+                    f["tbDescript"] = "";
+                    f["ok"] = "推 送";
+                    site.Post("User/PushWeixin.aspx", "", f);
+                }
+                finally
+                {
+                    site.Call("Tests.ArticlesTests", "PushOff");
+                }
+                Received news = platform.Received.Single(r => r.Path == "/cgi-bin/media/uploadnews");
+                Assert.Contains("\"title\":\"" + title + "\"", news.Body);
+                Assert.Contains("access_token=stand-in-token", news.Query);
+                Assert.Contains(platform.Received, r => r.Path == "/cgi-bin/media/upload" && r.Query.Contains("type=image"));
+                Received send = platform.Received.Single(r => r.Path == "/cgi-bin/message/mass/send");
+                Assert.Contains("\"touser\":[\"follower-1\",\"follower-2\"]", send.Body);
+            }
+            Assert.Equal("code:1,msg:推送成功!", Scalar("SELECT state FROM pushnews WHERE type='weixin' AND newsid=@p0", pkId));
+        }
+
+        [Fact]
+        public void TheUnitStatisticsExportListsTheUnitsArticles()
+        {
+            // a unit (UserApply) whose account is the editor; its articles, and another editor's that is no unit
+            string unit = Unique("unit");
+            int unitId = Insert("INSERT INTO UserApply (UnitType, UnitName, UserName) VALUES (1, @p0, @p1)", unit, columns.Editor);
+            string title = Unique("unitnews"), other = Unique("othernews");
+            SignIn(columns.Editor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            SignIn(columns.Auditor);
+            Write(columns.A, columns.MenuA, other, "btnOk", "添 加");
+            Scalar("UPDATE news SET passed=1, AuditUserID=(SELECT pkId FROM users WHERE userName=@p1) WHERE pkId=@p0", pkId, columns.Auditor);
+
+            string query = "st=&et=&utype=" + HttpUtility.UrlEncode("全部") + "&un=" + unitId;
+            Response page = site.Get("Customize/BrineRia/UnitStat.aspx", query, false);
+            Assert.Equal(200, page.Status);
+            Assert.Contains(title, page.Body);
+            Assert.DoesNotContain(other, page.Body);
+            Assert.Contains(unit, page.Body);
+
+            Dictionary<string, string> f = page.Hidden();
+            f["txtStartDate"] = "";
+            f["txtEndDate"] = "";
+            f["txttype"] = "全部";
+            f["txtsource"] = unitId.ToString();
+            f["btn_out"] = "导出Excel";
+            Response xls = site.Post("Customize/BrineRia/UnitStat.aspx", query, f);
+            Assert.Equal(200, xls.Status);
+            Assert.DoesNotContain("<html", xls.Body);
+            // the sheet's text cells hold the title (plain ASCII is kept one byte a character) and its auditor
+            Assert.Contains(title, xls.Body);
+            Assert.Contains(columns.Auditor, xls.Body);
+            Assert.DoesNotContain(other, xls.Body);
         }
     }
 }
