@@ -272,6 +272,27 @@ namespace Tests
             Assert.Contains("访问人次：<span id=\"", r.Body);
             Assert.Matches("访问人次：<span id=\"[^\"]*\">" + visits + "</span>", r.Body);
         }
+
+        [Fact]
+        public void FixedModulesOfTheLayoutShowTheirBannerMenuAndLibrary()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int banner = Insert("banner", "name, explain, material, url, notInRandom, grouping, isSystem, adminId",
+                "front-banner-" + tag, "front banner " + tag, "images/uploadfiles/front-banner-" + tag + ".jpg", "", 0, 0, 0, 1);
+            int menuSet = Insert("MenuSet", "name, menulist, adminId, isSystem", "front-menu-" + tag, "<ul id=\"menu-" + tag + "\"></ul>", 1, 0);
+            int library = Insert("librariesTemplate", "name, library, adminId", "front-library-" + tag, "<p>library " + tag + "</p>", 1);
+            Column c = MakeColumn("front-fixed-" + tag, "news", "001?width=468@height=60@random=0@bannerId=" + banner
+                + "@groupingId=0,002?menuId=" + menuSet + ",003?libraryId=" + library + ",004?width=1,007?width=1");
+
+            Response r = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
+
+            Assert.True(200 == r.Status, r.Body);
+            Assert.Contains("alt=\"front banner " + tag + "\" src=\"images/uploadfiles/front-banner-" + tag + ".jpg\"", r.Body);
+            Assert.Contains("<ul id=\"menu-" + tag + "\"></ul>", r.Body);
+            Assert.Contains("<p>library " + tag + "</p>", r.Body);
+            Assert.Contains("window.external.AddFavorite", r.Body);
+            Assert.Contains("setHomePage(", r.Body);
+        }
     }
 
     /// <summary>The site in a second application domain, for what SiteHost's requests do not carry: a path after the
