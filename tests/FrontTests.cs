@@ -158,7 +158,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ArticlePageRefusesAnUnknownOrUnpassedArticle()
+        public void UnknownOrUnpassedArticlesAndGatedChannelsAreRefused()
         {
             Column c = MakeColumn("front-refuse-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
             int unpassed = Article(c, "unpassed-title", "x", DateTime.Now, 0);
@@ -170,6 +170,14 @@ namespace Tests
                 Assert.EndsWith("/Error.aspx?type=404", r.Location);
             }
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT click FROM news WHERE pkId = @p0", unpassed)));
+
+            // a channel for signed-in readers (gate 2) sends a visitor to the sign-in page, and back afterwards
+            Scalar("UPDATE menu SET gate = 2 WHERE pkId = @p0", c.Channel);
+            site.NewBrowser();
+            Response gated = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
+            Assert.Equal(302, gated.Status);
+            Assert.Contains("/user/zmkm.aspx?url=", gated.Location);
+            Assert.Contains("index.aspx%3fpkId%3d" + c.Channel, gated.Location);
         }
 
         [Fact]
