@@ -230,6 +230,13 @@ namespace Tests
                 "{\"NewCanlendarBigClassId\":\"" + calendar.BigClass + "\",\"month\":\"3\",\"year\":\"2001\"}");
 
             Assert.Equal("{\"d\":\"5|2@7|1@\"}", json);
+
+            // a day of the calendar lists that day's articles on the calendar column's more-page
+            Response day = Licensed(() => site.Get("moreInfo.aspx", "layoutTemplateId=" + calendar.MoreTemplate + "&bigClassPkId="
+                + calendar.BigClass + "&searchtype=4&newstype=0&searchtime=2001-03-05&searchtimetype=day", false));
+            Assert.Contains("march 5 a", day.Body);
+            Assert.Contains("march 5 b", day.Body);
+            Assert.DoesNotContain("march 7", day.Body);
         }
 
         [Fact]
