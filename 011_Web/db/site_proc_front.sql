@@ -35,14 +35,38 @@ WHERE rowNo > (@currentPage - 1) * @pageSize AND rowNo <= @currentPage * @pageSi
 ORDER BY rowNo
 GO
 
--- how many rows a column's more-page pages through (RunProce returns @count): the column's passed articles, or its
--- checked messages for a message board; the editors' lists (@isForeGround 0) count every article of the column
+-- how many rows a list pages through (RunProce returns @count): @table names what the list shows, the column's module
+-- code on moreInfo.aspx (passed rows, @isForeGround 1) or the editors' list (every row, @isForeGround 0): a message
+-- board's checked messages, the site's newest articles (LatestNews), a special topic's articles (special: @bigClassId
+-- is the topic), a column's people, files, links, notices, albums or pop-up windows, else a column's articles
 CREATE PROCEDURE GetNewsByBigClassIdCount
     @bigClassId int, @gradeId int, @gateId int, @table varchar(100), @count int OUTPUT, @isForeGround int,
     @searchStr varchar(100)
 AS
 IF @table = 'messageBoard'
     SELECT @count = COUNT(*) FROM messageBoard WHERE bigClassId = @bigClassId AND (@isForeGround = 0 OR checked = 1)
+ELSE IF @table = 'LatestNews' OR @table = 'LatestImageNews'
+    SELECT @count = COUNT(*) FROM news
+    WHERE (@isForeGround = 0 OR (passed = 1 AND gradeId <= @gradeId AND gate <> @gateId))
+ELSE IF @table = 'special'
+    SELECT @count = COUNT(*) FROM news
+    WHERE specialId = @bigClassId AND (@isForeGround = 0 OR (passed = 1 AND gradeId <= @gradeId AND gate <> @gateId))
+ELSE IF @table = 'people'
+    SELECT @count = COUNT(*) FROM people
+    WHERE bigClassId = @bigClassId AND (@isForeGround = 0 OR (passed = 1 AND gradeId <= @gradeId AND gate <> @gateId))
+ELSE IF @table = 'download'
+    SELECT @count = COUNT(*) FROM DownloadFile WHERE DownloadSpecialId = @bigClassId
+ELSE IF @table IN ('picLink', 'letterLink', 'scrollPicLink')
+    SELECT @count = COUNT(*) FROM link
+    WHERE bigClassId = @bigClassId AND (@isForeGround = 0 OR (passed = 1 AND gradeId <= @gradeId AND gate <> @gateId))
+ELSE IF @table = 'board'
+    SELECT @count = COUNT(*) FROM board
+    WHERE bigClassId = @bigClassId AND (@isForeGround = 0 OR (passed = 1 AND gradeId <= @gradeId AND gate <> @gateId))
+ELSE IF @table = 'album'
+    SELECT @count = COUNT(*) FROM album
+    WHERE bigClassId = @bigClassId AND (@isForeGround = 0 OR (gradeId <= @gradeId AND gate <> @gateId))
+ELSE IF @table = 'popwindow'
+    SELECT @count = COUNT(*) FROM popWindow WHERE (@isForeGround = 0 OR (passed = 1 AND gradeId <= @gradeId AND gate <> @gateId))
 ELSE
     SELECT @count = COUNT(*) FROM news
     WHERE bigClassId = @bigClassId AND (@isForeGround = 0 OR (passed = 1 AND gradeId <= @gradeId AND gate <> @gateId))
