@@ -16,8 +16,7 @@ using System.Net;
 using System.Security;
 using System.Text;
 using System.Threading;
-using System.Web;
-using System.Web.Security;
+using System.Security.Cryptography;
 using System.Xml;
 
 namespace PassPortServer
@@ -53,9 +52,11 @@ namespace PassPortServer
 
 		public void Dispose() { listener.Close(); }
 
+		// System.Web's helpers are not used: in a test's process they would turn its configuration over to System.Web.
 		static string Md5(string text)
 		{
-			return FormsAuthentication.HashPasswordForStoringInConfigFile(text, "MD5").ToLower();
+			using (MD5 md5 = MD5.Create())
+				return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "").ToLower();
 		}
 
 		void Serve()
@@ -83,7 +84,7 @@ namespace PassPortServer
 				}
 				string ticket = Guid.NewGuid().ToString("N");
 				lock (tickets) tickets[ticket] = userName;
-				c.Response.Redirect(appSignInUrl + "?ticket=" + ticket + "&url=" + HttpUtility.UrlEncode(q["url"]));
+				c.Response.Redirect(appSignInUrl + "?ticket=" + ticket + "&url=" + Uri.EscapeDataString(q["url"] ?? ""));
 				c.Response.Close();
 			}
 			else if (path == "/logout")
