@@ -1,7 +1,8 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using System.Web.Security;
+using System.Security.Cryptography;
+using System.Text;
 using DataAccess;
 using Xunit;
 
@@ -87,7 +88,9 @@ namespace Tests
         [Fact]
         public void TheFirstAdministratorSignsInAsSuperAdministrator()
         {
-            string md5 = FormsAuthentication.HashPasswordForStoringInConfigFile("admin", "MD5");
+            // upper-case MD5 hex, as FormsAuthentication.HashPasswordForStoringInConfigFile gives it (not called here:
+            // it would turn the test domain's configuration over to System.Web)
+            string md5 = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("admin"))).Replace("-", "");
             DataTable t = new GetData().UsersByNameAndPassword("admin", md5, "127.0.0.1").Tables["table"];
 
             Assert.Equal(1, t.Rows.Count);
