@@ -59,11 +59,17 @@ namespace Tests
             return Convert.ToInt32(query.Split('&')[position].Split('=')[1]);
         }
 
-        // Signs the administrator in (a fresh browser), then opens the page and posts it back with the given fields.
-        Response Save(string page, string query, Dictionary<string, string> fields)
+        // Signs the administrator in (a fresh browser): his rights are read then, so after his columns are made.
+        void SignIn()
         {
             site.NewBrowser();
             site.Get("index.aspx", "", true);
+        }
+
+        // Signs the administrator in, then opens the page and posts it back with the given fields.
+        Response Save(string page, string query, Dictionary<string, string> fields)
+        {
+            SignIn();
             Response form = site.Get(page, query, false);
             Assert.Contains("<form", form.Body);
             var post = form.Hidden();
@@ -267,6 +273,92 @@ namespace Tests
             // popwindow.aspx?pkId= reads it through GetData.PopWindowByPkId
             Assert.Equal("<p>弹出内容</p>", Proc("GetPopWindowByPkId", "@pkId", pkId, "@gradeId", 1, "@gateId", 1).Rows[0]["content"]);
             Assert.Contains(title, site.Get("User/managePopWindow.aspx", "menuId=" + menuId, false).Body);
+        }
+
+        [Fact]
+        public void ALinkGroupAndItsLinkShowOnTheFrontOnceAudited()
+        {
+            string column = Column("linkGroup", "链接组栏目" + Guid.NewGuid().ToString("N"));
+            int bigClassId = Id(column, 0);
+            string group = "友情链接" + Guid.NewGuid().ToString("N");
+            Assert.Contains("操作成功", Save("User/addlinkgroup.aspx", column, new Dictionary<string, string> {
+                { "name", group }, { "isShow", "on" }, { "ordering", "0" }, { "add", "添 加" } }).Body);
+            // the link-group module's queries (Module/linkGroup: its shown groups, then their passed links)
+            var front = new DataAccess.GetData();
+            DataTable groups = Rows(front.LinkGroupByBigClassId(1, 1, bigClassId, 0, -1), CommandType.Text);
+            Assert.Equal(group, groups.Rows[0]["name"]);
+            Assert.Equal(1, Convert.ToInt32(groups.Rows[0]["isShow"]));
+            int groupId = Convert.ToInt32(groups.Rows[0]["pkId"]);
+
+            string name = "链接" + Guid.NewGuid().ToString("N");
+            Assert.Contains("操作成功", Save("User/addLinkGang.aspx", column + "&groupId=" + groupId, new Dictionary<string, string> {
+                { "name", name }, { "url", "http://example.org/" }, { "add", "添 加" } }).Body);
+            Func<DataRow[]> shown = () => Rows(front.LinkGangsByGroupId(1, 1, groupId, 0), CommandType.Text).Select("passed = 1");
+            Assert.Empty(shown());
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM linkGang WHERE name = @p0", name));
+            Tick("User/AuditingLinkGang.aspx", "", name, pkId, "btnPass", new Dictionary<string, string>());
+            Assert.Equal(name, shown()[0]["name"]);
+        }
+
+        [Fact]
+        public void DiscussionTopicsAndQuestionsArePassedByTheirModerators()
+        {
+            // a topic as addNews saves it in a discussion column (news, its text, its rules), waiting for the audit
+            string discuss = Column("discuss", "讨论栏目" + Guid.NewGuid().ToString("N"));
+            string topic = "话题" + Guid.NewGuid().ToString("N");
+            int newsId = Convert.ToInt32(Scalar("INSERT INTO news (specialId, gradeId, gate, departmentId, intactTitle, isRecommand, isTop, useListTitle, usersId, click, updateTime, passed, isDuplicated, validDays, MenuId, bigClassId, Priority) VALUES (1, 1, 0, 1, @p0, 0, 0, 0, 1, 0, GETDATE(), 0, 0, -1, @p1, @p2, 0); SELECT SCOPE_IDENTITY()", topic, Id(discuss, 1), Id(discuss, 0)));
+            Scalar("INSERT INTO newsContent (newsid, content) VALUES (@p0, '讨论内容'); INSERT INTO discussProperty (discussid, mustLogin, mustCheckPass) VALUES (@p0, 0, 0)", newsId);
+            SignIn();
+            Assert.Contains("保存成功 1 行", Tick("User/discussManage.aspx", discuss, topic, newsId, "btnSave",
+                new Dictionary<string, string> { { "pass", "1" }, { "mustlogin", "1" } }).Body);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT mustLogin FROM discussProperty WHERE discussid = @p0", newsId)));
+            // the discussion module (GetData.NewsByBigClassIdAndpassed) lists the passed topics
+            Assert.Equal(topic, Proc("GetNewsByBigClassIdAndpassed", "@gradeId", 1, "@gateId", 1, "@bigClassId", Id(discuss, 0),
+                "@currentPage", 1, "@pageSize", 10, "@passed", 1).Rows[0]["intactTitle"]);
+
+            // a question as the Q&A module saves it, waiting for the audit
+            string ask = Column("askAnswer", "问答栏目" + Guid.NewGuid().ToString("N"));
+            string question = "问题" + Guid.NewGuid().ToString("N");
+            int messageId = Convert.ToInt32(Scalar("INSERT INTO messageBoard (title, checked, author, isSecrecy, Content, updateTime, click, isTop, MenuId, gradeId, bigClassId, gate, reAudit) VALUES (@p0, 0, '访客', 0, '怎么报名？', GETDATE(), 0, 0, @p1, 1, @p2, 0, 0); SELECT SCOPE_IDENTITY()", question, Id(ask, 1), Id(ask, 0)));
+            SignIn();
+            Assert.Contains("保存成功 1 行", Tick("User/manageaskAnswer.aspx", ask, question, messageId, "btnSave",
+                new Dictionary<string, string> { { "pass", "1" } }).Body);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT checked FROM messageBoard WHERE pkId = @p0", messageId)));
+        }
+
+        [Fact]
+        public void TheColumnListAndTheSearchBoxKeepWhatTheirEditorsChoose()
+        {
+            // the column list shows the menu chosen for it (Module/ColumnList: ColumnList.Search)
+            string list = Column("ColumnList", "栏目列表" + Guid.NewGuid().ToString("N"));
+            string shown = Column("news", "新闻" + Guid.NewGuid().ToString("N"));
+            Save("User/ManageColumnList.aspx", list, new Dictionary<string, string> { { "menu", Id(shown, 1).ToString() }, { "Save", "保 存" } });
+            Assert.Equal(Id(shown, 1), Convert.ToInt32(Scalar("SELECT MenuID FROM ColumnList WHERE BigClassID = @p0", Id(list, 0))));
+
+            // the search box searches the columns picked on ManageSearchSelectBigClass (opened from ManageSearch)
+            string search = Column("search", "搜索" + Guid.NewGuid().ToString("N"));
+            SignIn();
+            site.Get("User/ManageSearch.aspx", search, false);
+            Response pick = site.Get("User/ManageSearchSelectBigClass.aspx", "canEdit=1", false);
+            Assert.Contains("<select", pick.Body);
+            var post = pick.Hidden();
+            post["hiddenName"] = "|新闻|";
+            post["hiddenValue"] = "|" + Id(shown, 0) + "|";
+            post["Submit"] = "确 定";
+            site.Post("User/ManageSearchSelectBigClass.aspx", "canEdit=1", post);
+            Assert.Equal("|" + Id(shown, 0) + "|", Proc("GetsearchOptions", "@bigClassId", Id(search, 0)).Rows[0]["OptionsValue"]);
+        }
+
+        [Fact]
+        public void ALinkMenuIsRenamedAndReaddressed()
+        {
+            string column = Column("news", "链接菜单" + Guid.NewGuid().ToString("N"));
+            int menuId = Id(column, 1);
+            string query = "pkId=" + menuId + "&menuId=" + menuId;
+            Response r = Save("User/editLinkMenu.aspx", query, new Dictionary<string, string> {
+                { "title", "学校主页" }, { "link", "http://example.org/school" }, { "Button1", "保 存" } });
+            Assert.Contains("success.aspx", r.Location);
+            Assert.Equal("http://example.org/school", Scalar("SELECT address FROM menu WHERE pkId = @p0 AND name = '学校主页'", menuId));
         }
     }
 }

@@ -177,3 +177,9 @@ GO
 -- shows its create button; 2 would also link articles to their static pages)
 INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('static', 'IsStatic', '1', 1, '')
 GO
+
+-- content: a Q&A column's moderator audits the follow-up questions too (manageaskAnswer's 追问审核 list,
+-- InitControl.InitSetMessageAuditDropDownList)
+INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showType, accreditRemark, accreditValue)
+    SELECT pkId, 'canAuditReply', '追问审核', 'select', '否|是', '0|1' FROM template WHERE code = 'askAnswer'
+GO
