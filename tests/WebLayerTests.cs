@@ -67,12 +67,21 @@ namespace Tests
             new ModifyDataBase().RunProcForText("delete from unitInfo; insert into unitInfo (siteName, versionId) values (@siteName, @versionId)",
                 new[] { new SqlParameter("@siteName", "实验小学"), new SqlParameter("@versionId", "v4.6.1.60531") });
 
-            Assert.True(Config.init(0));
-            Assert.Equal("4711", Config.SSOServerId);
-            Assert.True(Config.SSOControl);
-            Assert.Equal(23, Config.watermarkFontSize);
-            Assert.Equal("实验小学", Config.siteName);
-            Assert.Equal("v4.6.1.60531", Config.versionId);
+            try
+            {
+                Assert.True(Config.init(0));
+                Assert.Equal("4711", Config.SSOServerId);
+                Assert.True(Config.SSOControl);
+                Assert.Equal(23, Config.watermarkFontSize);
+                Assert.Equal("实验小学", Config.siteName);
+                Assert.Equal("v4.6.1.60531", Config.versionId);
+            }
+            finally
+            {
+                // the site's tests share this database: single sign-on switched on would refuse their editors' sign-in
+                t.Rows[1]["pvalue"] = "0";
+                new ModifyData().SetSyspara(t.Rows[1]);
+            }
         }
     }
 }
