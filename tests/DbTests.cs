@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using System.Security.Cryptography;
-using System.Text;
 using DataAccess;
 using Xunit;
 
@@ -88,9 +86,7 @@ namespace Tests
         [Fact]
         public void TheFirstAdministratorSignsInAsSuperAdministrator()
         {
-            // upper-case MD5 hex, as FormsAuthentication.HashPasswordForStoringInConfigFile gives it (not called here:
-            // it would turn the test domain's configuration over to System.Web)
-            string md5 = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("admin"))).Replace("-", "");
+            string md5 = AuthTests.Md5("admin");
             DataTable t = new GetData().UsersByNameAndPassword("admin", md5, "127.0.0.1").Tables["table"];
 
             Assert.Equal(1, t.Rows.Count);
