@@ -104,7 +104,6 @@ namespace Tests
         public void EditorUploadsAnImageAndListsIt()
         {
             string dir = Path.Combine(Root, "images", "banner");
-            bool made = !Directory.Exists(Path.Combine(Root, "images")), madeDir = !Directory.Exists(dir);
             string file = "up" + u + ".png";
             try
             {
@@ -126,10 +125,7 @@ namespace Tests
             }
             finally
             {
-                File.Delete(Path.Combine(dir, file));
-                if (madeDir && Directory.Exists(dir) && Directory.GetFileSystemEntries(dir).Length == 0) Directory.Delete(dir);
-                if (made && Directory.Exists(Path.Combine(Root, "images")) && Directory.GetFileSystemEntries(Path.Combine(Root, "images")).Length == 0)
-                    Directory.Delete(Path.Combine(Root, "images"));
+                File.Delete(Path.Combine(dir, file));   // (folders stay: deleting one under the site restarts it)
             }
         }
 
@@ -165,30 +161,90 @@ namespace Tests
             Execute("update menu set isStatic = 0 where pkId = " + menuId);
         }
 
-        // Backup and restore (Alsaren/Backup/operate). A data backup is registered and zipped; its table dump asks
-        // OleDb (SQLOLEDB) for the table list, which Mono lacks, so here the package holds no table. A package holding
-        // the tables resumeTable.xml names, as that dump writes them (Upgrade.BackUpUtility), is uploaded and restored:
-        // a banner added after it was made is gone, the one before it is back.
+        // Restore (Alsaren/Backup/operate): a package holding the tables resumeTable.xml names, dumped as operate's backup
+        // dumps each table (Upgrade.BackUpUtility; the backup itself asks OleDb for the table list, which Mono lacks),
+        // with its nsy.ini, is uploaded and restored: a banner added after the package was made is gone, the one
+        // before it is back, and the restore empties the tables first.
         [Fact]
-        public void BackupAndRestoreOneTablesRows()
+        public void BackupPackageIsUploadedAndRestored()
         {
             string cwd = Environment.CurrentDirectory;
             string wpbak = Path.Combine(Root, "Wpbak"), config = File.ReadAllText(Path.Combine(wpbak, "BackupConfig.xml"));
+            string images = Path.Combine(Root, "images"), database = Path.Combine(images, "database");
             var before = new HashSet<string>(Directory.GetFiles(wpbak));
+            string package = Path.Combine(Path.GetTempPath(), "struct" + u + ".zip");
             try
             {
                 Licensed(() =>
                 {
-                    Response r = Save("Alsaren/Backup/operate.aspx", "", "add", new Dictionary<string, string> {
-                        { "bannerName", "备份" + u }, { "backupType", "0" }, { "InfoTextBox", "" } });
-                    Assert.True(false, r.Body);
+                    Save("managerBanner.aspx", "", "add", new Dictionary<string, string> { { "bannerName", "先有" + u }, { "bannerGrouping", "0" } });
+                    MakePackage(package, "恢复" + u);
+                    Save("managerBanner.aspx", "", "add", new Dictionary<string, string> { { "bannerName", "后加" + u }, { "bannerGrouping", "0" } });
+
+                    Response form = site.Get("Alsaren/Backup/operate.aspx", "", true);
+                    var fields = form.Hidden();
+                    fields["uploadName"] = "恢复" + u;
+                    fields["InfoTextBox"] = "";
+                    fields["upload"] = "x";
+                    Response r = site.Post("Alsaren/Backup/operate.aspx", "", fields, new Dictionary<string, KeyValuePair<string, byte[]>> {
+                        { "uploadfile", new KeyValuePair<string, byte[]>("恢复.zip", File.ReadAllBytes(package)) } });
+                    Assert.True(r.Body.Contains("上传备份文件成功"), r.Body);
+                    int backupId = Id("select pkId from BackupInfo where name = @n", "恢复" + u);
+                    Assert.Equal(0, Id("select type from BackupInfo where pkId = " + backupId, ""));
+
+                    form = site.Get("Alsaren/Backup/operate.aspx", "", true);
+                    string restore = System.Text.RegularExpressions.Regex.Match(form.Body,
+                        "<td>" + backupId + "</td>(?:(?!</tr>)[\\s\\S])*?__doPostBack\\(&#39;(pageGrid\\$ctl\\d+\\$copyy)&#39;").Groups[1].Value;
+                    Assert.NotEqual("", restore);
+                    fields = form.Hidden();
+                    fields["__EVENTTARGET"] = restore;
+                    fields["__EVENTARGUMENT"] = "";
+                    r = site.Post("Alsaren/Backup/operate.aspx", "", fields);
+                    Assert.True(r.Body.Contains("数据恢复完成"), r.Body);
+                    Assert.Equal(1, Id("select count(*) from banner where name = @n", "先有" + u));
+                    Assert.Equal(0, Id("select count(*) from banner where name = @n", "后加" + u));
                 });
             }
             finally
             {
-                Environment.CurrentDirectory = cwd;
+                Environment.CurrentDirectory = cwd;   // operate sets the process's current directory to the site
+                File.Delete(package);
                 foreach (string f in Directory.GetFiles(wpbak)) if (!before.Contains(f)) File.Delete(f);
                 File.WriteAllText(Path.Combine(wpbak, "BackupConfig.xml"), config);
+                File.Delete(Path.Combine(images, "nsy.ini"));
+            }
+        }
+
+        // A data package as operate's backup writes it: images/nsy.ini (sn, versionId, the unit's details, backupType, name,
+        // time) and images/database/<table>.xml for each table to restore.
+        static void MakePackage(string zip, string name)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "struct-package" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                var tables = new System.Data.DataSet();
+                tables.ReadXml(Path.Combine(Root, "Alsaren", "Backup", "resumeTable.xml"));
+                using (var s = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(zip)))
+                {
+                    Action<string, byte[]> add = (entry, data) =>
+                    {
+                        s.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry(entry) { DateTime = DateTime.Now, Size = data.Length });
+                        s.Write(data, 0, data.Length);
+                    };
+                    add("./Images/nsy.ini", new System.Text.UTF8Encoding(false).GetBytes("sn=galvador\nversionId=v4.6.1.60531\nsiteName=\nsiteUrl=\n"
+                        + "unitName=\nbackupType=数据备份\n创建压缩包名称=" + name + "\n压缩包创建时间=" + DateTime.Now + "\n"));
+                    foreach (System.Data.DataRow t in tables.Tables["resumeTable"].Rows)
+                    {
+                        string table = t["tableName"].ToString();
+                        new Upgrade.BackUpUtility(table, Path.Combine(dir, table), new SqlConnection(Dsn)).ReadXml();
+                        add("./Images/database/" + table + ".xml", File.ReadAllBytes(Path.Combine(dir, table + ".xml")));
+                    }
+                }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
             }
         }
 

@@ -102,9 +102,10 @@ INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showTyp
     SELECT pkId, 'canAuditContribute', '投稿审核', 'select', '否|是', '0|1' FROM template WHERE code IN ('news', 'picnews')
 GO
 
--- the site's own record: the admin pages only update it (UpDateUnitInfo)
+-- the site's own record: the admin pages only update it (UpDateUnitInfo); versionId is the version a new install is at
+-- (the first the patch tool knows), which Alsaren/Backup/operate checks a backup package's version against
 INSERT INTO unitInfo (siteName, siteUrl, unitName, unitAddress, Phone, mailName, mail, copyright, version, versionId)
-    VALUES ('', 'http://127.0.0.1/', '', '', '', '', '', '', '', '')
+    VALUES ('', 'http://127.0.0.1/', '', '', '', '', '', '', '', 'v7.0.0.16818')
 GO
 
 -- the first grade (every visitor's), department and user group (1 = the editor's own rights, ModuleAssign)
