@@ -226,3 +226,306 @@ CREATE PROCEDURE DynamicTableList
 AS
 SELECT * FROM DynamicTable ORDER BY PkId
 GO
+
+-- art design templates (newVisualArtDesign, saveTemplates): every column as ModifyData.artDesignTemplate names it
+
+CREATE PROCEDURE InsertArtDesignTemplate
+    @pkId int,
+    @name varchar(2000),
+    @leftTopFrontImageVar varchar(100),
+    @leftMiddleFrontImageVar varchar(100),
+    @leftMiddleBackImageVar varchar(100),
+    @leftVert varchar(100),
+    @leftMiddleFrontWidth varchar(100),
+    @leftMiddleFrontHeight varchar(100),
+    @leftMiddleFrontLink varchar(100),
+    @leftBottomFrontImageVar varchar(100),
+    @centerTopFrontImageVar varchar(100),
+    @centerTopBackImageVar varchar(100),
+    @centerTopFrontWidth varchar(100),
+    @centerTopFrontHeight varchar(100),
+    @centerTopFrontLink varchar(100),
+    @centerMiddleBackImageVar varchar(100),
+    @itemImageVar varchar(100),
+    @centerBottomBackImageVar varchar(100),
+    @rightTopFrontImageVar varchar(100),
+    @rightMiddleFrontImageVar varchar(100),
+    @rightMiddleBackImageVar varchar(100),
+    @rightVert varchar(100),
+    @rightMiddleFrontWidth varchar(100),
+    @rightMiddleFrontHeight varchar(100),
+    @rightMiddleFrontLink varchar(100),
+    @rightBottomFrontImageVar varchar(100),
+    @fontPosition varchar(100),
+    @color varchar(100),
+    @size varchar(100),
+    @space varchar(100),
+    @font varchar(100),
+    @bold varchar(100),
+    @italic varchar(100),
+    @topColor varchar(100),
+    @middleColor varchar(100),
+    @bottomColor varchar(100),
+    @border varchar(100),
+    @cellPad varchar(100),
+    @cellSpace varchar(100),
+    @brdrColor varchar(100),
+    @centerBottomFrontImageVar varchar(100),
+    @centerTopBackHeight varchar(100),
+    @middleTableBorderColor varchar(100),
+    @middleTableBorderShow varchar(100),
+    @releaseDateVar int,
+    @releaseDepartmentVar int,
+    @click int,
+    @newImageVar varchar(100),
+    @topImageVar varchar(100),
+    @showTopMoreInfo int,
+    @topMoreInfoImageVar varchar(100),
+    @showBottomMoreInfo int,
+    @bottomMoreInfoImageVar varchar(100),
+    @hotImageVar varchar(100),
+    @zdyName varchar(4000),
+    @artCode varchar(100),
+    @artStyle varchar(4000),
+    @artState int,
+    @isSystem int
+AS
+INSERT INTO artDesigntemplate (name, leftTopFrontImageVar, leftMiddleFrontImageVar, leftMiddleBackImageVar, leftVert, leftMiddleFrontWidth, leftMiddleFrontHeight, leftMiddleFrontLink, leftBottomFrontImageVar, centerTopFrontImageVar, centerTopBackImageVar, centerTopFrontWidth, centerTopFrontHeight, centerTopFrontLink, centerMiddleBackImageVar, itemImageVar, centerBottomBackImageVar, rightTopFrontImageVar, rightMiddleFrontImageVar, rightMiddleBackImageVar, rightVert, rightMiddleFrontWidth, rightMiddleFrontHeight, rightMiddleFrontLink, rightBottomFrontImageVar, fontPosition, color, size, space, font, bold, italic, topColor, middleColor, bottomColor, border, cellPad, cellSpace, brdrColor, centerBottomFrontImageVar, centerTopBackHeight, middleTableBorderColor, middleTableBorderShow, releaseDateVar, releaseDepartmentVar, click, newImageVar, topImageVar, showTopMoreInfo, topMoreInfoImageVar, showBottomMoreInfo, bottomMoreInfoImageVar, hotImageVar, zdyName, artCode, artStyle, artState, isSystem)
+    VALUES (@name, @leftTopFrontImageVar, @leftMiddleFrontImageVar, @leftMiddleBackImageVar, @leftVert, @leftMiddleFrontWidth, @leftMiddleFrontHeight, @leftMiddleFrontLink, @leftBottomFrontImageVar, @centerTopFrontImageVar, @centerTopBackImageVar, @centerTopFrontWidth, @centerTopFrontHeight, @centerTopFrontLink, @centerMiddleBackImageVar, @itemImageVar, @centerBottomBackImageVar, @rightTopFrontImageVar, @rightMiddleFrontImageVar, @rightMiddleBackImageVar, @rightVert, @rightMiddleFrontWidth, @rightMiddleFrontHeight, @rightMiddleFrontLink, @rightBottomFrontImageVar, @fontPosition, @color, @size, @space, @font, @bold, @italic, @topColor, @middleColor, @bottomColor, @border, @cellPad, @cellSpace, @brdrColor, @centerBottomFrontImageVar, @centerTopBackHeight, @middleTableBorderColor, @middleTableBorderShow, @releaseDateVar, @releaseDepartmentVar, @click, @newImageVar, @topImageVar, @showTopMoreInfo, @topMoreInfoImageVar, @showBottomMoreInfo, @bottomMoreInfoImageVar, @hotImageVar, @zdyName, @artCode, @artStyle, @artState, @isSystem)
+GO
+
+CREATE PROCEDURE UpDateArtDesignTemplate
+    @pkId int,
+    @name varchar(2000),
+    @leftTopFrontImageVar varchar(100),
+    @leftMiddleFrontImageVar varchar(100),
+    @leftMiddleBackImageVar varchar(100),
+    @leftVert varchar(100),
+    @leftMiddleFrontWidth varchar(100),
+    @leftMiddleFrontHeight varchar(100),
+    @leftMiddleFrontLink varchar(100),
+    @leftBottomFrontImageVar varchar(100),
+    @centerTopFrontImageVar varchar(100),
+    @centerTopBackImageVar varchar(100),
+    @centerTopFrontWidth varchar(100),
+    @centerTopFrontHeight varchar(100),
+    @centerTopFrontLink varchar(100),
+    @centerMiddleBackImageVar varchar(100),
+    @itemImageVar varchar(100),
+    @centerBottomBackImageVar varchar(100),
+    @rightTopFrontImageVar varchar(100),
+    @rightMiddleFrontImageVar varchar(100),
+    @rightMiddleBackImageVar varchar(100),
+    @rightVert varchar(100),
+    @rightMiddleFrontWidth varchar(100),
+    @rightMiddleFrontHeight varchar(100),
+    @rightMiddleFrontLink varchar(100),
+    @rightBottomFrontImageVar varchar(100),
+    @fontPosition varchar(100),
+    @color varchar(100),
+    @size varchar(100),
+    @space varchar(100),
+    @font varchar(100),
+    @bold varchar(100),
+    @italic varchar(100),
+    @topColor varchar(100),
+    @middleColor varchar(100),
+    @bottomColor varchar(100),
+    @border varchar(100),
+    @cellPad varchar(100),
+    @cellSpace varchar(100),
+    @brdrColor varchar(100),
+    @centerBottomFrontImageVar varchar(100),
+    @centerTopBackHeight varchar(100),
+    @middleTableBorderColor varchar(100),
+    @middleTableBorderShow varchar(100),
+    @releaseDateVar int,
+    @releaseDepartmentVar int,
+    @click int,
+    @newImageVar varchar(100),
+    @topImageVar varchar(100),
+    @showTopMoreInfo int,
+    @topMoreInfoImageVar varchar(100),
+    @showBottomMoreInfo int,
+    @bottomMoreInfoImageVar varchar(100),
+    @hotImageVar varchar(100),
+    @zdyName varchar(4000),
+    @artCode varchar(100),
+    @artStyle varchar(4000),
+    @artState int,
+    @isSystem int
+AS
+UPDATE artDesigntemplate SET name = @name, leftTopFrontImageVar = @leftTopFrontImageVar, leftMiddleFrontImageVar = @leftMiddleFrontImageVar, leftMiddleBackImageVar = @leftMiddleBackImageVar, leftVert = @leftVert, leftMiddleFrontWidth = @leftMiddleFrontWidth, leftMiddleFrontHeight = @leftMiddleFrontHeight, leftMiddleFrontLink = @leftMiddleFrontLink, leftBottomFrontImageVar = @leftBottomFrontImageVar, centerTopFrontImageVar = @centerTopFrontImageVar, centerTopBackImageVar = @centerTopBackImageVar, centerTopFrontWidth = @centerTopFrontWidth, centerTopFrontHeight = @centerTopFrontHeight, centerTopFrontLink = @centerTopFrontLink, centerMiddleBackImageVar = @centerMiddleBackImageVar, itemImageVar = @itemImageVar, centerBottomBackImageVar = @centerBottomBackImageVar, rightTopFrontImageVar = @rightTopFrontImageVar, rightMiddleFrontImageVar = @rightMiddleFrontImageVar, rightMiddleBackImageVar = @rightMiddleBackImageVar, rightVert = @rightVert, rightMiddleFrontWidth = @rightMiddleFrontWidth, rightMiddleFrontHeight = @rightMiddleFrontHeight, rightMiddleFrontLink = @rightMiddleFrontLink, rightBottomFrontImageVar = @rightBottomFrontImageVar, fontPosition = @fontPosition, color = @color, size = @size, space = @space, font = @font, bold = @bold, italic = @italic, topColor = @topColor, middleColor = @middleColor, bottomColor = @bottomColor, border = @border, cellPad = @cellPad, cellSpace = @cellSpace, brdrColor = @brdrColor, centerBottomFrontImageVar = @centerBottomFrontImageVar, centerTopBackHeight = @centerTopBackHeight, middleTableBorderColor = @middleTableBorderColor, middleTableBorderShow = @middleTableBorderShow, releaseDateVar = @releaseDateVar, releaseDepartmentVar = @releaseDepartmentVar, click = @click, newImageVar = @newImageVar, topImageVar = @topImageVar, showTopMoreInfo = @showTopMoreInfo, topMoreInfoImageVar = @topMoreInfoImageVar, showBottomMoreInfo = @showBottomMoreInfo, bottomMoreInfoImageVar = @bottomMoreInfoImageVar, hotImageVar = @hotImageVar, zdyName = @zdyName, artCode = @artCode, artStyle = @artStyle, artState = @artState, isSystem = @isSystem
+WHERE pkId = @pkId
+GO
+
+-- library templates (pageLayoutTemplate?type=3, manageTempLib)
+
+CREATE PROCEDURE InsertlibrariesTemplate
+    @pkId int,
+    @name varchar(100),
+    @library text,
+    @adminId int
+AS
+INSERT INTO librariesTemplate (name, library, adminId)
+    VALUES (@name, @library, @adminId)
+GO
+
+CREATE PROCEDURE UpDatelibrariesTemplate
+    @pkId int,
+    @name varchar(100),
+    @library text,
+    @adminId int
+AS
+UPDATE librariesTemplate SET name = @name, library = @library, adminId = @adminId
+WHERE pkId = @pkId
+GO
+
+
+-- lists of the template pages and the layout designer's dialogs (newest last, as the grids show them)
+CREATE PROCEDURE GetArtDesignTemplate
+AS
+SELECT * FROM artDesigntemplate ORDER BY pkId
+GO
+
+CREATE PROCEDURE GetArtDesignTemplateByName
+    @name varchar(2000)
+AS
+SELECT * FROM artDesigntemplate WHERE name = @name
+GO
+
+-- the art designs in use (artState 0: SetArtState marks with 1 those no layout names any more)
+CREATE PROCEDURE GetArtDesignByState
+AS
+SELECT * FROM artDesigntemplate WHERE ISNULL(artState, 0) = 0 ORDER BY pkId
+GO
+
+CREATE PROCEDURE GetLayoutTemplateByAdminId
+    @adminId int
+AS
+SELECT pkId, name, itemNum, itemName, isArtDesign, layoutTemplateType, issystem, adminId, bgpic FROM layoutTemplate
+WHERE adminId = @adminId ORDER BY pkId
+GO
+
+-- the channel layout of one menu (ManageMenuItem: its column areas)
+CREATE PROCEDURE GetLayoutTemplateByMenuId
+    @menuId int
+AS
+SELECT l.* FROM layoutTemplate l, menu m WHERE m.pkId = @menuId AND l.pkId = m.layoutTemplateId
+GO
+
+CREATE PROCEDURE GetLibrariesTemplate
+AS
+SELECT * FROM librariesTemplate ORDER BY pkId
+GO
+
+CREATE PROCEDURE GetLibrariesTemplateByAdminId
+    @adminId int
+AS
+SELECT * FROM librariesTemplate WHERE adminId = @adminId ORDER BY pkId
+GO
+
+CREATE PROCEDURE GetMenuSet
+AS
+SELECT * FROM MenuSet ORDER BY pkId
+GO
+
+CREATE PROCEDURE GetMenuSetByAdminId
+    @AdminId int
+AS
+SELECT * FROM MenuSet WHERE adminId = @AdminId ORDER BY pkId
+GO
+
+-- the menus under one parent that an administrator is assigned (AdminAssign)
+CREATE PROCEDURE GetMenuByParentIdAndAdminId
+    @parentId int, @adminId int
+AS
+SELECT m.* FROM menu m WHERE m.parentId = @parentId AND m.pkId IN (SELECT menuId FROM AdminAssign WHERE adminId = @adminId)
+ORDER BY m.ordering DESC, m.pkId
+GO
+
+-- the menus that frame their column with an art design (it cannot be deleted while one does)
+CREATE PROCEDURE GetMenuIDByArtDesignTemplateID
+    @artDesignTemplateID int
+AS
+SELECT pkId FROM menu WHERE artDesignTemplateId = @artDesignTemplateID
+GO
+
+CREATE PROCEDURE GetTemplateType
+AS
+SELECT * FROM templateType ORDER BY pkId
+GO
+
+CREATE PROCEDURE DeleteLayoutTemplate
+    @pkId int
+AS
+DELETE FROM layoutTemplate WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE DeleteLibrariesTemplate
+    @pkId int
+AS
+DELETE FROM librariesTemplate WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE DeleteMenuSet
+    @pkId int
+AS
+DELETE FROM MenuSet WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE DeleteArtDesignTemplate
+    @pkId int
+AS
+DELETE FROM artDesigntemplate WHERE pkId = @pkId
+GO
+
+-- a menu with the columns and sub-menus under it (ManageMenuTree, ManageMenuItem)
+CREATE PROCEDURE DeleteMenu
+    @pkId int
+AS
+DELETE FROM bigClassDesign WHERE menuId IN (SELECT pkId FROM menu WHERE parentId = @pkId)
+DELETE FROM menu WHERE parentId = @pkId
+DELETE FROM bigClassDesign WHERE menuId = @pkId
+DELETE FROM menu WHERE pkId = @pkId
+GO
+
+-- a column and the menu entries that show it (bigClass)
+CREATE PROCEDURE DeleteBigClass
+    @pkId int
+AS
+DELETE FROM bigClassDesign WHERE menuId IN (SELECT pkId FROM menu WHERE bigClassId = @pkId)
+DELETE FROM menu WHERE bigClassId = @pkId
+DELETE FROM bigClass WHERE pkId = @pkId
+GO
+
+-- articles per editor (manageNewsCount): published, passed and read, over a time range; a grade of 0 is every grade,
+-- passed -1 every state; bigclassYn 1 keeps to one column
+CREATE PROCEDURE GetNewsCount
+    @gradeid int, @begintime varchar(20), @endtime varchar(20), @bigclassYn int, @bigclassId int, @passed int
+AS
+SELECT ISNULL(d.name, '') AS deptname, u.userName AS username, u.fullName AS fullname, COUNT(n.pkId) AS fbcount,
+    SUM(CASE n.passed WHEN 1 THEN 1 ELSE 0 END) AS passedcount, SUM(ISNULL(n.click, 0)) AS clicksum
+FROM news n JOIN users u ON n.usersId = u.pkId LEFT JOIN department d ON u.departmentId = d.pkId
+WHERE (@gradeid = 0 OR u.gradeId = @gradeid)
+    AND (@begintime = '' OR n.updateTime > @begintime) AND (@endtime = '' OR n.updateTime <= @endtime)
+    AND (@bigclassYn = 0 OR n.bigClassId = @bigclassId) AND (@passed = -1 OR n.passed = @passed)
+GROUP BY d.name, u.userName, u.fullName
+ORDER BY fbcount DESC
+GO
+
+-- the columns (mode 4 menus) open to everyone, whose articles manageStaticNews may write as static pages
+CREATE PROCEDURE GetMenuAndGate
+    @gradeId int, @gate int
+AS
+SELECT m.* FROM menu m
+WHERE m.modeId = 4 AND m.bigClassId > 0 AND ISNULL(m.gate, 0) = @gate AND (@gradeId = 0 OR m.gradeId <= @gradeId)
+ORDER BY m.parentId, m.ordering DESC, m.pkId
+GO
+
+-- the menus of the tree under one parent, without the column entries (ManageMenuItem opens on the first channel)
+CREATE PROCEDURE GetMenuTreeByParentId
+    @parentId int
+AS
+SELECT * FROM menu WHERE parentId = @parentId AND modeId <> 4 AND ISNULL(bigClassId, 0) <> -1 ORDER BY ordering DESC, pkId
+GO

@@ -1,0 +1,19 @@
+<%@ Page Language="C#" AutoEventWireup="true"  Inherits="Web.Alsaren.Upload" %>
+<!DOCTYPE html>
+<html>
+<head>
+    <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
+    <title>上传文件</title>
+</head>
+<body>
+    <form id="myform" runat="server" enctype="multipart/form-data">
+        <asp:FileUpload ID="uploadfile" runat="server" />
+        <input type="hidden" id="isSynch" runat="server" value="false" />
+        <input type="hidden" id="sType" runat="server" />
+        <input type="hidden" id="sAllowExt" runat="server" />
+        <input type="hidden" id="nAllowSize" runat="server" />
+        <input type="hidden" id="watermarkUseMode" runat="server" />
+        <input type="submit" value="上传" />
+    </form>
+</body>
+</html>
