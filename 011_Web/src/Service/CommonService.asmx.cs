@@ -407,7 +407,7 @@ namespace Web.Service
                         string[] rfInfo = vs[i].Split(',');
                         //remote file information
                         string localFileName = DateTime.Now.ToString("yyyyMMddhhmmss") + DateTime.Now.Millisecond.ToString() + Path.GetExtension(rfInfo[1]);
-                        localFullName = Server.MapPath("..\\images\\uploadfiles\\") + localFileName;
+                        localFullName = Server.MapPath("..\\Images\\uploadfiles\\") + localFileName;
                         string bodyPath;
                         bodyPath = CommonService.PathPrefix + "images/uploadfiles/" + localFileName;
                         WebClient webClient = new WebClient();
