@@ -155,14 +155,15 @@ GO
 
 -- GetData.GetTemplatePrivilegeSet (TemplatePrivilegeSet, InitControl): every module type's privileges; InitControl
 -- lists a privilege's states from itemChinese ("a|b|c", the state's value is its index): an article's audit state
--- (0 waiting, 1 passed, 2 not passed), top and recommend (0 no, 1 yes), a contribution's state, a reply's audit state
+-- (0 waiting, 1 passed, 2 not passed), top and recommend (0 no, 1 yes), a contribution's state (TemplatePrivilegeSet.ContributeAudit:
+-- 0 waiting, 1 used, 2 not audited, 3 returned, 4 returned and locked, 5 being edited), a reply's audit state
 CREATE PROCEDURE GetTemplatePrivilegeSet
 AS
 SELECT p.*,
     CASE p.privilegeName
         WHEN 'canAuditNews' THEN N'待审|通过|未通过'
         WHEN 'canAuditReply' THEN N'待审|通过|未通过'
-        WHEN 'canAuditContribute' THEN N'未审|采用|退稿|未投稿'
+        WHEN 'canAuditContribute' THEN N'待审|采用|未审|退稿|锁定退稿|未投稿'
         ELSE N'否|是'
     END AS itemChinese
 FROM templatePrivilegeSet p
@@ -246,4 +247,18 @@ WHERE n.usersId = u.pkId AND u.userName = a.UserName AND n.passed = 1
     AND (@UnitIds = '0' OR charindex(',' + CAST(a.PkId AS varchar(20)) + ',', ',' + @UnitIds + ',') > 0)
 GROUP BY a.PkId
 ORDER BY COUNT(*) DESC, a.PkId
+GO
+
+-- GetData.GetSiteContributeClass (the main site's Contribute service, for a sub-site's User/addNews, and
+-- auditSiteContribute): the columns that take contributions from sub-sites, with their names
+CREATE PROCEDURE GetSiteContributeClass
+AS
+SELECT s.pkId, s.bigClassId, b.name FROM SiteContributeClass s, bigClass b WHERE s.bigClassId = b.pkId ORDER BY s.pkId
+GO
+
+-- GetData.SiteContributeByPkId (User_viewSiteAuditRemark): one contribution a sub-site sent
+CREATE PROCEDURE GetSiteContributeByPkId
+    @pkId int
+AS
+SELECT * FROM SiteContribute WHERE pkId = @pkId
 GO

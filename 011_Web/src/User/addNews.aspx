@@ -20,7 +20,7 @@
             <tr><td>发布时间</td><td><asp:TextBox ID="releasetime" runat="server" /></td></tr>
             <tr><td>作者</td><td><asp:TextBox ID="author" runat="server" /> 邮箱 <asp:TextBox ID="authorMail" runat="server" /></td></tr>
             <tr><td>来源</td><td><asp:TextBox ID="copyFrom" runat="server" /> 链接 <asp:TextBox ID="copyFromLink" runat="server" /></td></tr>
-            <tr><td>抄送</td><td><asp:Label ID="cslabel" runat="server" Text="抄送到其他栏目" /> <asp:TextBox ID="txtDuplicateBigClass" runat="server" Style="display:none" /> <asp:CheckBox ID="isSynchro" runat="server" Text="同步更新" Visible="false" /></td></tr>
+            <tr><td>抄送</td><td><asp:Label ID="cslabel" runat="server" Text="抄送到其他栏目" /> <a href="javascript:void(0)" onclick="window.open('selectBigClass.aspx?menuId=<%= menuId %>&bigClassId=<%= bigClassId %>', '', 'width=500,height=500')">选择栏目</a> <asp:TextBox ID="txtDuplicateBigClass" runat="server" Style="display:none" /> <asp:CheckBox ID="isSynchro" runat="server" Text="同步更新" Visible="false" /></td></tr>
             <tr><td>图片</td><td><img id="pho" runat="server" alt="" /></td></tr>
             <tr><td>主题分类</td><td><asp:DropDownList ID="ddlspecial" runat="server" /></td></tr>
             <tr><td>部门</td><td><asp:DropDownList ID="department" runat="server" /></td></tr>
