@@ -398,5 +398,53 @@ namespace Tests
             Assert.Contains(columns.Auditor, xls.Body);
             Assert.DoesNotContain(other, xls.Body);
         }
+
+        const string AspApp = "server=127.0.0.1,14330;uid=sa;pwd=x;database=siteasp";
+
+        static int PublicNewsCount(string title)
+        {
+            using (SqlConnection con = new SqlConnection(AspApp))
+            using (SqlCommand cmd = new SqlCommand("SELECT COUNT(*) FROM PublicNews WHERE intactTitle=@t", con))
+            {
+                cmd.Parameters.AddWithValue("@t", title);
+                con.Open();
+                return Convert.ToInt32(cmd.ExecuteScalar());
+            }
+        }
+
+        [Fact]
+        public void AnArticlePublishedToTheAspAppIsReadThereAndDeleted()
+        {
+            string title = Unique("站群");
+            site.NewBrowser();
+            Assert.Equal(302, AuthTests.SignIn(site, AuthTests.FirstAdmin, AuthTests.FirstAdminPassword).Status);
+            Response page = site.Get("User/PublicNews.aspx", "", false);
+            Dictionary<string, string> f = page.Hidden();
+            f["intactTitle"] = title;
+            f["author"] = "张老师";
+            f["authorMail"] = "";
+            f["copyFrom"] = "";
+            f["copyFromLink"] = "";
+            f["about"] = "";
+            f["content1"] = "<p>" + title + "的正文</p>";
+            f["ok"] = "添 加";
+            Response saved = site.Post("User/PublicNews.aspx", "", f);
+            Assert.Equal(302, saved.Status);
+            Assert.EndsWith("manageASPAPP.aspx", saved.Location);
+            Assert.Equal(1, PublicNewsCount(title));
+
+            Response list = site.Get("User/manageASPAPP.aspx", "", false);
+            Match link = Regex.Match(list.Body, "newsInfoASPAPP\\.aspx\\?pkID=(\\d+)\"[^>]*>" + Regex.Escape(title));
+            Assert.True(link.Success);
+            Response read = site.Get("newsInfoASPAPP.aspx", "pkID=" + link.Groups[1].Value, false);
+            Assert.Contains(title + "的正文", read.Body);
+
+            f = list.Hidden();
+            f["hfidstr"] = "," + link.Groups[1].Value + ",";
+            f["hftitlestr"] = title;
+            f["btnDel"] = "删 除";
+            site.Post("User/manageASPAPP.aspx", "", f);
+            Assert.Equal(0, PublicNewsCount(title));
+        }
     }
 }
