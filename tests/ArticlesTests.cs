@@ -446,5 +446,22 @@ namespace Tests
             site.Post("User/manageASPAPP.aspx", "", f);
             Assert.Equal(0, PublicNewsCount(title));
         }
+
+        [Fact]
+        public void TheEditorsSearchFindsHisArticleByItsTitle()
+        {
+            string title = Unique("搜索");
+            SignIn(columns.Editor);
+            Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            Response page = site.Get("User/search.aspx", "", false);
+            Assert.DoesNotContain(title, page.Body);
+            Dictionary<string, string> f = page.Hidden();
+            f["ddlBigclasstype"] = "news";
+            f["SearchTypeSelectBox"] = "intactTitle";
+            f["SearchStrTextBox"] = title;
+            f["btnSerach"] = "搜 索";
+            Response found = site.Post("User/search.aspx", "", f);
+            Assert.Contains(title, found.Body);
+        }
     }
 }
