@@ -463,5 +463,26 @@ namespace Tests
             Response found = site.Post("User/search.aspx", "", f);
             Assert.Contains(title, found.Body);
         }
+
+        [Fact]
+        public void AContributionASubSiteSendsIsKeptByTheMainSite()
+        {
+            string title = Unique("投稿");
+            // ContributeServiceProxy.SaveContribute as a sub-site's User/addNews calls it (SOAP, document/literal)
+            string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap12:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" "
+                + "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap12=\"http://www.w3.org/2003/05/soap-envelope\"><soap12:Body>"
+                + "<SaveContribute xmlns=\"http://tempuri.org/\"><sc><PkId>0</PkId><IntactTitle>" + title + "</IntactTitle><Author>张老师</Author>"
+                + "<AuthorMail /><CopyFrom>子站</CopyFrom><CopyFromLink>http://127.0.0.1/</CopyFromLink><About /><PageType>0</PageType>"
+                + "<AutoPageCharNum>5000</AutoPageCharNum><Content>&lt;p&gt;正文&lt;/p&gt;</Content><UpdateTime>2026-01-02T03:04:05</UpdateTime>"
+                + "<State>0</State><BigClassId>" + columns.A + "</BigClassId><UpdateIp>127.0.0.1</UpdateIp><AuditRemark /><UserName>"
+                + columns.Editor + "</UserName><NewsId>0</NewsId><OriginalNewsId>7</OriginalNewsId></sc></SaveContribute></soap12:Body></soap12:Envelope>";
+            Response r = site.Post("Service/Contribute.asmx", "", envelope, "application/soap+xml; charset=utf-8; action=\"http://tempuri.org/SaveContribute\"");
+            Assert.Equal(200, r.Status);
+            DataTable t = Table("SELECT * FROM SiteContribute WHERE intactTitle=@t", CommandType.Text, new SqlParameter("@t", title));
+            Assert.Equal(1, t.Rows.Count);
+            Assert.Equal(columns.A, Convert.ToInt32(t.Rows[0]["bigClassId"]));
+            Assert.Equal(7, Convert.ToInt32(t.Rows[0]["originalNewsId"]));
+            Assert.Equal("<p>正文</p>", t.Rows[0]["content"].ToString());
+        }
     }
 }

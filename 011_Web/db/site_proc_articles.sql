@@ -262,3 +262,30 @@ CREATE PROCEDURE GetSiteContributeByPkId
 AS
 SELECT * FROM SiteContribute WHERE pkId = @pkId
 GO
+
+-- ModifyData.siteContribute (the Contribute service's SaveContribute: an article a sub-site's editor contributes from
+-- User/addNews; auditSiteContribute updates it)
+CREATE PROCEDURE InsertSiteContribute
+    @pkId int, @intactTitle varchar(100), @Author varchar(100), @AuthorMail varchar(100), @CopyFrom varchar(100),
+    @copyFromLink varchar(100), @about varchar(100), @pageType int, @autoPageCharNum int, @content ntext,
+    @updateTime datetime, @state int, @bigClassId int, @updateIp varchar(100), @auditRemark text, @userName varchar(100),
+    @newsId int, @originalNewsId int
+AS
+INSERT INTO SiteContribute (intactTitle, author, AuthorMail, CopyFrom, copyFromLink, about, pageType, autoPageCharNum,
+    content, updateTime, state, bigClassId, updateIp, auditRemark, userName, newsId, originalNewsId)
+VALUES (@intactTitle, @Author, @AuthorMail, @CopyFrom, @copyFromLink, @about, @pageType, @autoPageCharNum,
+    @content, @updateTime, @state, @bigClassId, @updateIp, @auditRemark, @userName, @newsId, @originalNewsId)
+GO
+
+CREATE PROCEDURE UpdateSiteContribute
+    @pkId int, @intactTitle varchar(100), @Author varchar(100), @AuthorMail varchar(100), @CopyFrom varchar(100),
+    @copyFromLink varchar(100), @about varchar(100), @pageType int, @autoPageCharNum int, @content ntext,
+    @updateTime datetime, @state int, @bigClassId int, @updateIp varchar(100), @auditRemark text, @userName varchar(100),
+    @newsId int, @originalNewsId int
+AS
+UPDATE SiteContribute SET intactTitle = @intactTitle, author = @Author, AuthorMail = @AuthorMail, CopyFrom = @CopyFrom,
+    copyFromLink = @copyFromLink, about = @about, pageType = @pageType, autoPageCharNum = @autoPageCharNum, content = @content,
+    updateTime = @updateTime, state = @state, bigClassId = @bigClassId, updateIp = @updateIp, auditRemark = @auditRemark,
+    userName = @userName, newsId = @newsId, originalNewsId = @originalNewsId
+WHERE pkId = @pkId
+GO
