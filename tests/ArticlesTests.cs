@@ -296,8 +296,6 @@ namespace Tests
             Response page = site.Get("User/addNews.aspx", AddNewsQuery(columns.A, columns.MenuA), false);
             Dictionary<string, string> f = ArticleForm(page, title, "<p>正文</p>");
             f["btnOk"] = "添 加";
-            Response g = site.Get("User/addNews.aspx", AddNewsQuery(columns.C, columns.MenuC), false);
-            System.IO.File.WriteAllText("/tmp/art_c.html", g.Status + " " + g.Location + "\n" + g.Body);
             Response r = site.Post("User/addNews.aspx", AddNewsQuery(columns.C, columns.MenuC), f);
             Assert.Equal(302, r.Status);
             Assert.EndsWith("zmkm.aspx", r.Location);
