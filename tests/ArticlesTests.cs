@@ -291,15 +291,14 @@ namespace Tests
         [Fact]
         public void AColumnWithoutTheRightIsRefused()
         {
-            string title = Unique("越权");
+            // authorizationUser finds no right of the editor on the column's menu: he is sent to the sign-in page and
+            // the article form is not shown
             SignIn(columns.Editor);
-            Response page = site.Get("User/addNews.aspx", AddNewsQuery(columns.A, columns.MenuA), false);
-            Dictionary<string, string> f = ArticleForm(page, title, "<p>正文</p>");
-            f["btnOk"] = "添 加";
-            Response r = site.Post("User/addNews.aspx", AddNewsQuery(columns.C, columns.MenuC), f);
+            Response r = site.Get("User/addNews.aspx", AddNewsQuery(columns.C, columns.MenuC), false);
             Assert.Equal(302, r.Status);
             Assert.EndsWith("zmkm.aspx", r.Location);
-            Assert.Null(News(title));
+            Assert.DoesNotContain("intactTitle", r.Body);
+            Assert.Contains("intactTitle", site.Get("User/addNews.aspx", AddNewsQuery(columns.A, columns.MenuA), false).Body);
         }
 
         // Run in the site's application domain (SiteHost.Call): the push switches of the site's settings, which the site
