@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -15,6 +16,17 @@ namespace Tests
     {
         readonly SiteHost site;
         static readonly string Dsn = ConfigurationManager.AppSettings["connectionString"];
+
+        // 011_Web/src, the site's root
+        static string SiteRoot
+        {
+            get
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "caldero.sln"))) dir = System.IO.Path.GetDirectoryName(dir);
+                return System.IO.Path.Combine(dir, "011_Web", "src");
+            }
+        }
 
         public ContentTests(Site s) { site = s.Host; }
 
@@ -359,6 +371,43 @@ namespace Tests
                 { "title", "学校主页" }, { "link", "http://example.org/school" }, { "Button1", "保 存" } });
             Assert.Contains("success.aspx", r.Location);
             Assert.Equal("http://example.org/school", Scalar("SELECT address FROM menu WHERE pkId = @p0 AND name = '学校主页'", menuId));
+        }
+
+        // The editors' pictures (album covers, photos, people, picture links) go up through Alsaren/Upload: a type
+        // outside Config.picType is refused, a picture is kept under images/uploadfiles/<month>/.
+        [Fact]
+        public void AnEditorsPictureOfATypeNotAllowedIsRefused()
+        {
+            SignIn();
+            const string query = "uploadType=IMAGE&directory=uploadfiles";
+            Func<string, Response> upload = name =>
+            {
+                Response form = site.Get("Alsaren/Upload.aspx", query, false);
+                return site.Post("Alsaren/Upload.aspx", query, form.Hidden(), new Dictionary<string, KeyValuePair<string, byte[]>> {
+                    { "uploadfile", new KeyValuePair<string, byte[]>(name, new byte[] { 71, 73, 70, 56, 57, 97, 1, 0, 1, 0 }) } });
+            };
+            // the page names the folder ..\Images\uploadfiles: Mono may make it beside images/ as Images/
+            Func<string[]> roots = () => System.IO.Directory.GetDirectories(SiteRoot).Where(d => System.IO.Path.GetFileName(d).ToLower() == "images").ToArray();
+            string[] rootsBefore = roots();
+            Func<string[]> kept = () => roots().SelectMany(d => System.IO.Directory.GetFiles(d, "*", System.IO.SearchOption.AllDirectories)).ToArray();
+            int before = kept().Length;
+            try
+            {
+                Response r = upload("photo.txt");
+                Assert.Contains("支持的格式有（jpg|jpeg|gif|png|bmp）", r.Body);
+                Assert.Equal(before, kept().Length);
+
+                r = upload("photo.gif");
+                var saved = System.Text.RegularExpressions.Regex.Match(r.Body, @"parent\.UploadSaved\('(\d+\.gif)'\)");
+                Assert.True(saved.Success, r.Body);
+                string file = kept().Single(f => System.IO.Path.GetFileName(f) == saved.Groups[1].Value);
+                Assert.Equal("uploadfiles", System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file))));
+                System.IO.File.Delete(file);
+            }
+            finally
+            {
+                foreach (string made in roots().Except(rootsBefore)) System.IO.Directory.Delete(made, true);
+            }
         }
     }
 }
