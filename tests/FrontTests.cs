@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Text;
 using System.Web;
 using System.Web.Hosting;
@@ -46,7 +47,7 @@ namespace Tests
             public int Channel, Menu, BigClass, MoreTemplate, NewsTemplate;
         }
 
-        static Column MakeColumn(string name, string code)
+        static Column MakeColumn(string name, string code, string indexItems = "300?itemid=1@width=500")
         {
             var c = new Column();
             int admin = Insert("users", "userName, fullName, password, gradeId", name + "-admin", name, "x", 1);
@@ -55,8 +56,8 @@ namespace Tests
             c.BigClass = Insert("bigClass", "name, templateId, adminId, updateTime, cssName, morePageSize",
                 name, template, admin, DateTime.Now, "", 2);
             int index = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
-                name + "-index", "<div id=\"main\"><button id=\"QXNSY2005\" class=\"DRATAVEL2005\">slot</button></div>", 1,
-                "300?itemid=1@width=500", 0, 0, admin, "");
+                name + "-index", "<div id=\"main\">" + string.Concat(Array.ConvertAll(indexItems.Split(','),
+                    item => "<button id=\"QXNSY2005\" class=\"DRATAVEL2005\">slot</button>")) + "</div>", 1, indexItems, 0, 0, admin, "");
             c.MoreTemplate = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
                 name + "-more", "<div id=\"more\"><button class=\"DRATAVEL2005\">list</button></div>", 1,
                 "201?isArtDesign=0@width=500@artDesignTemplateId=0", 0, 1, admin, "");
@@ -100,7 +101,7 @@ namespace Tests
 
             Response r = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
 
-            Assert.Equal(200, r.Status);
+            Assert.True(200 == r.Status, r.Body);
             Assert.Contains("<div id=\"main\">", r.Body);
             int newer = r.Body.IndexOf("newer-article-fi"), older = r.Body.IndexOf("older-article-fi");
             Assert.True(newer > 0 && older > newer, r.Body);
@@ -119,7 +120,7 @@ namespace Tests
             Response page1 = Licensed(() => site.Get("moreInfo.aspx", "menuId=" + c.Menu, false));
             Response page2 = Licensed(() => site.Get("moreInfo.aspx", "menuId=" + c.Menu + "&currentPageIndex=2", false));
 
-            Assert.Equal(200, page1.Status);
+            Assert.True(200 == page1.Status, page1.Body);
             Assert.Contains("third-article-mp", page1.Body);
             Assert.Contains("second-article-mp", page1.Body);
             Assert.DoesNotContain("first-article-mp", page1.Body);
@@ -136,7 +137,7 @@ namespace Tests
 
             Response r = Licensed(() => site.Get("newsInfo.aspx", "pkId=" + id, false));
 
-            Assert.Equal(200, r.Status);
+            Assert.True(200 == r.Status, r.Body);
             Assert.Contains("article-page-title", r.Body);
             Assert.Contains("<p>article page text</p>", r.Body);
             Assert.Contains("访问次数：1", r.Body);
@@ -167,10 +168,23 @@ namespace Tests
             Article(news, "kw" + tag + " found article", "a", DateTime.Now.AddDays(-1), 1);
             Article(news, "other missed article " + tag, "b", DateTime.Now, 1);
 
-            Response r = Licensed(() => site.Get("moreInfo.aspx", "layoutTemplateId=" + search.MoreTemplate + "&bigClassPkId="
-                + search.BigClass + "&searchtype=1&newstype=" + news.BigClass + "&search=kw" + tag, false));
+            // the search module on the search column's channel page posts the keyword and sends the browser to the
+            // column's more-page, which shows the result
+            Response page = Licensed(() => site.Get("index.aspx", "pkId=" + search.Channel, false));
+            Dictionary<string, string> fields = page.Hidden();
+            string module = Regex.Match(page.Body, "name=\"([^\"]*)\\$content\"").Groups[1].Value;
+            fields[module + "$type"] = "1";
+            fields[module + "$newsType"] = news.BigClass.ToString();
+            fields[module + "$content"] = "kw" + tag;
+            fields[module + "$Button1"] = "搜索";
+            Response posted = Licensed(() => site.Post("index.aspx", "pkId=" + search.Channel, fields));
+            Assert.Equal(302, posted.Status);
+            string query = posted.Location.Substring(posted.Location.IndexOf('?') + 1);
+            Assert.Equal("layoutTemplateId=" + search.MoreTemplate + "&bigClassPkId=" + search.BigClass + "&searchtype=1&newstype="
+                + news.BigClass + "&search=kw" + tag, query);
+            Response r = Licensed(() => site.Get("moreInfo.aspx", query, false));
 
-            Assert.Equal(200, r.Status);
+            Assert.True(200 == r.Status, r.Body);
             Assert.Contains("kw" + tag + " found article", r.Body);
             Assert.DoesNotContain("other missed article " + tag, r.Body);
             Assert.Contains("共<span class=\"nsy-num\" >1</span>条记录", r.Body);
@@ -206,11 +220,44 @@ namespace Tests
 
             Response r = site.Get("Rss.aspx", "id=" + c.BigClass, false);
 
-            Assert.Equal(200, r.Status);
+            Assert.True(200 == r.Status, r.Body);
             Assert.Contains("<rss version=\"2.0\">", r.Body);
             Assert.Contains("<title>rss-listed-article</title>", r.Body);
             Assert.Contains("newsInfo.aspx?pkId=" + id + "</link>", r.Body);
             Assert.DoesNotContain("rss-unpassed-article", r.Body);
+        }
+
+        [Fact]
+        public void DownloadColumnListsItsFilesAndADownloadIsServed()
+        {
+            Column c = MakeColumn("front-download-" + Guid.NewGuid().ToString("N").Substring(0, 6), "download");
+            int file = Insert("DownloadFile", "DownloadSpecialId, FileSize, FileName, FilePath, createtime, updatetime, click",
+                c.BigClass, 10, "front-download-file.doc", "Images/uploadfiles/front-download-file.doc", DateTime.Now, DateTime.Now, 0);
+
+            Response index = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
+            Response served = site.Get("_DownloadFile.aspx", "pkId=" + file, false);
+
+            Assert.Contains("_DownloadFile.aspx?pkId=" + file + "\"", index.Body);
+            Assert.Contains("front-download-file.doc", index.Body);
+            Assert.Contains("window.location.href='Images/uploadfiles/front-download-file.doc'", served.Body);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT click FROM DownloadFile WHERE pkId = @p0", file)));
+        }
+
+        [Fact]
+        public void StatisticsModulesShowTheCountsGlobalKeeps()
+        {
+            Column c = MakeColumn("front-stat-" + Guid.NewGuid().ToString("N").Substring(0, 6), "VisitorsSessions",
+                "000?width=100,300?itemid=1@width=500");
+
+            Response r = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
+
+            Assert.True(200 == r.Status, r.Body);
+            // OnlineStatistics (code 000): the sessions Global counts as they start and end
+            Assert.Matches("当前在线：<span id=\"[^\"]*\">[1-9][0-9]*</span>", r.Body);
+            // VisitorsSessions: the visits UpDateStat has counted per day, in all
+            int visits = Convert.ToInt32(Scalar("SELECT SUM(dayCount) FROM Stat"));
+            Assert.Contains("访问人次：<span id=\"", r.Body);
+            Assert.Matches("访问人次：<span id=\"[^\"]*\">" + visits + "</span>", r.Body);
         }
     }
 

@@ -1037,9 +1037,9 @@ CREATE TABLE siteDataex (
 )
 GO
 
+-- verification codes sent by SMS (SmSSend.aspx); ModifyData.SMSRecord binds it by position, Sid first
 CREATE TABLE SMSRecord (
-    pkId int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    Sid int NULL,
+    Sid int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     SPhone varchar(50) NULL,
     SCode varchar(50) NULL,
     STime datetime NULL
@@ -1265,6 +1265,14 @@ SELECT n.*, c.content, u.userName, u.fullName
 FROM news n LEFT JOIN newsContent c ON c.newsid = n.pkId LEFT JOIN users u ON u.pkId = n.usersId
 GO
 
+-- the download module (Module/download) names the files' list ResourceList and their clicks ResourceClick
+-- ("ResourceList.pkId = ResourceClick.ResourceId and DownloadSpecialId=N"): both are DownloadFile
+CREATE VIEW ResourceList AS SELECT * FROM DownloadFile
+GO
+
+CREATE VIEW ResourceClick AS SELECT pkId AS ResourceId, click FROM DownloadFile
+GO
+
 CREATE PROCEDURE UpdateSitePara
     @ptype nvarchar(20), @pcode nvarchar(20), @pvalue nvarchar(50), @pseq int, @pnote nvarchar(50)
 AS
@@ -1299,9 +1307,10 @@ ELSE
     INSERT INTO Stat (statDate, dayCount) VALUES (@today, 1)
 GO
 
+-- the visit counters (Module/visitorsSessions, Module/CurrentFlow) read the first cell as the total
 CREATE PROCEDURE GetStat
 AS
-SELECT statDate, dayCount, (SELECT SUM(dayCount) FROM Stat) AS totalCount FROM Stat ORDER BY statDate DESC
+SELECT (SELECT SUM(dayCount) FROM Stat) AS totalCount, statDate, dayCount FROM Stat ORDER BY statDate DESC
 GO
 
 -- the editor's login: records this login (the previous one moves to logIp/logTime) and returns the user's row

@@ -21,7 +21,7 @@ GO
 SET IDENTITY_INSERT templateType ON
 INSERT INTO templateType (pkId, type) VALUES (1, '文字信息')
 INSERT INTO templateType (pkId, type) VALUES (2, '图片信息')
-INSERT INTO templateType (pkId, type) VALUES (3, '网址')
+INSERT INTO templateType (pkId, type) VALUES (3, '链接')
 INSERT INTO templateType (pkId, type) VALUES (4, '互动')
 INSERT INTO templateType (pkId, type) VALUES (5, '功能')
 SET IDENTITY_INSERT templateType OFF
@@ -136,6 +136,46 @@ INSERT INTO layoutTemplate (name, template, simple, itemNum, itemName, isArtDesi
     SELECT TOP 1 '默认文章页', '<h1><button class="DRATAVEL2005">标题</button></h1><p><button class="DRATAVEL2005">点击</button></p>'
     + '<div><button class="DRATAVEL2005">正文</button></div>', '', 3, '102?width=760,110?width=760,201?width=760',
     0, 0, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
+GO
+-- auth: the settings groups the back office edits in place (Alsaren/manageSMTP, regUserInfo, ManageSSOProperty,
+-- watermark update only the rows they find); the values are Common.Config's defaults
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SMTP', 'smtphost', '', 1, 'SMTP服务器')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SMTP', 'smtpname', '', 2, '帐号')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SMTP', 'smtppwd', '', 3, '密码')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SMTP', 'smtpadress', '', 4, '发件地址')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SMTP', 'smtpfrom', '', 5, '发件人')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('RegUser', 'regprotocol', '', 1, '注册协议')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('RegUser', 'forbidloginexplain', '', 2, '禁止登录说明')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('RegUser', 'allowreg', '1', 3, '允许注册')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('RegUser', 'allowlogin', '1', 4, '允许登录')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('RegUser', 'examine', '0', 5, '注册审核')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SSO', 'ssotype', '0', 1, '接口类型')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SSO', 'serviceurl', '', 2, '服务地址')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SSO', 'passporturl', '', 3, '通行证地址')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SSO', 'memberurl', '', 4, '会员地址')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SSO', 'officeurl', '', 5, '办公地址')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SSO', 'serverid', '0', 6, '服务器编号')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SSO', 'serverkey', '', 7, '服务器密钥')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SSO', 'weburl', '', 8, '网站地址')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SSO', 'root', '', 9, '根')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SSO', 'control', '0', 10, '接入单点登录')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('SSO', 'passportsel', '0', 11, '从通行证登录')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarkusemode', '0', 1, '使用水印')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarkstat', '0', 2, '水印类型')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarktext', '', 3, '水印文字')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarkfont', '宋体', 4, '字体')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarkfontsize', '12', 5, '字号')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarkfontcolor', '#FFFFFF', 6, '颜色')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarkshadowcolor', '#000000', 7, '阴影颜色')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarkshadowsize', '1', 8, '阴影大小')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarkpic', '', 9, '水印图片')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarkplace', 'RB', 10, '位置')
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('watermark', 'watermarkclarity', '10', 11, '透明度')
+GO
+
+-- site structure (struct): menu pages may be written as static pages (Config.IsStatic 1: Alsaren/manageStaticPage
+-- shows its create button; 2 would also link articles to their static pages)
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('static', 'IsStatic', '1', 1, '')
 GO
 
 -- content: a Q&A column's moderator audits the follow-up questions too (manageaskAnswer's 追问审核 list,
