@@ -70,10 +70,13 @@ WHERE passed = 1 AND gradeId <= @gradeId AND gate <> @gateId
 ORDER BY isTop DESC, ordering DESC, pkId DESC
 GO
 
+-- also the editors' addpopWindow/managePopWindow: the grade's name in "grade", after popWindow's own columns (which
+-- ModifyData.popWindow binds by position)
 CREATE PROCEDURE GetPopWindowByPkId
     @pkId int, @gradeId int, @gateId int
 AS
-SELECT * FROM popWindow WHERE pkId = @pkId AND gradeId <= @gradeId AND gate <> @gateId
+SELECT p.*, g.name AS grade FROM popWindow p LEFT JOIN grade g ON p.gradeId = g.pkId
+WHERE p.pkId = @pkId AND p.gradeId <= @gradeId AND p.gate <> @gateId
 GO
 
 -- keyword search (Module/searchResult as newsSearchResult): @bigClassId is the chosen column (0: every column the
