@@ -30,7 +30,7 @@ namespace Tests
 
         public ContentTests(Site s) { site = s.Host; }
 
-        static object Scalar(string sql, params object[] args)
+        internal static object Scalar(string sql, params object[] args)
         {
             using (var con = new SqlConnection(Dsn))
             using (var cmd = new SqlCommand(sql, con))
@@ -284,7 +284,22 @@ namespace Tests
             int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM popWindow WHERE title = @p0", title));
             // popwindow.aspx?pkId= reads it through GetData.PopWindowByPkId
             Assert.Equal("<p>弹出内容</p>", Proc("GetPopWindowByPkId", "@pkId", pkId, "@gradeId", 1, "@gateId", 1).Rows[0]["content"]);
-            Assert.Contains(title, site.Get("User/managePopWindow.aspx", "menuId=" + menuId, false).Body);
+
+            // managePopWindow's edit opens addpopWindow on it (which reads the grade's name with it)
+            Response list = site.Get("User/managePopWindow.aspx", "menuId=" + menuId, false);
+            Assert.Contains(title, list.Body);
+            var post = list.Hidden();
+            post["__EVENTTARGET"] = "popWindowGrid$ctl01$edit";
+            string edit = site.Post("User/managePopWindow.aspx", "menuId=" + menuId, post).Location;
+            Assert.EndsWith("addpopWindow.aspx?menuId=" + menuId + "&pkId=" + pkId, edit);
+            string query = "menuId=" + menuId + "&pkId=" + pkId;
+            Response form = site.Get("User/addpopWindow.aspx", query, false);
+            Assert.Contains(title, form.Body);
+            post = form.Hidden();
+            post["title"] = title + "改";
+            post["ok"] = "更 新";
+            site.Post("User/addpopWindow.aspx", query, post);
+            Assert.Equal(title + "改", Scalar("SELECT title FROM popWindow WHERE pkId = @p0", pkId));
         }
 
         [Fact]
