@@ -71,6 +71,30 @@ namespace Tests
             return Convert.ToInt32(query.Split('&')[position].Split('=')[1]);
         }
 
+        // The fields a browser posts back from a page: its hidden and text inputs, checked boxes, the selected options.
+        static Dictionary<string, string> Form(Response page)
+        {
+            var fields = new Dictionary<string, string>();
+            Func<string, string, string> attr = (tag, name) =>
+            {
+                var a = System.Text.RegularExpressions.Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
+                return a.Success ? System.Web.HttpUtility.HtmlDecode(a.Groups[1].Value) : null;
+            };
+            // a value may hold '>' (an editor's HTML), so a tag ends at the first '>' outside quotes
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page.Body, "<input(?:[^>\"]|\"[^\"]*\")*>"))
+            {
+                string name = attr(m.Value, "name"), type = (attr(m.Value, "type") ?? "text").ToLower();
+                if (name == null) continue;
+                if (type == "hidden" || type == "text") fields[name] = attr(m.Value, "value") ?? "";
+                else if (type == "checkbox" && m.Value.Contains("checked")) fields[name] = attr(m.Value, "value") ?? "on";
+            }
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page.Body, "<select[^>]*name=\"([^\"]*)\"[^>]*>([\\s\\S]*?)</select>"))
+                foreach (System.Text.RegularExpressions.Match o in System.Text.RegularExpressions.Regex.Matches(m.Groups[2].Value, "<option([^>]*)value=\"([^\"]*)\""))
+                    if (o.Groups[1].Value.Contains("selected") || !fields.ContainsKey(m.Groups[1].Value))
+                        fields[m.Groups[1].Value] = System.Web.HttpUtility.HtmlDecode(o.Groups[2].Value);
+            return fields;
+        }
+
         // Signs the administrator in (a fresh browser): his rights are read then, so after his columns are made.
         void SignIn()
         {
@@ -84,7 +108,7 @@ namespace Tests
             SignIn();
             Response form = site.Get(page, query, false);
             Assert.Contains("<form", form.Body);
-            var post = form.Hidden();
+            var post = Form(form);
             foreach (var f in fields) post[f.Key] = f.Value;
             return site.Post(page, query, post);
         }
@@ -423,6 +447,41 @@ namespace Tests
             {
                 foreach (string made in roots().Except(rootsBefore)) System.IO.Directory.Delete(made, true);
             }
+        }
+
+        [Fact]
+        public void ANoticeCopiedToAnotherColumnIsEditedAndDeletedWithItsCopy()
+        {
+            string column = Column("board", "公告栏目" + Guid.NewGuid().ToString("N"));
+            string other = Column("board", "公告栏目" + Guid.NewGuid().ToString("N"));
+            string name = "开学通知" + Guid.NewGuid().ToString("N");
+            Save("User/addBoard.aspx", column, new Dictionary<string, string> {
+                { "name", name }, { "showDay", "30" }, { "content1", "<p>九月一日</p>" }, { "gate", "0" }, { "hiddenValue", Id(other, 0).ToString() }, { "ok", "添 加" } });
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM board WHERE name = @p0 AND isDuplicated = 0", name));
+            Assert.Equal(pkId, Convert.ToInt32(Scalar("SELECT duplicatedPkId FROM board WHERE bigClassId = @p0 AND duplicateFrom = 'board'", Id(other, 0))));
+
+            // the edit shows where it was copied, and saving it again updates the copy
+            Response list = site.Get("User/manageBoard.aspx", column, false);
+            var post = list.Hidden();
+            post["__EVENTTARGET"] = "GridView1$ctl02$edit";
+            string query = column + "&pkId=" + pkId;
+            Assert.Contains("addBoard.aspx?" + query, site.Post("User/manageBoard.aspx", column, post).Location);
+            Response form = site.Get("User/addBoard.aspx", query, false);
+            post = Form(form);
+            Assert.Equal(Id(other, 0).ToString(), post["hiddenOldValue"]);
+            Assert.Equal("<p>九月一日</p>", post["content1"]);
+            post["name"] = name + "改";
+            post["gate"] = "0";
+            post["ok"] = "更 新";
+            site.Post("User/addBoard.aspx", query, post);
+            Assert.Equal(name + "改", Scalar("SELECT name FROM board WHERE bigClassId = @p0", Id(other, 0)));
+
+            list = site.Get("User/manageBoard.aspx", column, false);
+            post = list.Hidden();
+            post["hfidstr"] = pkId + ",";
+            post["btnDel"] = "删 除";
+            site.Post("User/manageBoard.aspx", column, post);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM board WHERE name LIKE @p0", name + "%")));
         }
     }
 }
