@@ -78,7 +78,7 @@ namespace Tests
             Func<string, string, string> attr = (tag, name) =>
             {
                 var a = System.Text.RegularExpressions.Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
-                return a.Success ? System.Web.HttpUtility.HtmlDecode(a.Groups[1].Value) : null;
+                return a.Success ? System.Net.WebUtility.HtmlDecode(a.Groups[1].Value) : null;
             };
             // a value may hold '>' (an editor's HTML), so a tag ends at the first '>' outside quotes
             foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page.Body, "<input(?:[^>\"]|\"[^\"]*\")*>"))
@@ -91,7 +91,7 @@ namespace Tests
             foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page.Body, "<select[^>]*name=\"([^\"]*)\"[^>]*>([\\s\\S]*?)</select>"))
                 foreach (System.Text.RegularExpressions.Match o in System.Text.RegularExpressions.Regex.Matches(m.Groups[2].Value, "<option([^>]*)value=\"([^\"]*)\""))
                     if (o.Groups[1].Value.Contains("selected") || !fields.ContainsKey(m.Groups[1].Value))
-                        fields[m.Groups[1].Value] = System.Web.HttpUtility.HtmlDecode(o.Groups[2].Value);
+                        fields[m.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(o.Groups[2].Value);
             return fields;
         }
 
@@ -122,7 +122,7 @@ namespace Tests
             Assert.True(at > 0, text + " is not listed on " + page);
             var boxes = System.Text.RegularExpressions.Regex.Matches(list.Body.Substring(0, at), "name=\"(GridView1\\$ctl\\d\\d\\$)cbthis\"");
             string prefix = boxes[boxes.Count - 1].Groups[1].Value;
-            var post = list.Hidden();
+            var post = Form(list);
             post[prefix + "cbthis"] = "on";
             foreach (var f in row) post[prefix + f.Key] = f.Value;
             post["hfidstr"] = pkId + ",";
@@ -174,14 +174,14 @@ namespace Tests
 
             // manageAd's edit opens addAd on the row (the session remembers it is an edit)
             Response list = site.Get("User/manageAd.aspx", column, false);
-            var post = list.Hidden();
+            var post = Form(list);
             post["__EVENTTARGET"] = "GridView1$ctl02$edit";
             Response edit = site.Post("User/manageAd.aspx", column, post);
             Assert.Contains("addAd.aspx?" + column + "&pkId=" + pkId, edit.Location);
             string query = column + "&pkId=" + pkId;
             Response form = site.Get("User/addAd.aspx", query, false);
             Assert.Contains("旧广告", form.Body);
-            post = form.Hidden();
+            post = Form(form);
             foreach (var f in fields) post[f.Key] = f.Value;
             post["title"] = "新广告";
             post["add"] = "更 新";
@@ -190,7 +190,7 @@ namespace Tests
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ad WHERE bigClassId = @p0", Id(column, 0))));
 
             list = site.Get("User/manageAd.aspx", column, false);
-            post = list.Hidden();
+            post = Form(list);
             post["hfidstr"] = pkId + ",";
             post["hftitlestr"] = "新广告";
             post["btnDel"] = "删 除";
@@ -312,14 +312,14 @@ namespace Tests
             // managePopWindow's edit opens addpopWindow on it (which reads the grade's name with it)
             Response list = site.Get("User/managePopWindow.aspx", "menuId=" + menuId, false);
             Assert.Contains(title, list.Body);
-            var post = list.Hidden();
+            var post = Form(list);
             post["__EVENTTARGET"] = "popWindowGrid$ctl01$edit";
             string edit = site.Post("User/managePopWindow.aspx", "menuId=" + menuId, post).Location;
             Assert.EndsWith("addpopWindow.aspx?menuId=" + menuId + "&pkId=" + pkId, edit);
             string query = "menuId=" + menuId + "&pkId=" + pkId;
             Response form = site.Get("User/addpopWindow.aspx", query, false);
             Assert.Contains(title, form.Body);
-            post = form.Hidden();
+            post = Form(form);
             post["title"] = title + "改";
             post["ok"] = "更 新";
             site.Post("User/addpopWindow.aspx", query, post);
@@ -392,7 +392,7 @@ namespace Tests
             site.Get("User/ManageSearch.aspx", search, false);
             Response pick = site.Get("User/ManageSearchSelectBigClass.aspx", "canEdit=1", false);
             Assert.Contains("<select", pick.Body);
-            var post = pick.Hidden();
+            var post = Form(pick);
             post["hiddenName"] = "|新闻|";
             post["hiddenValue"] = "|" + Id(shown, 0) + "|";
             post["Submit"] = "确 定";
@@ -422,7 +422,7 @@ namespace Tests
             Func<string, Response> upload = name =>
             {
                 Response form = site.Get("Alsaren/Upload.aspx", query, false);
-                return site.Post("Alsaren/Upload.aspx", query, form.Hidden(), new Dictionary<string, KeyValuePair<string, byte[]>> {
+                return site.Post("Alsaren/Upload.aspx", query, Form(form), new Dictionary<string, KeyValuePair<string, byte[]>> {
                     { "uploadfile", new KeyValuePair<string, byte[]>(name, new byte[] { 71, 73, 70, 56, 57, 97, 1, 0, 1, 0 }) } });
             };
             // the page names the folder ..\Images\uploadfiles: Mono may make it beside images/ as Images/
@@ -462,7 +462,7 @@ namespace Tests
 
             // the edit shows where it was copied, and saving it again updates the copy
             Response list = site.Get("User/manageBoard.aspx", column, false);
-            var post = list.Hidden();
+            var post = Form(list);
             post["__EVENTTARGET"] = "GridView1$ctl02$edit";
             string query = column + "&pkId=" + pkId;
             Assert.Contains("addBoard.aspx?" + query, site.Post("User/manageBoard.aspx", column, post).Location);
@@ -477,7 +477,7 @@ namespace Tests
             Assert.Equal(name + "改", Scalar("SELECT name FROM board WHERE bigClassId = @p0", Id(other, 0)));
 
             list = site.Get("User/manageBoard.aspx", column, false);
-            post = list.Hidden();
+            post = Form(list);
             post["hfidstr"] = pkId + ",";
             post["btnDel"] = "删 除";
             site.Post("User/manageBoard.aspx", column, post);
