@@ -136,6 +136,7 @@ namespace SqlServerStandIn
                 "UNION ALL SELECT 1000000 + rowid, name, 'P', 'P' FROM main.__procs");
             Run(c, "CREATE TEMP VIEW sys_objects AS SELECT id AS object_id, name, type FROM sysobjects");
             Run(c, "CREATE TEMP VIEW sys_tables AS SELECT id AS object_id, name FROM sysobjects WHERE type = 'U'");
+            Run(c, "CREATE TEMP VIEW syscolumns AS SELECT o.rowid AS id, p.name AS name, p.cid + 1 AS colid FROM main.sqlite_master o, pragma_table_info(o.name) p WHERE o.type = 'table'");
             Run(c, "CREATE TEMP VIEW sys_indexes AS SELECT t.rowid AS object_id, substr(i.name, length(i.tbl_name) + 2) AS name FROM main.sqlite_master i " +
                 "JOIN main.sqlite_master t ON t.type = 'table' AND t.name = i.tbl_name WHERE i.type = 'index' AND i.sql IS NOT NULL");
         }
