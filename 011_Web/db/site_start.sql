@@ -183,3 +183,15 @@ GO
 INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showType, accreditRemark, accreditValue)
     SELECT pkId, 'canAuditReply', '追问审核', 'select', '否|是', '0|1' FROM template WHERE code = 'askAnswer'
 GO
+
+-- forms: the fields an editor can put on a sign-up form (User/SelectSignUpField); IsSystem 1 are the usual ones
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('RealName', 'varchar', 50, '姓名', '单行文本框', '', '', 0, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('IdCard', 'varchar', 18, '身份证号', '单行文本框', '', '', 0, 1, 1)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Sex', 'varchar', 10, '性别', '下拉框', '男|女', '', 1, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('BirthDate', 'datetime', 8, '出生日期', '单行文本框', '', '', 1, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Phone', 'varchar', 50, '电话', '单行文本框', '', '', 1, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Email', 'varchar', 100, '电子邮件', '单行文本框', '', '', 1, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Remark', 'varchar', 1000, '备注', '多行文本框', '', '', 1, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Photo', 'varchar', 200, '照片', '图片上传', '', '', 1, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Attachment', 'varchar', 200, '附件', '附件上传', '', '', 1, 1, 0)
+GO

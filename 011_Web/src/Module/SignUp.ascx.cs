@@ -417,7 +417,7 @@ namespace Web.Module
                             }
                             //上传目录.
                             string sPath = "SignUpUploadFiles\\" + table;
-                            string sFilePath = Server.MapPath("~\\Images\\" + sPath);
+                            string sFilePath = Server.MapPath("~/images/" + sPath);
                             if (!System.IO.Directory.Exists(sFilePath))
                             {
                                 if (!DataAccess.Model.EnableUploadPathNameList.IsEnable(sPath))
@@ -438,6 +438,7 @@ namespace Web.Module
                             sTmpFileName = fileNameTime;
                             f.PostedFile.SaveAs(sFilePath + "\\" + sTmpFileName);
                             row1[filedName] = sTmpFileName;//修改
+                            ImageFileName = sTmpFileName;
                         }
                         catch
                         {

@@ -1,7 +1,8 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="User_FieldView" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><meta http-equiv="Content-Type" content="text/html; charset=utf-8" /><title>报名字段</title></head>
+<head runat="server"><meta http-equiv="Content-Type" content="text/html; charset=utf-8" /><title>报名字段</title>
+<script type="text/javascript">function delayClose(menuId, bigClassId) { setTimeout(function () { if (window.parent && window.parent.$ && window.parent.$.fancybox) { window.parent.location.reload(); } }, 1000); }</script></head>
 <body>
 <form id="form1" runat="server">
 <asp:ScriptManager ID="scriptManager1" runat="server" />

@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    // Sign-up forms (an editor builds a column's form, a visitor fills it in on the column's page, the records are
+    // listed and exported) and information query tables (a column's own table, its conditions and result format, a
+    // visitor's query), through the site's own pages.
+    [Collection("Site")]
+    public class FormsTests
+    {
+        readonly SiteHost site;
+
+        public FormsTests(Site s) { site = s.Host; }
+
+        static string SiteRoot
+        {
+            get
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
+                return Path.Combine(dir, "011_Web", "src");
+            }
+        }
+
+        // A column of the given module type shown on its more-page (moreInfo.aspx?menuId=), with a menu the administrator
+        // (user 1) holds every right on; returns bigClassId and menuId.
+        static int[] Column(string code, string name)
+        {
+            int template = Convert.ToInt32(SiteDb.Scalar("SELECT pkId FROM template WHERE code = @p0", code));
+            int bigClass = SiteDb.Insert("bigClass", "name, templateId, adminId, updateTime, cssName, morePageSize, isSystemItem",
+                name, template, 1, DateTime.Now, "", 10, 0);
+            int more = SiteDb.Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+                name + "-more", "<div id=\"more\"><button class=\"DRATAVEL2005\">list</button></div>", 1,
+                "201?isArtDesign=0@width=500@artDesignTemplateId=0", 0, 1, 1, "");
+            int menu = SiteDb.Insert("menu", "parentId, name, ordering, bigClassId, modeId, gradeId, gate, recorderNum, itemId, layoutTemplateId, "
+                + "newsTemplateId, artDesignTemplateId, userIntercept, interceptNums, columnNum, displayRoot",
+                0, name, 0, bigClass, 1, 1, 0, 10, "1", more, 0, 0, 0, 0, 1, 0);
+            SiteDb.Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", 1, template,
+                "canAuditNews=1|canSetRecommand=1|canSetTop=1|canAdd=1|canEdit=1|canDelete=1|manageAll=1", menu);
+            return new[] { bigClass, menu };
+        }
+
+        T Licensed<T>(Func<T> call)
+        {
+            site.Get("Error.aspx", "", false);
+            string state = site.GetApplication("SNstate");
+            site.SetApplication("SNstate", "Bingle");
+            try { return call(); }
+            finally { site.SetApplication("SNstate", state); }
+        }
+
+        // Opens a page and posts it back with its hidden fields and the given ones.
+        Response PostBack(string page, string query, Dictionary<string, string> fields)
+        {
+            var post = site.Get(page, query, false).Hidden();
+            foreach (var f in fields) post[f.Key] = f.Value;
+            return site.Post(page, query, post);
+        }
+
+        static string NameOf(Response r, string id)
+        {
+            Match m = Regex.Match(r.Body, "name=\"([^\"]*\\$" + id + ")\"");
+            Assert.True(m.Success, id + " is not on the page: " + r.Body);
+            return m.Groups[1].Value;
+        }
+
+        // The visitor's post of the sign-up form on the column's page: the identity card number, a file, and the code.
+        Response SignUp(int menu, string idCard, string code)
+        {
+            Response form = site.Get("moreInfo.aspx", "menuId=" + menu, false);
+            site.Get("User/verifyImg.aspx", "", false);
+            var fields = form.Hidden();
+            fields[NameOf(form, "IdCard")] = idCard;
+            fields[NameOf(form, "VerifyCode")] = code ?? site.Session("u_verifycode");
+            fields[NameOf(form, "btnSignUp")] = "提交";
+            var files = new Dictionary<string, KeyValuePair<string, byte[]>> {
+                { NameOf(form, "Attachment"), new KeyValuePair<string, byte[]>("resume.txt", Encoding.ASCII.GetBytes("resume of " + idCard)) } };
+            return site.Post("moreInfo.aspx", "menuId=" + menu, fields, files);
+        }
+
+        [Fact]
+        public void ASignUpFormIsBuiltFilledInListedAndExported()
+        {
+            int[] c = Column("SignUp", "报名" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            string query = "bigClassId=" + c[0] + "&menuId=" + c[1], table = "SignUp_" + c[0];
+            string uploads = Path.Combine(SiteRoot, "images", "SignUpUploadFiles");
+            string resume = Path.Combine(SiteRoot, "Wpdcc");
+            bool resumeExisted = Directory.Exists(resume);
+            string cwd = Directory.GetCurrentDirectory();
+            try
+            {
+                // the editor picks a text field and an upload field for the column's form, and generates its table
+                site.NewBrowser();
+                site.Get("index.aspx", "", true);
+                Assert.Contains("生成表单", site.Get("User/ManageSignUp.aspx", query, false).Body);
+                PostBack("User/SelectSignUpField.aspx", "tableName=" + table + "&menuId=" + c[1] + "&bigClassId=" + c[0],
+                    new Dictionary<string, string> { { "d_name", "身份证号,附件" }, { "d_value", "IdCard,Attachment" }, { "btnSave", "保 存" } });
+                Response built = PostBack("User/ManageSignUp.aspx", query, new Dictionary<string, string> { { "btnGenerate", "生成表单" } });
+                Assert.Contains("自定义表单生成成功", built.Body);
+                Assert.Contains("IdCard", built.Body);
+                Assert.Equal(0, Convert.ToInt32(SiteDb.Scalar("SELECT COUNT(*) FROM " + table)));
+
+                // a visitor fills it in with a file
+                site.NewBrowser();
+                string idCard = Guid.NewGuid().ToString("N").Substring(0, 16);   // the field holds 18 characters
+                Response done = Licensed(() => SignUp(c[1], idCard, null));
+                Assert.Contains("submitok()", done.Body);
+                Assert.Equal(idCard, SiteDb.Scalar("SELECT IdCard FROM " + table));
+                string file = (string)SiteDb.Scalar("SELECT Attachment FROM " + table);
+                Assert.StartsWith("resume_", file);
+                Assert.Equal("resume of " + idCard, File.ReadAllText(Path.Combine(uploads, table, file)));
+
+                // the same identity card number again, and a wrong code: both refused
+                Assert.Contains("身份证号输入已经存在！", Licensed(() => SignUp(c[1], idCard, null)).Body);
+                Assert.Contains("验证码错误。", Licensed(() => SignUp(c[1], idCard.Substring(1), "wrong")).Body);
+                Assert.Equal(1, Convert.ToInt32(SiteDb.Scalar("SELECT COUNT(*) FROM " + table)));
+
+                // the editor reads it back in the record list and its detail page, and exports it (Excel, then a zip of the files)
+                site.NewBrowser();
+                site.Get("index.aspx", "", true);
+                Response list = site.Get("User/ManageSignUpTable.aspx", query, false);
+                Assert.Contains(idCard, list.Body);
+                Assert.Contains("身份证号", list.Body);
+                int pkId = Convert.ToInt32(SiteDb.Scalar("SELECT PkId FROM " + table));
+                Assert.Contains(idCard, site.Get("User/SignUpTableRecordDetail.aspx", "pkId=" + pkId + "&tableName=" + table + "&bigClassId=" + c[0], false).Body);
+
+                PostBack("User/ManageSignUpTable.aspx", query, new Dictionary<string, string> { { "btnExport", "导出Excel" } });
+                byte[] xls = File.ReadAllBytes(Path.Combine(uploads, table + "自定义表数据.xls"));
+                Assert.Contains(idCard, Encoding.ASCII.GetString(xls));
+
+                PostBack("User/ManageSignUpTable.aspx", query, new Dictionary<string, string> { { "btnZipFile", "下载上传文件" } });
+                byte[] zip = File.ReadAllBytes(Path.Combine(uploads, table + "自定义表上传文件压缩包.zip"));
+                Assert.Equal("PK", Encoding.ASCII.GetString(zip, 0, 2));
+                Assert.Contains(file, Encoding.ASCII.GetString(zip));
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(cwd);   // the zip sets the process's current directory
+                if (Directory.Exists(Path.Combine(uploads, table))) Directory.Delete(Path.Combine(uploads, table), true);
+                foreach (string f in Directory.Exists(uploads) ? Directory.GetFiles(uploads, table + "*") : new string[0]) File.Delete(f);
+                if (Directory.Exists(uploads) && !Directory.EnumerateFileSystemEntries(uploads).Any()) Directory.Delete(uploads);
+                if (!resumeExisted && Directory.Exists(resume)) Directory.Delete(resume, true);
+            }
+        }
+    }
+}
