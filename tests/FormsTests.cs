@@ -148,5 +148,115 @@ namespace Tests
                 if (!resumeExisted && Directory.Exists(resume)) Directory.Delete(resume, true);
             }
         }
+
+        static string ValueOf(Response r, string id)
+        {
+            Match m = Regex.Match(r.Body, "<input[^>]*name=\"[^\"]*\\$" + id + "\"[^>]*>");
+            Assert.True(m.Success, id + " is not on the page: " + r.Body);
+            return System.Net.WebUtility.HtmlDecode(Regex.Match(m.Value, "value=\"([^\"]*)\"").Groups[1].Value);
+        }
+
+        [Fact]
+        public void AVisitorsQueryFindsTheRowsOfAnInformationTable()
+        {
+            int[] c = Column("infoSearch", "查询" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            string query = "type=" + c[0] + "&menuId=" + c[1], table = "Import" + DateTime.Now.Ticks;
+            // the column's own table as infoSearchImport makes it from a sheet (its OleDb read has no provider under Mono)
+            SiteDb.Scalar("CREATE TABLE [dbo].[" + table + "]([pkId] [int] IDENTITY(1,1) NOT NULL,[Name] [nvarchar] (255) NULL,[City] [nvarchar] (255) NULL) ON [PRIMARY]");
+            SiteDb.Insert("DynamicTable", "TableName, CreateTable", table, "CREATE TABLE ...");
+            SiteDb.Scalar("INSERT INTO " + table + " (Name, City) VALUES (@p0, @p1), (@p2, @p3)", "zhang san", "beijing", "li si", "shanghai");
+            SiteDb.Insert("InfoSearch", "MenuID, BigClassID, Condition, WhereCondition, fieldList, Result, tableName, Memo, newsId",
+                c[1], c[0], "", "", "Name,City", "Name;;wrap;#000;#fff;12;0,City;;wrap;#000;#fff;12;0", table, "", 0);
+
+            // the editor sees both rows, asks for the city, and shows the name only
+            site.NewBrowser();
+            site.Get("index.aspx", "", true);
+            Response list = site.Get("User/manageinfoSearch.aspx", query, false);
+            Assert.Contains("zhang san", list.Body);
+            Assert.Contains("li si", list.Body);
+            Assert.Contains("操作成功！", PostBack("User/conditionBox.aspx", query, new Dictionary<string, string> {
+                { "ConditionValueList", "City,=,AND;" }, { "WhereConditionValueList", "[City] = {0}" }, { "ConditionSave", "保 存" } }).Body);
+            PostBack("User/resultFormatBox.aspx", query, new Dictionary<string, string> {
+                { "TxtResultFormat", "Name;;wrap;#000;#fff;12;0" }, { "ResultFormatSaveButton", "保 存" } });
+            Assert.Equal("Name;;wrap;#000;#fff;12;0", SiteDb.Scalar("SELECT Result FROM InfoSearch WHERE tableName = @p0", table));
+
+            // the visitor's query on the column's page: a wrong code is refused, the right one goes on to the result page
+            site.NewBrowser();
+            Response form = Licensed(() => site.Get("moreInfo.aspx", "menuId=" + c[1], false));
+            NameOf(form, "City");
+            site.Get("User/verifyImg.aspx", "", false);
+            var post = form.Hidden();
+            post[NameOf(form, "SubmitInfoSearch")] = "查询";
+            post[NameOf(form, "VerifyCode")] = "wrong";
+            Assert.Contains("验证码错误。", Licensed(() => site.Post("moreInfo.aspx", "menuId=" + c[1], post)).Body);
+            post[NameOf(form, "VerifyCode")] = site.Session("u_verifycode");
+            Response go = Licensed(() => site.Post("moreInfo.aspx", "menuId=" + c[1], post));
+            Assert.Equal(302, go.Status);
+            Assert.EndsWith("newsinfo.aspx?template=infosearch", go.Location);
+
+            // the cookies the module's script (InfoSearch_Click) writes from its fields and the visitor's value
+            Assert.Equal("[City] = {0}", ValueOf(form, "WhereCondition"));
+            string cookies = "layouttemplateid=" + ValueOf(form, "LayoutTemplate") + "; menuname=x"
+                + "; condition=" + Uri.EscapeDataString("[City] = 'beijing'").Replace("'", "%27")
+                + "; result=" + Uri.EscapeDataString(ValueOf(form, "Result"))
+                + "; resultformat=" + Uri.EscapeDataString(ValueOf(form, "ResultFormat"));
+            string found = CookieHost.Instance.GetLicensed("newsInfo.aspx", "template=infosearch", cookies);
+            Assert.Contains("zhang san", found);
+            Assert.DoesNotContain("li si", found);
+            Assert.DoesNotContain("beijing", found);
+        }
+    }
+
+    /// <summary>A browser that sends the cookies it is given (as a page's script writes them), in a second application
+    /// domain of the site (SiteHost keeps only the cookies the server sets).</summary>
+    public class CookieHost : MarshalByRefObject
+    {
+        static CookieHost instance;
+
+        public static CookieHost Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    string dir = AppDomain.CurrentDomain.BaseDirectory;
+                    while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
+                    instance = (CookieHost)System.Web.Hosting.ApplicationHost.CreateApplicationHost(typeof(CookieHost), "/", Path.Combine(dir, "011_Web", "src"));
+                }
+                return instance;
+            }
+        }
+
+        public override object InitializeLifetimeService() { return null; }
+
+        /// <summary>GETs a page with the licence state "Bingle" for this call, and puts the state back.</summary>
+        public string GetLicensed(string page, string query, string cookie)
+        {
+            Get("Error.aspx", "", "");
+            var application = new System.Web.HttpContext(new System.Web.Hosting.SimpleWorkerRequest("", "", TextWriter.Null)).Application;
+            object state = application["SNstate"];
+            application["SNstate"] = "Bingle";
+            try { return Get(page, query, cookie); }
+            finally { application["SNstate"] = state; }
+        }
+
+        string Get(string page, string query, string cookie)
+        {
+            var output = new StringWriter();
+            System.Web.HttpRuntime.ProcessRequest(new Request(page, query, output, cookie));
+            return output.ToString();
+        }
+
+        class Request : System.Web.Hosting.SimpleWorkerRequest
+        {
+            readonly string cookie;
+
+            public Request(string page, string query, TextWriter output, string cookie) : base(page, query, output) { this.cookie = cookie; }
+
+            public override string GetKnownRequestHeader(int index)
+            {
+                return index == HeaderCookie ? cookie : base.GetKnownRequestHeader(index);
+            }
+        }
     }
 }

@@ -120,3 +120,81 @@ SET @sql = N'SELECT TOP (@size) * FROM ' + QUOTENAME(@tableName) + N' WHERE PkId
     + QUOTENAME(@tableName) + N' ORDER BY PkId) ORDER BY PkId'
 EXEC sp_executesql @sql, N'@size int, @skip int', @size = @pageSize, @skip = @skip
 GO
+
+-- a column's (or an article's, newsId) information query: its table, conditions, result fields and format, help text
+CREATE PROCEDURE InsertInfoSearch
+    @pkId int OUTPUT, @MenuID int, @BigClassID int, @Condition varchar(1500), @WhereCondition varchar(1500),
+    @FieldList varchar(2000), @Result varchar(2000), @TableName varchar(255), @Memo ntext, @NewsID int
+AS
+INSERT INTO InfoSearch (MenuID, BigClassID, Condition, WhereCondition, fieldList, Result, tableName, Memo, newsId)
+VALUES (@MenuID, @BigClassID, @Condition, @WhereCondition, @FieldList, @Result, @TableName, @Memo, @NewsID)
+SET @pkId = SCOPE_IDENTITY()
+GO
+
+CREATE PROCEDURE UpdateInfoSearch
+    @pkId int, @MenuID int, @BigClassID int, @Condition varchar(1500), @WhereCondition varchar(1500),
+    @FieldList varchar(2000), @Result varchar(2000), @TableName varchar(255), @Memo ntext, @NewsID int
+AS
+UPDATE InfoSearch SET MenuID = @MenuID, BigClassID = @BigClassID, Condition = @Condition, WhereCondition = @WhereCondition,
+    fieldList = @FieldList, Result = @Result, tableName = @TableName, Memo = @Memo, newsId = @NewsID
+WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE DeleteInfoSearch
+    @BigClassID int
+AS
+DELETE FROM InfoSearch WHERE BigClassID = @BigClassID
+GO
+
+CREATE PROCEDURE DeleteInfoSearchByNewsId
+    @NewsID int
+AS
+DELETE FROM InfoSearch WHERE newsId = @NewsID
+GO
+
+-- one page of an information query's own table, first rows first, with the page and row counts
+-- (User/manageinfoSearch, conditionBox's field list)
+CREATE PROCEDURE GetInfoList
+    @TableName varchar(255), @PageSize int, @PageIndex int, @PageCount int OUTPUT, @RecordCount int OUTPUT
+AS
+DECLARE @sql nvarchar(4000), @skip int
+SET @skip = (@PageIndex - 1) * @PageSize
+SET @sql = N'SELECT @c = COUNT(*) FROM ' + QUOTENAME(@TableName)
+EXEC sp_executesql @sql, N'@c int OUTPUT', @c = @RecordCount OUTPUT
+SET @PageCount = (@RecordCount + @PageSize - 1) / @PageSize
+SET @sql = N'SELECT TOP (@size) * FROM ' + QUOTENAME(@TableName) + N' WHERE pkId NOT IN (SELECT TOP (@skip) pkId FROM '
+    + QUOTENAME(@TableName) + N' ORDER BY pkId) ORDER BY pkId'
+EXEC sp_executesql @sql, N'@size int, @skip int', @size = @PageSize, @skip = @skip
+GO
+
+-- the tables the information-search import made (DataAccess.Model.DynamicTable), with the CREATE TABLE of each
+CREATE PROCEDURE DynamicTableInsert
+    @PkId int OUTPUT, @TableName varchar(255), @CreateTable varchar(6000)
+AS
+INSERT INTO DynamicTable (TableName, CreateTable) VALUES (@TableName, @CreateTable)
+SET @PkId = SCOPE_IDENTITY()
+GO
+
+CREATE PROCEDURE DynamicTableUpdate
+    @PkId int, @TableName varchar(255), @CreateTable varchar(6000)
+AS
+UPDATE DynamicTable SET TableName = @TableName, CreateTable = @CreateTable WHERE PkId = @PkId
+GO
+
+CREATE PROCEDURE DynamicTableDelete
+    @PkId int
+AS
+DELETE FROM DynamicTable WHERE PkId = @PkId
+GO
+
+CREATE PROCEDURE DynamicTableDeleteByTableName
+    @TableName varchar(255)
+AS
+DELETE FROM DynamicTable WHERE TableName = @TableName
+GO
+
+CREATE PROCEDURE DynamicTableSearchByPkId
+    @PkId int
+AS
+SELECT * FROM DynamicTable WHERE PkId = @PkId
+GO

@@ -195,3 +195,12 @@ INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowCo
 INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Photo', 'varchar', 200, '照片', '图片上传', '', '', 1, 1, 0)
 INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Attachment', 'varchar', 200, '附件', '附件上传', '', '', 1, 1, 0)
 GO
+
+-- forms: the page of an information query's results (newsinfo.aspx?template=infosearch), layout template 136, which
+-- Module/infoSearch always names (MoreInfo.aspx); its 201 slot is Module/infoSearchResult
+SET IDENTITY_INSERT layoutTemplate ON
+INSERT INTO layoutTemplate (pkId, name, template, simple, itemNum, itemName, isArtDesign, layoutTemplateType, issystem, adminId, bgpic)
+    SELECT TOP 1 136, '信息查询结果页', '<div><button class="DRATAVEL2005">查询结果</button></div>', '', 1, '201?width=760',
+    0, 0, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
+SET IDENTITY_INSERT layoutTemplate OFF
+GO

@@ -1,5 +1,30 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="Web.Module.infoSearch" %>
 <asp:TextBox ID="itemParameters" runat="server" Visible="false" />
+<script type="text/javascript">
+// the visitor's query: the column's WHERE ({n} the n-th input, quoted; LIKE matches a part) and its result, kept in
+// cookies for newsinfo.aspx?template=infosearch (Module/infoSearchResult), which the post's redirect opens
+function InfoSearch_Click(c) {
+    var where = document.getElementById(c.wherecondition).value, rows = document.getElementById(c.condition).value.split(";");
+    var ids = c.conditionid ? c.conditionid.split(",") : [], n = 0;
+    for (var i = 0; i < rows.length; i++) {
+        if (!rows[i]) continue;
+        var v = document.getElementById(ids[n]).value.replace(/'/g, "''");
+        where = where.replace("{" + n + "}", rows[i].split(",")[1] == "LIKE" ? "'%" + v + "%'" : "'" + v + "'");
+        n++;
+    }
+    var set = function (k, v) { document.cookie = k + "=" + encodeURIComponent(v) + "; path=/"; };
+    set("condition", where);
+    set("result", document.getElementById(c.result).value);
+    set("resultformat", document.getElementById(c.resultformat).value);
+    set("menuname", c.menuname);
+    set("layouttemplateid", document.getElementById(c.layouttemplateid).value);
+    return true;
+}
+function MyHelp(c, e) {
+    var h = document.getElementById(c.userDefineHelp).value.split("{$$}");
+    alert(h[0] == "1" ? h[1] : "在各项中填入要查询的值，输入验证码后点击“查询”。");
+}
+</script>
 <div class="<%= infoSearchCss %>" style="width:<%= width %>">
 <div id="InfoSearchContainer" runat="server"></div>
 <div id="InfoSearchButton" runat="server">

@@ -91,7 +91,7 @@ namespace Web.User
             if (ExcelFile.HasFile)
             {
                 //保存到服务器
-                string savePath = Server.MapPath("../images/Uploadfiles/");
+                string savePath = Server.MapPath("../images/uploadfiles/");
 
                 //2013年10月29日 解决导入多次文件后，数据表的名称为static的问题
                 string tableName = "Import" + DateTime.Now.Ticks.ToString();//2014年1月28日 使用时间刻度对应每一个Excel导入，避免覆盖导入
