@@ -30,7 +30,7 @@ namespace Tests
 
         // A column of the given module type shown on its more-page (moreInfo.aspx?menuId=), with a menu the administrator
         // (user 1) holds every right on; returns bigClassId and menuId.
-        static int[] Column(string code, string name)
+        internal static int[] Column(string code, string name)
         {
             int template = Convert.ToInt32(SiteDb.Scalar("SELECT pkId FROM template WHERE code = @p0", code));
             int bigClass = SiteDb.Insert("bigClass", "name, templateId, adminId, updateTime, cssName, morePageSize, isSystemItem",
@@ -100,7 +100,7 @@ namespace Tests
                 site.Get("index.aspx", "", true);
                 Assert.Contains("生成表单", site.Get("User/ManageSignUp.aspx", query, false).Body);
                 PostBack("User/SelectSignUpField.aspx", "tableName=" + table + "&menuId=" + c[1] + "&bigClassId=" + c[0],
-                    new Dictionary<string, string> { { "d_name", "身份证号,附件" }, { "d_value", "IdCard,Attachment" }, { "btnSave", "保 存" } });
+                    new Dictionary<string, string> { { "d_name", "身份证号,附件,备注" }, { "d_value", "IdCard,Attachment,Remark" }, { "btnSave", "保 存" } });
                 Response built = PostBack("User/ManageSignUp.aspx", query, new Dictionary<string, string> { { "btnGenerate", "生成表单" } });
                 Assert.Contains("自定义表单生成成功", built.Body);
                 Assert.Contains("IdCard", built.Body);
@@ -129,6 +129,15 @@ namespace Tests
                 Assert.Contains("身份证号", list.Body);
                 int pkId = Convert.ToInt32(SiteDb.Scalar("SELECT PkId FROM " + table));
                 Assert.Contains(idCard, site.Get("User/SignUpTableRecordDetail.aspx", "pkId=" + pkId + "&tableName=" + table + "&bigClassId=" + c[0], false).Body);
+
+                // and adds a remark to it
+                string record = query + "&pkId=" + pkId;
+                Response editor = site.Get("User/ModifySignUpTable.aspx", record, false);
+                var edit = editor.Hidden();
+                edit[NameOf(editor, "Remark")] = "checked";
+                edit["ok"] = "保 存";
+                Assert.Contains("修改成功", site.Post("User/ModifySignUpTable.aspx", record, edit).Body);
+                Assert.Equal("checked", SiteDb.Scalar("SELECT Remark FROM " + table + " WHERE IdCard = @p0", idCard));
 
                 PostBack("User/ManageSignUpTable.aspx", query, new Dictionary<string, string> { { "btnExport", "导出Excel" } });
                 byte[] xls = File.ReadAllBytes(Path.Combine(uploads, table + "自定义表数据.xls"));
