@@ -214,6 +214,22 @@ namespace Tests
             Assert.DoesNotContain("li si", found);
             Assert.DoesNotContain("beijing", found);
         }
+
+        [Fact]
+        public void TheImportTakesExcelFilesOnly()
+        {
+            int[] c = Column("infoSearch", "导入" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            string query = "type=" + c[0] + "&menuId=" + c[1];
+            site.NewBrowser();
+            site.Get("index.aspx", "", true);
+            var fields = site.Get("User/infoSearchImport.aspx", query, false).Hidden();
+            fields["ImportSaveButton"] = "导 入";
+            // (an .xls goes on to OleDb, which Mono lacks: its OleDbConnection's finalizer throws and ends the process)
+            Response r = site.Post("User/infoSearchImport.aspx", query, fields,
+                new Dictionary<string, KeyValuePair<string, byte[]>> { { "ExcelFile", new KeyValuePair<string, byte[]>("data.csv", Encoding.ASCII.GetBytes("Name,City")) } });
+            Assert.Contains("导入的文件格式只接受.xls或.xlsx格式！", r.Body);
+            Assert.Null(SiteDb.Scalar("SELECT pkId FROM InfoSearch WHERE BigClassID = @p0", c[0]));
+        }
     }
 
     /// <summary>A browser that sends the cookies it is given (as a page's script writes them), in a second application
