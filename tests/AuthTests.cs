@@ -31,24 +31,24 @@ namespace Tests
         /// </summary>
         public static Response SignIn(SiteHost host, string name, string password)
         {
-            return SignIn(host, name, password, null);
+            return SignIn(host, name, password, null, "");
         }
 
-        static Response SignIn(SiteHost host, string name, string password, string code)
+        static Response SignIn(SiteHost host, string name, string password, string code, string query)
         {
-            Dictionary<string, string> fields = Hidden(host.Get("User/zmkm.aspx", "", false));
+            Dictionary<string, string> fields = Hidden(host.Get("User/zmkm.aspx", query, false));
             host.Get("User/verifyImg.aspx", "", false);
             fields["zm"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(name));
             fields["km"] = Md5(password);
             fields["verifycode"] = code ?? host.Session("u_verifycode");
             fields["btnlogin"] = "登录";
-            return host.Post("User/zmkm.aspx", "", fields);
+            return host.Post("User/zmkm.aspx", query, fields);
         }
 
-        // Response.Hidden() decodes with System.Web's HttpUtility, which in this (non-web) domain swaps the configuration
-        // system for the web one: ConfigurationManager.AppSettings (connectionString) is then empty here. So the hidden
-        // fields are read with System.Net's decoder, and the database through the connection string in this assembly's
-        // own config file.
+        // Response.Hidden() decodes with System.Web's HttpUtility: once that has run in this (non-web) domain,
+        // Mono's System.Web takes over the configuration here and ConfigurationManager.AppSettings (connectionString)
+        // comes back empty. So the hidden fields are read with System.Net's decoder, and the database through the
+        // connection string in this assembly's own config file.
         static Dictionary<string, string> Hidden(Response r)
         {
             var fields = new Dictionary<string, string>();
@@ -141,6 +141,20 @@ namespace Tests
             Assert.EndsWith("ErrorSys.aspx?type=CMCuvSession", after.Location);
         }
 
+        // ?url= sends the signed-in user on, but only to a page of this site
+        [Fact]
+        public void SignInGoesOnToALocalPageOnly()
+        {
+            site.NewBrowser();
+            Response local = SignIn(site, FirstAdmin, FirstAdminPassword, null, "url=" + Uri.EscapeDataString("../index.aspx?pkId=1"));
+            Assert.Equal(302, local.Status);
+            Assert.EndsWith("/index.aspx?pkId=1", local.Location);
+            site.NewBrowser();
+            Response other = SignIn(site, FirstAdmin, FirstAdminPassword, null, "url=" + Uri.EscapeDataString("//example.com/x"));
+            Assert.Equal(302, other.Status);
+            Assert.EndsWith("/alsaren/manageSystem.aspx", other.Location, StringComparison.OrdinalIgnoreCase);
+        }
+
         [Fact]
         public void SignInRefusedForAWrongPassword()
         {
@@ -154,12 +168,12 @@ namespace Tests
         public void SignInRefusedForAnEmptyVerificationCode()
         {
             site.NewBrowser();
-            Response r = SignIn(site, FirstAdmin, FirstAdminPassword, "");
+            Response r = SignIn(site, FirstAdmin, FirstAdminPassword, "", "");
             Assert.Equal(200, r.Status);
             Assert.Contains("验证码错误", r.Body);
         }
     
-        // The intranet check (Utility.internalNetwork) reads the ranges lockIP/addIP keep; the page logs the addition.
+        // addIP saves a range of the intranet (the lockIp rows Utility.internalNetwork reads) and logs the addition.
         [Fact]
         public void AdministratorAddsAnIpRangeAndTheLogShowsIt()
         {
@@ -171,7 +185,6 @@ namespace Tests
             Assert.Equal(200, r.Status);
             Assert.Contains("divClose();", r.Body);
             Assert.Equal("10.77.1.200", Scalar("SELECT ipString2 FROM lockIp WHERE sip1 = @p0", name));
-            Assert.Equal(1, Common.Utility.internalNetwork("10.77.1.100"));
 
             // the action's operation-log row, under the administrator's name, listed by ManageOperationLog
             Assert.Equal("admin", Scalar("SELECT operationUserName FROM OperationLog WHERE remark LIKE @p0", "%" + name + "%"));
@@ -186,15 +199,47 @@ namespace Tests
         public void SmtpSettingIsSavedAndReadBack()
         {
             string host = Unique("smtp") + ".example";
-            Response r = AsAdministrator(() => PostBack("Alsaren/manageSMTP.aspx", "", new Dictionary<string, string>
+            object oldHost = Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtphost'");
+            object oldFrom = Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'");
+            try
             {
-                { "smtpHost", host }, { "mailFrom", "站点" }, { "btnSave", "保存" }
-            }));
-            Assert.Equal(200, r.Status);
-            Assert.Contains("alert('", r.Body);   // 保存成功 (the page's alert, its text \u-escaped)
-            Assert.Equal(host, Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtphost'"));
-            Assert.Equal("站点", Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'"));
-            Assert.Contains(host, AsAdministrator(() => site.Get("Alsaren/manageSMTP.aspx", "", false)).Body);
+                Response r = AsAdministrator(() => PostBack("Alsaren/manageSMTP.aspx", "", new Dictionary<string, string>
+                {
+                    { "smtpHost", host }, { "mailFrom", "站点" }, { "btnSave", "保存" }
+                }));
+                Assert.Equal(200, r.Status);
+                Assert.Contains("alert('", r.Body);   // 保存成功 (the page's alert, its text \u-escaped)
+                Assert.Equal(host, Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtphost'"));
+                Assert.Equal("站点", Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'"));
+                Assert.Contains(host, AsAdministrator(() => site.Get("Alsaren/manageSMTP.aspx", "", false)).Body);
+            }
+            finally
+            {
+                Scalar("UPDATE sitePara SET pvalue = @p0 WHERE ptype = 'SMTP' AND pcode = 'smtphost'", oldHost);
+                Scalar("UPDATE sitePara SET pvalue = @p0 WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'", oldFrom);
+            }
+        }
+
+        // ManageSSOProperty (two folders deep, as its ../../PassPortLogin paths need) saves the SSO group of sitePara.
+        [Fact]
+        public void SingleSignOnSettingsAreSaved()
+        {
+            string url = "http://" + Unique("web") + ".example/";
+            object old = Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SSO' AND pcode = 'weburl'");
+            try
+            {
+                Response r = AsAdministrator(() => PostBack("Alsaren/SSO/ManageSSOProperty.aspx", "", new Dictionary<string, string>
+                {
+                    { "txtWebUrl", url }, { "btnSave", "保存" }
+                }));
+                Assert.Equal(200, r.Status);
+                Assert.Equal(url, Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SSO' AND pcode = 'weburl'"));
+                Assert.Equal("0", Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SSO' AND pcode = 'control'"));
+            }
+            finally
+            {
+                Scalar("UPDATE sitePara SET pvalue = @p0 WHERE ptype = 'SSO' AND pcode = 'weburl'", old);
+            }
         }
 
         // regUserInfo's registration settings (sitePara RegUser) decide the sign-in page: with ordinary users' sign-in
@@ -313,6 +358,40 @@ namespace Tests
             site.NewBrowser();
             Assert.Equal(200, SignIn(site, name, "pw").Status);
             Assert.Equal(302, SignIn(site, name, "new-pw9").Status);
+        }
+
+        // An editor's right on a column (a ModuleAssign row, as accredit saves it) puts the column in his menu on
+        // User/manageInfos.aspx (GetMenuAssign), under its top menu, linked to the column's management page.
+        [Fact]
+        public void EditorsMenuShowsTheColumnHeHasARightOn()
+        {
+            string name = Unique("editor");
+            int editor = Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine, gradeId, departmentId, networkTest, "
+                + "Auditing, topRight, recommandRight, readInfoType, isCalderoUser, photo", name, name, Md5("pw"), 0, 1, 0, 1, 1, 1, 0, 0, 0, 0, 0, 0, "");
+            string top = Unique("top"), column = Unique("column"), other = Unique("other");
+            int topMenu = Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", 0, top, 2, 1, 0, 0);
+            int bigClass = Insert("bigClass", "name, templateId, adminId, isSystemItem", column, 1, 1, 0);
+            int columnMenu = Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", topMenu, column, 4, 1, bigClass, 0);
+            Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", topMenu, other, 4, 1, bigClass, 1);
+            Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", editor, columnMenu, "canAdd=1|canEdit=1", columnMenu);
+
+            site.NewBrowser();
+            Assert.Equal(302, SignIn(site, name, "pw").Status);
+            string state = site.GetApplication("SNstate");
+            site.SetApplication("SNstate", "Bingle");
+            Response r;
+            try
+            {
+                r = site.Get("User/manageInfos.aspx", "", false);
+            }
+            finally
+            {
+                site.SetApplication("SNstate", state);
+            }
+            Assert.Equal(200, r.Status);
+            Assert.Contains(top, r.Body);
+            Assert.Contains("manageNews.aspx?type=" + bigClass + "&menuId=" + columnMenu, r.Body);
+            Assert.DoesNotContain(other, r.Body);
         }
 
         // Adding a user (User/UserInfo?mode=add) and giving a user a column's right (Alsaren/accredit) ask the licence

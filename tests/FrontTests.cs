@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Text;
-using System.Web;
-using System.Web.Hosting;
 using Xunit;
 
 namespace Tests
@@ -82,6 +80,19 @@ namespace Tests
             return id;
         }
 
+        // as Response.Hidden(), but with System.Net's decoder: System.Web's HttpUtility would swap this (non-web) domain's
+        // configuration system for the web one, and the other test classes' ConfigurationManager.AppSettings with it
+        static Dictionary<string, string> Hidden(Response r)
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(r.Body, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
+            {
+                Match name = Regex.Match(m.Value, "name=\"([^\"]*)\""), value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                if (name.Success) fields[name.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(value.Groups[1].Value);
+            }
+            return fields;
+        }
+
         T Licensed<T>(Func<T> call)
         {
             site.Get("Error.aspx", "", false);
@@ -145,7 +156,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ArticlePageRefusesAnUnknownOrUnpassedArticle()
+        public void UnknownOrUnpassedArticlesAndGatedChannelsAreRefused()
         {
             Column c = MakeColumn("front-refuse-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
             int unpassed = Article(c, "unpassed-title", "x", DateTime.Now, 0);
@@ -157,6 +168,14 @@ namespace Tests
                 Assert.EndsWith("/Error.aspx?type=404", r.Location);
             }
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT click FROM news WHERE pkId = @p0", unpassed)));
+
+            // a channel for signed-in readers (gate 2) sends a visitor to the sign-in page, and back afterwards
+            Scalar("UPDATE menu SET gate = 2 WHERE pkId = @p0", c.Channel);
+            site.NewBrowser();
+            Response gated = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
+            Assert.Equal(302, gated.Status);
+            Assert.Contains("/user/zmkm.aspx?url=", gated.Location);
+            Assert.Contains("index.aspx%3fpkId%3d" + c.Channel, gated.Location);
         }
 
         [Fact]
@@ -171,7 +190,7 @@ namespace Tests
             // the search module on the search column's channel page posts the keyword and sends the browser to the
             // column's more-page, which shows the result
             Response page = Licensed(() => site.Get("index.aspx", "pkId=" + search.Channel, false));
-            Dictionary<string, string> fields = page.Hidden();
+            Dictionary<string, string> fields = Hidden(page);
             string module = Regex.Match(page.Body, "name=\"([^\"]*)\\$content\"").Groups[1].Value;
             fields[module + "$type"] = "1";
             fields[module + "$newsType"] = news.BigClass.ToString();
@@ -205,10 +224,17 @@ namespace Tests
             Article(news, "april 1", "e", new DateTime(2001, 4, 1, 8, 0, 0), 1);
 
             // as the calendar module's script calls it (ScriptService, JSON)
-            string json = ScriptServiceHost.Instance.PostJson("/Service/CanlendarService.asmx", "/GetNewsCountByDay",
-                "{\"NewCanlendarBigClassId\":\"" + calendar.BigClass + "\",\"month\":\"3\",\"year\":\"2001\"}");
+            string json = site.Post("Service/CanlendarService.asmx/GetNewsCountByDay", "",
+                "{\"NewCanlendarBigClassId\":\"" + calendar.BigClass + "\",\"month\":\"3\",\"year\":\"2001\"}", "application/json; charset=utf-8").Body;
 
             Assert.Equal("{\"d\":\"5|2@7|1@\"}", json);
+
+            // a day of the calendar lists that day's articles on the calendar column's more-page
+            Response day = Licensed(() => site.Get("moreInfo.aspx", "layoutTemplateId=" + calendar.MoreTemplate + "&bigClassPkId="
+                + calendar.BigClass + "&searchtype=4&newstype=0&searchtime=2001-03-05&searchtimetype=day", false));
+            Assert.Contains("march 5 a", day.Body);
+            Assert.Contains("march 5 b", day.Body);
+            Assert.DoesNotContain("march 7", day.Body);
         }
 
         [Fact]
@@ -259,63 +285,26 @@ namespace Tests
             Assert.Contains("访问人次：<span id=\"", r.Body);
             Assert.Matches("访问人次：<span id=\"[^\"]*\">" + visits + "</span>", r.Body);
         }
-    }
 
-    /// <summary>The site in a second application domain, for what SiteHost's requests do not carry: a path after the
-    /// page (a web service's method) and a JSON body, as ASP.NET AJAX scripts post them.</summary>
-    public class ScriptServiceHost : MarshalByRefObject
-    {
-        static ScriptServiceHost instance;
-
-        public static ScriptServiceHost Instance
+        [Fact]
+        public void FixedModulesOfTheLayoutShowTheirBannerMenuAndLibrary()
         {
-            get
-            {
-                if (instance == null)
-                {
-                    string dir = AppDomain.CurrentDomain.BaseDirectory;
-                    while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
-                    instance = (ScriptServiceHost)ApplicationHost.CreateApplicationHost(typeof(ScriptServiceHost), "/",
-                        Path.Combine(dir, "011_Web", "src"));
-                }
-                return instance;
-            }
-        }
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            int banner = Insert("banner", "name, explain, material, url, notInRandom, grouping, isSystem, adminId",
+                "front-banner-" + tag, "front banner " + tag, "images/uploadfiles/front-banner-" + tag + ".jpg", "", 0, 0, 0, 1);
+            int menuSet = Insert("MenuSet", "name, menulist, adminId, isSystem", "front-menu-" + tag, "<ul id=\"menu-" + tag + "\"></ul>", 1, 0);
+            int library = Insert("librariesTemplate", "name, library, adminId", "front-library-" + tag, "<p>library " + tag + "</p>", 1);
+            Column c = MakeColumn("front-fixed-" + tag, "news", "001?width=468@height=60@random=0@bannerId=" + banner
+                + "@groupingId=0,002?menuId=" + menuSet + ",003?libraryId=" + library + ",004?width=1,007?width=1");
 
-        public override object InitializeLifetimeService() { return null; }
+            Response r = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
 
-        public string PostJson(string file, string pathInfo, string json)
-        {
-            var output = new StringWriter();
-            HttpRuntime.ProcessRequest(new JsonRequest(file, pathInfo, Encoding.UTF8.GetBytes(json), output));
-            return output.ToString();
-        }
-
-        class JsonRequest : SimpleWorkerRequest
-        {
-            readonly string file, pathInfo;
-            readonly byte[] body;
-
-            public JsonRequest(string file, string pathInfo, byte[] body, TextWriter output) : base(file.TrimStart('/'), "", output)
-            {
-                this.file = file;
-                this.pathInfo = pathInfo;
-                this.body = body;
-            }
-
-            public override string GetFilePath() { return file; }
-            public override string GetUriPath() { return file + pathInfo; }
-            public override string GetPathInfo() { return pathInfo; }
-            public override string GetHttpVerbName() { return "POST"; }
-            public override byte[] GetPreloadedEntityBody() { return body; }
-            public override bool IsEntireEntityBodyIsPreloaded() { return true; }
-
-            public override string GetKnownRequestHeader(int index)
-            {
-                if (index == HeaderContentType) return "application/json; charset=utf-8";
-                if (index == HeaderContentLength) return body.Length.ToString();
-                return base.GetKnownRequestHeader(index);
-            }
+            Assert.True(200 == r.Status, r.Body);
+            Assert.Contains("alt=\"front banner " + tag + "\" src=\"images/uploadfiles/front-banner-" + tag + ".jpg\"", r.Body);
+            Assert.Contains("<ul id=\"menu-" + tag + "\"></ul>", r.Body);
+            Assert.Contains("<p>library " + tag + "</p>", r.Body);
+            Assert.Contains("window.external.AddFavorite", r.Body);
+            Assert.Contains("setHomePage(", r.Body);
         }
     }
 }
