@@ -209,7 +209,7 @@ namespace Tests
                 + "; condition=" + Uri.EscapeDataString("[City] = 'beijing'").Replace("'", "%27")
                 + "; result=" + Uri.EscapeDataString(ValueOf(form, "Result"))
                 + "; resultformat=" + Uri.EscapeDataString(ValueOf(form, "ResultFormat"));
-            string found = CookieHost.Instance.GetLicensed("newsInfo.aspx", "template=infosearch", cookies);
+            string found = Licensed(() => CookieBrowser.Get(site, "newsInfo.aspx", "template=infosearch", cookies));
             Assert.Contains("zhang san", found);
             Assert.DoesNotContain("li si", found);
             Assert.DoesNotContain("beijing", found);
@@ -232,44 +232,33 @@ namespace Tests
         }
     }
 
-    /// <summary>A browser that sends the cookies it is given (as a page's script writes them), in a second application
-    /// domain of the site (SiteHost keeps only the cookies the server sets).</summary>
-    public class CookieHost : MarshalByRefObject
+    /// <summary>A request with the cookies a page's script writes (SiteHost sends only those the server sets), run in the
+    /// site's application domain through SiteHost.Call: page, query and cookies are taken from, and the answer is left
+    /// in, the process's environment (FORMS_PAGE, FORMS_QUERY, FORMS_COOKIE; FORMS_BODY).</summary>
+    public static class CookieBrowser
     {
-        static CookieHost instance;
-
-        public static CookieHost Instance
+        public static string Get(SiteHost site, string page, string query, string cookie)
         {
-            get
+            try
             {
-                if (instance == null)
-                {
-                    string dir = AppDomain.CurrentDomain.BaseDirectory;
-                    while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
-                    instance = (CookieHost)System.Web.Hosting.ApplicationHost.CreateApplicationHost(typeof(CookieHost), "/", Path.Combine(dir, "011_Web", "src"));
-                }
-                return instance;
+                Environment.SetEnvironmentVariable("FORMS_PAGE", page);
+                Environment.SetEnvironmentVariable("FORMS_QUERY", query);
+                Environment.SetEnvironmentVariable("FORMS_COOKIE", cookie);
+                site.Call("Tests.CookieBrowser", "Run");
+                return Environment.GetEnvironmentVariable("FORMS_BODY");
+            }
+            finally
+            {
+                foreach (string name in new[] { "FORMS_PAGE", "FORMS_QUERY", "FORMS_COOKIE", "FORMS_BODY" }) Environment.SetEnvironmentVariable(name, null);
             }
         }
 
-        public override object InitializeLifetimeService() { return null; }
-
-        /// <summary>GETs a page with the licence state "Bingle" for this call, and puts the state back.</summary>
-        public string GetLicensed(string page, string query, string cookie)
-        {
-            Get("Error.aspx", "", "");
-            var application = new System.Web.HttpContext(new System.Web.Hosting.SimpleWorkerRequest("", "", TextWriter.Null)).Application;
-            object state = application["SNstate"];
-            application["SNstate"] = "Bingle";
-            try { return Get(page, query, cookie); }
-            finally { application["SNstate"] = state; }
-        }
-
-        string Get(string page, string query, string cookie)
+        public static void Run()
         {
             var output = new StringWriter();
-            System.Web.HttpRuntime.ProcessRequest(new Request(page, query, output, cookie));
-            return output.ToString();
+            System.Web.HttpRuntime.ProcessRequest(new Request(Environment.GetEnvironmentVariable("FORMS_PAGE"),
+                Environment.GetEnvironmentVariable("FORMS_QUERY"), output, Environment.GetEnvironmentVariable("FORMS_COOKIE")));
+            Environment.SetEnvironmentVariable("FORMS_BODY", output.ToString());
         }
 
         class Request : System.Web.Hosting.SimpleWorkerRequest
