@@ -209,45 +209,6 @@ UPDATE questionnaireSpecial SET bigClassId = @bigClassId, questionnaireSpecialNa
 WHERE pkId = @pkId
 GO
 
--- Service/Contribute.asmx (the main site): a sub-site's contribution (state 0: waiting), saved by ModifyData.siteContribute;
--- auditSiteContribute changes it
-CREATE PROCEDURE InsertSiteContribute
-    @pkId int, @intactTitle varchar(100), @Author varchar(100), @AuthorMail varchar(100), @CopyFrom varchar(100),
-    @copyFromLink varchar(100), @about varchar(100), @pageType int, @autoPageCharNum int, @content ntext,
-    @updateTime datetime, @state int, @bigClassId int, @updateIp varchar(100), @auditRemark text, @userName varchar(100),
-    @newsId int, @originalNewsId int
-AS
-INSERT INTO SiteContribute (intactTitle, author, AuthorMail, CopyFrom, copyFromLink, about, pageType, autoPageCharNum, content,
-    updateTime, state, bigClassId, updateIp, auditRemark, userName, newsId, originalNewsId)
-VALUES (@intactTitle, @Author, @AuthorMail, @CopyFrom, @copyFromLink, @about, @pageType, @autoPageCharNum, @content,
-    @updateTime, @state, @bigClassId, @updateIp, @auditRemark, @userName, @newsId, @originalNewsId)
-GO
-
-CREATE PROCEDURE UpdateSiteContribute
-    @pkId int, @intactTitle varchar(100), @Author varchar(100), @AuthorMail varchar(100), @CopyFrom varchar(100),
-    @copyFromLink varchar(100), @about varchar(100), @pageType int, @autoPageCharNum int, @content ntext,
-    @updateTime datetime, @state int, @bigClassId int, @updateIp varchar(100), @auditRemark text, @userName varchar(100),
-    @newsId int, @originalNewsId int
-AS
-UPDATE SiteContribute SET intactTitle = @intactTitle, author = @Author, AuthorMail = @AuthorMail, CopyFrom = @CopyFrom,
-    copyFromLink = @copyFromLink, about = @about, pageType = @pageType, autoPageCharNum = @autoPageCharNum, content = @content,
-    updateTime = @updateTime, state = @state, bigClassId = @bigClassId, updateIp = @updateIp, auditRemark = @auditRemark,
-    userName = @userName, newsId = @newsId, originalNewsId = @originalNewsId
-WHERE pkId = @pkId
-GO
-
-CREATE PROCEDURE GetSiteContributeByPkId
-    @pkId int
-AS
-SELECT * FROM SiteContribute WHERE pkId = @pkId
-GO
-
--- the main site's columns that take sub-sites' contributions (addNews of a sub-site offers them by name)
-CREATE PROCEDURE GetSiteContributeClass
-AS
-SELECT s.pkId, s.bigClassId, b.name FROM SiteContributeClass s INNER JOIN bigClass b ON s.bigClassId = b.pkId ORDER BY s.pkId
-GO
-
 -- manageWebResearQuestion: a question with its options and answers
 CREATE PROCEDURE DeleteWebResear
     @pkId int
