@@ -481,5 +481,49 @@ namespace Tests
             Assert.Equal(7, Convert.ToInt32(t.Rows[0]["originalNewsId"]));
             Assert.Equal("<p>正文</p>", t.Rows[0]["content"].ToString());
         }
+
+        [Fact]
+        public void APushToWeikeCarriesTheArticlesTitle()
+        {
+            // the Weike platform (sitePara wkurl, its key wkappoint, the public account wkpubid/wkpubname): the stand-in
+            SitePara("weike", "wkurl", "http://127.0.0.1:18090");
+            SitePara("weike", "wkappoint", "wk-key");
+            SitePara("weike", "wkpubid", "pub-1");
+            SitePara("weike", "wkpubname", "校园微课");
+            string title = Unique("wk");
+            SignIn(columns.Editor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            Scalar("UPDATE news SET passed=1 WHERE pkId=@p0", pkId);
+
+            using (PushPlatform.PushPlatformStandIn platform = new PushPlatform.PushPlatformStandIn(18090))
+            {
+                platform.Start();
+                site.Call("Tests.ArticlesTests", "PushOn");
+                try
+                {
+                    Response mark = site.Get("User/pushmark.aspx", "pkid=" + pkId, false);
+                    Dictionary<string, string> f = mark.Hidden();
+                    f["chkWeike"] = "on";
+                    f["edit"] = "确 定";
+                    Assert.Contains("微课", site.Post("User/pushmark.aspx", "pkid=" + pkId, f).Body);
+
+                    Response page = site.Get("User/PushWeike.aspx", "", false);
+                    Assert.Equal(title, Input(page.Body, "intactTitle"));
+                    f = page.Hidden();
+                    foreach (string text in new[] { "intactTitle", "tburl", "txtWeikeID" }) f[text] = Input(page.Body, text);
+                    f["tbDescript"] = "";
+                    f["ok"] = "推 送";
+                    Assert.Contains("推送成功", site.Post("User/PushWeike.aspx", "", f).Body);
+                }
+                finally
+                {
+                    site.Call("Tests.ArticlesTests", "PushOff");
+                }
+                Received sent = platform.Received.Single(r => r.Path == "/api/sendAll.htm");
+                Assert.Contains("title=" + title, sent.Body);
+                Assert.Contains("publicId=pub-1", sent.Body);
+                Assert.Matches("auth=[0-9a-f]{32}[0-9]{10}", sent.Body);
+            }
+        }
     }
 }
