@@ -11,7 +11,6 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Threading;
-using System.Web;
 
 namespace MonitorPlatform
 {
@@ -72,7 +71,13 @@ namespace MonitorPlatform
                 {
                     body = reader.ReadToEnd();
                 }
-                NameValueCollection report = HttpUtility.ParseQueryString(body, Encoding.UTF8);
+                // parsed without System.Web, which in a test's process would take its configuration over
+                NameValueCollection report = new NameValueCollection();
+                foreach (string pair in body.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    int eq = pair.IndexOf('=');
+                    report.Add(WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq)), eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1)));
+                }
                 lock (reports) reports.Add(report);
                 if (OnReceived != null) OnReceived(report);
             }

@@ -206,8 +206,8 @@ namespace PushPlatform
             {
                 if (pair == "") continue;
                 int eq = pair.IndexOf('=');
-                string k = System.Web.HttpUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
-                d[k] = eq < 0 ? "" : System.Web.HttpUtility.UrlDecode(pair.Substring(eq + 1));
+                string k = System.Net.WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
+                d[k] = eq < 0 ? "" : System.Net.WebUtility.UrlDecode(pair.Substring(eq + 1));
             }
             return d;
         }
