@@ -91,6 +91,15 @@ namespace Tests
             Assert.Equal("attachment", System.IO.File.ReadAllText(saved));
             System.IO.File.Delete(saved);
 
+            // the office system's post names its writer, who is made a user when the site has none of that name
+            string writer = "office-writer" + code;
+            string officeId = Common("PostArticleForOffice", "serviceCode", "article", "ticket", ticket, "title", "办公来稿", "body", body,
+                "annex", "", "username", writer, "id", "0", "datetime", "", "classId", bigClass.ToString(), "userpwd", "pw",
+                "realname", "王五", "sex", "1", "unitName", "一中", "departmentName", "教务处", "isListTitle", "0");
+            Assert.True(int.Parse(officeId) > 0, officeId);
+            Assert.Equal("一中,教务处", SiteDb.Scalar("SELECT CopyFrom FROM news WHERE pkId = @p0", int.Parse(officeId)));
+            Assert.Equal("王五", SiteDb.Scalar("SELECT fullName FROM users WHERE userName = @p0", writer));
+
             // a column the registration was not given, an unknown user, and a ticket the service did not give
             Assert.Equal("-2", Common("PostArticle", "serviceCode", "article", "ticket", ticket, "title", "t", "body", body,
                 "annex", "", "username", code, "id", "0", "datetime", "", "classId", (bigClass + 1000).ToString()));
