@@ -248,6 +248,52 @@ namespace Tests
             }
         }
 
+        // Alsaren/Upload saves a picture under images/uploadfiles/yyyyMM/ and, asked to synchronise (isSynch), posts it to the
+        // net disk at appSettings NetDiskUploadUrl (this machine: here the test listens there) with the platform's id and
+        // the account (CreateBytes' multipart form).
+        [Fact]
+        public void UploadIsPostedToTheNetDisk()
+        {
+            byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+            string posted = null, saved = null;
+            var disk = new System.Net.HttpListener();
+            disk.Prefixes.Add("http://127.0.0.1:15140/netdisk/");
+            disk.Start();
+            var t = new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    var c = disk.GetContext();
+                    using (var r = new StreamReader(c.Request.InputStream, System.Text.Encoding.UTF8)) posted = r.ReadToEnd();
+                    c.Response.Close();
+                }
+                catch (Exception) { }
+            }) { IsBackground = true };
+            t.Start();
+            try
+            {
+                Response form = site.Get("Alsaren/Upload.aspx", "uploadType=IMAGE", true);
+                var fields = form.Hidden();
+                fields["isSynch"] = "true";
+                Response r = site.Post("Alsaren/Upload.aspx", "uploadType=IMAGE", fields,
+                    new Dictionary<string, KeyValuePair<string, byte[]>> { { "uploadfile", new KeyValuePair<string, byte[]>("pic" + u + ".png", png) } });
+                saved = System.Text.RegularExpressions.Regex.Match(r.Body, "parent.UploadSaved\\('([^']*)'\\)").Groups[1].Value;
+                Assert.True(saved != "", r.Body);
+                Assert.True(File.Exists(Path.Combine(Root, "images", "uploadfiles", DateTime.Now.ToString("yyyyMM"), saved)));
+                t.Join(10000);
+                Assert.NotNull(posted);
+                Assert.Contains("name=\"serverId\"", posted);
+                Assert.Contains("name=\"accountId\"", posted);
+                Assert.Contains("name=\"fileItems\"; filename=", posted);
+                Assert.Contains(saved, posted);
+            }
+            finally
+            {
+                disk.Close();
+                if (!string.IsNullOrEmpty(saved)) File.Delete(Path.Combine(Root, "images", "uploadfiles", DateTime.Now.ToString("yyyyMM"), saved));
+            }
+        }
+
         // ---- helpers ----
 
         // A channel (mode 1) menu in a new channel layout template that shows the template's text

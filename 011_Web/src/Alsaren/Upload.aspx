@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="myform" runat="server" enctype="multipart/form-data">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:FileUpload ID="uploadfile" runat="server" />
         <input type="hidden" id="isSynch" runat="server" value="false" />
         <input type="hidden" id="sType" runat="server" />

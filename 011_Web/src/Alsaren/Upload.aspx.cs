@@ -371,8 +371,8 @@ namespace Web.Alsaren
 
         private bool IsUnderImagesFolder(string fullPath)
         {
-            string basePath = Path.GetFullPath(Server.MapPath("..\\Images")).TrimEnd('\\') + "\\";
-            string target = Path.GetFullPath(fullPath).TrimEnd('\\') + "\\";
+            string basePath = Path.GetFullPath(Server.MapPath("..\\Images")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string target = Path.GetFullPath(fullPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return target.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }
 
