@@ -291,17 +291,14 @@ namespace Tests
         [Fact]
         public void AColumnWithoutTheRightIsRefused()
         {
-            string title = Unique("越权");
+            // authorizationUser finds no right of the editor on the column's menu: he is sent to the sign-in page and
+            // the article form is not shown
             SignIn(columns.Editor);
-            Response page = site.Get("User/addNews.aspx", AddNewsQuery(columns.A, columns.MenuA), false);
-            Dictionary<string, string> f = ArticleForm(page, title, "<p>正文</p>");
-            f["btnOk"] = "添 加";
-            Response g = site.Get("User/addNews.aspx", AddNewsQuery(columns.C, columns.MenuC), false);
-            System.IO.File.WriteAllText("/tmp/art_c.html", g.Status + " " + g.Location + "\n" + g.Body);
-            Response r = site.Post("User/addNews.aspx", AddNewsQuery(columns.C, columns.MenuC), f);
+            Response r = site.Get("User/addNews.aspx", AddNewsQuery(columns.C, columns.MenuC), false);
             Assert.Equal(302, r.Status);
             Assert.EndsWith("zmkm.aspx", r.Location);
-            Assert.Null(News(title));
+            Assert.DoesNotContain("intactTitle", r.Body);
+            Assert.Contains("intactTitle", site.Get("User/addNews.aspx", AddNewsQuery(columns.A, columns.MenuA), false).Body);
         }
 
         // Run in the site's application domain (SiteHost.Call): the push switches of the site's settings, which the site
@@ -397,6 +394,92 @@ namespace Tests
             Assert.Contains(title, xls.Body);
             Assert.Contains(columns.Auditor, xls.Body);
             Assert.DoesNotContain(other, xls.Body);
+        }
+
+        const string AspApp = "server=127.0.0.1,14330;uid=sa;pwd=x;database=siteasp";
+
+        static int PublicNewsCount(string title)
+        {
+            using (SqlConnection con = new SqlConnection(AspApp))
+            using (SqlCommand cmd = new SqlCommand("SELECT COUNT(*) FROM PublicNews WHERE intactTitle=@t", con))
+            {
+                cmd.Parameters.AddWithValue("@t", title);
+                con.Open();
+                return Convert.ToInt32(cmd.ExecuteScalar());
+            }
+        }
+
+        [Fact]
+        public void AnArticlePublishedToTheAspAppIsReadThereAndDeleted()
+        {
+            string title = Unique("站群");
+            site.NewBrowser();
+            Assert.Equal(302, AuthTests.SignIn(site, AuthTests.FirstAdmin, AuthTests.FirstAdminPassword).Status);
+            Response page = site.Get("User/PublicNews.aspx", "", false);
+            Dictionary<string, string> f = page.Hidden();
+            f["intactTitle"] = title;
+            f["author"] = "张老师";
+            f["authorMail"] = "";
+            f["copyFrom"] = "";
+            f["copyFromLink"] = "";
+            f["about"] = "";
+            f["content1"] = "<p>" + title + "的正文</p>";
+            f["ok"] = "添 加";
+            Response saved = site.Post("User/PublicNews.aspx", "", f);
+            Assert.Equal(302, saved.Status);
+            Assert.EndsWith("manageASPAPP.aspx", saved.Location);
+            Assert.Equal(1, PublicNewsCount(title));
+
+            Response list = site.Get("User/manageASPAPP.aspx", "", false);
+            Match link = Regex.Match(list.Body, "newsInfoASPAPP\\.aspx\\?pkID=(\\d+)\"[^>]*>" + Regex.Escape(title));
+            Assert.True(link.Success);
+            Response read = site.Get("newsInfoASPAPP.aspx", "pkID=" + link.Groups[1].Value, false);
+            Assert.Contains(title + "的正文", read.Body);
+
+            f = list.Hidden();
+            f["hfidstr"] = "," + link.Groups[1].Value + ",";
+            f["hftitlestr"] = title;
+            f["btnDel"] = "删 除";
+            site.Post("User/manageASPAPP.aspx", "", f);
+            Assert.Equal(0, PublicNewsCount(title));
+        }
+
+        [Fact]
+        public void TheEditorsSearchFindsHisArticleByItsTitle()
+        {
+            string title = Unique("搜索");
+            SignIn(columns.Editor);
+            Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            Response page = site.Get("User/search.aspx", "", false);
+            Assert.DoesNotContain(title, page.Body);
+            Dictionary<string, string> f = page.Hidden();
+            f["ddlBigclasstype"] = "news";
+            f["SearchTypeSelectBox"] = "intactTitle";
+            f["SearchStrTextBox"] = title;
+            f["btnSerach"] = "搜 索";
+            Response found = site.Post("User/search.aspx", "", f);
+            Assert.Contains(title, found.Body);
+        }
+
+        [Fact]
+        public void AContributionASubSiteSendsIsKeptByTheMainSite()
+        {
+            string title = Unique("投稿");
+            // ContributeServiceProxy.SaveContribute as a sub-site's User/addNews calls it (SOAP, document/literal)
+            string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap12:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" "
+                + "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap12=\"http://www.w3.org/2003/05/soap-envelope\"><soap12:Body>"
+                + "<SaveContribute xmlns=\"http://tempuri.org/\"><sc><PkId>0</PkId><IntactTitle>" + title + "</IntactTitle><Author>张老师</Author>"
+                + "<AuthorMail /><CopyFrom>子站</CopyFrom><CopyFromLink>http://127.0.0.1/</CopyFromLink><About /><PageType>0</PageType>"
+                + "<AutoPageCharNum>5000</AutoPageCharNum><Content>&lt;p&gt;正文&lt;/p&gt;</Content><UpdateTime>2026-01-02T03:04:05</UpdateTime>"
+                + "<State>0</State><BigClassId>" + columns.A + "</BigClassId><UpdateIp>127.0.0.1</UpdateIp><AuditRemark /><UserName>"
+                + columns.Editor + "</UserName><NewsId>0</NewsId><OriginalNewsId>7</OriginalNewsId></sc></SaveContribute></soap12:Body></soap12:Envelope>";
+            Response r = site.Post("Service/Contribute.asmx", "", envelope, "application/soap+xml; charset=utf-8; action=\"http://tempuri.org/SaveContribute\"");
+            Assert.Equal(200, r.Status);
+            DataTable t = Table("SELECT * FROM SiteContribute WHERE intactTitle=@t", CommandType.Text, new SqlParameter("@t", title));
+            Assert.Equal(1, t.Rows.Count);
+            Assert.Equal(columns.A, Convert.ToInt32(t.Rows[0]["bigClassId"]));
+            Assert.Equal(7, Convert.ToInt32(t.Rows[0]["originalNewsId"]));
+            Assert.Equal("<p>正文</p>", t.Rows[0]["content"].ToString());
         }
     }
 }

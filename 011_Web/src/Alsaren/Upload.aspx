@@ -1,7 +1,7 @@
-<%@ Page Language="C#" AutoEventWireup="true"  Inherits="Web.Alsaren.Upload" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Web.Alsaren.Upload" %>
 <!DOCTYPE html>
 <html>
-<head>
+<head runat="server">
     <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
     <title>上传文件</title>
 </head>
@@ -13,8 +13,8 @@
         <input type="hidden" id="sType" runat="server" />
         <input type="hidden" id="sAllowExt" runat="server" />
         <input type="hidden" id="nAllowSize" runat="server" />
-        <input type="hidden" id="watermarkUseMode" runat="server" />
-        <input type="submit" value="上传" />
+        <input type="hidden" id="watermarkUseMode" runat="server" value="0" />
+        <input type="submit" value="上 传" />
     </form>
 </body>
 </html>
