@@ -426,7 +426,8 @@ namespace Tests
                     { "uploadfile", new KeyValuePair<string, byte[]>(name, new byte[] { 71, 73, 70, 56, 57, 97, 1, 0, 1, 0 }) } });
             };
             // the page names the folder ..\Images\uploadfiles: Mono may make it beside images/ as Images/
-            Func<string[]> roots = () => System.IO.Directory.GetDirectories(SiteRoot).Where(d => System.IO.Path.GetFileName(d).ToLower() == "images").ToArray();
+            Func<string[]> roots = () => System.IO.Directory.GetDirectories(SiteRoot).Where(d => System.IO.Path.GetFileName(d).ToLower() == "images"
+                && (new System.IO.DirectoryInfo(d).Attributes & System.IO.FileAttributes.ReparsePoint) == 0).ToArray();   // (Images may be a link to images)
             string[] rootsBefore = roots();
             Func<string[]> kept = () => roots().SelectMany(d => System.IO.Directory.GetFiles(d, "*", System.IO.SearchOption.AllDirectories)).ToArray();
             int before = kept().Length;
