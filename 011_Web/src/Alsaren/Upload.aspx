@@ -6,7 +6,7 @@
     <title>上传文件</title>
 </head>
 <body>
-    <form id="myform" runat="server">
+    <form id="myform" runat="server" enctype="multipart/form-data">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:FileUpload ID="uploadfile" runat="server" />
         <input type="hidden" id="isSynch" runat="server" value="false" />
