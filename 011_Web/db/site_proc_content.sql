@@ -159,3 +159,16 @@ CREATE PROCEDURE DeletediscussProperty
 AS
 DELETE FROM discussProperty WHERE discussid = @discussId
 GO
+
+-- managePopWindow for an editor without the right on every window (RunProce returns @count): the pop-up windows he
+-- made; any other @table counts his articles of the column
+CREATE PROCEDURE GetNewsByBigClassIdAndUsersIdCount
+    @bigClassId int, @gradeId int, @gateId int, @usersId int, @table varchar(100), @searchStr varchar(100),
+    @count int OUTPUT
+AS
+IF @table = 'popwindow'
+    SELECT @count = COUNT(*) FROM popWindow WHERE userId = @usersId AND gradeId <= @gradeId AND gate <> @gateId
+ELSE
+    SELECT @count = COUNT(*) FROM news
+    WHERE bigClassId = @bigClassId AND usersId = @usersId AND gradeId <= @gradeId AND gate <> @gateId
+GO
