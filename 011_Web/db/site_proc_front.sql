@@ -43,6 +43,10 @@ CREATE PROCEDURE GetNewsByBigClassIdCount
 AS
 IF @table = 'messageBoard'
     SELECT @count = COUNT(*) FROM messageBoard WHERE bigClassId = @bigClassId AND (@isForeGround = 0 OR checked = 1)
+ELSE IF @table = 'album'
+    SELECT @count = COUNT(*) FROM album WHERE bigClassId = @bigClassId
+ELSE IF @table = 'popwindow'
+    SELECT @count = COUNT(*) FROM popWindow WHERE gradeId <= @gradeId AND gate <> @gateId
 ELSE
     SELECT @count = COUNT(*) FROM news
     WHERE bigClassId = @bigClassId AND (@isForeGround = 0 OR (passed = 1 AND gradeId <= @gradeId AND gate <> @gateId))
