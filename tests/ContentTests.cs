@@ -46,7 +46,7 @@ namespace Tests
         internal static string Column(string code, string name)
         {
             int template = Convert.ToInt32(Scalar("SELECT pkId FROM template WHERE code = @p0", code));
-            int bigClass = Convert.ToInt32(Scalar("INSERT INTO bigClass (name, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, @p1, 0, GETDATE(), 0); SELECT SCOPE_IDENTITY()", name, template));
+            int bigClass = Convert.ToInt32(Scalar("INSERT INTO bigClass (name, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, @p1, 1, GETDATE(), 0); SELECT SCOPE_IDENTITY()", name, template));
             int menu = Convert.ToInt32(Scalar("INSERT INTO menu (parentId, name, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId) VALUES (0, @p0, 0, '', @p1, 4, 1, 0, 0); SELECT SCOPE_IDENTITY()", name, bigClass));
             Scalar("INSERT INTO ModuleAssign (usersId, moduleId, privilegeSet, menuId) VALUES (1, @p0, @p1, @p2)", template,
                 "canAuditNews=1|canSetRecommand=1|canSetTop=1|canAdd=1|canEdit=1|canDelete=1|manageAll=1", menu);
@@ -375,6 +375,14 @@ namespace Tests
             Assert.Contains("保存成功 1 行", Tick("User/manageaskAnswer.aspx", ask, question, messageId, "btnSave",
                 new Dictionary<string, string> { { "pass", "1" } }).Body);
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT checked FROM messageBoard WHERE pkId = @p0", messageId)));
+
+            // the export: the column's questions as a tab-separated sheet
+            Response list = site.Get("User/manageaskAnswer.aspx", ask, false);
+            var post = Form(list);
+            post["btnExport"] = "导 出";
+            string sheet = site.Post("User/manageaskAnswer.aspx", ask, post).Body;
+            Assert.Contains("pkId\t标题\t审核\t留言人", sheet);   // after the licence check's redirect text
+            Assert.Contains(messageId + "\t" + question + "\t通过\t访客", sheet);
         }
 
         [Fact]
