@@ -102,9 +102,10 @@ INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showTyp
     SELECT pkId, 'canAuditContribute', '投稿审核', 'select', '否|是', '0|1' FROM template WHERE code IN ('news', 'picnews')
 GO
 
--- the site's own record: the admin pages only update it (UpDateUnitInfo)
+-- the site's own record: the admin pages only update it (UpDateUnitInfo); versionId is the version a new install is at
+-- (the first the patch tool knows), which Alsaren/Backup/operate checks a backup package's version against
 INSERT INTO unitInfo (siteName, siteUrl, unitName, unitAddress, Phone, mailName, mail, copyright, version, versionId)
-    VALUES ('', 'http://127.0.0.1/', '', '', '', '', '', '', '', '')
+    VALUES ('', 'http://127.0.0.1/', '', '', '', '', '', '', '', 'v7.0.0.16818')
 GO
 
 -- the first grade (every visitor's), department and user group (1 = the editor's own rights, ModuleAssign)
@@ -182,4 +183,29 @@ GO
 -- InitControl.InitSetMessageAuditDropDownList)
 INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showType, accreditRemark, accreditValue)
     SELECT pkId, 'canAuditReply', '追问审核', 'select', '否|是', '0|1' FROM template WHERE code = 'askAnswer'
+GO
+
+-- talk: the SMS gateway that SmSSend sends verification codes through (Sid 1): on this machine (the gateway stand-in,
+-- stubs/SmsGateway, at port 15002); its account is the gateway's, set here by the administrator; five codes a day
+INSERT INTO SMSServer (ServerName, ServerPwd, UpHost, UpPort, DownHost, DownPort, SendNumber) VALUES ('', '', '127.0.0.1', 15002, '127.0.0.1', 15002, 5)
+GO
+-- forms: the fields an editor can put on a sign-up form (User/SelectSignUpField); IsSystem 1 are the usual ones
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('RealName', 'varchar', 50, '姓名', '单行文本框', '', '', 0, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('IdCard', 'varchar', 18, '身份证号', '单行文本框', '', '', 0, 1, 1)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Sex', 'varchar', 10, '性别', '下拉框', '男|女', '', 1, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('BirthDate', 'datetime', 8, '出生日期', '单行文本框', '', '', 1, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Phone', 'varchar', 50, '电话', '单行文本框', '', '', 1, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Email', 'varchar', 100, '电子邮件', '单行文本框', '', '', 1, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Remark', 'varchar', 1000, '备注', '多行文本框', '', '', 1, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Photo', 'varchar', 200, '照片', '图片上传', '', '', 1, 1, 0)
+INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('Attachment', 'varchar', 200, '附件', '附件上传', '', '', 1, 1, 0)
+GO
+
+-- forms: the page of an information query's results (newsinfo.aspx?template=infosearch), layout template 136, which
+-- Module/infoSearch always names (MoreInfo.aspx); its 201 slot is Module/infoSearchResult
+SET IDENTITY_INSERT layoutTemplate ON
+INSERT INTO layoutTemplate (pkId, name, template, simple, itemNum, itemName, isArtDesign, layoutTemplateType, issystem, adminId, bgpic)
+    SELECT TOP 1 136, '信息查询结果页', '<div><button class="DRATAVEL2005">查询结果</button></div>', '', 1, '201?width=760',
+    0, 0, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
+SET IDENTITY_INSERT layoutTemplate OFF
 GO
