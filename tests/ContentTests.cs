@@ -433,27 +433,32 @@ namespace Tests
                 return site.Post("Alsaren/Upload.aspx", query, Form(form), new Dictionary<string, KeyValuePair<string, byte[]>> {
                     { "uploadfile", new KeyValuePair<string, byte[]>(name, new byte[] { 71, 73, 70, 56, 57, 97, 1, 0, 1, 0 }) } });
             };
-            // the page names the folder ..\Images\uploadfiles: Mono may make it beside images/ as Images/
+            // the page names the folder ..\Images\uploadfiles (where Images/ is not images/, Mono may make it beside it)
             Func<string[]> roots = () => System.IO.Directory.GetDirectories(SiteRoot).Where(d => System.IO.Path.GetFileName(d).ToLower() == "images").ToArray();
             string[] rootsBefore = roots();
-            Func<string[]> kept = () => roots().SelectMany(d => System.IO.Directory.GetFiles(d, "*", System.IO.SearchOption.AllDirectories)).ToArray();
-            int before = kept().Length;
+            string month = System.IO.Path.Combine(SiteRoot, "images", "uploadfiles", DateTime.Now.ToString("yyyyMM"));
+            bool madeMonth = !System.IO.Directory.Exists(month);
+            Func<string[]> kept = () => roots().SelectMany(d => System.IO.Directory.GetFiles(d, "*", System.IO.SearchOption.AllDirectories))
+                .GroupBy(f => f.Substring(SiteRoot.Length + "images".Length + 1)).Select(g => g.First()).ToArray();
+            string[] before = kept();
             try
             {
                 Response r = upload("photo.txt");
                 Assert.Contains("支持的格式有（jpg|jpeg|gif|png|bmp）", r.Body);
-                Assert.Equal(before, kept().Length);
+                Assert.Equal(before.Length, kept().Length);
 
                 r = upload("photo.gif");
                 var saved = System.Text.RegularExpressions.Regex.Match(r.Body, @"parent\.UploadSaved\('(\d+\.gif)'\)");
                 Assert.True(saved.Success, r.Body);
                 string file = kept().Single(f => System.IO.Path.GetFileName(f) == saved.Groups[1].Value);
                 Assert.Equal("uploadfiles", System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file))));
-                System.IO.File.Delete(file);
             }
             finally
             {
+                foreach (string file in kept().Except(before)) System.IO.File.Delete(file);
                 foreach (string made in roots().Except(rootsBefore)) System.IO.Directory.Delete(made, true);
+                if (madeMonth && System.IO.Directory.Exists(month) && System.IO.Directory.GetFileSystemEntries(month).Length == 0)
+                    System.IO.Directory.Delete(month);
             }
         }
 
