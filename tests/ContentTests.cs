@@ -46,7 +46,7 @@ namespace Tests
         internal static string Column(string code, string name)
         {
             int template = Convert.ToInt32(Scalar("SELECT pkId FROM template WHERE code = @p0", code));
-            int bigClass = Convert.ToInt32(Scalar("INSERT INTO bigClass (name, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, @p1, 0, GETDATE(), 0); SELECT SCOPE_IDENTITY()", name, template));
+            int bigClass = Convert.ToInt32(Scalar("INSERT INTO bigClass (name, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, @p1, 1, GETDATE(), 0); SELECT SCOPE_IDENTITY()", name, template));
             int menu = Convert.ToInt32(Scalar("INSERT INTO menu (parentId, name, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId) VALUES (0, @p0, 0, '', @p1, 4, 1, 0, 0); SELECT SCOPE_IDENTITY()", name, bigClass));
             Scalar("INSERT INTO ModuleAssign (usersId, moduleId, privilegeSet, menuId) VALUES (1, @p0, @p1, @p2)", template,
                 "canAuditNews=1|canSetRecommand=1|canSetTop=1|canAdd=1|canEdit=1|canDelete=1|manageAll=1", menu);
@@ -375,6 +375,14 @@ namespace Tests
             Assert.Contains("保存成功 1 行", Tick("User/manageaskAnswer.aspx", ask, question, messageId, "btnSave",
                 new Dictionary<string, string> { { "pass", "1" } }).Body);
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT checked FROM messageBoard WHERE pkId = @p0", messageId)));
+
+            // the export: the column's questions as a tab-separated sheet
+            Response list = site.Get("User/manageaskAnswer.aspx", ask, false);
+            var post = Form(list);
+            post["btnExport"] = "导 出";
+            string sheet = site.Post("User/manageaskAnswer.aspx", ask, post).Body;
+            Assert.Contains("pkId\t标题\t审核\t留言人", sheet);   // after the licence check's redirect text
+            Assert.Contains(messageId + "\t" + question + "\t通过\t访客", sheet);
         }
 
         [Fact]
@@ -425,28 +433,32 @@ namespace Tests
                 return site.Post("Alsaren/Upload.aspx", query, Form(form), new Dictionary<string, KeyValuePair<string, byte[]>> {
                     { "uploadfile", new KeyValuePair<string, byte[]>(name, new byte[] { 71, 73, 70, 56, 57, 97, 1, 0, 1, 0 }) } });
             };
-            // the page names the folder ..\Images\uploadfiles: Mono may make it beside images/ as Images/
-            Func<string[]> roots = () => System.IO.Directory.GetDirectories(SiteRoot).Where(d => System.IO.Path.GetFileName(d).ToLower() == "images"
-                && (new System.IO.DirectoryInfo(d).Attributes & System.IO.FileAttributes.ReparsePoint) == 0).ToArray();   // (Images may be a link to images)
+            // the page names the folder ..\Images\uploadfiles (where Images/ is not images/, Mono may make it beside it)
+            Func<string[]> roots = () => System.IO.Directory.GetDirectories(SiteRoot).Where(d => System.IO.Path.GetFileName(d).ToLower() == "images").ToArray();
             string[] rootsBefore = roots();
-            Func<string[]> kept = () => roots().SelectMany(d => System.IO.Directory.GetFiles(d, "*", System.IO.SearchOption.AllDirectories)).ToArray();
-            int before = kept().Length;
+            string month = System.IO.Path.Combine(SiteRoot, "images", "uploadfiles", DateTime.Now.ToString("yyyyMM"));
+            bool madeMonth = !System.IO.Directory.Exists(month);
+            Func<string[]> kept = () => roots().SelectMany(d => System.IO.Directory.GetFiles(d, "*", System.IO.SearchOption.AllDirectories))
+                .GroupBy(f => f.Substring(SiteRoot.Length + "images".Length + 1)).Select(g => g.First()).ToArray();
+            string[] before = kept();
             try
             {
                 Response r = upload("photo.txt");
                 Assert.Contains("支持的格式有（jpg|jpeg|gif|png|bmp）", r.Body);
-                Assert.Equal(before, kept().Length);
+                Assert.Equal(before.Length, kept().Length);
 
                 r = upload("photo.gif");
                 var saved = System.Text.RegularExpressions.Regex.Match(r.Body, @"parent\.UploadSaved\('(\d+\.gif)'\)");
                 Assert.True(saved.Success, r.Body);
                 string file = kept().Single(f => System.IO.Path.GetFileName(f) == saved.Groups[1].Value);
                 Assert.Equal("uploadfiles", System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file))));
-                System.IO.File.Delete(file);
             }
             finally
             {
+                foreach (string file in kept().Except(before)) System.IO.File.Delete(file);
                 foreach (string made in roots().Except(rootsBefore)) System.IO.Directory.Delete(made, true);
+                if (madeMonth && System.IO.Directory.Exists(month) && System.IO.Directory.GetFileSystemEntries(month).Length == 0)
+                    System.IO.Directory.Delete(month);
             }
         }
 
