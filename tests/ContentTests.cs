@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -16,9 +17,20 @@ namespace Tests
         readonly SiteHost site;
         static readonly string Dsn = ConfigurationManager.AppSettings["connectionString"];
 
+        // 011_Web/src, the site's root
+        static string SiteRoot
+        {
+            get
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "caldero.sln"))) dir = System.IO.Path.GetDirectoryName(dir);
+                return System.IO.Path.Combine(dir, "011_Web", "src");
+            }
+        }
+
         public ContentTests(Site s) { site = s.Host; }
 
-        static object Scalar(string sql, params object[] args)
+        internal static object Scalar(string sql, params object[] args)
         {
             using (var con = new SqlConnection(Dsn))
             using (var cmd = new SqlCommand(sql, con))
@@ -34,7 +46,7 @@ namespace Tests
         internal static string Column(string code, string name)
         {
             int template = Convert.ToInt32(Scalar("SELECT pkId FROM template WHERE code = @p0", code));
-            int bigClass = Convert.ToInt32(Scalar("INSERT INTO bigClass (name, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, @p1, 0, GETDATE(), 0); SELECT SCOPE_IDENTITY()", name, template));
+            int bigClass = Convert.ToInt32(Scalar("INSERT INTO bigClass (name, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, @p1, 1, GETDATE(), 0); SELECT SCOPE_IDENTITY()", name, template));
             int menu = Convert.ToInt32(Scalar("INSERT INTO menu (parentId, name, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId) VALUES (0, @p0, 0, '', @p1, 4, 1, 0, 0); SELECT SCOPE_IDENTITY()", name, bigClass));
             Scalar("INSERT INTO ModuleAssign (usersId, moduleId, privilegeSet, menuId) VALUES (1, @p0, @p1, @p2)", template,
                 "canAuditNews=1|canSetRecommand=1|canSetTop=1|canAdd=1|canEdit=1|canDelete=1|manageAll=1", menu);
@@ -59,6 +71,30 @@ namespace Tests
             return Convert.ToInt32(query.Split('&')[position].Split('=')[1]);
         }
 
+        // The fields a browser posts back from a page: its hidden and text inputs, checked boxes, the selected options.
+        static Dictionary<string, string> Form(Response page)
+        {
+            var fields = new Dictionary<string, string>();
+            Func<string, string, string> attr = (tag, name) =>
+            {
+                var a = System.Text.RegularExpressions.Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
+                return a.Success ? System.Net.WebUtility.HtmlDecode(a.Groups[1].Value) : null;
+            };
+            // a value may hold '>' (an editor's HTML), so a tag ends at the first '>' outside quotes
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page.Body, "<input(?:[^>\"]|\"[^\"]*\")*>"))
+            {
+                string name = attr(m.Value, "name"), type = (attr(m.Value, "type") ?? "text").ToLower();
+                if (name == null) continue;
+                if (type == "hidden" || type == "text") fields[name] = attr(m.Value, "value") ?? "";
+                else if (type == "checkbox" && m.Value.Contains("checked")) fields[name] = attr(m.Value, "value") ?? "on";
+            }
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page.Body, "<select[^>]*name=\"([^\"]*)\"[^>]*>([\\s\\S]*?)</select>"))
+                foreach (System.Text.RegularExpressions.Match o in System.Text.RegularExpressions.Regex.Matches(m.Groups[2].Value, "<option([^>]*)value=\"([^\"]*)\""))
+                    if (o.Groups[1].Value.Contains("selected") || !fields.ContainsKey(m.Groups[1].Value))
+                        fields[m.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(o.Groups[2].Value);
+            return fields;
+        }
+
         // Signs the administrator in (a fresh browser): his rights are read then, so after his columns are made.
         void SignIn()
         {
@@ -72,7 +108,7 @@ namespace Tests
             SignIn();
             Response form = site.Get(page, query, false);
             Assert.Contains("<form", form.Body);
-            var post = form.Hidden();
+            var post = Form(form);
             foreach (var f in fields) post[f.Key] = f.Value;
             return site.Post(page, query, post);
         }
@@ -86,7 +122,7 @@ namespace Tests
             Assert.True(at > 0, text + " is not listed on " + page);
             var boxes = System.Text.RegularExpressions.Regex.Matches(list.Body.Substring(0, at), "name=\"(GridView1\\$ctl\\d\\d\\$)cbthis\"");
             string prefix = boxes[boxes.Count - 1].Groups[1].Value;
-            var post = list.Hidden();
+            var post = Form(list);
             post[prefix + "cbthis"] = "on";
             foreach (var f in row) post[prefix + f.Key] = f.Value;
             post["hfidstr"] = pkId + ",";
@@ -138,14 +174,14 @@ namespace Tests
 
             // manageAd's edit opens addAd on the row (the session remembers it is an edit)
             Response list = site.Get("User/manageAd.aspx", column, false);
-            var post = list.Hidden();
+            var post = Form(list);
             post["__EVENTTARGET"] = "GridView1$ctl02$edit";
             Response edit = site.Post("User/manageAd.aspx", column, post);
             Assert.Contains("addAd.aspx?" + column + "&pkId=" + pkId, edit.Location);
             string query = column + "&pkId=" + pkId;
             Response form = site.Get("User/addAd.aspx", query, false);
             Assert.Contains("旧广告", form.Body);
-            post = form.Hidden();
+            post = Form(form);
             foreach (var f in fields) post[f.Key] = f.Value;
             post["title"] = "新广告";
             post["add"] = "更 新";
@@ -154,7 +190,7 @@ namespace Tests
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM ad WHERE bigClassId = @p0", Id(column, 0))));
 
             list = site.Get("User/manageAd.aspx", column, false);
-            post = list.Hidden();
+            post = Form(list);
             post["hfidstr"] = pkId + ",";
             post["hftitlestr"] = "新广告";
             post["btnDel"] = "删 除";
@@ -272,7 +308,22 @@ namespace Tests
             int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM popWindow WHERE title = @p0", title));
             // popwindow.aspx?pkId= reads it through GetData.PopWindowByPkId
             Assert.Equal("<p>弹出内容</p>", Proc("GetPopWindowByPkId", "@pkId", pkId, "@gradeId", 1, "@gateId", 1).Rows[0]["content"]);
-            Assert.Contains(title, site.Get("User/managePopWindow.aspx", "menuId=" + menuId, false).Body);
+
+            // managePopWindow's edit opens addpopWindow on it (which reads the grade's name with it)
+            Response list = site.Get("User/managePopWindow.aspx", "menuId=" + menuId, false);
+            Assert.Contains(title, list.Body);
+            var post = Form(list);
+            post["__EVENTTARGET"] = "popWindowGrid$ctl01$edit";
+            string edit = site.Post("User/managePopWindow.aspx", "menuId=" + menuId, post).Location;
+            Assert.EndsWith("addpopWindow.aspx?menuId=" + menuId + "&pkId=" + pkId, edit);
+            string query = "menuId=" + menuId + "&pkId=" + pkId;
+            Response form = site.Get("User/addpopWindow.aspx", query, false);
+            Assert.Contains(title, form.Body);
+            post = Form(form);
+            post["title"] = title + "改";
+            post["ok"] = "更 新";
+            site.Post("User/addpopWindow.aspx", query, post);
+            Assert.Equal(title + "改", Scalar("SELECT title FROM popWindow WHERE pkId = @p0", pkId));
         }
 
         [Fact]
@@ -324,6 +375,14 @@ namespace Tests
             Assert.Contains("保存成功 1 行", Tick("User/manageaskAnswer.aspx", ask, question, messageId, "btnSave",
                 new Dictionary<string, string> { { "pass", "1" } }).Body);
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT checked FROM messageBoard WHERE pkId = @p0", messageId)));
+
+            // the export: the column's questions as a tab-separated sheet
+            Response list = site.Get("User/manageaskAnswer.aspx", ask, false);
+            var post = Form(list);
+            post["btnExport"] = "导 出";
+            string sheet = site.Post("User/manageaskAnswer.aspx", ask, post).Body;
+            Assert.Contains("pkId\t标题\t审核\t留言人", sheet);   // after the licence check's redirect text
+            Assert.Contains(messageId + "\t" + question + "\t通过\t访客", sheet);
         }
 
         [Fact]
@@ -341,7 +400,7 @@ namespace Tests
             site.Get("User/ManageSearch.aspx", search, false);
             Response pick = site.Get("User/ManageSearchSelectBigClass.aspx", "canEdit=1", false);
             Assert.Contains("<select", pick.Body);
-            var post = pick.Hidden();
+            var post = Form(pick);
             post["hiddenName"] = "|新闻|";
             post["hiddenValue"] = "|" + Id(shown, 0) + "|";
             post["Submit"] = "确 定";
@@ -359,6 +418,83 @@ namespace Tests
                 { "title", "学校主页" }, { "link", "http://example.org/school" }, { "Button1", "保 存" } });
             Assert.Contains("success.aspx", r.Location);
             Assert.Equal("http://example.org/school", Scalar("SELECT address FROM menu WHERE pkId = @p0 AND name = '学校主页'", menuId));
+        }
+
+        // The editors' pictures (album covers, photos, people, picture links) go up through Alsaren/Upload: a type
+        // outside Config.picType is refused, a picture is kept under images/uploadfiles/<month>/.
+        [Fact]
+        public void AnEditorsPictureOfATypeNotAllowedIsRefused()
+        {
+            SignIn();
+            const string query = "uploadType=IMAGE&directory=uploadfiles";
+            Func<string, Response> upload = name =>
+            {
+                Response form = site.Get("Alsaren/Upload.aspx", query, false);
+                return site.Post("Alsaren/Upload.aspx", query, Form(form), new Dictionary<string, KeyValuePair<string, byte[]>> {
+                    { "uploadfile", new KeyValuePair<string, byte[]>(name, new byte[] { 71, 73, 70, 56, 57, 97, 1, 0, 1, 0 }) } });
+            };
+            // the page names the folder ..\Images\uploadfiles (where Images/ is not images/, Mono may make it beside it)
+            Func<string[]> roots = () => System.IO.Directory.GetDirectories(SiteRoot).Where(d => System.IO.Path.GetFileName(d).ToLower() == "images").ToArray();
+            string[] rootsBefore = roots();
+            string month = System.IO.Path.Combine(SiteRoot, "images", "uploadfiles", DateTime.Now.ToString("yyyyMM"));
+            bool madeMonth = !System.IO.Directory.Exists(month);
+            Func<string[]> kept = () => roots().SelectMany(d => System.IO.Directory.GetFiles(d, "*", System.IO.SearchOption.AllDirectories))
+                .GroupBy(f => f.Substring(SiteRoot.Length + "images".Length + 1)).Select(g => g.First()).ToArray();
+            string[] before = kept();
+            try
+            {
+                Response r = upload("photo.txt");
+                Assert.Contains("支持的格式有（jpg|jpeg|gif|png|bmp）", r.Body);
+                Assert.Equal(before.Length, kept().Length);
+
+                r = upload("photo.gif");
+                var saved = System.Text.RegularExpressions.Regex.Match(r.Body, @"parent\.UploadSaved\('(\d+\.gif)'\)");
+                Assert.True(saved.Success, r.Body);
+                string file = kept().Single(f => System.IO.Path.GetFileName(f) == saved.Groups[1].Value);
+                Assert.Equal("uploadfiles", System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file))));
+            }
+            finally
+            {
+                foreach (string file in kept().Except(before)) System.IO.File.Delete(file);
+                foreach (string made in roots().Except(rootsBefore)) System.IO.Directory.Delete(made, true);
+                if (madeMonth && System.IO.Directory.Exists(month) && System.IO.Directory.GetFileSystemEntries(month).Length == 0)
+                    System.IO.Directory.Delete(month);
+            }
+        }
+
+        [Fact]
+        public void ANoticeCopiedToAnotherColumnIsEditedAndDeletedWithItsCopy()
+        {
+            string column = Column("board", "公告栏目" + Guid.NewGuid().ToString("N"));
+            string other = Column("board", "公告栏目" + Guid.NewGuid().ToString("N"));
+            string name = "开学通知" + Guid.NewGuid().ToString("N");
+            Save("User/addBoard.aspx", column, new Dictionary<string, string> {
+                { "name", name }, { "showDay", "30" }, { "content1", "<p>九月一日</p>" }, { "gate", "0" }, { "hiddenValue", Id(other, 0).ToString() }, { "ok", "添 加" } });
+            int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM board WHERE name = @p0 AND isDuplicated = 0", name));
+            Assert.Equal(pkId, Convert.ToInt32(Scalar("SELECT duplicatedPkId FROM board WHERE bigClassId = @p0 AND duplicateFrom = 'board'", Id(other, 0))));
+
+            // the edit shows where it was copied, and saving it again updates the copy
+            Response list = site.Get("User/manageBoard.aspx", column, false);
+            var post = Form(list);
+            post["__EVENTTARGET"] = "GridView1$ctl02$edit";
+            string query = column + "&pkId=" + pkId;
+            Assert.Contains("addBoard.aspx?" + query, site.Post("User/manageBoard.aspx", column, post).Location);
+            Response form = site.Get("User/addBoard.aspx", query, false);
+            post = Form(form);
+            Assert.Equal(Id(other, 0).ToString(), post["hiddenOldValue"]);
+            Assert.Equal("<p>九月一日</p>", post["content1"]);
+            post["name"] = name + "改";
+            post["gate"] = "0";
+            post["ok"] = "更 新";
+            site.Post("User/addBoard.aspx", query, post);
+            Assert.Equal(name + "改", Scalar("SELECT name FROM board WHERE bigClassId = @p0", Id(other, 0)));
+
+            list = site.Get("User/manageBoard.aspx", column, false);
+            post = Form(list);
+            post["hfidstr"] = pkId + ",";
+            post["btnDel"] = "删 除";
+            site.Post("User/manageBoard.aspx", column, post);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM board WHERE name LIKE @p0", name + "%")));
         }
     }
 }

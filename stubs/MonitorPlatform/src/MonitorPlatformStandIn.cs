@@ -71,12 +71,12 @@ namespace MonitorPlatform
                 {
                     body = reader.ReadToEnd();
                 }
+                // parsed without System.Web, which in a test's process would take its configuration over
                 NameValueCollection report = new NameValueCollection();
                 foreach (string pair in body.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     int eq = pair.IndexOf('=');
-                    string name = eq < 0 ? pair : pair.Substring(0, eq), value = eq < 0 ? "" : pair.Substring(eq + 1);
-                    report.Add(Uri.UnescapeDataString(name.Replace('+', ' ')), Uri.UnescapeDataString(value.Replace('+', ' ')));
+                    report.Add(WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq)), eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1)));
                 }
                 lock (reports) reports.Add(report);
                 if (OnReceived != null) OnReceived(report);
