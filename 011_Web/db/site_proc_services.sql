@@ -54,13 +54,14 @@ WHERE userName = @userName
 SELECT * FROM users WHERE userName = @userName
 GO
 
--- the messages forwarded to a user in one state, counted per column; @recordCount = all of them
+-- the messages forwarded to a user in one state, counted per column (with the column's module type, which
+-- ForwardMessageService links by); @recordCount = all of them
 CREATE PROCEDURE GetMessageForwardByUserName
     @ForwardToUserName varchar(250), @Status int, @recordCount int OUTPUT
 AS
 SELECT @recordCount = COUNT(*) FROM messageForward WHERE ForwardToUserName = @ForwardToUserName AND Status = @Status
-SELECT m.MenuId AS menuId, m.bigClassId, b.name, COUNT(*) AS count
+SELECT m.MenuId AS menuId, m.bigClassId, b.name, b.templateId, COUNT(*) AS count
 FROM messageForward f INNER JOIN messageBoard m ON m.pkId = f.messageId INNER JOIN bigClass b ON b.pkId = m.bigClassId
 WHERE f.ForwardToUserName = @ForwardToUserName AND f.Status = @Status
-GROUP BY m.MenuId, m.bigClassId, b.name
+GROUP BY m.MenuId, m.bigClassId, b.name, b.templateId
 GO
