@@ -70,8 +70,9 @@ namespace Tests
             return m.Groups[1].Value;
         }
 
-        // The visitor's post of the sign-up form on the column's page: the identity card number, a file, and the code.
-        Response SignUp(int menu, string idCard, string code)
+        // The visitor's post of the sign-up form on the column's page: the identity card number, the files (field → file
+        // name, bytes; none: a résumé in Attachment), and the code (null: the one drawn).
+        Response SignUp(int menu, string idCard, string code, Dictionary<string, KeyValuePair<string, byte[]>> files = null)
         {
             Response form = site.Get("moreInfo.aspx", "menuId=" + menu, false);
             site.Get("User/verifyImg.aspx", "", false);
@@ -79,9 +80,35 @@ namespace Tests
             fields[NameOf(form, "IdCard")] = idCard;
             fields[NameOf(form, "VerifyCode")] = code ?? site.Session("u_verifycode");
             fields[NameOf(form, "btnSignUp")] = "提交";
-            var files = new Dictionary<string, KeyValuePair<string, byte[]>> {
-                { NameOf(form, "Attachment"), new KeyValuePair<string, byte[]>("resume.txt", Encoding.ASCII.GetBytes("resume of " + idCard)) } };
-            return site.Post("moreInfo.aspx", "menuId=" + menu, fields, files);
+            files = files ?? new Dictionary<string, KeyValuePair<string, byte[]>> {
+                { "Attachment", new KeyValuePair<string, byte[]>("resume.txt", Encoding.ASCII.GetBytes("resume of " + idCard)) } };
+            return site.Post("moreInfo.aspx", "menuId=" + menu, fields, files.ToDictionary(f => NameOf(form, f.Key), f => f.Value));
+        }
+
+        // The editor (signed in as the administrator) picks the form's fields from the list and generates its table.
+        void BuildForm(int[] c, string showNames, string names)
+        {
+            string query = "bigClassId=" + c[0] + "&menuId=" + c[1], table = "SignUp_" + c[0];
+            site.NewBrowser();
+            site.Get("index.aspx", "", true);
+            Assert.Contains("生成表单", site.Get("User/ManageSignUp.aspx", query, false).Body);
+            PostBack("User/SelectSignUpField.aspx", "tableName=" + table + "&menuId=" + c[1] + "&bigClassId=" + c[0],
+                new Dictionary<string, string> { { "d_name", showNames }, { "d_value", names }, { "btnSave", "保 存" } });
+            Response built = PostBack("User/ManageSignUp.aspx", query, new Dictionary<string, string> { { "btnGenerate", "生成表单" } });
+            Assert.Contains("自定义表单生成成功", built.Body);
+            Assert.Contains("IdCard", built.Body);
+            Assert.Equal(0, Convert.ToInt32(SiteDb.Scalar("SELECT COUNT(*) FROM " + table)));
+        }
+
+        // Removes what the site wrote under 011_Web/src for a form: its uploads and exports, and the backup list that
+        // SignUpBuild keeps (Wpdcc/Wpbak/resumeTable.xml) when the test made it.
+        static void RemoveFiles(string table, bool resumeExisted)
+        {
+            string uploads = Path.Combine(SiteRoot, "images", "SignUpUploadFiles"), resume = Path.Combine(SiteRoot, "Wpdcc");
+            if (Directory.Exists(Path.Combine(uploads, table))) Directory.Delete(Path.Combine(uploads, table), true);
+            foreach (string f in Directory.Exists(uploads) ? Directory.GetFiles(uploads, table + "*") : new string[0]) File.Delete(f);
+            if (Directory.Exists(uploads) && !Directory.EnumerateFileSystemEntries(uploads).Any()) Directory.Delete(uploads);
+            if (!resumeExisted && Directory.Exists(resume)) Directory.Delete(resume, true);
         }
 
         [Fact]
@@ -90,21 +117,12 @@ namespace Tests
             int[] c = Column("SignUp", "报名" + Guid.NewGuid().ToString("N").Substring(0, 6));
             string query = "bigClassId=" + c[0] + "&menuId=" + c[1], table = "SignUp_" + c[0];
             string uploads = Path.Combine(SiteRoot, "images", "SignUpUploadFiles");
-            string resume = Path.Combine(SiteRoot, "Wpdcc");
-            bool resumeExisted = Directory.Exists(resume);
+            bool resumeExisted = Directory.Exists(Path.Combine(SiteRoot, "Wpdcc"));
             string cwd = Directory.GetCurrentDirectory();
             try
             {
-                // the editor picks a text field and an upload field for the column's form, and generates its table
-                site.NewBrowser();
-                site.Get("index.aspx", "", true);
-                Assert.Contains("生成表单", site.Get("User/ManageSignUp.aspx", query, false).Body);
-                PostBack("User/SelectSignUpField.aspx", "tableName=" + table + "&menuId=" + c[1] + "&bigClassId=" + c[0],
-                    new Dictionary<string, string> { { "d_name", "身份证号,附件,备注" }, { "d_value", "IdCard,Attachment,Remark" }, { "btnSave", "保 存" } });
-                Response built = PostBack("User/ManageSignUp.aspx", query, new Dictionary<string, string> { { "btnGenerate", "生成表单" } });
-                Assert.Contains("自定义表单生成成功", built.Body);
-                Assert.Contains("IdCard", built.Body);
-                Assert.Equal(0, Convert.ToInt32(SiteDb.Scalar("SELECT COUNT(*) FROM " + table)));
+                // the editor picks a text field, an upload field and a remark for the column's form, and generates its table
+                BuildForm(c, "身份证号,附件,备注", "IdCard,Attachment,Remark");
 
                 // a visitor fills it in with a file
                 site.NewBrowser();
@@ -151,11 +169,64 @@ namespace Tests
             finally
             {
                 Directory.SetCurrentDirectory(cwd);   // the zip sets the process's current directory
-                if (Directory.Exists(Path.Combine(uploads, table))) Directory.Delete(Path.Combine(uploads, table), true);
-                foreach (string f in Directory.Exists(uploads) ? Directory.GetFiles(uploads, table + "*") : new string[0]) File.Delete(f);
-                if (Directory.Exists(uploads) && !Directory.EnumerateFileSystemEntries(uploads).Any()) Directory.Delete(uploads);
-                if (!resumeExisted && Directory.Exists(resume)) Directory.Delete(resume, true);
+                RemoveFiles(table, resumeExisted);
             }
+        }
+
+        [Fact]
+        public void AnUploadedPictureGetsTheWatermarkOfItsField()
+        {
+            int[] c = Column("SignUp", "水印" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            string table = "SignUp_" + c[0];
+            bool resumeExisted = Directory.Exists(Path.Combine(SiteRoot, "Wpdcc"));
+            try
+            {
+                BuildForm(c, "身份证号,照片", "IdCard,Photo");
+                // the editor has the photo marked with the identity card number (User/FieldView, linked from ManageSignUp)
+                int photo = Convert.ToInt32(SiteDb.Scalar("SELECT PkId FROM SignUpBuildField WHERE TableName = @p0 AND Name = 'Photo'", table));
+                string field = "menuId=" + c[1] + "&bigClassPkId=" + c[0] + "&pkId=" + photo;
+                Response view = site.Get("User/FieldView.aspx", field, false);
+                var post = Form(view);
+                post["ddlIsAddMark"] = "1";
+                post["ddlMarkField"] = "IdCard";
+                post["add"] = "保存";
+                Assert.Contains("保存成功", site.Post("User/FieldView.aspx", field, post).Body);
+
+                site.NewBrowser();
+                string idCard = Guid.NewGuid().ToString("N").Substring(0, 16);
+                byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAABAAAAAQCAIAAACQkWg2AAAAFElEQVR4nGP4TyJgGNUwqmH4agAAr639H708R/EAAAAASUVORK5CYII=");
+                Assert.Contains("submitok()", Licensed(() => SignUp(c[1], idCard, null, new Dictionary<string, KeyValuePair<string, byte[]>> {
+                    { "Photo", new KeyValuePair<string, byte[]>("me.png", png) } })).Body);
+                // the marked copy replaces the upload
+                string saved = (string)SiteDb.Scalar("SELECT Photo FROM " + table + " WHERE IdCard = @p0", idCard);
+                Assert.EndsWith("_new.PNG", saved);
+                string[] files = Directory.GetFiles(Path.Combine(SiteRoot, "images", "SignUpUploadFiles", table));
+                Assert.Equal(new[] { saved }, files.Select(Path.GetFileName).ToArray());
+            }
+            finally
+            {
+                RemoveFiles(table, resumeExisted);
+            }
+        }
+
+        // A page's form as a browser posts it: hidden fields, text inputs and text areas, and the chosen option of each list
+        // (disabled ones are not sent).
+        static Dictionary<string, string> Form(Response r)
+        {
+            var fields = r.Hidden();
+            foreach (Match m in Regex.Matches(r.Body, "<input[^>]*type=\"text\"[^>]*>"))
+            {
+                Match name = Regex.Match(m.Value, "name=\"([^\"]*)\""), value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                if (name.Success && !m.Value.Contains("disabled")) fields[name.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(value.Groups[1].Value);
+            }
+            foreach (Match m in Regex.Matches(r.Body, "<select([^>]*)>(.*?)</select>", RegexOptions.Singleline))
+            {
+                Match name = Regex.Match(m.Groups[1].Value, "name=\"([^\"]*)\"");
+                Match option = Regex.Match(m.Groups[2].Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"");
+                if (!option.Success) option = Regex.Match(m.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
+                if (name.Success && option.Success && !m.Groups[1].Value.Contains("disabled")) fields[name.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(option.Groups[1].Value);
+            }
+            return fields;
         }
 
         static string ValueOf(Response r, string id)

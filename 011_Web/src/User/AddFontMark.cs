@@ -44,8 +44,8 @@ namespace Web.User
                 // hours apart at the same clock time, in one folder get the same name.
                 string newfileName = DateTime.Now.ToString("yyyyMMddhhmmss") + "_new" + extension;      //生成一个新的文件名
                 string _filePath = HttpContext.Current.Server.MapPath("~/images/SignUpUploadFiles/" + this._tableName); //获得图片文件所在路径
-                string newfilePath = _filePath + "\\" + newfileName;  //增加水印之后保存的文件名，添加"_new"部分
-                _filePath = _filePath + "\\" + this._fileName;             //图片文件完整磁盘路径及文件名,固定化
+                string newfilePath = _filePath + "/" + newfileName;  //增加水印之后保存的文件名，添加"_new"部分
+                _filePath = _filePath + "/" + this._fileName;             //图片文件完整磁盘路径及文件名,固定化
                 // Image.FromFile keeps the file locked until Dispose; the original can only be
                 // deleted after image.Dispose below.
                 System.Drawing.Image image = System.Drawing.Image.FromFile(_filePath);
