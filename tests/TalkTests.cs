@@ -5,7 +5,9 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using MessageServer;
+using MonitorPlatform;
 using SmtpServer;
+using SmsGateway;
 using Xunit;
 
 namespace Tests
@@ -37,17 +39,19 @@ namespace Tests
         // A column with one menu, and an editor who may add, edit, delete and audit in it.
         class Column { public int BigClass, Menu, Editor; public string EditorName; }
 
-        static Column MakeColumn()
+        static Column MakeColumn(int bigClass = 0)
         {
             Column c = new Column();
             int admin = Int(SiteDb.Scalar("SELECT pkId FROM users WHERE userName='admin'"));
             int department = Int(SiteDb.Scalar("SELECT MIN(pkId) FROM department"));
-            c.BigClass = SiteDb.Insert("bigClass", "name, remark, templateId, adminId, updateTime, isSystemItem", Unique("board"), "", 1, admin, DateTime.Now, 0);
+            if (bigClass != 0 && SiteDb.Scalar("SELECT pkId FROM bigClass WHERE pkId = @p0", bigClass) == null)
+                SiteDb.Scalar("INSERT INTO bigClass (pkId, name, remark, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, @p1, '', 1, @p2, GETDATE(), 0)", bigClass, Unique("board"), admin);
+            c.BigClass = bigClass != 0 ? bigClass : SiteDb.Insert("bigClass", "name, remark, templateId, adminId, updateTime, isSystemItem", Unique("board"), "", 1, admin, DateTime.Now, 0);
             c.Menu = SiteDb.Insert("menu", "parentId, name, remark, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId, isStatic",
                 0, Unique("menu"), "", 1, "", c.BigClass, 4, 1, 0, 0, 0);
             c.EditorName = Unique("talker");
-            c.Editor = SiteDb.Insert("users", "userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel",
-                c.EditorName, "编辑" + c.EditorName, Md5(Password), 1, 1, department, 0, 1, 0, 0, 0, 0);
+            c.Editor = SiteDb.Insert("users", "userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel, sex",
+                c.EditorName, "编辑" + c.EditorName, Md5(Password), 1, 1, department, 0, 1, 0, 0, 0, 0, "男");
             SiteDb.Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", c.Editor, 1, "canAdd=1|canEdit=1|canDelete=1|canAuditNews=1", c.Menu);
             return c;
         }
@@ -92,15 +96,26 @@ namespace Tests
             {
                 Encoding encoding = Encoding.GetEncoding(w.Groups[1].Value);
                 if (w.Groups[2].Value.ToUpper() == "B") return encoding.GetString(Convert.FromBase64String(w.Groups[3].Value));
-                string q = w.Groups[3].Value.Replace('_', ' ');
-                var bytes = new List<byte>();
-                for (int i = 0; i < q.Length; i++)
-                {
-                    if (q[i] == '=') { bytes.Add(Convert.ToByte(q.Substring(i + 1, 2), 16)); i += 2; }
-                    else bytes.Add((byte)q[i]);
-                }
-                return encoding.GetString(bytes.ToArray());
+                return encoding.GetString(QuotedPrintable(w.Groups[3].Value.Replace('_', ' ')));
             }));
+        }
+
+        // the text of a mail as PageBase.sendMail writes it (code page 936, quoted-printable)
+        static string Body(string data)
+        {
+            string body = data.Substring(data.IndexOf("\r\n\r\n") + 4).Replace("=\r\n", "");
+            return Encoding.GetEncoding(936).GetString(QuotedPrintable(body));
+        }
+
+        static byte[] QuotedPrintable(string q)
+        {
+            var bytes = new List<byte>();
+            for (int i = 0; i < q.Length; i++)
+            {
+                if (q[i] == '=') { bytes.Add(Convert.ToByte(q.Substring(i + 1, 2), 16)); i += 2; }
+                else bytes.Add((byte)q[i]);
+            }
+            return bytes.ToArray();
         }
 
         [Fact]
@@ -150,6 +165,408 @@ namespace Tests
                 Assert.Equal("site@example.com", sent.From);
                 Assert.Contains("管理员已经回复您的留言", Subject(sent.Data));
             }
+        }
+
+        // A message waiting on a board, as a visitor left it.
+        static int Message(Column c, string title)
+        {
+            return SiteDb.Insert("messageBoard", "title, checked, author, tel, isSecrecy, email, sex, homePage, Content, reContent, userId, updateTime, updateIp, click, isTop, MenuId, gradeId, bigClassId, gate, username, password, redept, reAudit",
+                title, 0, "李女士", "", 0, "", "女", "", "食堂的饭菜太咸", "", 0, DateTime.Now, "127.0.0.1", 0, 0, c.Menu, 1, c.BigClass, 0, "", "", "", 0);
+        }
+
+        [Fact]
+        public void ForwardedMessageReachesTheMessageService()
+        {
+            // the boards whose forwarded messages also go to the message service are named in forwardmessageboard
+            Column c = MakeColumn(266596);
+            Column other = MakeColumn();
+            string title = Unique("转发");
+            int pkId = Message(c, title);
+            SignIn(c.EditorName);
+            using (MessageServiceStandIn service = new MessageServiceStandIn(80))
+            {
+                service.Start();
+                string query = "bigClassId=" + c.BigClass + "&menuId=" + c.Menu + "&pkId=" + pkId;
+                Response form = site.Get("User/forwardmessageboard.aspx", query, false);
+                Assert.Contains(title, form.Body);
+                Response r = PostBack("User/forwardmessageboard.aspx", query, form, new Dictionary<string, string>
+                {
+                    { "selectedTxt", other.EditorName + "@编辑" + other.EditorName + "|" }, { "Save", "转发" }
+                });
+                Assert.Contains("留言成功转发给", r.Body);
+                SentMessage sent = service.Messages.Single(m => m.Title == title);
+                Assert.Equal(c.EditorName, sent.Sender);
+                Assert.Equal(new[] { "编辑" + other.EditorName }, sent.Receivers);
+                Assert.Equal("食堂的饭菜太咸", sent.Content);
+            }
+            Assert.Equal(other.EditorName, SiteDb.Scalar("SELECT ForwardToUserName FROM messageForward WHERE messageId = @p0", pkId));
+        }
+
+        [Fact]
+        public void SensitiveWordPushedWithTheKeyIsStoredAndWithAnotherRefused()
+        {
+            string id = Unique("sw"), word = Unique("违禁");
+            site.Call("Tests.TalkSiteSide", "UseKey");
+            try
+            {
+                string xml = "<SensitiveWords><W><ID>" + id + "</ID><Level>2</Level><Word>" + word + "</Word></W></SensitiveWords>";
+                site.Post("Service/SensitiveWordMonitor.asmx/Insert", "", new Dictionary<string, string> { { "xml", xml }, { "key", "another-key" } });
+                Assert.Null(SiteDb.Scalar("SELECT Word FROM SensitiveWords WHERE ID = @p0", id));
+                site.Post("Service/SensitiveWordMonitor.asmx/Insert", "", new Dictionary<string, string> { { "xml", xml }, { "key", TalkSiteSide.Key } });
+                Assert.Equal(word, SiteDb.Scalar("SELECT Word FROM SensitiveWords WHERE ID = @p0", id));
+                Assert.Equal(2, Int(SiteDb.Scalar("SELECT Level FROM SensitiveWords WHERE ID = @p0", id)));
+                site.Post("Service/SensitiveWordMonitor.asmx/Delete", "", new Dictionary<string, string> { { "id", id }, { "key", "another-key" } });
+                Assert.NotNull(SiteDb.Scalar("SELECT Word FROM SensitiveWords WHERE ID = @p0", id));
+            }
+            finally
+            {
+                site.Post("Service/SensitiveWordMonitor.asmx/Delete", "", new Dictionary<string, string> { { "id", id }, { "key", TalkSiteSide.Key } });
+                site.Call("Tests.TalkSiteSide", "DropKey");
+            }
+            Assert.Null(SiteDb.Scalar("SELECT Word FROM SensitiveWords WHERE ID = @p0", id));
+        }
+
+        // An article whose page shows the comment module (article-page element 106, Module/itemReview).
+        static int ArticleWithComments(Column c, string title)
+        {
+            int admin = Int(SiteDb.Scalar("SELECT pkId FROM users WHERE userName='admin'"));
+            int template = SiteDb.Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+                Unique("review"), "<div><button class=\"DRATAVEL2005\">comments</button></div>", 1, "106?width=500", 0, 0, admin, "");
+            int id = SiteDb.Insert("news", "specialId, gradeId, gate, departmentId, listTitle, intactTitle, subheading, isRecommand, isTop, "
+                + "useListTitle, Author, AuthorMail, CopyFrom, copyFromLink, about, pageType, itemType, click, updateTime, passed, "
+                + "MenuId, bigClassId, useSubHeading, isStatic, usersId",
+                0, 1, 0, 0, "", title, "", 0, 0, 0, "editor", "", "", "", "", 0, template, 0, DateTime.Now, 1, c.Menu, c.BigClass, 0, 0, c.Editor);
+            SiteDb.Scalar("INSERT INTO newsContent (newsid, content) VALUES (@p0, @p1)", id, "正文");
+            return id;
+        }
+
+        // The article page with a comment posted through its comment module.
+        Response Comment(int article, string text)
+        {
+            Response page = site.Get("newsInfo.aspx", "pkId=" + article, false);
+            Match button = Regex.Match(page.Body, @"__doPostBack\((?:'|&#39;)([^'&]*okReview)");
+            Assert.True(button.Success, page.Body);
+            return PostBack("newsInfo.aspx", "pkId=" + article, page, new Dictionary<string, string>
+            {
+                { Regex.Match(page.Body, "name=\"([^\"]*reviewContent)\"").Groups[1].Value, text }, { "__EVENTTARGET", button.Groups[1].Value }, { "__EVENTARGUMENT", "" }
+            });
+        }
+
+        [Fact]
+        public void CommentWithASensitiveWordIsMaskedOrRefusedAsItsLevelSays()
+        {
+            Column c = MakeColumn();
+            string title = Unique("评论文章"), masked = Unique("谣言"), banned = Unique("禁词");
+            int article = ArticleWithComments(c, title);
+            SiteDb.Insert("SensitiveWords", "ID, Level, Word", Unique("m"), 1, masked);
+            SiteDb.Insert("SensitiveWords", "ID, Level, Word", Unique("b"), 3, banned);
+            // the settings: comments open to visitors and published at once, the filter on, reports to the platform
+            var settings = new Dictionary<string, string>
+            {
+                { "review", "1" }, { "reviewCheck", "1" }, { "reviewAlternation", "0" }, { "SensitiveWordMonitorEnable", "1" },
+                { "SensitiveWordMonitorPostPlatform", "1" }, { "SensitiveWordMonitorPostPlatformServiceUrl", "http://127.0.0.1:18096/report" }
+            };
+            Action undo = Settings(settings);
+            try
+            {
+                using (MonitorPlatformStandIn platform = new MonitorPlatformStandIn(18096))
+                {
+                    platform.Start();
+                    site.NewBrowser();
+                    Response r = Licensed(() => Comment(article, "这是" + masked + "吗"));
+                    Assert.Contains("评论发表成功", r.Body);
+                    Assert.Equal("这是" + new string('*', masked.Length) + "吗", SiteDb.Scalar("SELECT content FROM review WHERE newsId = @p0", article));
+                    Assert.Equal(1, Int(SiteDb.Scalar("SELECT passed FROM review WHERE newsId = @p0", article)));
+
+                    r = Licensed(() => Comment(article, "又是" + banned));
+                    Assert.Contains("存在敏感词(" + banned + ")", r.Body);
+                    Assert.Equal(1, Int(SiteDb.Scalar("SELECT COUNT(*) FROM review WHERE newsId = @p0", article)));
+
+                    // each post with sensitive words was reported to the monitoring platform
+                    Assert.Equal(new[] { masked + ",1", banned + ",3" }, platform.Reports.Where(p => p["title"] == title).Select(p => p["words"]).ToArray());
+                }
+            }
+            finally { undo(); }
+        }
+
+        [Fact]
+        public void VoteIsCountedAndShownOnTheResultPageAndTheSameAddressIsRefusedAgain()
+        {
+            Column c = MakeColumn();
+            string yes = Unique("赞成"), no = Unique("反对");
+            // a survey answered once per address within 24 hours (restrictObject 2, restrictMode 2)
+            int survey = SiteDb.Insert("questionnaireSpecial", "bigClassId, questionnaireSpecialName, validDays, gate, gradeId, IsAnonymity, restrictObject, restrictMode, restrictTime, IsVerify, generateDate, IsShow, IsShowNumber",
+                c.BigClass, Unique("调查"), 0, 0, 1, 0, 2, 2, 24, 0, DateTime.Now, 1, 1);
+            int question = SiteDb.Insert("question", "questionnaireSpecialId, questionName, NotNull, optionsType, optionsCount", survey, "是否延长午休", 1, 1, 2);
+            int a = SiteDb.Insert("options", "questionId, IsTextBox, optionsName, counter, isPic, txtName", question, 0, yes, 0, 0, "");
+            SiteDb.Insert("options", "questionId, IsTextBox, optionsName, counter, isPic, txtName", question, 0, no, 0, 0, "");
+            string query = "ResearPkId=" + survey + "&WebResearClientID=WebResear1";
+            Func<Response> vote = () => PostBack("WebResearVote.aspx", query, site.Get("WebResearVote.aspx", query, false), new Dictionary<string, string>
+            {
+                { "Data", "*" + question + "|<ID%" + a + "%ID>=<Text%%Text>|" }, { "Save1", "投票" }
+            });
+
+            site.NewBrowser();
+            Response r = vote();
+            Assert.Equal(302, r.Status);
+            Assert.EndsWith("/Wpet/WebResearResultPole.aspx?bigClassPkId=" + survey, r.Location);
+            Assert.Equal(1, Int(SiteDb.Scalar("SELECT counter FROM options WHERE pkId = @p0", a)));
+            Assert.Equal(a, Int(SiteDb.Scalar("SELECT optionsId FROM answer WHERE questionId = @p0", question)));
+            string result = site.Get("Wpet/WebResearResultPole.aspx", "bigClassPkId=" + survey, false).Body;
+            Assert.Matches(Regex.Escape(yes) + @"</span></td><td class=""nsy-note"" align=""center"">1</td>.*?100%", result);
+            Assert.Matches(Regex.Escape(no) + @"</span></td><td class=""nsy-note"" align=""center"">0</td>", result);
+
+            site.NewBrowser();
+            r = vote();
+            Assert.Contains("你的IP不能重复投票！", r.Body);
+            Assert.Equal(1, Int(SiteDb.Scalar("SELECT counter FROM options WHERE pkId = @p0", a)));
+
+            // the column's editor sees the vote among the question's answers
+            SignIn(c.EditorName);
+            Response answers = site.Get("User/VoteReview.aspx", "questionId=" + question + "&menuId=" + c.Menu + "&researId=" + survey + "&bigClassId=" + c.BigClass, false);
+            Assert.Contains(yes, answers.Body);
+        }
+
+        [Fact]
+        public void EditorSetsUpTheColumnsPoll()
+        {
+            Column c = MakeColumn();
+            string subject = Unique("poll"), choice = Unique("选项");
+            SignIn(c.EditorName);
+            string query = "type=" + c.BigClass + "&menuId=" + c.Menu;
+            Response page = PostBack("User/manageResear.aspx", query, site.Get("User/manageResear.aspx", query, false),
+                new Dictionary<string, string> { { "title", subject }, { "name", choice }, { "ok", "添 加" } });
+            Assert.Contains(choice, page.Body);
+            Assert.Equal(subject, SiteDb.Scalar("SELECT title FROM resear WHERE bigClassId = @p0 AND name = @p1", c.BigClass, choice));
+            Assert.Equal(0, Int(SiteDb.Scalar("SELECT counter FROM resear WHERE bigClassId = @p0", c.BigClass)));
+        }
+
+        [Fact]
+        public void SmsCodeIsSentThroughTheGatewayUntilTheDailyLimit()
+        {
+            string mobile;
+            lock (random) mobile = "138" + random.Next(10000000, 99999999);
+            Action undo = Settings(new Dictionary<string, string> { { "MessageVerifyMode", "1" } });
+            SiteDb.Scalar("UPDATE SMSServer SET ServerName = 'school', ServerPwd = 'secret', SendNumber = 2 WHERE Sid = 1");
+            try
+            {
+                using (GatewayStandIn gateway = new GatewayStandIn(15002, "school", "secret"))
+                {
+                    gateway.Start();
+                    site.NewBrowser();
+                    Assert.Contains("手机号码不能为空", site.Get("SmSSend.aspx", "mobile=", false).Body);
+
+                    Assert.Contains("短信验证码已发送", site.Get("SmSSend.aspx", "mobile=" + mobile, false).Body);
+                    string code = site.Session("u_postcode");
+                    Assert.Equal("您的验证码是：" + code + "。如非本人操作，请忽略本短信。", gateway.Messages.Single(m => m.Phone == mobile).Content.Content);
+                    Assert.Equal(code, SiteDb.Scalar("SELECT SCode FROM SMSRecord WHERE SPhone = @p0", mobile));
+
+                    Assert.Contains("短信验证码已发送", site.Get("SmSSend.aspx", "mobile=" + mobile, false).Body);
+                    Assert.Contains("每天只能获取2次验证短信", site.Get("SmSSend.aspx", "mobile=" + mobile, false).Body);
+                    Assert.Equal(2, gateway.Messages.Count(m => m.Phone == mobile));
+                }
+            }
+            finally
+            {
+                SiteDb.Scalar("UPDATE SMSServer SET ServerName = '', ServerPwd = '', SendNumber = 5 WHERE Sid = 1");
+                undo();
+            }
+        }
+
+        // sitePara rows of the settings given, read into the site's settings; undone by the returned action
+        Action Settings(Dictionary<string, string> settings)
+        {
+            var rows = settings.Select(p => SiteDb.Insert("sitePara", "ptype, pcode, pvalue, pseq, pnote", "talk", p.Key, p.Value, 0, "")).ToList();
+            site.Call("Tests.TalkSiteSide", "LoadConfig");
+            return () =>
+            {
+                foreach (int row in rows) SiteDb.Scalar("DELETE FROM sitePara WHERE pkId = @p0", row);
+                site.Call("Tests.TalkSiteSide", "RestoreConfig");
+            };
+        }
+
+        [Fact]
+        public void CommentWaitsForTheAuditorAndASecondTooSoonIsRefused()
+        {
+            Column c = MakeColumn();
+            string title = Unique("待审评论");
+            int article = ArticleWithComments(c, title);
+            Action undo = Settings(new Dictionary<string, string>
+            {
+                { "review", "1" }, { "reviewCheck", "0" }, { "reviewAlternation", "600" }, { "SensitiveWordMonitorEnable", "0" }
+            });
+            try
+            {
+                site.NewBrowser();
+                Assert.Contains("审核通过后将发布到网上", Licensed(() => Comment(article, "第一条评论")).Body);
+                Assert.Contains("频率过于频繁", Licensed(() => Comment(article, "第二条评论")).Body);
+                Assert.Equal(1, Int(SiteDb.Scalar("SELECT COUNT(*) FROM review WHERE newsId = @p0", article)));
+                Assert.Equal(0, Int(SiteDb.Scalar("SELECT passed FROM review WHERE newsId = @p0", article)));
+            }
+            finally { undo(); }
+
+            // the column's auditor finds the article among those with comments waiting, and passes the comment
+            SignIn(c.EditorName);
+            Assert.Contains(title, site.Get("User/AuditingReviews.aspx", "", false).Body);
+            Response list = site.Get("User/manageReview.aspx", "newsId=" + article, false);
+            Assert.Contains("第一条评论", list.Body);
+            Match save = Regex.Match(list.Body, @"__doPostBack\((?:'|&#39;)([^'&]*saveCheck)");
+            Assert.True(save.Success, list.Body);
+            PostBack("User/manageReview.aspx", "newsId=" + article, list, new Dictionary<string, string>
+            {
+                { CheckBoxOf(list.Body, "pass"), "1" }, { "__EVENTTARGET", save.Groups[1].Value }, { "__EVENTARGUMENT", "" }
+            });
+            Assert.Equal(1, Int(SiteDb.Scalar("SELECT passed FROM review WHERE newsId = @p0", article)));
+        }
+
+        [Fact]
+        public void EditorAddsASurveyToHisColumn()
+        {
+            Column c = MakeColumn();
+            string name = Unique("survey");
+            SignIn(c.EditorName);
+            string query = "bigClassId=" + c.BigClass + "&menuId=" + c.Menu;
+            Response form = site.Get("User/addWebResear.aspx", query, false);
+            Response r = PostBack("User/addWebResear.aspx", query, form, new Dictionary<string, string>
+            {
+                { "title", name }, { "ItemType", Regex.Match(form.Body, "<select[^>]*name=\"ItemType\"[^>]*>\\s*<option[^>]*value=\"([^\"]*)\"").Groups[1].Value },
+                { "IsShow", "1" }, { "IsShowNumber", "1" }, { "IsAnonymity", "0" }, { "IsVerify", "0" }, { "validDays", "3" }, { "Days", "10" },
+                { "restrictMode", "2" }, { "restrictObject", "2" }, { "restrictDays", "2" }, { "day2", "1" }, { "ok", "添 加" }
+            });
+            Assert.Contains("divClose(" + c.BigClass + "," + c.Menu, r.Body);
+            Assert.Equal(c.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name)));
+            Assert.Equal(10, Int(SiteDb.Scalar("SELECT validDays FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name)));
+            Assert.Equal(48, Int(SiteDb.Scalar("SELECT restrictTime FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name)));
+
+            // it is listed in the column's surveys, and a question is added to it
+            int survey = Int(SiteDb.Scalar("SELECT pkId FROM questionnaireSpecial WHERE questionnaireSpecialName = @p0", name));
+            Assert.Contains(name, site.Get("User/manageWebResear.aspx", "type=" + c.BigClass + "&menuId=" + c.Menu, false).Body);
+            string questions = "pkId=" + survey + "&menuId=" + c.Menu + "&bigClassId=" + c.BigClass;
+            PostBack("User/manageWebResearQuestion.aspx", questions, site.Get("User/manageWebResearQuestion.aspx", questions, false), new Dictionary<string, string>
+            {
+                { "txtName", "食堂满意度" }, { "ddlType", "check" }, { "ddlAllowNull", "0" }, { "update", "添 加" }
+            });
+            Assert.Equal(2, Int(SiteDb.Scalar("SELECT optionsType FROM question WHERE questionnaireSpecialId = @p0 AND questionName = @p1", survey, "食堂满意度")));
+            Assert.Equal(0, Int(SiteDb.Scalar("SELECT NotNull FROM question WHERE questionnaireSpecialId = @p0", survey)));
+
+            // and an option to the question, which then counts it
+            int question = Int(SiteDb.Scalar("SELECT pkId FROM question WHERE questionnaireSpecialId = @p0", survey));
+            string option = "questionId=" + question + "&menuId=" + c.Menu + "&researId=" + survey + "&bigClassPkId=" + c.BigClass + "&type=0";
+            PostBack("User/addWebResearOption.aspx", option, site.Get("User/addWebResearOption.aspx", option, false), new Dictionary<string, string>
+            {
+                { "txtName", "很满意" }, { "ddlIsTextbox", "0" }, { "ddlIsPic", "0" }, { "update", "添 加" }
+            });
+            Assert.Equal(1, Int(SiteDb.Scalar("SELECT optionsCount FROM question WHERE pkId = @p0", question)));
+            Assert.Contains("很满意", site.Get("User/manageWebResearOptions.aspx", "pkId=" + question + "&menuId=" + c.Menu + "&researId=" + survey + "&bigClassPkId=" + c.BigClass + "&type=0", false).Body);
+        }
+
+        // A sub-site's SaveContribute as its ContributeServiceProxy sends it (document/literal, namespace tempuri.org),
+        // in SOAP 1.2, which names its action in the content type.
+        Response SaveContribute(Dictionary<string, string> sc)
+        {
+            string fields = string.Concat(sc.Select(f => "<" + f.Key + ">" + System.Security.SecurityElement.Escape(f.Value) + "</" + f.Key + ">"));
+            return site.Post("Service/Contribute.asmx", "", "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap12:Envelope xmlns:soap12=\"http://www.w3.org/2003/05/soap-envelope\">"
+                + "<soap12:Body><SaveContribute xmlns=\"http://tempuri.org/\"><sc>" + fields + "</sc></SaveContribute></soap12:Body></soap12:Envelope>",
+                "application/soap+xml; charset=utf-8; action=\"http://tempuri.org/SaveContribute\"");
+        }
+
+        [Fact]
+        public void SubSiteContributionReachesTheMainSitesService()
+        {
+            Column c = MakeColumn();
+            string title = Unique("投稿");
+            Response r = SaveContribute(new Dictionary<string, string>
+            {
+                { "PkId", "0" }, { "IntactTitle", title }, { "Author", "分校" }, { "AuthorMail", "" }, { "CopyFrom", "分校网站" },
+                { "CopyFromLink", "http://127.0.0.1:8081/" }, { "About", "" }, { "PageType", "0" }, { "AutoPageCharNum", "0" },
+                { "Content", "<p>运动会</p>" }, { "UpdateTime", "2026-12-01T10:00:00" }, { "State", "0" }, { "BigClassId", c.BigClass.ToString() },
+                { "UpdateIp", "127.0.0.1" }, { "AuditRemark", "" }, { "UserName", "sub" }, { "NewsId", "0" }, { "OriginalNewsId", "41" }
+            });
+            Assert.True(r.Status == 200, r.Body);
+            Assert.Equal("<p>运动会</p>", SiteDb.Scalar("SELECT content FROM SiteContribute WHERE intactTitle = @p0", title));
+            Assert.Equal(c.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM SiteContribute WHERE intactTitle = @p0", title)));
+            Assert.Equal(0, Int(SiteDb.Scalar("SELECT state FROM SiteContribute WHERE intactTitle = @p0", title)));
+            Assert.Equal(41, Int(SiteDb.Scalar("SELECT originalNewsId FROM SiteContribute WHERE intactTitle = @p0", title)));
+        }
+
+        [Fact]
+        public void ForgottenPasswordIsMailedAfterTheRightAnswer()
+        {
+            string name = Unique("member"), mail = name + "@example.com";
+            int department = Int(SiteDb.Scalar("SELECT MIN(pkId) FROM department"));
+            SiteDb.Insert("users", "userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel, question, answer, email",
+                name, name, "PW-" + name, 1, 1, department, 0, 1, 0, 0, 0, 0, "母校", "一中", mail);
+            SiteDb.Scalar("UPDATE sitePara SET pvalue = '127.0.0.1' WHERE ptype = 'SMTP' AND pcode = 'smtphost'");
+            SiteDb.Scalar("UPDATE sitePara SET pvalue = 'site@example.com' WHERE ptype = 'SMTP' AND pcode = 'smtpadress'");
+            using (SmtpStandIn smtp = new SmtpStandIn(25))
+            {
+                smtp.Start();
+                site.NewBrowser();
+                Response question = PostBack("retake.aspx", "", site.Get("retake.aspx", "", false), new Dictionary<string, string> { { "name", name }, { "next", "下一步" } });
+                Assert.Contains("母校", question.Body);
+                Response wrong = PostBack("retake.aspx", "", question, new Dictionary<string, string> { { "answer", "二中" }, { "next", "下一步" } });
+                Assert.DoesNotContain(smtp.Messages, m => m.To.Contains(mail));
+                Response done = PostBack("retake.aspx", "", wrong, new Dictionary<string, string> { { "answer", "一中" }, { "next", "下一步" } });
+                Assert.Contains("邮件发送成功", done.Body);
+                MailReceived sent = smtp.Messages.Single(m => m.To.Contains(mail));
+                Assert.Contains("的密码", Subject(sent.Data));
+                Assert.Contains("的密码为：[PW-" + name + "]", Body(sent.Data));
+            }
+        }
+
+        [Fact]
+        public void EditorContributesAnArticleToAColumnHisContributionColumnFeeds()
+        {
+            Column c = MakeColumn();
+            Column target = MakeColumn();
+            SiteDb.Insert("contributeClass", "contributeClassId, bigClassId", c.Menu, target.BigClass);
+            string title = Unique("稿件");
+            SignIn(c.EditorName);
+            string query = "bigClassId=" + c.BigClass + "&menuId=" + c.Menu;
+            Response form = site.Get("User/addContribute.aspx", query, false);
+            Response r = PostBack("User/addContribute.aspx", query, form, new Dictionary<string, string>
+            {
+                { "contributeClass", target.BigClass.ToString() }, { "intactTitle", title }, { "tbDescript", "" }, { "about", "" }, { "author", "王老师" },
+                { "authorMail", "" }, { "copyFrom", "" }, { "copyFromLink", "" }, { "pageType", "0" }, { "autoPageCharNum", "5000" },
+                { "content1", "<p>春游记</p>" }, { "ok", "保 存" }
+            });
+            Assert.Equal(302, r.Status);
+            Assert.Equal(target.BigClass, Int(SiteDb.Scalar("SELECT contributeId FROM contribute WHERE intactTitle = @p0", title)));
+            Assert.Equal(c.Editor, Int(SiteDb.Scalar("SELECT userId FROM contribute WHERE intactTitle = @p0", title)));
+            Assert.Equal("<p>春游记</p>", SiteDb.Scalar("SELECT content FROM contribute WHERE intactTitle = @p0", title));
+        }
+    }
+
+    // Runs in the site's application domain (SiteHost.Call): the key the sensitive-word platform and the site agree on,
+    // which Web.config leaves empty (none pass); the settings a test changes in sitePara, read again and put back.
+    public static class TalkSiteSide
+    {
+        public const string Key = "talk-test-key";
+        static string saved;
+        static readonly string[] settings = { "review", "reviewCheck", "reviewAlternation", "SensitiveWordMonitorEnable",
+            "SensitiveWordMonitorPostPlatform", "SensitiveWordMonitorPostPlatformServiceUrl", "MessageVerifyMode" };
+        static Dictionary<string, object> savedConfig;
+
+        public static void UseKey()
+        {
+            saved = DataAccess.Model.SensitiveWords.convention;
+            DataAccess.Model.SensitiveWords.convention = Key;
+        }
+
+        public static void DropKey()
+        {
+            DataAccess.Model.SensitiveWords.convention = saved ?? "";
+        }
+
+        public static void LoadConfig()
+        {
+            savedConfig = settings.ToDictionary(n => n, n => typeof(Common.Config).GetField(n).GetValue(null));
+            Common.Config.init(0);
+        }
+
+        public static void RestoreConfig()
+        {
+            foreach (var s in savedConfig) typeof(Common.Config).GetField(s.Key).SetValue(null, s.Value);
         }
     }
 }

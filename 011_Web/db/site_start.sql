@@ -102,9 +102,10 @@ INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showTyp
     SELECT pkId, 'canAuditContribute', '投稿审核', 'select', '否|是', '0|1' FROM template WHERE code IN ('news', 'picnews')
 GO
 
--- the site's own record: the admin pages only update it (UpDateUnitInfo)
+-- the site's own record: the admin pages only update it (UpDateUnitInfo); versionId is the version a new install is at
+-- (the first the patch tool knows), which Alsaren/Backup/operate checks a backup package's version against
 INSERT INTO unitInfo (siteName, siteUrl, unitName, unitAddress, Phone, mailName, mail, copyright, version, versionId)
-    VALUES ('', 'http://127.0.0.1/', '', '', '', '', '', '', '', '')
+    VALUES ('', 'http://127.0.0.1/', '', '', '', '', '', '', '', 'v7.0.0.16818')
 GO
 
 -- the first grade (every visitor's), department and user group (1 = the editor's own rights, ModuleAssign)
@@ -184,6 +185,10 @@ INSERT INTO templatePrivilegeSet (templateId, privilegeName, nameRemark, showTyp
     SELECT pkId, 'canAuditReply', '追问审核', 'select', '否|是', '0|1' FROM template WHERE code = 'askAnswer'
 GO
 
+-- talk: the SMS gateway that SmSSend sends verification codes through (Sid 1): on this machine (the gateway stand-in,
+-- stubs/SmsGateway, at port 15002); its account is the gateway's, set here by the administrator; five codes a day
+INSERT INTO SMSServer (ServerName, ServerPwd, UpHost, UpPort, DownHost, DownPort, SendNumber) VALUES ('', '', '127.0.0.1', 15002, '127.0.0.1', 15002, 5)
+GO
 -- forms: the fields an editor can put on a sign-up form (User/SelectSignUpField); IsSystem 1 are the usual ones
 INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('RealName', 'varchar', 50, '姓名', '单行文本框', '', '', 0, 1, 0)
 INSERT INTO SignUpField (Name, Type, Size, ShowName, ShowType, ShowValue, ShowComments, AllowNull, IsSystem, IsOnly) VALUES ('IdCard', 'varchar', 18, '身份证号', '单行文本框', '', '', 0, 1, 1)
