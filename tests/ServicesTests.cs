@@ -32,7 +32,7 @@ namespace Tests
             for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
             Response r = site.Post("Service/CommonService.asmx/" + method, "", form);
             Assert.True(r.Status == 200, r.Body);
-            return Regex.Match(r.Body, ">([^<]*)</[a-z]+>\\s*$").Groups[1].Value;
+            return System.Net.WebUtility.HtmlDecode(Regex.Match(r.Body, ">([^<]*)</[a-z]+>\\s*$").Groups[1].Value);
         }
 
         // The ticket an outside program sends: the service's ticket value and its own code with the ticket's time,
@@ -108,6 +108,22 @@ namespace Tests
             string forged = new SystemFramework.des().Encrypto("CALDERO@1/1/2020 0:00:00," + code + "@1/1/2020 0:00:00");
             Assert.Equal("-4", Common("PostArticle", "serviceCode", "article", "ticket", forged, "title", "t", "body", body,
                 "annex", "", "username", code, "id", "0", "datetime", "", "classId", bigClass.ToString()));
+        }
+
+        // A desktop notifier asks for the messages forwarded to an account: per column, its name, its id and the count.
+        [Fact]
+        public void ForwardedMessagesAreCountedPerColumnForTheirAccount()
+        {
+            string account = "forward" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int bigClass = SiteDb.Insert("bigClass", "name, templateId, adminId, isSystemItem", "信箱" + account, 32, 1, 0);
+            foreach (int status in new[] { 0, 0, 1 })
+            {
+                int message = SiteDb.Insert("messageBoard", "title, bigClassId, MenuId, updateTime", "来信", bigClass, 7, DateTime.Now);
+                SiteDb.Insert("messageForward", "messageId, ForwardToUserName, Status", message, account, status);
+            }
+            string answer = Common("GetForwardMessagesByAccountId", "AccountName", account, "Status", "0");
+            Assert.StartsWith("信箱" + account + "&" + bigClass + "&2&", answer);
+            Assert.Equal("", Common("GetForwardMessagesByAccountId", "AccountName", "nobody" + account, "Status", "0"));
         }
 
         // LoginService, as the front's sign-in boxes call it (JSON): 0-5 as its comment lists them.
