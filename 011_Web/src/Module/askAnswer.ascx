@@ -1,5 +1,8 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="Web.Module.askAnswer" %>
 <asp:TextBox ID="itemParameters" runat="server" Visible="false" />
+<script type="text/javascript">
+function showReleasea(bigClassId, menuId) { window.open('releaseMessage.aspx?bigClassId=' + bigClassId + '&menuId=' + menuId); }
+</script>
 <div class="<%= AskAnswerCss %>">
 <asp:HyperLink ID="AddMessageHyperLink" runat="server" NavigateUrl="#">我要提问</asp:HyperLink>
 <asp:Repeater ID="newsRepeater" runat="server"><ItemTemplate>
