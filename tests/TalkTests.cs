@@ -535,6 +535,48 @@ namespace Tests
             Assert.Equal(c.Editor, Int(SiteDb.Scalar("SELECT userId FROM contribute WHERE intactTitle = @p0", title)));
             Assert.Equal("<p>春游记</p>", SiteDb.Scalar("SELECT content FROM contribute WHERE intactTitle = @p0", title));
         }
+
+        [Fact]
+        public void EditorsContributionIsAuditedAndPublishedInTheColumnItFeeds()
+        {
+            Column c = MakeColumn();
+            Column target = MakeColumn();
+            SiteDb.Insert("contributeClass", "contributeClassId, bigClassId", c.Menu, target.BigClass);
+            string title = Unique("稿件");
+            SignIn(c.EditorName);
+            string query = "bigClassId=" + c.BigClass + "&menuId=" + c.Menu;
+            PostBack("User/addContribute.aspx", query, site.Get("User/addContribute.aspx", query, false), new Dictionary<string, string>
+            {
+                { "contributeClass", target.BigClass.ToString() }, { "intactTitle", title }, { "tbDescript", "" }, { "about", "" }, { "author", "王老师" },
+                { "authorMail", "" }, { "copyFrom", "" }, { "copyFromLink", "" }, { "pageType", "0" }, { "autoPageCharNum", "5000" },
+                { "content1", "<p>春游记</p>" }, { "ok", "保 存" }
+            });
+            int pkId = Int(SiteDb.Scalar("SELECT pkId FROM contribute WHERE intactTitle = @p0", title));
+            Assert.Equal(0, Int(SiteDb.Scalar("SELECT state FROM contribute WHERE pkId = @p0", pkId)));
+
+            // the contribution column's auditor finds it in manageContribute and passes it in auditContribute
+            Column auditor = MakeColumn();
+            SiteDb.Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", auditor.Editor, 1, "canAdd=1|canEdit=1|canDelete=1|canAuditContribute=1", c.Menu);
+            SignIn(auditor.EditorName);
+            Response list = site.Get("User/manageContribute.aspx", query, false);
+            Assert.Contains(title, list.Body);
+            string query2 = "pkId=" + pkId;
+            Response form = site.Get("User/auditContribute.aspx", query2, false);
+            Assert.Contains(title, form.Body);
+            Response r = PostBack("User/auditContribute.aspx", query2, form, new Dictionary<string, string>
+            {
+                { "contributeClass", target.BigClass.ToString() }, { "intactTitle", title }, { "txtZDYUrl", "" }, { "subheading", "" },
+                { "tbDescript", "" }, { "about", "" }, { "author", "王老师" }, { "authorMail", "" }, { "copyFrom", "" }, { "copyFromLink", "" },
+                { "pageType", "0" }, { "autoPageCharNum", "5000" }, { "content1", "<p>春游记</p>" },
+                { "StateRadioButtonList", "1" }, { "RemarkTextBox", "" }, { "ok", "保 存" }
+            });
+            Assert.True(r.Status == 302, r.Body);
+            Assert.Equal(1, Int(SiteDb.Scalar("SELECT state FROM contribute WHERE pkId = @p0", pkId)));
+            int newsId = Int(SiteDb.Scalar("SELECT newsId FROM contribute WHERE pkId = @p0", pkId));
+            Assert.Equal(target.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM news WHERE pkId = @p0", newsId)));
+            Assert.Equal(1, Int(SiteDb.Scalar("SELECT passed FROM news WHERE pkId = @p0", newsId)));
+            Assert.Equal(title, SiteDb.Scalar("SELECT intactTitle FROM news WHERE pkId = @p0", newsId));
+        }
     }
 
     // Runs in the site's application domain (SiteHost.Call): the key the sensitive-word platform and the site agree on,

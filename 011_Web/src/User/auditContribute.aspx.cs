@@ -357,7 +357,7 @@ namespace Web.User
             GetData gd = new GetData();
             DataSet dsValue = gd.ContributeByPkId(pkId);
 
-            DataSet ds = gd.NewsByPkId(pkId, GradeId, GateId);
+            DataSet ds = new GetData().NewsByPkId(pkId, GradeId, GateId);
             DataRow conRow = dsValue.Tables[0].Rows[0];
             DataRow newRow = ds.Tables[0].NewRow();
 
