@@ -471,7 +471,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SubSiteContributionReachesTheMainSitesService()
+        public void SubSiteContributionReachesTheMainSiteAndIsAuditedThere()
         {
             Column c = MakeColumn();
             string title = Unique("投稿");
@@ -479,7 +479,7 @@ namespace Tests
             {
                 { "PkId", "0" }, { "IntactTitle", title }, { "Author", "分校" }, { "AuthorMail", "" }, { "CopyFrom", "分校网站" },
                 { "CopyFromLink", "http://127.0.0.1:8081/" }, { "About", "" }, { "PageType", "0" }, { "AutoPageCharNum", "0" },
-                { "Content", "<p>运动会</p>" }, { "UpdateTime", "2026-12-01T10:00:00" }, { "State", "0" }, { "BigClassId", c.BigClass.ToString() },
+                { "Content", "<p>运动会</p>" }, { "UpdateTime", DateTime.Now.ToString("s") }, { "State", "0" }, { "BigClassId", c.BigClass.ToString() },
                 { "UpdateIp", "127.0.0.1" }, { "AuditRemark", "" }, { "UserName", "sub" }, { "NewsId", "0" }, { "OriginalNewsId", "41" }
             });
             Assert.True(r.Status == 200, r.Body);
@@ -487,6 +487,34 @@ namespace Tests
             Assert.Equal(c.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM SiteContribute WHERE intactTitle = @p0", title)));
             Assert.Equal(0, Int(SiteDb.Scalar("SELECT state FROM SiteContribute WHERE intactTitle = @p0", title)));
             Assert.Equal(41, Int(SiteDb.Scalar("SELECT originalNewsId FROM SiteContribute WHERE intactTitle = @p0", title)));
+
+            // an editor of the main site finds it among the waiting ones and passes it: it is published in its column
+            int pkId = Int(SiteDb.Scalar("SELECT pkId FROM SiteContribute WHERE intactTitle = @p0", title));
+            if (SiteDb.Scalar("SELECT pkId FROM SiteContributeClass WHERE bigClassId = @p0", c.BigClass) == null)
+                SiteDb.Insert("SiteContributeClass", "bigClassId", c.BigClass);
+            SiteDb.Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", c.Editor, 1, "", -1);   // the menu 子站投稿 (menuId -1)
+            SignIn(c.EditorName);
+            string query = "menuId=-1";
+            Response list = site.Get("User/manageSiteContribute.aspx", query, false);
+            string rest = list.Body.Substring(list.Body.IndexOf(title));
+            Match audit = Regex.Match(rest, "__doPostBack\\(&#39;([^&]*\\$audit)&#39;|__doPostBack\\('([^']*\\$audit)'");
+            Assert.True(audit.Success, list.Body);
+            Response go = PostBack("User/manageSiteContribute.aspx", query, list, new Dictionary<string, string>
+                { { "__EVENTTARGET", audit.Groups[1].Value + audit.Groups[2].Value }, { "__EVENTARGUMENT", "" } });
+            Assert.EndsWith("User/auditSiteContribute.aspx?pkId=" + pkId, go.Location);
+            Response form = site.Get("User/auditSiteContribute.aspx", "pkId=" + pkId, false);
+            Response passed = PostBack("User/auditSiteContribute.aspx", "pkId=" + pkId, form, new Dictionary<string, string>
+            {
+                { "contributeClass", c.BigClass.ToString() }, { "intactTitle", title }, { "txtZDYUrl", "" }, { "subheading", "" }, { "about", "" },
+                { "author", "分校" }, { "authorMail", "" }, { "copyFrom", "分校网站" }, { "copyFromLink", "http://127.0.0.1:8081/" }, { "pageType", "0" },
+                { "autoPageCharNum", "5000" }, { "content1", "<p>运动会</p>" }, { "StateRadioButtonList", "1" }, { "RemarkTextBox", "" }, { "ok", "保 存" }
+            });
+            Assert.True(passed.Status == 302, passed.Body);
+            Assert.Equal(1, Int(SiteDb.Scalar("SELECT state FROM SiteContribute WHERE pkId = @p0", pkId)));
+            int newsId = Int(SiteDb.Scalar("SELECT newsId FROM SiteContribute WHERE pkId = @p0", pkId));
+            Assert.Equal(c.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM news WHERE pkId = @p0", newsId)));
+            Assert.Equal(c.Menu, Int(SiteDb.Scalar("SELECT MenuId FROM news WHERE pkId = @p0", newsId)));
+            Assert.Equal("<p>运动会</p>", SiteDb.Scalar("SELECT content FROM newsContent WHERE newsid = @p0", newsId));
         }
 
         [Fact]

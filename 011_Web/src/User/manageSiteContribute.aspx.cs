@@ -133,11 +133,11 @@ namespace Web.User
 			switch(e.CommandName)
 			{
 				case "edit"://编辑
-					tempUrl=PathPrefix+"user/modifySiteContribute.aspx?bigClassId=&menuId="+menuId+"&pkId="+pkId;
+					tempUrl=PathPrefix+"User/modifySiteContribute.aspx?bigClassId=&menuId="+menuId+"&pkId="+pkId;
 					Response.Redirect(tempUrl);
 					break;
 				case "audit"://审核
-					tempUrl=PathPrefix+"user/auditSiteContribute.aspx?pkId="+pkId;
+					tempUrl=PathPrefix+"User/auditSiteContribute.aspx?pkId="+pkId;
 					Response.Redirect(tempUrl);
 					break;
 				default:
@@ -150,7 +150,7 @@ namespace Web.User
 		{
 			get
 			{
-				return PathPrefix+"user/manageSiteContribute.aspx?bigClassId="+this.bigClassId+"&menuId="+menuId;
+				return PathPrefix+"User/manageSiteContribute.aspx?bigClassId="+this.bigClassId+"&menuId="+menuId;
 			}
 		}
 		 /// <summary>

@@ -1,0 +1,27 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Web.User.modifySiteContribute" ValidateRequest="false" %>
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
+    <title>编辑子站投稿</title>
+</head>
+<body>
+    <%-- modifySiteContribute.aspx?bigClassId=&menuId=&pkId= (a sub-site's contribution, from manageSiteContribute) --%>
+    <form id="form1" runat="server">
+        <table>
+            <tr><td>投稿栏目</td><td><asp:DropDownList ID="contributeClass" runat="server" DataTextField="name" DataValueField="bigClassId" /></td></tr>
+            <tr><td>标题</td><td><asp:TextBox ID="intactTitle" runat="server" /><asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="intactTitle" ErrorMessage="标题不能为空" EnableClientScript="false" /></td></tr>
+            <tr><td>相关信息</td><td><asp:TextBox ID="about" runat="server" /></td></tr>
+            <tr><td>作者</td><td><asp:TextBox ID="author" runat="server" /> Email <asp:TextBox ID="authorMail" runat="server" />
+                <asp:RegularExpressionValidator ID="RegularExpressionValidator1" runat="server" ControlToValidate="authorMail" ValidationExpression="\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*" ErrorMessage="Email格式不对" EnableClientScript="false" /></td></tr>
+            <tr><td>来源</td><td><asp:TextBox ID="copyFrom" runat="server" /> 链接 <asp:TextBox ID="copyFromLink" runat="server" /></td></tr>
+            <tr><td>分页</td><td><asp:DropDownList ID="pageType" runat="server"><asp:ListItem Value="0">不分页</asp:ListItem><asp:ListItem Value="1">自动分页</asp:ListItem><asp:ListItem Value="2">手工分页</asp:ListItem></asp:DropDownList>
+                每页字数 <asp:TextBox ID="autoPageCharNum" runat="server" Text="5000" /></td></tr>
+            <tr><td colspan="2"><asp:Panel ID="ReadPointPanel" runat="server" Visible="false">阅读点数 <asp:TextBox ID="readPoint" runat="server" Text="0" /></asp:Panel></td></tr>
+            <tr><td>内容</td><td><input type="hidden" id="content1" runat="server" /><input type="hidden" id="listTitle" runat="server" /></td></tr>
+        </table>
+        <asp:Button ID="ok" runat="server" Text="保 存" OnClick="ok_Click" />
+        <asp:Button ID="cancel" runat="server" Text="取 消" OnClick="cancel_Click" CausesValidation="false" />
+    </form>
+</body>
+</html>
