@@ -203,6 +203,42 @@ namespace Tests
         }
 
         [Fact]
+        public void EditorAnswersAMessageForwardedToHim()
+        {
+            Column c = MakeColumn();
+            Column other = MakeColumn();
+            string title = Unique("转发");
+            int pkId = Message(c, title);
+            SiteDb.Insert("messageForward", "messageId, ForwardToUserName, Status", pkId, other.EditorName, 0);
+            SignIn(other.EditorName);
+            // the link Service/ForwardMessageService.asmx gives the editor
+            string query = "type=" + c.BigClass + "&menuId=" + c.Menu + "&userId=" + other.Editor + "&accountName=" + other.EditorName
+                + "&authority=" + Md5("hasEditRightsOn" + c.BigClass);
+            Response list = site.Get("Customize/torsanex/messageForwardShow.aspx", query, false);
+            Assert.Contains(title, list.Body);
+            Assert.DoesNotContain(title, site.Get("Customize/torsanex/messageForwardShowReply.aspx", query, false).Body);
+            Match reply = Regex.Match(list.Body.Substring(list.Body.IndexOf(title)), "__doPostBack\\(&#39;([^&]*\\$reply)&#39;|__doPostBack\\('([^']*\\$reply)'");
+            Assert.True(reply.Success, list.Body);
+            Response go = PostBack("Customize/torsanex/messageForwardShow.aspx", query, list, new Dictionary<string, string>
+                { { "__EVENTTARGET", reply.Groups[1].Value + reply.Groups[2].Value }, { "__EVENTARGUMENT", "" } });
+            Assert.Contains("Customize/torsanex/replymessage.aspx?bigClassId=" + c.BigClass + "&menuId=" + c.Menu + "&pkId=" + pkId, go.Location);
+            string replyQuery = go.Location.Substring(go.Location.IndexOf('?') + 1);
+            Response form = site.Get("Customize/torsanex/replymessage.aspx", replyQuery, false);
+            Assert.Contains("食堂的饭菜太咸", form.Body);
+            Response r = PostBack("Customize/torsanex/replymessage.aspx", replyQuery, form, new Dictionary<string, string>
+            {
+                { "AuthorTextBox", "李女士" }, { "name", "" }, { "Sex", "女" }, { "TelTextBox", "" }, { "EmailTextBox", "" }, { "HomePageTextBox", "" },
+                { "grade", "1" }, { "gate", "0" }, { "TitleTextBox", title }, { "ContentTextBox", "食堂的饭菜太咸" }, { "ReContentTextBox", "已转告食堂" },
+                { "Save", "回 复" }
+            });
+            Assert.Contains("留言回复成功", r.Body);
+            Assert.Equal("已转告食堂", SiteDb.Scalar("SELECT reContent FROM messageBoard WHERE pkId = @p0", pkId));
+            Assert.Equal(other.Editor, Int(SiteDb.Scalar("SELECT userId FROM messageBoard WHERE pkId = @p0", pkId)));
+            // answered, it is listed among the answered ones
+            Assert.Contains(title, site.Get("Customize/torsanex/messageForwardShowReply.aspx", query, false).Body);
+        }
+
+        [Fact]
         public void SensitiveWordPushedWithTheKeyIsStoredAndWithAnotherRefused()
         {
             string id = Unique("sw"), word = Unique("违禁");

@@ -8,6 +8,7 @@
 <body>
     <%-- auditContribute.aspx?pkId= (a contribution) --%>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <table>
             <tr><td>投稿栏目</td><td><asp:DropDownList ID="contributeClass" runat="server" DataTextField="name" DataValueField="bigClassId" AutoPostBack="true" OnSelectedIndexChanged="contributeClass_SelectedIndexChanged" />
                 复制到 <asp:TextBox ID="txtDuplicateBigClass" runat="server" ReadOnly="true" /><input type="hidden" id="hiddenName" runat="server" /><input type="hidden" id="hiddenValue" runat="server" /></td></tr>

@@ -12,6 +12,7 @@
 <body>
     <%-- manageContribute.aspx?bigClassId=&menuId= (a contribution column) --%>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbpageNav" runat="server" />
         状态 <asp:DropDownList ID="ddlState" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlState_SelectedIndexChanged" />
         <asp:HyperLink ID="AuditMore" runat="server" Text="批量审核" />

@@ -8,6 +8,7 @@
 <body>
     <%-- modifySiteContribute.aspx?bigClassId=&menuId=&pkId= (a sub-site's contribution, from manageSiteContribute) --%>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <table>
             <tr><td>投稿栏目</td><td><asp:DropDownList ID="contributeClass" runat="server" DataTextField="name" DataValueField="bigClassId" /></td></tr>
             <tr><td>标题</td><td><asp:TextBox ID="intactTitle" runat="server" /><asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="intactTitle" ErrorMessage="标题不能为空" EnableClientScript="false" /></td></tr>
