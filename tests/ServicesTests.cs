@@ -217,6 +217,9 @@ namespace Tests
                     Assert.Equal(302, r.Status);
                     Assert.Equal("统一用户", SiteDb.Scalar("SELECT fullName FROM users WHERE userName = @p0", name));
                     Assert.Equal(name, site.Session("userName"));
+                    // the signed-in passport accounts, as the office system and the customer page ask for them
+                    Assert.Contains(name, Common("GetOnlineAccountIds"));
+                    Assert.Contains(name, site.Get("Customize/torsanex/GetOnlineAccountIds.aspx", "", false).Body);
 
                     // signing out goes through the passport, which forgets the ticket: it no longer signs anyone in
                     string ticket = back.Substring(back.IndexOf("ticket=") + 7).Split('&')[0];
@@ -233,6 +236,26 @@ namespace Tests
                     SingleSignOn(false);
                 }
             }
+        }
+
+        // A page's script fetches an XML file of another address through the site (served here from this machine).
+        [Fact]
+        public void GetXmlFileWithUrlRelaysAnXmlFile()
+        {
+            using (var xml = new System.Net.HttpListener())
+            {
+                xml.Prefixes.Add("http://127.0.0.1:15112/");
+                xml.Start();
+                xml.BeginGetContext(a =>
+                {
+                    var c = xml.EndGetContext(a);
+                    byte[] b = Encoding.UTF8.GetBytes("<weather><city>本地</city></weather>");
+                    c.Response.OutputStream.Write(b, 0, b.Length);
+                    c.Response.Close();
+                }, null);
+                Assert.Equal("<weather><city>本地</city></weather>", site.Get("Service/GetXmlFileWithUrl.aspx", "url=http://127.0.0.1:15112/w.xml", false).Body);
+            }
+            Assert.Equal("", site.Get("Service/GetXmlFileWithUrl.aspx", "url=ftp://127.0.0.1/w.xml", false).Body);
         }
 
         [Fact]
