@@ -306,8 +306,8 @@ namespace Tests
                 { "gate", "0" }, { "content1", "<p>弹出内容</p>" }, { "ok", "添 加" } });
             Assert.Contains("success.aspx", r.Location);
             int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM popWindow WHERE title = @p0", title));
-            // popwindow.aspx?pkId= reads it through GetData.PopWindowByPkId
-            Assert.Equal("<p>弹出内容</p>", Proc("GetPopWindowByPkId", "@pkId", pkId, "@gradeId", 1, "@gateId", 1).Rows[0]["content"]);
+            // the pop-up page shows it (popwindow.aspx?pkId=, through GetData.PopWindowByPkId)
+            Assert.Contains("<p>弹出内容</p>", site.Get("popwindow.aspx", "pkId=" + pkId, false).Body);
 
             // managePopWindow's edit opens addpopWindow on it (which reads the grade's name with it)
             Response list = site.Get("User/managePopWindow.aspx", "menuId=" + menuId, false);
