@@ -119,7 +119,8 @@ namespace Tests
         public Dictionary<string, string> Hidden()
         {
             var fields = new Dictionary<string, string>();
-            foreach (Match m in Regex.Matches(Body, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
+            // an attribute's value may hold '>' (ASP.NET does not encode it)
+            foreach (Match m in Regex.Matches(Body, "<input\\b(?:[^>\"]|\"[^\"]*\")*?type=\"hidden\"(?:[^>\"]|\"[^\"]*\")*>", RegexOptions.IgnoreCase))
             {
                 Match name = Regex.Match(m.Value, "name=\"([^\"]*)\"");
                 Match value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
