@@ -65,12 +65,6 @@ namespace Tests
             return Convert.ToInt32(Scalar(sql + "; SELECT CAST(SCOPE_IDENTITY() AS int)", args));
         }
 
-        static string Md5(string text)
-        {
-            using (MD5 md5 = MD5.Create())
-                return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "");
-        }
-
         static Columns MakeColumns()
         {
             Columns c = new Columns();
@@ -86,7 +80,7 @@ namespace Tests
             c.B = column(Unique("colB")); c.MenuB = menu(Unique("menuB"), c.B);
             c.C = column(Unique("colC")); c.MenuC = menu(Unique("menuC"), c.C);
             Func<string, int> user = name => Insert("INSERT INTO users (userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel) "
-                + "VALUES (@p0, @p0, @p1, 1, 1, @p2, 0, 1, 0, 0, 0, 0)", name, Md5(Password), department);
+                + "VALUES (@p0, @p0, @p1, 1, 1, @p2, 0, 1, 0, 0, 0, 0)", name, AuthTests.Md5(Password), department);
             c.Editor = Unique("editor");
             c.Auditor = Unique("auditor");
             int editor = user(c.Editor), auditor = user(c.Auditor);

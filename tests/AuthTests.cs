@@ -36,48 +36,13 @@ namespace Tests
 
         static Response SignIn(SiteHost host, string name, string password, string code, string query)
         {
-            Dictionary<string, string> fields = Hidden(host.Get("User/zmkm.aspx", query, false));
+            Dictionary<string, string> fields = host.Get("User/zmkm.aspx", query, false).Hidden();
             host.Get("User/verifyImg.aspx", "", false);
             fields["zm"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(name));
             fields["km"] = Md5(password);
             fields["verifycode"] = code ?? host.Session("u_verifycode");
             fields["btnlogin"] = "登录";
             return host.Post("User/zmkm.aspx", query, fields);
-        }
-
-        // Response.Hidden() decodes with System.Web's HttpUtility: once that has run in this (non-web) domain,
-        // Mono's System.Web takes over the configuration here and ConfigurationManager.AppSettings (connectionString)
-        // comes back empty. So the hidden fields are read with System.Net's decoder, and the database through the
-        // connection string in this assembly's own config file.
-        static Dictionary<string, string> Hidden(Response r)
-        {
-            var fields = new Dictionary<string, string>();
-            foreach (Match m in Regex.Matches(r.Body, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
-            {
-                Match name = Regex.Match(m.Value, "name=\"([^\"]*)\""), value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
-                if (name.Success) fields[name.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(value.Groups[1].Value);
-            }
-            return fields;
-        }
-
-        static readonly string connection = XDocument.Load(typeof(AuthTests).Assembly.Location + ".config")
-            .Descendants("add").First(a => (string)a.Attribute("key") == "connectionString").Attribute("value").Value;
-
-        static object Scalar(string sql, params object[] args)
-        {
-            using (var con = new SqlConnection(connection))
-            {
-                con.Open();
-                var cmd = new SqlCommand(sql, con);
-                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
-                return cmd.ExecuteScalar();
-            }
-        }
-
-        static int Insert(string table, string columns, params object[] args)
-        {
-            string values = string.Join(", ", args.Select((a, i) => "@p" + i).ToArray());
-            return Convert.ToInt32(Scalar("INSERT INTO " + table + " (" + columns + ") VALUES (" + values + "); SELECT SCOPE_IDENTITY()", args));
         }
 
         internal static string Md5(string text)
@@ -116,7 +81,7 @@ namespace Tests
         {
             Response get = site.Get(page, query, false);
             Assert.Equal(200, get.Status);
-            Dictionary<string, string> fields = Hidden(get);
+            Dictionary<string, string> fields = get.Hidden();
             foreach (var v in values) fields[v.Key] = v.Value;
             return site.Post(page, query, fields);
         }
@@ -184,10 +149,10 @@ namespace Tests
             }));
             Assert.Equal(200, r.Status);
             Assert.Contains("divClose();", r.Body);
-            Assert.Equal("10.77.1.200", Scalar("SELECT ipString2 FROM lockIp WHERE sip1 = @p0", name));
+            Assert.Equal("10.77.1.200", SiteDb.Scalar("SELECT ipString2 FROM lockIp WHERE sip1 = @p0", name));
 
             // the action's operation-log row, under the administrator's name, listed by ManageOperationLog
-            Assert.Equal("admin", Scalar("SELECT operationUserName FROM OperationLog WHERE remark LIKE @p0", "%" + name + "%"));
+            Assert.Equal("admin", SiteDb.Scalar("SELECT operationUserName FROM OperationLog WHERE remark LIKE @p0", "%" + name + "%"));
             Response log = AsAdministrator(() => site.Get("Alsaren/ManageOperationLog.aspx", "type=0", false));
             Assert.Equal(200, log.Status);
             Assert.Contains("新增内网IP地址管理：" + name, log.Body);
@@ -199,8 +164,8 @@ namespace Tests
         public void SmtpSettingIsSavedAndReadBack()
         {
             string host = Unique("smtp") + ".example";
-            object oldHost = Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtphost'");
-            object oldFrom = Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'");
+            object oldHost = SiteDb.Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtphost'");
+            object oldFrom = SiteDb.Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'");
             try
             {
                 Response r = AsAdministrator(() => PostBack("Alsaren/manageSMTP.aspx", "", new Dictionary<string, string>
@@ -209,14 +174,14 @@ namespace Tests
                 }));
                 Assert.Equal(200, r.Status);
                 Assert.Contains("alert('", r.Body);   // 保存成功 (the page's alert, its text \u-escaped)
-                Assert.Equal(host, Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtphost'"));
-                Assert.Equal("站点", Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'"));
+                Assert.Equal(host, SiteDb.Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtphost'"));
+                Assert.Equal("站点", SiteDb.Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'"));
                 Assert.Contains(host, AsAdministrator(() => site.Get("Alsaren/manageSMTP.aspx", "", false)).Body);
             }
             finally
             {
-                Scalar("UPDATE sitePara SET pvalue = @p0 WHERE ptype = 'SMTP' AND pcode = 'smtphost'", oldHost);
-                Scalar("UPDATE sitePara SET pvalue = @p0 WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'", oldFrom);
+                SiteDb.Scalar("UPDATE sitePara SET pvalue = @p0 WHERE ptype = 'SMTP' AND pcode = 'smtphost'", oldHost);
+                SiteDb.Scalar("UPDATE sitePara SET pvalue = @p0 WHERE ptype = 'SMTP' AND pcode = 'smtpfrom'", oldFrom);
             }
         }
 
@@ -225,7 +190,7 @@ namespace Tests
         public void SingleSignOnSettingsAreSaved()
         {
             string url = "http://" + Unique("web") + ".example/";
-            object old = Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SSO' AND pcode = 'weburl'");
+            object old = SiteDb.Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SSO' AND pcode = 'weburl'");
             try
             {
                 Response r = AsAdministrator(() => PostBack("Alsaren/SSO/ManageSSOProperty.aspx", "", new Dictionary<string, string>
@@ -233,12 +198,12 @@ namespace Tests
                     { "txtWebUrl", url }, { "btnSave", "保存" }
                 }));
                 Assert.Equal(200, r.Status);
-                Assert.Equal(url, Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SSO' AND pcode = 'weburl'"));
-                Assert.Equal("0", Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SSO' AND pcode = 'control'"));
+                Assert.Equal(url, SiteDb.Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SSO' AND pcode = 'weburl'"));
+                Assert.Equal("0", SiteDb.Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'SSO' AND pcode = 'control'"));
             }
             finally
             {
-                Scalar("UPDATE sitePara SET pvalue = @p0 WHERE ptype = 'SSO' AND pcode = 'weburl'", old);
+                SiteDb.Scalar("UPDATE sitePara SET pvalue = @p0 WHERE ptype = 'SSO' AND pcode = 'weburl'", old);
             }
         }
 
@@ -248,7 +213,7 @@ namespace Tests
         public void ClosedSignInRefusesOrdinaryUsers()
         {
             string name = Unique("user"), reason = Unique("维护");
-            Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine, gradeId, departmentId, networkTest, "
+            SiteDb.Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine, gradeId, departmentId, networkTest, "
                 + "Auditing, topRight, recommandRight, readInfoType, isCalderoUser", name, name, Md5("pw"), 0, 1, 0, 1, 1, 1, 0, 0, 0, 0, 0, 0);
             site.NewBrowser();
             Assert.Equal(302, SignIn(site, name, "pw").Status);
@@ -259,7 +224,7 @@ namespace Tests
             try
             {
                 Assert.Equal(200, r.Status);
-                Assert.Equal("0", Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'RegUser' AND pcode = 'allowlogin'"));
+                Assert.Equal("0", SiteDb.Scalar("SELECT pvalue FROM sitePara WHERE ptype = 'RegUser' AND pcode = 'allowlogin'"));
                 site.NewBrowser();
                 Assert.Contains(reason, site.Get("User/zmkm.aspx", "", false).Body);
                 Response refused = SignIn(site, name, "pw");
@@ -286,18 +251,18 @@ namespace Tests
             {
                 Response added = PostBack("Alsaren/department.aspx", "", new Dictionary<string, string> { { "name", name }, { "ok", "添加" } });
                 Assert.Equal(200, added.Status);
-                Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM department WHERE name = @p0", name)));
+                Assert.Equal(1, Convert.ToInt32(SiteDb.Scalar("SELECT COUNT(*) FROM department WHERE name = @p0", name)));
 
                 // the row's delete link posts back as __doPostBack('GridView1$ctlNN$lbdelete', '')
                 string target = Regex.Match(added.Body, "<td>" + name + "</td>.*?__doPostBack\\(&#39;([^&]*lbdelete)&#39;", RegexOptions.Singleline).Groups[1].Value;
                 Assert.NotEqual("", target);
-                Dictionary<string, string> fields = Hidden(added);
+                Dictionary<string, string> fields = added.Hidden();
                 fields["__EVENTTARGET"] = target;
                 fields["__EVENTARGUMENT"] = "";
                 Assert.Equal(200, site.Post("Alsaren/department.aspx", "", fields).Status);
                 return 0;
             });
-            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM department WHERE name = @p0", name)));
+            Assert.Equal(0, Convert.ToInt32(SiteDb.Scalar("SELECT COUNT(*) FROM department WHERE name = @p0", name)));
         }
 
         // A user group made on manageUsersGroup; an administrator given a top menu on managerAccredit.
@@ -309,17 +274,17 @@ namespace Tests
             {
                 { "groupName", group }, { "explain", "x" }, { "add", "添 加" }
             }));
-            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM usersgroup WHERE groupName = @p0", group)));
+            Assert.Equal(1, Convert.ToInt32(SiteDb.Scalar("SELECT COUNT(*) FROM usersgroup WHERE groupName = @p0", group)));
 
             string name = Unique("adm");
-            int admin = Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine", name, name, Md5("x"), 1, 1, 0, 1);
+            int admin = SiteDb.Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine", name, name, Md5("x"), 1, 1, 0, 1);
             string menuName = Unique("menu");
-            int menu = Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", 0, menuName, 2, 1, 0, 0);
+            int menu = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", 0, menuName, 2, 1, 0, 0);
             Response r = AsAdministrator(() =>
             {
                 Response get = site.Get("Alsaren/managerAccredit.aspx", "adminId=" + admin + "&name=" + name, false);
                 Assert.Equal(200, get.Status);
-                Dictionary<string, string> fields = Hidden(get);
+                Dictionary<string, string> fields = get.Hidden();
                 // the menu's check box: ckbAssign$<its place in the list>, found by its label
                 string place = System.Text.RegularExpressions.Regex.Match(get.Body, "<label for=\"ckbAssign_(\\d+)\">" + menuName + "</label>").Groups[1].Value;
                 Assert.NotEqual("", place);
@@ -328,7 +293,7 @@ namespace Tests
                 return site.Post("Alsaren/managerAccredit.aspx", "adminId=" + admin + "&name=" + name, fields);
             });
             Assert.Contains("授权成功", r.Body);
-            Assert.Equal(menu, Convert.ToInt32(Scalar("SELECT menuId FROM AdminAssign WHERE adminId = @p0", admin)));
+            Assert.Equal(menu, Convert.ToInt32(SiteDb.Scalar("SELECT menuId FROM AdminAssign WHERE adminId = @p0", admin)));
         }
 
         // An editor keeps his own details on User/UserInfo?mode=edit (ModifyData.users, UpDateUsers), a new password too.
@@ -336,14 +301,14 @@ namespace Tests
         public void EditorChangesHisOwnDetailsAndPassword()
         {
             string name = Unique("editor");
-            Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine, gradeId, departmentId, networkTest, "
+            SiteDb.Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine, gradeId, departmentId, networkTest, "
                 + "Auditing, topRight, recommandRight, readInfoType, isCalderoUser, sex, born", name, "old", Md5("pw"), 0, 1, 0, 1, 1, 1, 0, 0, 0, 0, 0, 0, "男", "2000-1-1");
             site.NewBrowser();
             Response signedIn = SignIn(site, name, "pw");
             Assert.Equal(302, signedIn.Status);
             Assert.EndsWith("/User/manageInfos.aspx", signedIn.Location);
 
-            Dictionary<string, string> fields = Hidden(site.Get("User/UserInfo.aspx", "mode=edit", false));
+            Dictionary<string, string> fields = site.Get("User/UserInfo.aspx", "mode=edit", false).Hidden();
             fields["fullName"] = "新名字";
             fields["sex"] = "女";
             fields["born"] = "2000-1-1";
@@ -353,7 +318,7 @@ namespace Tests
             Response r = site.Post("User/UserInfo.aspx", "mode=edit", fields);
             Assert.Equal(200, r.Status);
             Assert.Contains("修改成功", r.Body);
-            Assert.Equal("新名字", Scalar("SELECT fullName FROM users WHERE userName = @p0", name));
+            Assert.Equal("新名字", SiteDb.Scalar("SELECT fullName FROM users WHERE userName = @p0", name));
 
             site.NewBrowser();
             Assert.Equal(200, SignIn(site, name, "pw").Status);
@@ -366,14 +331,14 @@ namespace Tests
         public void EditorsMenuShowsTheColumnHeHasARightOn()
         {
             string name = Unique("editor");
-            int editor = Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine, gradeId, departmentId, networkTest, "
+            int editor = SiteDb.Insert("users", "userName, fullName, password, manageAll, usersGroupId, isDel, examine, gradeId, departmentId, networkTest, "
                 + "Auditing, topRight, recommandRight, readInfoType, isCalderoUser, photo", name, name, Md5("pw"), 0, 1, 0, 1, 1, 1, 0, 0, 0, 0, 0, 0, "");
             string top = Unique("top"), column = Unique("column"), other = Unique("other");
-            int topMenu = Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", 0, top, 2, 1, 0, 0);
-            int bigClass = Insert("bigClass", "name, templateId, adminId, isSystemItem", column, 1, 1, 0);
-            int columnMenu = Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", topMenu, column, 4, 1, bigClass, 0);
-            Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", topMenu, other, 4, 1, bigClass, 1);
-            Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", editor, columnMenu, "canAdd=1|canEdit=1", columnMenu);
+            int topMenu = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", 0, top, 2, 1, 0, 0);
+            int bigClass = SiteDb.Insert("bigClass", "name, templateId, adminId, isSystemItem", column, 1, 1, 0);
+            int columnMenu = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", topMenu, column, 4, 1, bigClass, 0);
+            SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", topMenu, other, 4, 1, bigClass, 1);
+            SiteDb.Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", editor, columnMenu, "canAdd=1|canEdit=1", columnMenu);
 
             site.NewBrowser();
             Assert.Equal(302, SignIn(site, name, "pw").Status);

@@ -17,17 +17,6 @@ namespace Tests
         readonly SiteHost site;
         static readonly string Dsn = ConfigurationManager.AppSettings["connectionString"];
 
-        // 011_Web/src, the site's root
-        static string SiteRoot
-        {
-            get
-            {
-                string dir = AppDomain.CurrentDomain.BaseDirectory;
-                while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "caldero.sln"))) dir = System.IO.Path.GetDirectoryName(dir);
-                return System.IO.Path.Combine(dir, "011_Web", "src");
-            }
-        }
-
         public ContentTests(Site s) { site = s.Host; }
 
         internal static object Scalar(string sql, params object[] args)
@@ -434,12 +423,12 @@ namespace Tests
                     { "uploadfile", new KeyValuePair<string, byte[]>(name, new byte[] { 71, 73, 70, 56, 57, 97, 1, 0, 1, 0 }) } });
             };
             // the page names the folder ..\Images\uploadfiles (where Images/ is not images/, Mono may make it beside it)
-            Func<string[]> roots = () => System.IO.Directory.GetDirectories(SiteRoot).Where(d => System.IO.Path.GetFileName(d).ToLower() == "images").ToArray();
+            Func<string[]> roots = () => System.IO.Directory.GetDirectories(Site.Root).Where(d => System.IO.Path.GetFileName(d).ToLower() == "images").ToArray();
             string[] rootsBefore = roots();
-            string month = System.IO.Path.Combine(SiteRoot, "images", "uploadfiles", DateTime.Now.ToString("yyyyMM"));
+            string month = System.IO.Path.Combine(Site.Root, "images", "uploadfiles", DateTime.Now.ToString("yyyyMM"));
             bool madeMonth = !System.IO.Directory.Exists(month);
             Func<string[]> kept = () => roots().SelectMany(d => System.IO.Directory.GetFiles(d, "*", System.IO.SearchOption.AllDirectories))
-                .GroupBy(f => f.Substring(SiteRoot.Length + "images".Length + 1)).Select(g => g.First()).ToArray();
+                .GroupBy(f => f.Substring(Site.Root.Length + "images".Length + 1)).Select(g => g.First()).ToArray();
             string[] before = kept();
             try
             {

@@ -15,16 +15,6 @@ namespace Tests
 
         public DataTests(Site s) { site = s.Host; }
 
-        static string SiteRoot
-        {
-            get
-            {
-                string dir = AppDomain.CurrentDomain.BaseDirectory;
-                while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
-                return Path.Combine(dir, "011_Web", "src");
-            }
-        }
-
         [Fact]
         public void CustomerStatisticsCountAnEditorsArticlesInADateRange()
         {
@@ -64,7 +54,7 @@ namespace Tests
             int menu = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, ordering", 0, "收集" + u, 4, 1, bigClass, 0);
             SiteDb.Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", ownerId, menu, "manageAll=1", menu);
             // the schools' list as the import of its sheet leaves it (the sheet is read through OleDb, which Mono lacks)
-            string folder = Path.Combine(SiteRoot, "images", "CymeVo"), cwd = Environment.CurrentDirectory;
+            string folder = Path.Combine(Site.Root, "images", "CymeVo"), cwd = Environment.CurrentDirectory;
             Directory.CreateDirectory(folder);
             var list = new System.Data.DataSet();
             System.Data.DataTable schools = list.Tables.Add("Users");

@@ -18,16 +18,6 @@ namespace Tests
 
         public FormsTests(Site s) { site = s.Host; }
 
-        static string SiteRoot
-        {
-            get
-            {
-                string dir = AppDomain.CurrentDomain.BaseDirectory;
-                while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
-                return Path.Combine(dir, "011_Web", "src");
-            }
-        }
-
         // A column of the given module type shown on its more-page (moreInfo.aspx?menuId=), with a menu the administrator
         // (user 1) holds every right on; returns bigClassId and menuId.
         internal static int[] Column(string code, string name)
@@ -104,7 +94,7 @@ namespace Tests
         // SignUpBuild keeps (Wpdcc/Wpbak/resumeTable.xml) when the test made it.
         static void RemoveFiles(string table, bool resumeExisted)
         {
-            string uploads = Path.Combine(SiteRoot, "images", "SignUpUploadFiles"), resume = Path.Combine(SiteRoot, "Wpdcc");
+            string uploads = Path.Combine(Site.Root, "images", "SignUpUploadFiles"), resume = Path.Combine(Site.Root, "Wpdcc");
             if (Directory.Exists(Path.Combine(uploads, table))) Directory.Delete(Path.Combine(uploads, table), true);
             foreach (string f in Directory.Exists(uploads) ? Directory.GetFiles(uploads, table + "*") : new string[0]) File.Delete(f);
             if (Directory.Exists(uploads) && !Directory.EnumerateFileSystemEntries(uploads).Any()) Directory.Delete(uploads);
@@ -116,8 +106,8 @@ namespace Tests
         {
             int[] c = Column("SignUp", "报名" + Guid.NewGuid().ToString("N").Substring(0, 6));
             string query = "bigClassId=" + c[0] + "&menuId=" + c[1], table = "SignUp_" + c[0];
-            string uploads = Path.Combine(SiteRoot, "images", "SignUpUploadFiles");
-            bool resumeExisted = Directory.Exists(Path.Combine(SiteRoot, "Wpdcc"));
+            string uploads = Path.Combine(Site.Root, "images", "SignUpUploadFiles");
+            bool resumeExisted = Directory.Exists(Path.Combine(Site.Root, "Wpdcc"));
             string cwd = Directory.GetCurrentDirectory();
             try
             {
@@ -178,7 +168,7 @@ namespace Tests
         {
             int[] c = Column("SignUp", "水印" + Guid.NewGuid().ToString("N").Substring(0, 6));
             string table = "SignUp_" + c[0];
-            bool resumeExisted = Directory.Exists(Path.Combine(SiteRoot, "Wpdcc"));
+            bool resumeExisted = Directory.Exists(Path.Combine(Site.Root, "Wpdcc"));
             try
             {
                 BuildForm(c, "身份证号,照片", "IdCard,Photo");
@@ -200,7 +190,7 @@ namespace Tests
                 // the marked copy replaces the upload
                 string saved = (string)SiteDb.Scalar("SELECT Photo FROM " + table + " WHERE IdCard = @p0", idCard);
                 Assert.EndsWith("_new.PNG", saved);
-                string[] files = Directory.GetFiles(Path.Combine(SiteRoot, "images", "SignUpUploadFiles", table));
+                string[] files = Directory.GetFiles(Path.Combine(Site.Root, "images", "SignUpUploadFiles", table));
                 Assert.Equal(new[] { saved }, files.Select(Path.GetFileName).ToArray());
             }
             finally

@@ -14,29 +14,9 @@ namespace Tests
     [Collection("Site")]
     public class FrontTests
     {
-        const string Db = "server=127.0.0.1,14330;uid=sa;pwd=x;database=site";
         readonly SiteHost site;
 
         public FrontTests(Site s) { site = s.Host; }
-
-        static object Scalar(string sql, params object[] args)
-        {
-            using (var con = new SqlConnection(Db))
-            {
-                con.Open();
-                var cmd = new SqlCommand(sql, con);
-                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
-                return cmd.ExecuteScalar();
-            }
-        }
-
-        static int Insert(string table, string columns, params object[] args)
-        {
-            var names = new List<string>();
-            for (int i = 0; i < args.Length; i++) names.Add("@p" + i);
-            Scalar("INSERT INTO " + table + " (" + columns + ") VALUES (" + string.Join(", ", names) + ")", args);
-            return Convert.ToInt32(Scalar("SELECT MAX(pkId) FROM " + table));
-        }
 
         /// <summary>A column (bigClass) of the given module code, shown in slot 1 of a channel page's layout, and the
         /// more-page/article layout templates; returns the channel menu, the column's menu and the column.</summary>
@@ -48,23 +28,23 @@ namespace Tests
         static Column MakeColumn(string name, string code, string indexItems = "300?itemid=1@width=500")
         {
             var c = new Column();
-            int admin = Insert("users", "userName, fullName, password, gradeId", name + "-admin", name, "x", 1);
-            int type = Insert("templateType", "type", "文章");
-            int template = Insert("template", "name, code, typeId", name, code, type);
-            c.BigClass = Insert("bigClass", "name, templateId, adminId, updateTime, cssName, morePageSize",
+            int admin = SiteDb.Insert("users", "userName, fullName, password, gradeId", name + "-admin", name, "x", 1);
+            int type = SiteDb.Insert("templateType", "type", "文章");
+            int template = SiteDb.Insert("template", "name, code, typeId", name, code, type);
+            c.BigClass = SiteDb.Insert("bigClass", "name, templateId, adminId, updateTime, cssName, morePageSize",
                 name, template, admin, DateTime.Now, "", 2);
-            int index = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+            int index = SiteDb.Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
                 name + "-index", "<div id=\"main\">" + string.Concat(Array.ConvertAll(indexItems.Split(','),
                     item => "<button id=\"QXNSY2005\" class=\"DRATAVEL2005\">slot</button>")) + "</div>", 1, indexItems, 0, 0, admin, "");
-            c.MoreTemplate = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+            c.MoreTemplate = SiteDb.Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
                 name + "-more", "<div id=\"more\"><button class=\"DRATAVEL2005\">list</button></div>", 1,
                 "201?isArtDesign=0@width=500@artDesignTemplateId=0", 0, 1, admin, "");
-            c.NewsTemplate = Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+            c.NewsTemplate = SiteDb.Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
                 name + "-news", "<h1><button class=\"DRATAVEL2005\">title</button></h1><p><button class=\"DRATAVEL2005\">clicks</button></p>"
                 + "<div><button class=\"DRATAVEL2005\">text</button></div>", 3, "102?width=500,110?width=100,201?width=500", 0, 0, admin, "");
-            c.Channel = Insert("menu", "parentId, name, ordering, bigClassId, modeId, gradeId, gate, layoutTemplateId, itemId",
+            c.Channel = SiteDb.Insert("menu", "parentId, name, ordering, bigClassId, modeId, gradeId, gate, layoutTemplateId, itemId",
                 0, name + "-channel", 0, 0, 2, 1, 0, index, "0");
-            c.Menu = Insert("menu", "parentId, name, ordering, bigClassId, modeId, gradeId, gate, recorderNum, itemId, layoutTemplateId, "
+            c.Menu = SiteDb.Insert("menu", "parentId, name, ordering, bigClassId, modeId, gradeId, gate, recorderNum, itemId, layoutTemplateId, "
                 + "newsTemplateId, artDesignTemplateId, userIntercept, interceptNums, columnNum, displayRoot",
                 c.Channel, name, 0, c.BigClass, 1, 1, 0, 10, "1", c.MoreTemplate, c.NewsTemplate, 0, 0, 0, 1, 0);
             return c;
@@ -72,25 +52,12 @@ namespace Tests
 
         static int Article(Column c, string title, string text, DateTime time, int passed)
         {
-            int id = Insert("news", "specialId, gradeId, gate, departmentId, listTitle, intactTitle, subheading, isRecommand, isTop, "
+            int id = SiteDb.Insert("news", "specialId, gradeId, gate, departmentId, listTitle, intactTitle, subheading, isRecommand, isTop, "
                 + "useListTitle, Author, AuthorMail, CopyFrom, copyFromLink, about, pageType, itemType, click, updateTime, passed, "
                 + "MenuId, bigClassId, useSubHeading, isStatic",
                 0, 1, 0, 0, "", title, "", 0, 0, 0, "editor", "", "", "", "", 0, c.NewsTemplate, 0, time, passed, c.Menu, c.BigClass, 0, 0);
-            Scalar("INSERT INTO newsContent (newsid, content) VALUES (@p0, @p1)", id, text);
+            SiteDb.Scalar("INSERT INTO newsContent (newsid, content) VALUES (@p0, @p1)", id, text);
             return id;
-        }
-
-        // as Response.Hidden(), but with System.Net's decoder: System.Web's HttpUtility would swap this (non-web) domain's
-        // configuration system for the web one, and the other test classes' ConfigurationManager.AppSettings with it
-        static Dictionary<string, string> Hidden(Response r)
-        {
-            var fields = new Dictionary<string, string>();
-            foreach (Match m in Regex.Matches(r.Body, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
-            {
-                Match name = Regex.Match(m.Value, "name=\"([^\"]*)\""), value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
-                if (name.Success) fields[name.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(value.Groups[1].Value);
-            }
-            return fields;
         }
 
         T Licensed<T>(Func<T> call)
@@ -152,7 +119,7 @@ namespace Tests
             Assert.Contains("article-page-title", r.Body);
             Assert.Contains("<p>article page text</p>", r.Body);
             Assert.Contains("访问次数：1", r.Body);
-            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT click FROM news WHERE pkId = @p0", id)));
+            Assert.Equal(1, Convert.ToInt32(SiteDb.Scalar("SELECT click FROM news WHERE pkId = @p0", id)));
         }
 
         [Fact]
@@ -167,10 +134,10 @@ namespace Tests
                 Assert.Equal(302, r.Status);
                 Assert.EndsWith("/Error.aspx?type=404", r.Location);
             }
-            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT click FROM news WHERE pkId = @p0", unpassed)));
+            Assert.Equal(0, Convert.ToInt32(SiteDb.Scalar("SELECT click FROM news WHERE pkId = @p0", unpassed)));
 
             // a channel for signed-in readers (gate 2) sends a visitor to the sign-in page, and back afterwards
-            Scalar("UPDATE menu SET gate = 2 WHERE pkId = @p0", c.Channel);
+            SiteDb.Scalar("UPDATE menu SET gate = 2 WHERE pkId = @p0", c.Channel);
             site.NewBrowser();
             Response gated = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
             Assert.Equal(302, gated.Status);
@@ -190,7 +157,7 @@ namespace Tests
             // the search module on the search column's channel page posts the keyword and sends the browser to the
             // column's more-page, which shows the result
             Response page = Licensed(() => site.Get("index.aspx", "pkId=" + search.Channel, false));
-            Dictionary<string, string> fields = Hidden(page);
+            Dictionary<string, string> fields = page.Hidden();
             string module = Regex.Match(page.Body, "name=\"([^\"]*)\\$content\"").Groups[1].Value;
             fields[module + "$type"] = "1";
             fields[module + "$newsType"] = news.BigClass.ToString();
@@ -215,7 +182,7 @@ namespace Tests
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
             Column news = MakeColumn("front-calendar-news-" + tag, "news");
             Column calendar = MakeColumn("front-calendar-" + tag, "newsCalendar");
-            Scalar("INSERT INTO SearchOptions (bigClassId, OptionsName, OptionsValue) VALUES (@p0, @p1, @p2)",
+            SiteDb.Scalar("INSERT INTO SearchOptions (bigClassId, OptionsName, OptionsValue) VALUES (@p0, @p1, @p2)",
                 calendar.BigClass, "|" + news.BigClass + "|", "|" + news.BigClass + "|");
             Article(news, "march 5 a", "a", new DateTime(2001, 3, 5, 9, 0, 0), 1);
             Article(news, "march 5 b", "b", new DateTime(2001, 3, 5, 17, 0, 0), 1);
@@ -257,7 +224,7 @@ namespace Tests
         public void DownloadColumnListsItsFilesAndADownloadIsServed()
         {
             Column c = MakeColumn("front-download-" + Guid.NewGuid().ToString("N").Substring(0, 6), "download");
-            int file = Insert("DownloadFile", "DownloadSpecialId, FileSize, FileName, FilePath, createtime, updatetime, click",
+            int file = SiteDb.Insert("DownloadFile", "DownloadSpecialId, FileSize, FileName, FilePath, createtime, updatetime, click",
                 c.BigClass, 10, "front-download-file.doc", "Images/uploadfiles/front-download-file.doc", DateTime.Now, DateTime.Now, 0);
 
             Response index = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
@@ -266,7 +233,7 @@ namespace Tests
             Assert.Contains("_DownloadFile.aspx?pkId=" + file + "\"", index.Body);
             Assert.Contains("front-download-file.doc", index.Body);
             Assert.Contains("window.location.href='Images/uploadfiles/front-download-file.doc'", served.Body);
-            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT click FROM DownloadFile WHERE pkId = @p0", file)));
+            Assert.Equal(1, Convert.ToInt32(SiteDb.Scalar("SELECT click FROM DownloadFile WHERE pkId = @p0", file)));
         }
 
         [Fact]
@@ -281,7 +248,7 @@ namespace Tests
             // OnlineStatistics (code 000): the sessions Global counts as they start and end
             Assert.Matches("当前在线：<span id=\"[^\"]*\">[1-9][0-9]*</span>", r.Body);
             // VisitorsSessions: the visits UpDateStat has counted per day, in all
-            int visits = Convert.ToInt32(Scalar("SELECT SUM(dayCount) FROM Stat"));
+            int visits = Convert.ToInt32(SiteDb.Scalar("SELECT SUM(dayCount) FROM Stat"));
             Assert.Contains("访问人次：<span id=\"", r.Body);
             Assert.Matches("访问人次：<span id=\"[^\"]*\">" + visits + "</span>", r.Body);
         }
@@ -290,10 +257,10 @@ namespace Tests
         public void FixedModulesOfTheLayoutShowTheirBannerMenuAndLibrary()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
-            int banner = Insert("banner", "name, explain, material, url, notInRandom, grouping, isSystem, adminId",
+            int banner = SiteDb.Insert("banner", "name, explain, material, url, notInRandom, grouping, isSystem, adminId",
                 "front-banner-" + tag, "front banner " + tag, "images/uploadfiles/front-banner-" + tag + ".jpg", "", 0, 0, 0, 1);
-            int menuSet = Insert("MenuSet", "name, menulist, adminId, isSystem", "front-menu-" + tag, "<ul id=\"menu-" + tag + "\"></ul>", 1, 0);
-            int library = Insert("librariesTemplate", "name, library, adminId", "front-library-" + tag, "<p>library " + tag + "</p>", 1);
+            int menuSet = SiteDb.Insert("MenuSet", "name, menulist, adminId, isSystem", "front-menu-" + tag, "<ul id=\"menu-" + tag + "\"></ul>", 1, 0);
+            int library = SiteDb.Insert("librariesTemplate", "name, library, adminId", "front-library-" + tag, "<p>library " + tag + "</p>", 1);
             Column c = MakeColumn("front-fixed-" + tag, "news", "001?width=468@height=60@random=0@bannerId=" + banner
                 + "@groupingId=0,002?menuId=" + menuSet + ",003?libraryId=" + library + ",004?width=1,007?width=1");
 

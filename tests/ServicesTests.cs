@@ -15,16 +15,6 @@ namespace Tests
 
         public ServicesTests(Site s) { site = s.Host; }
 
-        static string SiteRoot
-        {
-            get
-            {
-                string dir = AppDomain.CurrentDomain.BaseDirectory;
-                while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "caldero.sln"))) dir = System.IO.Path.GetDirectoryName(dir);
-                return System.IO.Path.Combine(dir, "011_Web", "src");
-            }
-        }
-
         // A CommonService method called as an outside program does (HTTP POST from this machine); its XML answer's text.
         string Common(string method, params string[] fields)
         {
@@ -87,7 +77,7 @@ namespace Tests
             string content = (string)SiteDb.Scalar("SELECT content FROM newsContent WHERE newsid = @p0", int.Parse(id));
             Match link = Regex.Match(content, "^<p>来自办公系统</p><br><div align=\"right\"><img src=\"/images/resfile/file/doc.gif\" ><a href=\"[^\"]*/images/uploadfiles/([0-9]+\\.doc)\" target=\"_blank\">通知.doc</a></div>$");
             Assert.True(link.Success, content);
-            string saved = System.IO.Path.Combine(SiteRoot, "images", "uploadfiles", link.Groups[1].Value);
+            string saved = System.IO.Path.Combine(Site.Root, "images", "uploadfiles", link.Groups[1].Value);
             Assert.Equal("attachment", System.IO.File.ReadAllText(saved));
             System.IO.File.Delete(saved);
 

@@ -20,15 +20,23 @@ namespace Tests
         public readonly SiteHost Host;
         readonly string copy;
 
+        /// <summary>The site's root, 011_Web/src.</summary>
+        public static string Root
+        {
+            get
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
+                return Path.Combine(dir, "011_Web", "src");
+            }
+        }
+
         public Site()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
-            string root = Path.Combine(dir, "011_Web", "src");
             // The site's application domain loads SiteHost from its own bin/.
-            copy = Path.Combine(root, "bin", "Tests.dll");
+            copy = Path.Combine(Root, "bin", "Tests.dll");
             File.Copy(typeof(SiteHost).Assembly.Location, copy, true);
-            Host = (SiteHost)ApplicationHost.CreateApplicationHost(typeof(SiteHost), "/", root);
+            Host = (SiteHost)ApplicationHost.CreateApplicationHost(typeof(SiteHost), "/", Root);
         }
 
         public void Dispose() { File.Delete(copy); }

@@ -103,7 +103,7 @@ namespace Tests
         [Fact]
         public void EditorUploadsAnImageAndListsIt()
         {
-            string dir = Path.Combine(Root, "images", "banner");
+            string dir = Path.Combine(Site.Root, "images", "banner");
             string file = "up" + u + ".png";
             try
             {
@@ -151,7 +151,7 @@ namespace Tests
                 Post("Alsaren/manageStaticPage.aspx", "", form, "btnSave", new Dictionary<string, string> { { box, "on" } });
                 Assert.Equal(1, Id("select isStatic from menu where pkId = " + menuId, ""));
 
-                file = Path.Combine(Root, "index_" + menuId + ".html");
+                file = Path.Combine(Site.Root, "index_" + menuId + ".html");
                 Response r = Save("Alsaren/manageStaticPage.aspx", "", "btnCreate", new Dictionary<string, string> { { box, "on" } });
                 Assert.True(r.Body.Contains("生成成功"), r.Body);
                 Assert.Contains("频道页静态" + u, File.ReadAllText(file));
@@ -169,8 +169,8 @@ namespace Tests
         public void BackupPackageIsUploadedAndRestored()
         {
             string cwd = Environment.CurrentDirectory;
-            string wpbak = Path.Combine(Root, "Wpbak"), config = File.ReadAllText(Path.Combine(wpbak, "BackupConfig.xml"));
-            string images = Path.Combine(Root, "images"), database = Path.Combine(images, "database");
+            string wpbak = Path.Combine(Site.Root, "Wpbak"), config = File.ReadAllText(Path.Combine(wpbak, "BackupConfig.xml"));
+            string images = Path.Combine(Site.Root, "images"), database = Path.Combine(images, "database");
             var before = new HashSet<string>(Directory.GetFiles(wpbak));
             string package = Path.Combine(Path.GetTempPath(), "struct" + u + ".zip");
             try
@@ -224,7 +224,7 @@ namespace Tests
             try
             {
                 var tables = new System.Data.DataSet();
-                tables.ReadXml(Path.Combine(Root, "Alsaren", "Backup", "resumeTable.xml"));
+                tables.ReadXml(Path.Combine(Site.Root, "Alsaren", "Backup", "resumeTable.xml"));
                 using (var s = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(zip)))
                 {
                     Action<string, byte[]> add = (entry, data) =>
@@ -279,7 +279,7 @@ namespace Tests
                     new Dictionary<string, KeyValuePair<string, byte[]>> { { "uploadfile", new KeyValuePair<string, byte[]>("pic" + u + ".png", png) } });
                 saved = System.Text.RegularExpressions.Regex.Match(r.Body, "parent.UploadSaved\\('([^']*)'\\)").Groups[1].Value;
                 Assert.True(saved != "", r.Body);
-                Assert.True(File.Exists(Path.Combine(Root, "images", "uploadfiles", DateTime.Now.ToString("yyyyMM"), saved)));
+                Assert.True(File.Exists(Path.Combine(Site.Root, "images", "uploadfiles", DateTime.Now.ToString("yyyyMM"), saved)));
                 t.Join(10000);
                 Assert.NotNull(posted);
                 Assert.Contains("name=\"serverId\"", posted);
@@ -290,7 +290,7 @@ namespace Tests
             finally
             {
                 disk.Close();
-                if (!string.IsNullOrEmpty(saved)) File.Delete(Path.Combine(Root, "images", "uploadfiles", DateTime.Now.ToString("yyyyMM"), saved));
+                if (!string.IsNullOrEmpty(saved)) File.Delete(Path.Combine(Site.Root, "images", "uploadfiles", DateTime.Now.ToString("yyyyMM"), saved));
             }
         }
 
@@ -342,16 +342,6 @@ namespace Tests
         static void Execute(string sql)
         {
             using (var c = new SqlConnection(Dsn)) { c.Open(); new SqlCommand(sql, c).ExecuteNonQuery(); }
-        }
-
-        static string Root
-        {
-            get
-            {
-                string dir = AppDomain.CurrentDomain.BaseDirectory;
-                while (!File.Exists(Path.Combine(dir, "caldero.sln"))) dir = Path.GetDirectoryName(dir);
-                return Path.Combine(dir, "011_Web", "src");
-            }
         }
 
         static string Module(string name, string text)

@@ -30,12 +30,6 @@ namespace Tests
 
         static int Int(object value) { return Convert.ToInt32(value); }
 
-        static string Md5(string text)
-        {
-            using (MD5 md5 = MD5.Create())
-                return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "");
-        }
-
         // A column with one menu, and an editor who may add, edit, delete and audit in it.
         class Column { public int BigClass, Menu, Editor; public string EditorName; }
 
@@ -51,7 +45,7 @@ namespace Tests
                 0, Unique("menu"), "", 1, "", c.BigClass, 4, 1, 0, 0, 0);
             c.EditorName = Unique("talker");
             c.Editor = SiteDb.Insert("users", "userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel, sex",
-                c.EditorName, "编辑" + c.EditorName, Md5(Password), 1, 1, department, 0, 1, 0, 0, 0, 0, "男");
+                c.EditorName, "编辑" + c.EditorName, AuthTests.Md5(Password), 1, 1, department, 0, 1, 0, 0, 0, 0, "男");
             SiteDb.Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", c.Editor, 1, "canAdd=1|canEdit=1|canDelete=1|canAuditNews=1", c.Menu);
             return c;
         }
@@ -213,7 +207,7 @@ namespace Tests
             SignIn(other.EditorName);
             // the link Service/ForwardMessageService.asmx gives the editor
             string query = "type=" + c.BigClass + "&menuId=" + c.Menu + "&userId=" + other.Editor + "&accountName=" + other.EditorName
-                + "&authority=" + Md5("hasEditRightsOn" + c.BigClass);
+                + "&authority=" + AuthTests.Md5("hasEditRightsOn" + c.BigClass);
             Response list = site.Get("Customize/torsanex/messageForwardShow.aspx", query, false);
             Assert.Contains(title, list.Body);
             Assert.DoesNotContain(title, site.Get("Customize/torsanex/messageForwardShowReply.aspx", query, false).Body);
