@@ -273,5 +273,25 @@ namespace Tests
             Assert.Contains("window.external.AddFavorite", r.Body);
             Assert.Contains("setHomePage(", r.Body);
         }
+
+        [Fact]
+        public void CollectionQueryShowsTheItemsQrCodeFromTheOutsideService()
+        {
+            // zcapp.aspx builds its client from the service's WSDL at run time (appSettings getcpinfo: the stand-in)
+            using (var service = new CpInfo.CpInfoStandIn(18099, new Dictionary<int, string> { { 4711, "http://museum.example/cp/4711" } }))
+            {
+                service.Start();
+                Func<string, string> query = id =>
+                {
+                    Dictionary<string, string> fields = site.Get("zcapp.aspx", "", false).Hidden();
+                    fields["TextBox1"] = id;
+                    fields["Button1"] = "查询";
+                    return site.Post("zcapp.aspx", "", fields).Body;
+                };
+                Assert.Contains("<p>4711 http://museum.example/cp/4711</p>", query("4711"));
+                Assert.Contains("未获取到相关二维码。", query("4712"));
+                Assert.Contains("藏品ID只能为正整数", query("abc"));
+            }
+        }
     }
 }

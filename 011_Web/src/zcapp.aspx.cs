@@ -44,7 +44,7 @@ namespace Web
             {
               
                 int NewlxbH =Convert.ToInt32( TextBox1.Text);
-                string URLStr = "http://wz.demo.ralvodex.example/WebServer/getcpinfo.asmx";
+                string URLStr = System.Configuration.ConfigurationManager.AppSettings["getcpinfo"] ?? "http://wz.demo.ralvodex.example/WebServer/getcpinfo.asmx";
                 string nameSpace = "Web.example.ralvodex.demo.wz";
                 string ClassName = "getCPInfo";
                 string MethodName = "GetEwmInfo";
@@ -68,7 +68,7 @@ namespace Web
                 cplist.GenerateExecutable = false;
                 cplist.GenerateInMemory = true;
                 cplist.ReferencedAssemblies.Add("System.dll");
-                cplist.ReferencedAssemblies.Add("System.XML.dll");
+                cplist.ReferencedAssemblies.Add("System.Xml.dll");
                 cplist.ReferencedAssemblies.Add("System.Web.Services.dll");
                 cplist.ReferencedAssemblies.Add("System.Data.dll");
                 //编译代理类
