@@ -138,6 +138,51 @@ namespace Tests
         }
     }
 
+    /// <summary>Hands the requests the site makes to itself over HTTP (at the prefix: http://127.0.0.1/..., or an address a
+    /// setting names, e.g. http://127.0.0.1:8089/) to the in-process site, as a new browser (the page that asks holds its
+    /// session): a GET, or a POST with its body and content type (a SOAP call, answered in its own content type; Mono's
+    /// web services find the method by the body's element, without the SOAPAction header). Afterwards the test's browser
+    /// is a new one too.</summary>
+    public class Relay : IDisposable
+    {
+        readonly System.Net.HttpListener listener = new System.Net.HttpListener();
+        public Relay(SiteHost site, string prefix = "http://127.0.0.1:80/")
+        {
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var c = listener.GetContext();
+                        site.NewBrowser();
+                        string page = c.Request.Url.AbsolutePath.TrimStart('/'), query = c.Request.Url.Query.TrimStart('?');
+                        Response r;
+                        if (c.Request.HttpMethod == "POST")
+                        {
+                            string body = new StreamReader(c.Request.InputStream, c.Request.ContentEncoding).ReadToEnd();
+                            r = site.Post(page, query, body, c.Request.ContentType);
+                            c.Response.ContentType = c.Request.ContentType;
+                        }
+                        else
+                        {
+                            r = site.Get(page, query, false);
+                            c.Response.ContentType = "text/html; charset=utf-8";
+                        }
+                        byte[] b = Encoding.UTF8.GetBytes(r.Body);
+                        c.Response.StatusCode = r.Status;
+                        c.Response.OutputStream.Write(b, 0, b.Length);
+                        c.Response.Close();
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+        }
+        public void Dispose() { listener.Close(); }
+    }
+
     /// <summary>Runs requests in the site's application domain, keeping the cookies as a browser does.</summary>
     public class SiteHost : MarshalByRefObject
     {

@@ -308,37 +308,6 @@ namespace Tests
             return Id("select pkId from menu where name = @n", name);
         }
 
-        // Hands the requests the site makes to itself (http://127.0.0.1/...) to the in-process site, as a new browser
-        // (the page that asks holds its session). Afterwards the test's browser is a new one too.
-        class Relay : IDisposable
-        {
-            readonly System.Net.HttpListener listener = new System.Net.HttpListener();
-            public Relay(SiteHost site)
-            {
-                listener.Prefixes.Add("http://127.0.0.1:80/");
-                listener.Start();
-                new System.Threading.Thread(() =>
-                {
-                    try
-                    {
-                        while (true)
-                        {
-                            var c = listener.GetContext();
-                            site.NewBrowser();
-                            Response r = site.Get(c.Request.Url.AbsolutePath.TrimStart('/'), c.Request.Url.Query.TrimStart('?'), false);
-                            byte[] b = System.Text.Encoding.UTF8.GetBytes(r.Body);
-                            c.Response.StatusCode = r.Status;
-                            c.Response.ContentType = "text/html; charset=utf-8";
-                            c.Response.OutputStream.Write(b, 0, b.Length);
-                            c.Response.Close();
-                        }
-                    }
-                    catch (Exception) { }
-                }) { IsBackground = true }.Start();
-            }
-            public void Dispose() { listener.Close(); }
-        }
-
         static void Execute(string sql)
         {
             using (var c = new SqlConnection(Dsn)) { c.Open(); new SqlCommand(sql, c).ExecuteNonQuery(); }

@@ -547,6 +547,93 @@ namespace Tests
             Assert.Equal("<p>运动会</p>", SiteDb.Scalar("SELECT content FROM newsContent WHERE newsid = @p0", newsId));
         }
 
+        // A sub-site (AspProperty.buildByAsp "1") whose settings point at the main site: shareUrl (this same site, reached
+        // over HTTP through a relay), IsAllowCtb; the main site's isAllowContribute as given. Undone by the returned action.
+        Action SubSite(string mainSiteAllows)
+        {
+            object flag = SiteDb.Scalar("SELECT buildByAsp FROM AspProperty");
+            SiteDb.Scalar("UPDATE AspProperty SET buildByAsp = '1'");
+            Action undo = Settings(new Dictionary<string, string>
+                { { "shareUrl", "http://127.0.0.1:8089" }, { "IsAllowCtb", "1" }, { "isAllowContribute", mainSiteAllows } });
+            return () => { SiteDb.Scalar("UPDATE AspProperty SET buildByAsp = @p0", flag); undo(); };
+        }
+
+        [Fact]
+        public void SubSiteEditorsArticleIsContributedToTheMainSiteAndAuditedThere()
+        {
+            Column c = MakeColumn();
+            Column main = MakeColumn();   // the main site's column that takes contributions
+            SiteDb.Insert("SiteContributeClass", "bigClassId", main.BigClass);
+            if (Int(SiteDb.Scalar("SELECT COUNT(*) FROM layoutTemplate WHERE layoutTemplateType = 0")) == 0)   // addNews lists them
+                SiteDb.Insert("layoutTemplate", "name, template, layoutTemplateType, issystem, adminId", "文章页", "", 0, 1, 1);
+            string title = Unique("子站投稿"), query = "bigClassId=" + c.BigClass + "&menuId=" + c.Menu + "&code=news";
+            Action undo = SubSite("1");
+            try
+            {
+                using (new Relay(site, "http://127.0.0.1:8089/"))
+                {
+                    SignIn(c.EditorName);
+                    Response form = site.Get("User/addNews.aspx", query, false);
+                    Assert.Contains("同时投稿到主站", form.Body);
+                    Assert.Matches("<option value=\"" + main.BigClass + "\">", form.Body);
+                    SignIn(c.EditorName);   // (the relay's calls made a new browser)
+                    PostBack("User/addNews.aspx", query, form, new Dictionary<string, string>
+                    {
+                        { "intactTitle", title }, { "author", "分校" }, { "content1", "<p>运动会</p>" },
+                        { "chkIsContribute", "on" }, { "ddlContributeClass", main.BigClass.ToString() }, { "btnOk", "添 加" }
+                    });
+                }
+            }
+            finally
+            {
+                undo();
+            }
+            int article = Int(SiteDb.Scalar("SELECT pkId FROM news WHERE intactTitle = @p0", title));
+            Assert.Equal(article, Int(SiteDb.Scalar("SELECT originalNewsId FROM SiteContribute WHERE intactTitle = @p0", title)));
+            Assert.Equal(main.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM SiteContribute WHERE intactTitle = @p0", title)));
+            Assert.Equal(0, Int(SiteDb.Scalar("SELECT state FROM SiteContribute WHERE intactTitle = @p0", title)));
+
+            // the main site's editor passes it: it is published in the column it was sent to
+            int pkId = Int(SiteDb.Scalar("SELECT pkId FROM SiteContribute WHERE intactTitle = @p0", title));
+            SiteDb.Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", main.Editor, 1, "", -1);   // the menu 子站投稿
+            SignIn(main.EditorName);
+            Response audit = site.Get("User/auditSiteContribute.aspx", "pkId=" + pkId, false);
+            Assert.Contains(title, audit.Body);
+            Response passed = PostBack("User/auditSiteContribute.aspx", "pkId=" + pkId, audit, new Dictionary<string, string>
+            {
+                { "contributeClass", main.BigClass.ToString() }, { "intactTitle", title }, { "txtZDYUrl", "" }, { "subheading", "" }, { "about", "" },
+                { "author", "分校" }, { "authorMail", "" }, { "copyFrom", "" }, { "copyFromLink", "" }, { "pageType", "0" },
+                { "autoPageCharNum", "5000" }, { "content1", "<p>运动会</p>" }, { "StateRadioButtonList", "1" }, { "RemarkTextBox", "" }, { "ok", "保 存" }
+            });
+            Assert.True(passed.Status == 302, passed.Body);
+            int newsId = Int(SiteDb.Scalar("SELECT newsId FROM SiteContribute WHERE pkId = @p0", pkId));
+            Assert.Equal(main.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM news WHERE pkId = @p0", newsId)));
+        }
+
+        [Fact]
+        public void SubSiteEditorIsOfferedNoContributionWhenTheMainSiteTakesNone()
+        {
+            Column c = MakeColumn();
+            if (Int(SiteDb.Scalar("SELECT COUNT(*) FROM layoutTemplate WHERE layoutTemplateType = 0")) == 0)
+                SiteDb.Insert("layoutTemplate", "name, template, layoutTemplateType, issystem, adminId", "文章页", "", 0, 1, 1);
+            Action undo = SubSite("0");
+            try
+            {
+                using (new Relay(site, "http://127.0.0.1:8089/"))
+                {
+                    SignIn(c.EditorName);
+                    Response form = site.Get("User/addNews.aspx", "bigClassId=" + c.BigClass + "&menuId=" + c.Menu + "&code=news", false);
+                    Assert.Contains("intactTitle", form.Body);
+                    Assert.DoesNotContain("同时投稿到主站", form.Body);
+                    Assert.DoesNotContain("连接主站投稿服务失败", form.Body);   // the main site answered: it takes none
+                }
+            }
+            finally
+            {
+                undo();
+            }
+        }
+
         [Fact]
         public void ForgottenPasswordIsMailedAfterTheRightAnswer()
         {
@@ -644,7 +731,8 @@ namespace Tests
         public const string Key = "talk-test-key";
         static string saved;
         static readonly string[] settings = { "review", "reviewCheck", "reviewAlternation", "SensitiveWordMonitorEnable",
-            "SensitiveWordMonitorPostPlatform", "SensitiveWordMonitorPostPlatformServiceUrl", "MessageVerifyMode" };
+            "SensitiveWordMonitorPostPlatform", "SensitiveWordMonitorPostPlatformServiceUrl", "MessageVerifyMode",
+            "shareUrl", "IsAllowCtb", "isAllowContribute", "buildByAsp", "encryptString" };
         static Dictionary<string, object> savedConfig;
 
         public static void UseKey()
@@ -662,6 +750,7 @@ namespace Tests
         {
             savedConfig = settings.ToDictionary(n => n, n => typeof(Common.Config).GetField(n).GetValue(null));
             Common.Config.init(0);
+            Common.Config.buildByAsp = Convert.ToBoolean(Web.calderoFunctionControle.IsStandAlone());   // as Application_Start reads it
         }
 
         public static void RestoreConfig()
