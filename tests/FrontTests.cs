@@ -293,5 +293,52 @@ namespace Tests
                 Assert.Contains("藏品ID只能为正整数", query("abc"));
             }
         }
+
+        static System.Data.DataTable SharedNews(params string[] titles)
+        {
+            var news = new System.Data.DataTable("table");
+            news.Columns.Add("pkId", typeof(int));
+            news.Columns.Add("intactTitle", typeof(string));
+            news.Columns.Add("updateTime", typeof(DateTime));
+            news.Columns.Add("isTop", typeof(int));
+            for (int i = 0; i < titles.Length; i++)
+                news.Rows.Add(9000 + i, titles[i], DateTime.Now.AddDays(-i), 0);
+            return news;
+        }
+
+        [Fact]
+        public void SharedNewsColumnShowsTheSupervisingUnitsNewsFromItsService()
+        {
+            // the module builds its client from the service's WSDL at run time (sitePara shareNewsUrlAddress: the stand-in)
+            Column c = MakeColumn("front-share-" + Guid.NewGuid().ToString("N").Substring(0, 6), "shareNews");
+            using (var service = new ShareNews.ShareNewsStandIn(18097, SharedNews("shared-one-sn", "shared-two-sn")))
+            {
+                service.Start();
+                Response r = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
+
+                Assert.True(200 == r.Status, r.Body);
+                Assert.DoesNotContain("获取共享新闻失败", r.Body);
+                int one = r.Body.IndexOf(">shared-one-sn</a>"), two = r.Body.IndexOf(">shared-two-sn</a>");
+                Assert.True(one > 0 && two > one, r.Body);
+                Assert.Contains("newsInfo.aspx?pkId=9000&amp;template=sharenews", r.Body);
+            }
+        }
+
+        [Fact]
+        public void SharedNewsMorePagePagesThroughTheServicesNewsAndCountsThem()
+        {
+            // moreInfo.aspx?template=sharenews takes the pager's total from the service's GetRecordCount
+            Column c = MakeColumn("front-sharemore-" + Guid.NewGuid().ToString("N").Substring(0, 6), "shareNews");
+            using (var service = new ShareNews.ShareNewsStandIn(18097, SharedNews("sharedmore-a", "sharedmore-b", "sharedmore-c")))
+            {
+                service.Start();
+                Response page2 = Licensed(() => site.Get("moreInfo.aspx", "menuId=" + c.Menu + "&template=sharenews&currentPageIndex=2", false));
+
+                Assert.True(200 == page2.Status, page2.Body);
+                Assert.Contains(">sharedmore-c</a>", page2.Body);
+                Assert.DoesNotContain(">sharedmore-a</a>", page2.Body);
+                Assert.Contains("共<span class=\"nsy-num\" >3</span>条记录", page2.Body);
+            }
+        }
     }
 }

@@ -209,3 +209,8 @@ INSERT INTO layoutTemplate (pkId, name, template, simple, itemNum, itemName, isA
     0, 0, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
 SET IDENTITY_INSERT layoutTemplate OFF
 GO
+
+-- front: the address of the supervising unit's shared-news web service (Common.Config.shareNewsUrlAddress, read by
+-- Module/shareNews and moreInfo.aspx?template=sharenews): on this machine, the stand-in stubs/ShareNews
+INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('shareNews', 'shareNewsUrlAddress', 'http://127.0.0.1:18097/Service/shareNews.asmx', 1, '共享新闻服务地址')
+GO

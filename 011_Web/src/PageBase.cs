@@ -592,7 +592,7 @@ namespace Web
             // stay there until the domain unloads.
             cp.GenerateInMemory = true;
             cp.ReferencedAssemblies.Add("System.dll");
-            cp.ReferencedAssemblies.Add("System.XML.dll");
+            cp.ReferencedAssemblies.Add("System.Xml.dll");
             cp.ReferencedAssemblies.Add("System.Web.Services.dll");
             cp.ReferencedAssemblies.Add("System.Data.dll");
             CompilerResults cr = csc.CompileAssemblyFromDom(cp, ccu);
