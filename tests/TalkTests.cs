@@ -232,6 +232,43 @@ namespace Tests
             Assert.Contains(title, site.Get("Customize/torsanex/messageForwardShowReply.aspx", query, false).Body);
         }
 
+        // Customize/welvilia/ChengBan and dgsqmy: a customer's own pages, reached by their address (nothing in the tree
+        // links them): the handling sheet of a message, ?pkId= the message; the list of the public-opinion column.
+        [Fact]
+        public void EditorPrintsTheHandlingSheetOfAMessage()
+        {
+            Column c = MakeColumn();
+            string title = Unique("承办");
+            int pkId = Message(c, title);
+            // a visitor is sent to sign in
+            site.NewBrowser();
+            Assert.EndsWith("/user/zmkm.aspx", site.Get("Customize/welvilia/ChengBan.aspx", "pkId=" + pkId, false).Location);
+            SignIn(c.EditorName);
+            Response sheet = site.Get("Customize/welvilia/ChengBan.aspx", "pkId=" + pkId, false);
+            Assert.Contains(title, sheet.Body);
+            Assert.Contains("李女士", sheet.Body);
+            Assert.Contains("食堂的饭菜太咸", sheet.Body);
+            Assert.Contains((string)SiteDb.Scalar("SELECT name FROM bigClass WHERE pkId = @p0", c.BigClass), sheet.Body);
+        }
+
+        [Fact]
+        public void PublicOpinionPageListsItsColumnsPassedArticlesOpenOrEnded()
+        {
+            // the column the page lists, as its markup sets it
+            int bigClass = int.Parse(Regex.Match(System.IO.File.ReadAllText(System.IO.Path.Combine(Site.Root, "Customize", "welvilia", "dgsqmy.aspx")),
+                "ID=\"ResultValueClassId\"[^>]*Text=\"(\\d+)\"").Groups[1].Value);
+            Column c = MakeColumn(bigClass);
+            string open = Unique("民意"), ended = Unique("民意"), waiting = Unique("民意");
+            SiteDb.Insert("news", "gradeId, gate, listTitle, intactTitle, MenuId, bigClassId, updateTime, passed, validDays, usersId", 1, 0, "", open, c.Menu, bigClass, DateTime.Now, 1, -1, c.Editor);
+            SiteDb.Insert("news", "gradeId, gate, listTitle, intactTitle, MenuId, bigClassId, updateTime, passed, validDays, usersId", 1, 0, "", ended, c.Menu, bigClass, DateTime.Now, 1, 0, c.Editor);
+            SiteDb.Insert("news", "gradeId, gate, listTitle, intactTitle, MenuId, bigClassId, updateTime, passed, validDays, usersId", 1, 0, "", waiting, c.Menu, bigClass, DateTime.Now, 0, -1, c.Editor);
+            site.NewBrowser();
+            string body = site.Get("Customize/welvilia/dgsqmy.aspx", "dg=1", false).Body;
+            Assert.Matches(Regex.Escape(open) + "</a>[^<]*进行中", body);
+            Assert.Matches(Regex.Escape(ended) + "</a>[^<]*已结束", body);
+            Assert.DoesNotContain(waiting, body);
+        }
+
         [Fact]
         public void SensitiveWordPushedWithTheKeyIsStoredAndWithAnotherRefused()
         {
@@ -355,6 +392,33 @@ namespace Tests
             SignIn(c.EditorName);
             Response answers = site.Get("User/VoteReview.aspx", "questionId=" + question + "&menuId=" + c.Menu + "&researId=" + survey + "&bigClassId=" + c.BigClass, false);
             Assert.Contains(yes, answers.Body);
+        }
+
+        [Fact]
+        public void ResultPageLeadsToThePieChartOfTheSurvey()
+        {
+            Column c = MakeColumn();
+            int survey = SiteDb.Insert("questionnaireSpecial", "bigClassId, questionnaireSpecialName, validDays, gate, gradeId, IsAnonymity, restrictObject, restrictMode, restrictTime, IsVerify, generateDate, IsShow, IsShowNumber",
+                c.BigClass, Unique("调查"), 0, 0, 1, 0, 2, 2, 24, 0, DateTime.Now, 1, 1);
+            int question = SiteDb.Insert("question", "questionnaireSpecialId, questionName, NotNull, optionsType, optionsCount", survey, "午休", 1, 1, 2);
+            // three votes for the first option, one for the second
+            SiteDb.Insert("options", "questionId, IsTextBox, optionsName, counter, isPic, txtName", question, 0, "赞成", 3, 0, "A");
+            SiteDb.Insert("options", "questionId, IsTextBox, optionsName, counter, isPic, txtName", question, 0, "反对", 1, 0, "B");
+            site.NewBrowser();
+            string query = "bigClassPkId=" + survey;
+            Response go = PostBack("Wpet/WebResearResultPole.aspx", query, site.Get("Wpet/WebResearResultPole.aspx", query, false),
+                new Dictionary<string, string> { { "ViewCake", "饼图" } });
+            Assert.EndsWith("/Wpet/WebResearResultCakeView.aspx?bigClassPkId=" + survey, go.Location);
+            Response view = site.Get("Wpet/WebResearResultCakeView.aspx", query, false);
+            Assert.Contains("src=\"WebResearResultCake.aspx\"", view.Body);
+            string gif = site.Get("Wpet/WebResearResultCake.aspx", "", false).Body;
+            // a GIF as wide as the page's widthNum, as high as the survey's one question with its two options asks
+            Assert.StartsWith("GIF8", gif);
+            Assert.Equal(600, gif[6] + gif[7] * 256);
+            Assert.Equal(450 + 2 * 30 + 330, gif[8] + gif[9] * 256);
+            // and back to the bars
+            Assert.EndsWith("/Wpet/WebResearResultPole.aspx?bigClassPkId=" + survey,
+                PostBack("Wpet/WebResearResultCakeView.aspx", query, view, new Dictionary<string, string> { { "ViewPole", "柱状图" } }).Location);
         }
 
         [Fact]
