@@ -278,9 +278,8 @@ namespace Tests
         public void CollectionQueryShowsTheItemsQrCodeFromTheOutsideService()
         {
             // zcapp.aspx builds its client from the service's WSDL at run time (appSettings getcpinfo: the stand-in)
-            using (var service = new CpInfo.CpInfoStandIn(18099, new Dictionary<int, string> { { 4711, "http://museum.example/cp/4711" } }))
+            using (new StandIn("CpInfoStandIn.exe", "18099", "4711=http://museum.example/cp/4711"))
             {
-                service.Start();
                 Func<string, string> query = id =>
                 {
                     Dictionary<string, string> fields = site.Get("zcapp.aspx", "", false).Hidden();
@@ -294,16 +293,30 @@ namespace Tests
             }
         }
 
-        static System.Data.DataTable SharedNews(params string[] titles)
+        // The shared-news stand-in on 18097, serving these titles (pkId 9000 on, newest first)
+        static StandIn SharedNews(params string[] titles)
         {
-            var news = new System.Data.DataTable("table");
-            news.Columns.Add("pkId", typeof(int));
-            news.Columns.Add("intactTitle", typeof(string));
-            news.Columns.Add("updateTime", typeof(DateTime));
-            news.Columns.Add("isTop", typeof(int));
+            string file = Path.GetTempFileName();
+            var lines = new StringBuilder();
             for (int i = 0; i < titles.Length; i++)
-                news.Rows.Add(9000 + i, titles[i], DateTime.Now.AddDays(-i), 0);
-            return news;
+                lines.Append(9000 + i).Append('\t').Append(titles[i]).Append('\t').Append(DateTime.Now.AddDays(-i).ToString("yyyy-MM-dd HH:mm:ss")).Append("\t0\n");
+            File.WriteAllText(file, lines.ToString(), new UTF8Encoding(false));
+            return new StandIn("ShareNewsStandIn.exe", "18097", file);
+        }
+
+        // A WSDL service stand-in run as its own process (System.Web.Services' reflector in the test process would turn
+        // its configuration over to System.Web, see SiteTests); ready once it prints its address.
+        sealed class StandIn : IDisposable
+        {
+            readonly System.Diagnostics.Process process;
+            public StandIn(string exe, params string[] args)
+            {
+                process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono",
+                    "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + "\" \"" + string.Join("\" \"", args) + "\"")
+                    { UseShellExecute = false, RedirectStandardOutput = true });
+                process.StandardOutput.ReadLine();
+            }
+            public void Dispose() { process.Kill(); process.WaitForExit(); }
         }
 
         [Fact]
@@ -311,9 +324,8 @@ namespace Tests
         {
             // the module builds its client from the service's WSDL at run time (sitePara shareNewsUrlAddress: the stand-in)
             Column c = MakeColumn("front-share-" + Guid.NewGuid().ToString("N").Substring(0, 6), "shareNews");
-            using (var service = new ShareNews.ShareNewsStandIn(18097, SharedNews("shared-one-sn", "shared-two-sn")))
+            using (SharedNews("shared-one-sn", "shared-two-sn"))
             {
-                service.Start();
                 Response r = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
 
                 Assert.True(200 == r.Status, r.Body);
@@ -329,9 +341,8 @@ namespace Tests
         {
             // moreInfo.aspx?template=sharenews takes the pager's total from the service's GetRecordCount
             Column c = MakeColumn("front-sharemore-" + Guid.NewGuid().ToString("N").Substring(0, 6), "shareNews");
-            using (var service = new ShareNews.ShareNewsStandIn(18097, SharedNews("sharedmore-a", "sharedmore-b", "sharedmore-c")))
+            using (SharedNews("sharedmore-a", "sharedmore-b", "sharedmore-c"))
             {
-                service.Start();
                 Response page2 = Licensed(() => site.Get("moreInfo.aspx", "menuId=" + c.Menu + "&template=sharenews&currentPageIndex=2", false));
 
                 Assert.True(200 == page2.Status, page2.Body);
