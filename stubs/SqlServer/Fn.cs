@@ -228,6 +228,8 @@ namespace SqlServerStandIn
 
         public static void Register(SqliteConnection c)
         {
+            // datetime columns compare as dates with a date text (SQL Server converts the text to datetime)
+            c.CreateCollation("TSQL_DATE", (a, b) => ParseDate(a) is DateTime x && ParseDate(b) is DateTime y ? x.CompareTo(y) : string.CompareOrdinal(a, b));
             c.CreateFunction("tsql_add", (object a, object b) => Add(N(a), N(b)));
             c.CreateFunction("tsql_convert", (string t, object v) => Coerce(t, N(v), 30));
             c.CreateFunction("tsql_convert", (string t, object v, object s) => Coerce(t, N(v), 30, N(s)));

@@ -381,6 +381,7 @@ namespace SqlServerStandIn
             if (notNull) sb.Append(" NOT NULL");
             if (def != null) sb.Append(" DEFAULT (").Append(def).Append(')');
             if (type.Contains("char") || type.Contains("text")) sb.Append(" COLLATE NOCASE");
+            else if (type.StartsWith("date") || type.EndsWith("datetime")) sb.Append(" COLLATE TSQL_DATE");
             return sb.ToString();
         }
     }
