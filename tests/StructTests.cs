@@ -294,6 +294,149 @@ namespace Tests
             }
         }
 
+        // The main site's shared packages (the stand-in stubs/ShareBackup at siteBasicProperty.shareNewsUrl,
+        // http://127.0.0.1:18098): backup.aspx lists them, and its link, Backup/DownToServer, fetches one into Wpbak and
+        // registers it (a data package: type 0).
+        [Fact]
+        public void SharedPackageIsListedAndFetchedIntoWpbak()
+        {
+            string shared = Path.Combine(Path.GetTempPath(), "struct-shared" + u), wpbak = Path.Combine(Site.Root, "Wpbak");
+            var before = new HashSet<string>(Directory.GetFiles(wpbak));
+            Directory.CreateDirectory(shared);
+            try
+            {
+                MakePackage(Path.Combine(shared, "共享" + u + ".zip"), "共享" + u);
+                using (var share = new ShareBackup.ShareBackupStandIn(18098, shared))
+                {
+                    share.Start();
+                    Licensed(() =>
+                    {
+                        Response list = site.Get("Alsaren/backup.aspx", "", true);
+                        Assert.True(list.Body.Contains("共享" + u), list.Body);
+                        string[] link = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(list.Body,
+                            "href=\"(Backup/DownToServer.aspx\\?[^\"]*)\"").Groups[1].Value).Split('?');
+                        Response r = site.Get("Alsaren/" + link[0], link[1], true);
+                        Assert.True(r.Body.Contains("已经下载到本地服务器上"), r.Body);
+                        Assert.Equal(0, Id("select type from BackupInfo where name = @n", "共享" + u));
+                        Assert.True(File.Exists(Path.Combine(wpbak, Id<string>("select zipName from BackupInfo where name = @n", "共享" + u))));
+                    });
+                }
+            }
+            finally
+            {
+                Directory.Delete(shared, true);
+                foreach (string f in Directory.GetFiles(wpbak)) if (!before.Contains(f)) File.Delete(f);
+                SiteDb.Scalar("delete from BackupInfo where name = @p0", "共享" + u);
+            }
+        }
+
+        // manageStaticNews (its button shows only with sitePara IsStatic 2) fetches each passed, public article of the
+        // chosen column from newsInfo.aspx and writes it as news/yyyyMM/news_{pkId}.html.
+        [Fact]
+        public void ArticlesOfAColumnAreWrittenAsStaticPages()
+        {
+            int admin = SiteDb.Insert("users", "userName, fullName, password, gradeId", "静态文" + u, "静态文" + u, "x", 1);
+            int bigClass = SiteDb.Insert("bigClass", "name, adminId, updateTime", "静态栏目" + u, admin, DateTime.Now);
+            int layout = SiteDb.Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+                "静态文章页" + u, "<div><button class=\"DRATAVEL2005\">正文</button></div>", 1, "201?width=500", 0, 0, admin, "");
+            int menu = SiteDb.Insert("menu", "parentId, name, ordering, bigClassId, modeId, gradeId, gate", 0, "静态栏目" + u, 0, bigClass, 4, 1, 0);
+            int news = SiteDb.Insert("news", "specialId, gradeId, gate, departmentId, listTitle, intactTitle, subheading, isRecommand, isTop, "
+                + "useListTitle, Author, AuthorMail, CopyFrom, copyFromLink, about, pageType, itemType, click, updateTime, passed, "
+                + "MenuId, bigClassId, useSubHeading, isStatic",
+                0, 1, 0, 0, "", "静态文章" + u, "", 0, 0, 0, "", "", "", "", "", 0, layout, 0, DateTime.Now, 1, menu, bigClass, 0, 0);
+            SiteDb.Scalar("INSERT INTO newsContent (newsid, content) VALUES (@p0, @p1)", news, "<p>正文" + u + "</p>");
+            string url = DateTime.Now.ToString("yyyyMM") + "/news_" + news + ".html";
+            SiteDb.Scalar("update sitePara set pvalue = '2' where pcode = 'IsStatic'");
+            site.Call("Tests.StructSiteSide", "LoadConfig");
+            try
+            {
+                using (var relay = new Relay(site))
+                Licensed(() =>
+                {
+                    Response form = site.Get("Alsaren/manageStaticNews.aspx", "", true);
+                    Assert.Contains("name=\"btnCreateNews\"", form.Body);
+                    Response r = Post("Alsaren/manageStaticNews.aspx", "", form, "btnCreateNews", new Dictionary<string, string> { { "hfidstr", "," + bigClass + "," } });
+                    Assert.True(r.Body.Contains("生成成功"), r.Body);
+                });
+                Assert.Contains("<p>正文" + u + "</p>", File.ReadAllText(Path.Combine(Site.Root, "news", url)));
+                Assert.Equal(url, SiteDb.Scalar("select staticUrl from news where pkId = @p0", news));
+                Assert.Equal(1, Convert.ToInt32(SiteDb.Scalar("select isStatic from news where pkId = @p0", news)));
+            }
+            finally
+            {
+                SiteDb.Scalar("update sitePara set pvalue = '1' where pcode = 'IsStatic'");
+                site.Call("Tests.StructSiteSide", "LoadConfig");
+                File.Delete(Path.Combine(Site.Root, "news", url));
+            }
+        }
+
+        // manageNewsCount: an editor's articles in a column (published, passed, clicks), then per column alone.
+        [Fact]
+        public void NewsCountCountsAnEditorsArticles()
+        {
+            int editor = SiteDb.Insert("users", "userName, fullName, password, gradeId", "统计" + u, "统计员" + u, "x", 1);
+            int bigClass = SiteDb.Insert("bigClass", "name, adminId, updateTime", "统计栏目" + u, editor, DateTime.Now);
+            foreach (int passed in new[] { 1, 1, 0 })
+                SiteDb.Insert("news", "usersId, gradeId, gate, intactTitle, click, updateTime, passed, bigClassId", editor, 1, 0, "统计" + u, 5, DateTime.Now, passed, bigClass);
+            Licensed(() =>
+            {
+                Response r = site.Get("Alsaren/manageNewsCount.aspx", "", true);
+                Assert.True(r.Body.Contains("<td>统计" + u + "</td><td>统计员" + u + "</td><td>统计栏目" + u + "</td><td>3</td><td>2</td><td>15</td>"), r.Body);
+                r = Post("Alsaren/manageNewsCount.aspx", "", r, "btnQuery", new Dictionary<string, string> { { "ddlMode", "2" },
+                    { "txtBegintime", DateTime.Today.AddDays(-1).ToString("yyyy/MM/dd") }, { "txtEndtime", DateTime.Today.ToString("yyyy/MM/dd") } });
+                Assert.Contains("<td>统计栏目" + u + "</td><td>3</td><td>2</td><td>15</td>", r.Body);
+            });
+        }
+
+        // msite/createnav writes the mobile site's navigation page images/{name}: the title and body given and a refresh to
+        // index.aspx after the seconds given; opened again, it offers that body for editing.
+        [Fact]
+        public void MobileNavigationPageIsSaved()
+        {
+            string name = "nav" + u + ".htm", file = Path.Combine(Site.Root, "images", name);
+            try
+            {
+                Licensed(() =>
+                {
+                    Response r = Save("msite/createnav.aspx", "name=" + name, "btnSave", new Dictionary<string, string> {
+                        { "title", "导航" + u }, { "time", "3" }, { "content1", "<p>手机导航" + u + "</p>" } });
+                    Assert.True(r.Body.Contains("保存成功"), r.Body);
+                    string page = File.ReadAllText(file);
+                    Assert.Contains("<title>导航" + u + "</title>", page);
+                    Assert.Contains("<meta http-equiv=\"Refresh\" content=\"3;URL=", page);
+                    Assert.Contains("<p>手机导航" + u + "</p>", page);
+                    r = site.Get("msite/createnav.aspx", "name=" + name, true);
+                    Assert.Equal("<p>手机导航" + u + "</p>", r.Hidden()["content1"]);
+                });
+            }
+            finally { File.Delete(file); }
+        }
+
+        // An art design saved in newVisualArtDesign; once a layout names it, manageVisualArtDesign's 生成样式文件 writes its
+        // style into images/CSS/artDesignStyle.css.
+        [Fact]
+        public void ArtDesignIsSavedAndWrittenToTheStyleSheet()
+        {
+            string css = Path.Combine(Site.Root, "images", "CSS", "artDesignStyle.css");
+            string old = File.Exists(css) ? File.ReadAllText(css) : null;
+            try
+            {
+                Licensed(() =>
+                {
+                    Response r = Save("Alsaren/newVisualArtDesign.aspx", "", "btnAdd", new Dictionary<string, string> {
+                        { "artDesignName", "美工" + u }, { "txtStyle", ".m" + u + " .nsy-hd {\ncolor: #123;\n}" }, { "centerTopFontvar", "标题" + u } });
+                    Assert.True(r.Body.Contains("delayClose();"), r.Body);
+                    int art = Id("select pkId from artDesignTemplate where name = @n", "美工" + u);
+                    Assert.Equal("标题" + u, Id<string>("select zdyName from artDesignTemplate where pkId = " + art, ""));
+                    SaveLayout("美工页" + u, 1, Module("201?isArtDesign=1@width=500@artDesignTemplateId=" + art + "@", "更多栏目区"));
+                    r = Save("Alsaren/manageVisualArtDesign.aspx", "", "btnCss", new Dictionary<string, string>());
+                    Assert.True(r.Body.Contains("文件生成成功"), r.Body);
+                    Assert.Contains(".m" + u + " .nsy-hd {\r\ncolor: #123;\r\n}", File.ReadAllText(css));
+                });
+            }
+            finally { if (old == null) File.Delete(css); else File.WriteAllText(css, old); }
+        }
+
         // ---- helpers ----
 
         // A channel (mode 1) menu in a new channel layout template that shows the template's text
@@ -396,5 +539,11 @@ namespace Tests
                 return (T)v;
             }
         }
+    }
+
+    // Runs in the site's application domain (SiteHost.Call): the settings read again after a test changed sitePara.
+    public static class StructSiteSide
+    {
+        public static void LoadConfig() { Common.Config.init(0); }
     }
 }

@@ -394,10 +394,11 @@ AS
 SELECT * FROM artDesigntemplate WHERE name = @name
 GO
 
--- the art designs in use (artState 0: SetArtState marks with 1 those no layout names any more)
+-- the art designs in use (artState 1): manageVisualArtDesign marks with SetArtState those a layout names that are
+-- not yet, and writes the CSS of all of them
 CREATE PROCEDURE GetArtDesignByState
 AS
-SELECT * FROM artDesigntemplate WHERE ISNULL(artState, 0) = 0 ORDER BY pkId
+SELECT * FROM artDesigntemplate WHERE artState = 1 ORDER BY pkId
 GO
 
 CREATE PROCEDURE GetLayoutTemplateByAdminId
@@ -499,18 +500,19 @@ DELETE FROM menu WHERE bigClassId = @pkId
 DELETE FROM bigClass WHERE pkId = @pkId
 GO
 
--- articles per editor (manageNewsCount): published, passed and read, over a time range; a grade of 0 is every grade,
--- passed -1 every state; bigclassYn 1 keeps to one column
+-- articles per editor and column (manageNewsCount): published, passed and read, over a time range; a grade of 0 is
+-- every grade, passed -1 every state; bigclassYn 1 keeps to one column
 CREATE PROCEDURE GetNewsCount
     @gradeid int, @begintime varchar(20), @endtime varchar(20), @bigclassYn int, @bigclassId int, @passed int
 AS
-SELECT ISNULL(d.name, '') AS deptname, u.userName AS username, u.fullName AS fullname, COUNT(n.pkId) AS fbcount,
-    SUM(CASE n.passed WHEN 1 THEN 1 ELSE 0 END) AS passedcount, SUM(ISNULL(n.click, 0)) AS clicksum
+SELECT ISNULL(d.name, '') AS deptname, u.userName AS username, u.fullName AS fullname, ISNULL(b.name, '') AS name,
+    COUNT(n.pkId) AS fbcount, SUM(CASE n.passed WHEN 1 THEN 1 ELSE 0 END) AS passedcount, SUM(ISNULL(n.click, 0)) AS clicksum
 FROM news n JOIN users u ON n.usersId = u.pkId LEFT JOIN department d ON u.departmentId = d.pkId
+    LEFT JOIN bigClass b ON n.bigClassId = b.pkId
 WHERE (@gradeid = 0 OR u.gradeId = @gradeid)
     AND (@begintime = '' OR n.updateTime > @begintime) AND (@endtime = '' OR n.updateTime <= @endtime)
     AND (@bigclassYn = 0 OR n.bigClassId = @bigclassId) AND (@passed = -1 OR n.passed = @passed)
-GROUP BY d.name, u.userName, u.fullName
+GROUP BY d.name, u.userName, u.fullName, b.name
 ORDER BY fbcount DESC
 GO
 
@@ -528,4 +530,11 @@ CREATE PROCEDURE GetMenuTreeByParentId
     @parentId int
 AS
 SELECT * FROM menu WHERE parentId = @parentId AND modeId <> 4 AND ISNULL(bigClassId, 0) <> -1 ORDER BY ordering DESC, pkId
+GO
+
+-- an article written as a static page by manageStaticNews: its state, its page under news/ and when it was written
+CREATE PROCEDURE UpDateNewsStatic
+    @pkId int, @isStatic int, @staticUrl varchar(100), @staticTime datetime
+AS
+UPDATE news SET isStatic = @isStatic, staticUrl = @staticUrl, staticTime = @staticTime WHERE pkId = @pkId
 GO

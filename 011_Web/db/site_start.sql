@@ -209,3 +209,9 @@ INSERT INTO layoutTemplate (pkId, name, template, simple, itemNum, itemName, isA
     0, 0, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
 SET IDENTITY_INSERT layoutTemplate OFF
 GO
+
+-- site structure (struct): the site's basic properties (Config.configSiteBasicProperty reads the first row by column
+-- name); shareNewsUrl is the main site whose shared backup packages Alsaren/backup.aspx lists: on this machine, the
+-- stand-in stubs/ShareBackup
+INSERT INTO siteBasicProperty (shareNewsUrl) VALUES ('http://127.0.0.1:18098')
+GO

@@ -4,6 +4,9 @@
 <head runat="server">
     <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
     <title>美工设计</title>
+    <script type="text/javascript">
+        function delayClose() { setTimeout(function () { if (window.opener) window.close(); }, 1000); }
+    </script>
 </head>
 <body>
     <form id="system" runat="server">
