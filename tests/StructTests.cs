@@ -319,6 +319,13 @@ namespace Tests
                         Assert.True(r.Body.Contains("已经下载到本地服务器上"), r.Body);
                         Assert.Equal(0, Id("select type from BackupInfo where name = @n", "共享" + u));
                         Assert.True(File.Exists(Path.Combine(wpbak, Id<string>("select zipName from BackupInfo where name = @n", "共享" + u))));
+
+                        // fetched again: refused by its name, and the copy just downloaded is deleted
+                        int files = Directory.GetFiles(wpbak).Length;
+                        r = site.Get("Alsaren/" + link[0], link[1], true);
+                        Assert.True(r.Body.Contains("在本地服务器上已经存在"), r.Body);
+                        Assert.Equal(1, Id("select count(*) from BackupInfo where name = @n", "共享" + u));
+                        Assert.Equal(files, Directory.GetFiles(wpbak).Length);
                     });
                 }
             }
@@ -346,6 +353,7 @@ namespace Tests
                 0, 1, 0, 0, "", "静态文章" + u, "", 0, 0, 0, "", "", "", "", "", 0, layout, 0, DateTime.Now, 1, menu, bigClass, 0, 0);
             SiteDb.Scalar("INSERT INTO newsContent (newsid, content) VALUES (@p0, @p1)", news, "<p>正文" + u + "</p>");
             string url = DateTime.Now.ToString("yyyyMM") + "/news_" + news + ".html";
+            Licensed(() => Assert.DoesNotContain("name=\"btnCreateNews\"", site.Get("Alsaren/manageStaticNews.aspx", "", true).Body));   // IsStatic 1
             SiteDb.Scalar("update sitePara set pvalue = '2' where pcode = 'IsStatic'");
             site.Call("Tests.StructSiteSide", "LoadConfig");
             try
