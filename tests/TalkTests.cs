@@ -232,6 +232,43 @@ namespace Tests
             Assert.Contains(title, site.Get("Customize/torsanex/messageForwardShowReply.aspx", query, false).Body);
         }
 
+        // Customize/welvilia/ChengBan and dgsqmy: a customer's own pages, reached by their address (nothing in the tree
+        // links them): the handling sheet of a message, ?pkId= the message; the list of the public-opinion column.
+        [Fact]
+        public void EditorPrintsTheHandlingSheetOfAMessage()
+        {
+            Column c = MakeColumn();
+            string title = Unique("承办");
+            int pkId = Message(c, title);
+            // a visitor is sent to sign in
+            site.NewBrowser();
+            Assert.EndsWith("/user/zmkm.aspx", site.Get("Customize/welvilia/ChengBan.aspx", "pkId=" + pkId, false).Location);
+            SignIn(c.EditorName);
+            Response sheet = site.Get("Customize/welvilia/ChengBan.aspx", "pkId=" + pkId, false);
+            Assert.Contains(title, sheet.Body);
+            Assert.Contains("李女士", sheet.Body);
+            Assert.Contains("食堂的饭菜太咸", sheet.Body);
+            Assert.Contains((string)SiteDb.Scalar("SELECT name FROM bigClass WHERE pkId = @p0", c.BigClass), sheet.Body);
+        }
+
+        [Fact]
+        public void PublicOpinionPageListsItsColumnsPassedArticlesOpenOrEnded()
+        {
+            // the column the page lists, as its markup sets it
+            int bigClass = int.Parse(Regex.Match(System.IO.File.ReadAllText(System.IO.Path.Combine(Site.Root, "Customize", "welvilia", "dgsqmy.aspx")),
+                "ID=\"ResultValueClassId\"[^>]*Text=\"(\\d+)\"").Groups[1].Value);
+            Column c = MakeColumn(bigClass);
+            string open = Unique("民意"), ended = Unique("民意"), waiting = Unique("民意");
+            SiteDb.Insert("news", "gradeId, gate, listTitle, intactTitle, MenuId, bigClassId, updateTime, passed, validDays, usersId", 1, 0, "", open, c.Menu, bigClass, DateTime.Now, 1, -1, c.Editor);
+            SiteDb.Insert("news", "gradeId, gate, listTitle, intactTitle, MenuId, bigClassId, updateTime, passed, validDays, usersId", 1, 0, "", ended, c.Menu, bigClass, DateTime.Now, 1, 0, c.Editor);
+            SiteDb.Insert("news", "gradeId, gate, listTitle, intactTitle, MenuId, bigClassId, updateTime, passed, validDays, usersId", 1, 0, "", waiting, c.Menu, bigClass, DateTime.Now, 0, -1, c.Editor);
+            site.NewBrowser();
+            string body = site.Get("Customize/welvilia/dgsqmy.aspx", "dg=1", false).Body;
+            Assert.Matches(Regex.Escape(open) + "</a>[^<]*进行中", body);
+            Assert.Matches(Regex.Escape(ended) + "</a>[^<]*已结束", body);
+            Assert.DoesNotContain(waiting, body);
+        }
+
         [Fact]
         public void SensitiveWordPushedWithTheKeyIsStoredAndWithAnotherRefused()
         {
@@ -355,6 +392,33 @@ namespace Tests
             SignIn(c.EditorName);
             Response answers = site.Get("User/VoteReview.aspx", "questionId=" + question + "&menuId=" + c.Menu + "&researId=" + survey + "&bigClassId=" + c.BigClass, false);
             Assert.Contains(yes, answers.Body);
+        }
+
+        [Fact]
+        public void ResultPageLeadsToThePieChartOfTheSurvey()
+        {
+            Column c = MakeColumn();
+            int survey = SiteDb.Insert("questionnaireSpecial", "bigClassId, questionnaireSpecialName, validDays, gate, gradeId, IsAnonymity, restrictObject, restrictMode, restrictTime, IsVerify, generateDate, IsShow, IsShowNumber",
+                c.BigClass, Unique("调查"), 0, 0, 1, 0, 2, 2, 24, 0, DateTime.Now, 1, 1);
+            int question = SiteDb.Insert("question", "questionnaireSpecialId, questionName, NotNull, optionsType, optionsCount", survey, "午休", 1, 1, 2);
+            // three votes for the first option, one for the second
+            SiteDb.Insert("options", "questionId, IsTextBox, optionsName, counter, isPic, txtName", question, 0, "赞成", 3, 0, "A");
+            SiteDb.Insert("options", "questionId, IsTextBox, optionsName, counter, isPic, txtName", question, 0, "反对", 1, 0, "B");
+            site.NewBrowser();
+            string query = "bigClassPkId=" + survey;
+            Response go = PostBack("Wpet/WebResearResultPole.aspx", query, site.Get("Wpet/WebResearResultPole.aspx", query, false),
+                new Dictionary<string, string> { { "ViewCake", "饼图" } });
+            Assert.EndsWith("/Wpet/WebResearResultCakeView.aspx?bigClassPkId=" + survey, go.Location);
+            Response view = site.Get("Wpet/WebResearResultCakeView.aspx", query, false);
+            Assert.Contains("src=\"WebResearResultCake.aspx\"", view.Body);
+            string gif = site.Get("Wpet/WebResearResultCake.aspx", "", false).Body;
+            // a GIF as wide as the page's widthNum, as high as the survey's one question with its two options asks
+            Assert.StartsWith("GIF8", gif);
+            Assert.Equal(600, gif[6] + gif[7] * 256);
+            Assert.Equal(450 + 2 * 30 + 330, gif[8] + gif[9] * 256);
+            // and back to the bars
+            Assert.EndsWith("/Wpet/WebResearResultPole.aspx?bigClassPkId=" + survey,
+                PostBack("Wpet/WebResearResultCakeView.aspx", query, view, new Dictionary<string, string> { { "ViewPole", "柱状图" } }).Location);
         }
 
         [Fact]
@@ -547,6 +611,93 @@ namespace Tests
             Assert.Equal("<p>运动会</p>", SiteDb.Scalar("SELECT content FROM newsContent WHERE newsid = @p0", newsId));
         }
 
+        // A sub-site (AspProperty.buildByAsp "1") whose settings point at the main site: shareUrl (this same site, reached
+        // over HTTP through a relay), IsAllowCtb; the main site's isAllowContribute as given. Undone by the returned action.
+        Action SubSite(string mainSiteAllows)
+        {
+            object flag = SiteDb.Scalar("SELECT buildByAsp FROM AspProperty");
+            SiteDb.Scalar("UPDATE AspProperty SET buildByAsp = '1'");
+            Action undo = Settings(new Dictionary<string, string>
+                { { "shareUrl", "http://127.0.0.1:8089" }, { "IsAllowCtb", "1" }, { "isAllowContribute", mainSiteAllows } });
+            return () => { SiteDb.Scalar("UPDATE AspProperty SET buildByAsp = @p0", flag); undo(); };
+        }
+
+        [Fact]
+        public void SubSiteEditorsArticleIsContributedToTheMainSiteAndAuditedThere()
+        {
+            Column c = MakeColumn();
+            Column main = MakeColumn();   // the main site's column that takes contributions
+            SiteDb.Insert("SiteContributeClass", "bigClassId", main.BigClass);
+            if (Int(SiteDb.Scalar("SELECT COUNT(*) FROM layoutTemplate WHERE layoutTemplateType = 0")) == 0)   // addNews lists them
+                SiteDb.Insert("layoutTemplate", "name, template, layoutTemplateType, issystem, adminId", "文章页", "", 0, 1, 1);
+            string title = Unique("子站投稿"), query = "bigClassId=" + c.BigClass + "&menuId=" + c.Menu + "&code=news";
+            Action undo = SubSite("1");
+            try
+            {
+                using (new Relay(site, "http://127.0.0.1:8089/"))
+                {
+                    SignIn(c.EditorName);
+                    Response form = site.Get("User/addNews.aspx", query, false);
+                    Assert.Contains("同时投稿到主站", form.Body);
+                    Assert.Matches("<option value=\"" + main.BigClass + "\">", form.Body);
+                    SignIn(c.EditorName);   // (the relay's calls made a new browser)
+                    PostBack("User/addNews.aspx", query, form, new Dictionary<string, string>
+                    {
+                        { "intactTitle", title }, { "author", "分校" }, { "content1", "<p>运动会</p>" },
+                        { "chkIsContribute", "on" }, { "ddlContributeClass", main.BigClass.ToString() }, { "btnOk", "添 加" }
+                    });
+                }
+            }
+            finally
+            {
+                undo();
+            }
+            int article = Int(SiteDb.Scalar("SELECT pkId FROM news WHERE intactTitle = @p0", title));
+            Assert.Equal(article, Int(SiteDb.Scalar("SELECT originalNewsId FROM SiteContribute WHERE intactTitle = @p0", title)));
+            Assert.Equal(main.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM SiteContribute WHERE intactTitle = @p0", title)));
+            Assert.Equal(0, Int(SiteDb.Scalar("SELECT state FROM SiteContribute WHERE intactTitle = @p0", title)));
+
+            // the main site's editor passes it: it is published in the column it was sent to
+            int pkId = Int(SiteDb.Scalar("SELECT pkId FROM SiteContribute WHERE intactTitle = @p0", title));
+            SiteDb.Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", main.Editor, 1, "", -1);   // the menu 子站投稿
+            SignIn(main.EditorName);
+            Response audit = site.Get("User/auditSiteContribute.aspx", "pkId=" + pkId, false);
+            Assert.Contains(title, audit.Body);
+            Response passed = PostBack("User/auditSiteContribute.aspx", "pkId=" + pkId, audit, new Dictionary<string, string>
+            {
+                { "contributeClass", main.BigClass.ToString() }, { "intactTitle", title }, { "txtZDYUrl", "" }, { "subheading", "" }, { "about", "" },
+                { "author", "分校" }, { "authorMail", "" }, { "copyFrom", "" }, { "copyFromLink", "" }, { "pageType", "0" },
+                { "autoPageCharNum", "5000" }, { "content1", "<p>运动会</p>" }, { "StateRadioButtonList", "1" }, { "RemarkTextBox", "" }, { "ok", "保 存" }
+            });
+            Assert.True(passed.Status == 302, passed.Body);
+            int newsId = Int(SiteDb.Scalar("SELECT newsId FROM SiteContribute WHERE pkId = @p0", pkId));
+            Assert.Equal(main.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM news WHERE pkId = @p0", newsId)));
+        }
+
+        [Fact]
+        public void SubSiteEditorIsOfferedNoContributionWhenTheMainSiteTakesNone()
+        {
+            Column c = MakeColumn();
+            if (Int(SiteDb.Scalar("SELECT COUNT(*) FROM layoutTemplate WHERE layoutTemplateType = 0")) == 0)
+                SiteDb.Insert("layoutTemplate", "name, template, layoutTemplateType, issystem, adminId", "文章页", "", 0, 1, 1);
+            Action undo = SubSite("0");
+            try
+            {
+                using (new Relay(site, "http://127.0.0.1:8089/"))
+                {
+                    SignIn(c.EditorName);
+                    Response form = site.Get("User/addNews.aspx", "bigClassId=" + c.BigClass + "&menuId=" + c.Menu + "&code=news", false);
+                    Assert.Contains("intactTitle", form.Body);
+                    Assert.DoesNotContain("同时投稿到主站", form.Body);
+                    Assert.DoesNotContain("连接主站投稿服务失败", form.Body);   // the main site answered: it takes none
+                }
+            }
+            finally
+            {
+                undo();
+            }
+        }
+
         [Fact]
         public void ForgottenPasswordIsMailedAfterTheRightAnswer()
         {
@@ -644,7 +795,8 @@ namespace Tests
         public const string Key = "talk-test-key";
         static string saved;
         static readonly string[] settings = { "review", "reviewCheck", "reviewAlternation", "SensitiveWordMonitorEnable",
-            "SensitiveWordMonitorPostPlatform", "SensitiveWordMonitorPostPlatformServiceUrl", "MessageVerifyMode" };
+            "SensitiveWordMonitorPostPlatform", "SensitiveWordMonitorPostPlatformServiceUrl", "MessageVerifyMode",
+            "shareUrl", "IsAllowCtb", "isAllowContribute", "buildByAsp", "encryptString" };
         static Dictionary<string, object> savedConfig;
 
         public static void UseKey()
@@ -662,6 +814,7 @@ namespace Tests
         {
             savedConfig = settings.ToDictionary(n => n, n => typeof(Common.Config).GetField(n).GetValue(null));
             Common.Config.init(0);
+            Common.Config.buildByAsp = Convert.ToBoolean(Web.calderoFunctionControle.IsStandAlone());   // as Application_Start reads it
         }
 
         public static void RestoreConfig()
