@@ -214,3 +214,8 @@ GO
 -- Module/shareNews and moreInfo.aspx?template=sharenews): on this machine, the stand-in stubs/ShareNews
 INSERT INTO sitePara (ptype, pcode, pvalue, pseq, pnote) VALUES ('shareNews', 'shareNewsUrlAddress', 'http://127.0.0.1:18097/Service/shareNews.asmx', 1, '共享新闻服务地址')
 GO
+-- site structure (struct): the site's basic properties (Config.configSiteBasicProperty reads the first row by column
+-- name); shareNewsUrl is the main site whose shared backup packages Alsaren/backup.aspx lists: on this machine, the
+-- stand-in stubs/ShareBackup
+INSERT INTO siteBasicProperty (shareNewsUrl) VALUES ('http://127.0.0.1:18098')
+GO
