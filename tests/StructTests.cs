@@ -445,6 +445,220 @@ namespace Tests
             finally { if (old == null) File.Delete(css); else File.WriteAllText(css, old); }
         }
 
+        // manageTempLib: a library template copied (the copy is the administrator's, named "(副本)"), then the copy deleted;
+        // the original, used by a layout (003?librariesTemplateId=), is refused.
+        [Fact]
+        public void LibraryTemplateIsCopiedAndDeleted()
+        {
+            int lib = SiteDb.Insert("librariesTemplate", "name, library, adminId", "库" + u, "<p>库" + u + "</p>", 2);
+            Licensed(() =>
+            {
+                Response r = Command("Alsaren/manageTempLib.aspx", "", site.Get("Alsaren/manageTempLib.aspx", "", true), lib, "copy");
+                int copy = Id("select pkId from librariesTemplate where name = @n and adminId = 1", "库" + u + "(副本)");
+                Assert.Equal("<p>库" + u + "</p>", Id<string>("select library from librariesTemplate where pkId = " + copy, ""));
+                r = Command("Alsaren/manageTempLib.aspx", "", r, copy, "dell");
+                Assert.Equal(0, Id("select count(*) from librariesTemplate where pkId = " + copy, ""));
+
+                SaveLayout("用库" + u, 2, Module("003?librariesTemplateId=" + lib, "库") + Module("300?itemid=1@width=200", "栏目区"));
+                r = Command("Alsaren/manageTempLib.aspx", "", r, lib, "dell");
+                Assert.Contains("此项数据已被网页模板调用不能删除", r.Body);
+                Assert.Equal(1, Id("select count(*) from librariesTemplate where pkId = " + lib, ""));
+            });
+        }
+
+        // manageTempMenu: a menu template a layout uses (002?menuId=) is refused, one no layout uses is deleted.
+        [Fact]
+        public void MenuTemplateInUseIsNotDeleted()
+        {
+            Licensed(() =>
+            {
+                Save("Alsaren/menuSet.aspx", "", "add", new Dictionary<string, string> { { "menuName", "用菜单" + u }, { "content1", "" } });
+                Save("Alsaren/menuSet.aspx", "", "add", new Dictionary<string, string> { { "menuName", "闲菜单" + u }, { "content1", "" } });
+                int used = Id("select pkId from MenuSet where name = @n", "用菜单" + u), idle = Id("select pkId from MenuSet where name = @n", "闲菜单" + u);
+                SaveLayout("菜单页" + u, 2, Module("002?menuId=" + used + "@", "菜单") + Module("300?itemid=1@width=200", "栏目区"));
+
+                Response r = Command("Alsaren/manageTempMenu.aspx", "", site.Get("Alsaren/manageTempMenu.aspx", "", true), used, "del");
+                Assert.Contains("此项数据已被网页模板调用不能删除", r.Body);
+                Assert.Equal(1, Id("select count(*) from MenuSet where pkId = " + used, ""));
+                r = Command("Alsaren/manageTempMenu.aspx", "", r, idle, "del");
+                Assert.Equal(0, Id("select count(*) from MenuSet where pkId = " + idle, ""));
+            });
+        }
+
+        // manageTempPage (channel templates, type 2): a template edited once goes back to its first version (恢复上一版),
+        // is copied, found by name, and the copy deleted.
+        [Fact]
+        public void LayoutTemplateIsRecoveredCopiedAndDeleted()
+        {
+            Licensed(() =>
+            {
+                SaveLayout("版本" + u, 2, "<p>第一版" + u + "</p>" + Module("300?itemid=1@width=200", "栏目区"));
+                int layout = Id("select pkId from layoutTemplate where name = @n", "版本" + u);
+                Response form = site.Get("pageLayoutTemplate.aspx", "type=2&pkId=" + layout, true);
+                Post("pageLayoutTemplate.aspx", "type=2&pkId=" + layout, form, "btnSave", new Dictionary<string, string> {
+                    { "name", "版本" + u }, { "isArtDesign", "0" }, { "content1", "<p>第二版" + u + "</p>" + Module("300?itemid=1@width=200", "栏目区") }, { "itemWidth", "" } });
+                Assert.Contains("第二版", Id<string>("select template from layoutTemplate where pkId = " + layout, ""));
+
+                Response r = Post("Alsaren/manageTempPage.aspx", "type=2", site.Get("Alsaren/manageTempPage.aspx", "type=2", true), "btnSearch",
+                    new Dictionary<string, string> { { "txtKey", "版本" + u } });
+                r = Command("Alsaren/manageTempPage.aspx", "type=2", r, layout, "recover");
+                Assert.Contains("第一版" + u, Id<string>("select template from layoutTemplate where pkId = " + layout, ""));
+                Assert.Equal("300?itemid=1@width=200", Id<string>("select itemName from layoutTemplate where pkId = " + layout, ""));
+
+                r = Command("Alsaren/manageTempPage.aspx", "type=2", r, layout, "copy");
+                int copy = Id("select pkId from layoutTemplate where name = @n", "版本" + u + "(副本)");
+                r = Post("Alsaren/manageTempPage.aspx", "type=2", r, "btnSearch", new Dictionary<string, string> { { "txtKey", "版本" + u } });
+                Assert.Contains("<td>" + copy + "</td>", r.Body);
+                r = Command("Alsaren/manageTempPage.aspx", "type=2", r, copy, "dell");
+                Assert.Equal(0, Id("select count(*) from layoutTemplate where pkId = " + copy, ""));
+            });
+        }
+
+        // saveTemplates (the art design editor's popup): a frame template saved from the editor's values (query data, data1),
+        // then chosen (handed back to the opener), then deleted.
+        [Fact]
+        public void FrameTemplateIsSavedChosenAndDeleted()
+        {
+            string data = "top" + u + ".gif" + string.Concat(System.Linq.Enumerable.Repeat(",undefined", 18));
+            string data1 = "undefined,undefined,undefined,middle,undefined,undefined,undefined,top,undefined,undefined,undefined,left,#abc"
+                + string.Concat(System.Linq.Enumerable.Repeat(",undefined", 21));
+            Licensed(() =>
+            {
+                string q = "param=1&data=" + Uri.EscapeDataString(data) + "&data1=" + Uri.EscapeDataString(data1);
+                Response r = Save("Alsaren/saveTemplates.aspx", q, "save", new Dictionary<string, string> { { "templateName", "框" + u } });
+                Assert.True(r.Body.Contains("保存成功"), r.Body);
+                int t = Id("select pkId from artDesignTemplate where name = @n", "框" + u);
+                Assert.Equal("#abc", Id<string>("select color from artDesignTemplate where pkId = " + t, ""));
+
+                q = "param=0&data=&data1=";
+                r = Save("Alsaren/saveTemplates.aspx", q, "save", new Dictionary<string, string> { { "templateListBox", t.ToString() } });
+                Assert.True(r.Body.Contains("images/subject/leftTopFrontImage/top" + u + ".gif,"), r.Body);
+                r = Save("Alsaren/saveTemplates.aspx", q, "delTemplate", new Dictionary<string, string> { { "templateListBox", t.ToString() } });
+                Assert.Equal(0, Id("select count(*) from artDesignTemplate where pkId = " + t, ""));
+            });
+        }
+
+        // editCss: the columns' style sheet images/CSS/bigClass.css saved from the page; 重置 offers defaultbigClass.css.
+        [Fact]
+        public void ColumnStyleSheetIsSavedAndReset()
+        {
+            string css = Path.Combine(Site.Root, "images", "CSS", "bigClass.css"), old = File.ReadAllText(css);
+            try
+            {
+                Licensed(() =>
+                {
+                    Response r = Save("Alsaren/editCss.aspx", "", "btnSave", new Dictionary<string, string> { { "cssTextBox", ".c" + u + " { color: red; }" } });
+                    Assert.True(r.Body.Contains("保存成功"), r.Body);
+                    Assert.Equal(".c" + u + " { color: red; }", File.ReadAllText(css));
+                    Assert.Contains(".c" + u, site.Get("Alsaren/editCss.aspx", "", true).Body);
+                    r = Save("Alsaren/editCss.aspx", "", "btnReload", new Dictionary<string, string>());
+                    Assert.Equal(File.ReadAllText(Path.Combine(Site.Root, "images", "CSS", "defaultbigClass.css")), System.Net.WebUtility.HtmlDecode(
+                        System.Text.RegularExpressions.Regex.Match(r.Body, "<textarea[^>]*>\\r?\\n?([^<]*)</textarea>").Groups[1].Value));
+                });
+            }
+            finally { File.WriteAllText(css, old); }
+        }
+
+        // The layout designer's dialogs offer the rows they insert a module from, the one named in the query chosen:
+        // banners and banner groups, art designs and columns, library templates, menu templates.
+        [Fact]
+        public void DesignerDialogsOfferTheirRows()
+        {
+            int banner = SiteDb.Insert("banner", "name, grouping, isSystem, adminId", "幅" + u, 7, 0, 1);
+            int art = SiteDb.Insert("artDesignTemplate", "name", "美" + u);
+            int bigClass = SiteDb.Insert("bigClass", "name, templateId, adminId", "类" + u, 1, 1);
+            int lib = SiteDb.Insert("librariesTemplate", "name, library, adminId", "库模" + u, "", 1);
+            int menuSet = SiteDb.Insert("MenuSet", "name, adminId, isSystem", "菜模" + u, 1, 0);
+            Licensed(() =>
+            {
+                string p = "Valreza/ckeditor/plugins/";
+                Response r = site.Get(p + "nsyitembanner/nsyitembanner.aspx", "bannerId=" + banner + "&grouping=7", true);
+                Assert.Contains("<option selected=\"selected\" value=\"" + banner + "\">幅" + u + "</option>", r.Body);
+                Assert.Contains("<option selected=\"selected\" value=\"7\">7组</option>", r.Body);
+                r = site.Get(p + "nsyitembeautify/nsyitembeautify.aspx", "id=" + art + "&bigClassId=" + bigClass, true);
+                Assert.Contains("<option selected=\"selected\" value=\"" + art + "\">美" + u + "</option>", r.Body);
+                Assert.Contains("<option selected=\"selected\" value=\"" + bigClass + "\">类" + u + "</option>", r.Body);
+                r = site.Get(p + "nsyitemmore/nsyitemmore.aspx", "id=" + art, true);
+                Assert.Contains("<option selected=\"selected\" value=\"" + art + "\">美" + u + "</option>", r.Body);
+                r = site.Get(p + "nsyitemlibrary/nsyitemlibrary.aspx", "id=" + lib, true);
+                Assert.Contains("<option selected=\"selected\" value=\"" + lib + "\">库模" + u + "</option>", r.Body);
+                r = site.Get(p + "nsyitemmenu/nsyitemmenu.aspx", "menuId=" + menuSet, true);
+                Assert.Contains("<option selected=\"selected\" value=\"" + menuSet + "\">菜模" + u + "</option>", r.Body);
+            });
+        }
+
+        // ManageMenuTree: a channel with a column under it is shown as a nested list; deleting the channel (fnDel's post)
+        // removes both.
+        [Fact]
+        public void MenuTreeShowsAndDeletesAChannel()
+        {
+            int channel = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, gate, ordering", 0, "树" + u, 1, 1, 0, 0, 0);
+            int column = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, gate", channel, "枝" + u, 3, 1, 0, 0);
+            Licensed(() =>
+            {
+                Response r = site.Get("Alsaren/ManageMenuTree.aspx", "", true);
+                Assert.True(System.Text.RegularExpressions.Regex.IsMatch(r.Body, "<span>树" + u + "</span>.*?<ul><li><a class='menuItem Item' href='ManageMenuItem.aspx\\?parentId=" + column + "'"), r.Body);
+                var fields = r.Hidden();
+                fields["hdMenuId"] = channel.ToString();
+                fields["__EVENTTARGET"] = "lbtnHidden";
+                fields["__EVENTARGUMENT"] = "del";
+                r = site.Post("Alsaren/ManageMenuTree.aspx", "", fields);
+                Assert.Equal(0, Id("select count(*) from menu where pkId in (" + channel + ", " + column + ")", ""));
+            });
+        }
+
+        // ManageMenuItem: a channel's columns listed with the regions of the channel's layout; the list saved (gate, region,
+        // navigation), then a column deleted.
+        [Fact]
+        public void ChannelColumnsAreSavedAndDeleted()
+        {
+            Licensed(() =>
+            {
+                SaveLayout("区" + u, 2, Module("300?itemid=1@width=200", "左区") + Module("300?itemid=2@width=300", "右区"));
+                int layout = Id("select pkId from layoutTemplate where name = @n", "区" + u);
+                int channel = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, gate, ordering, layoutTemplateId", 0, "频" + u, 1, 1, 0, 0, 0, layout);
+                int bigClass = SiteDb.Insert("bigClass", "name, templateId, adminId", "列" + u, 1, 1);
+                int column = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, gate, itemId, navigate, layoutTemplateId, newsTemplateId, artDesignTemplateId",
+                    channel, "列" + u, 4, 1, bigClass, 0, "1", 0, 0, 0, 0);
+                Response r = site.Get("Alsaren/ManageMenuItem.aspx", "parentId=" + channel, true);
+                string row = System.Text.RegularExpressions.Regex.Match(r.Body, "name=\"(gvBigclass\\$ctl\\d+)\\$ddlGate\"").Groups[1].Value;
+                Assert.True(r.Body.Contains("<td>列" + u + "</td>"), r.Body);
+                r = Submit("Alsaren/ManageMenuItem.aspx", "", r, "btnSavelist", new Dictionary<string, string> {
+                    { row + "$ddlGate", "2" }, { row + "$ddlPosition", "2" }, { row + "$navigate", "on" } });
+                Assert.True(r.Body.Contains("列表保存成功"), r.Body);
+                Assert.Equal(2, Id("select gate from menu where pkId = " + column, ""));
+                Assert.Equal("2", Id<string>("select itemId from menu where pkId = " + column, ""));
+                Assert.Equal(1, Id("select navigate from menu where pkId = " + column, ""));
+                r = Command("Alsaren/ManageMenuItem.aspx", "", r, column, "del");
+                Assert.Equal(0, Id("select count(*) from menu where pkId = " + column, ""));
+                Assert.DoesNotContain("<td>列" + u + "</td>", r.Body);
+            });
+        }
+
+        // manageMenu (the older grid): a top menu's order and gate saved from the list (an order that is not a number
+        // refused), then the menu deleted.
+        [Fact]
+        public void MenuGridSavesOrderAndDeletes()
+        {
+            int menu = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, gate, ordering, displayRoot", 0, "旧" + u, 2, 1, 0, 0, 5, 1);
+            Licensed(() =>
+            {
+                Response r = site.Get("Alsaren/manageMenu.aspx", "", true);
+                string row = System.Text.RegularExpressions.Regex.Match(r.Body,
+                    "<td>" + menu + "</td>(?:(?!</tr>)[\\s\\S])*?name=\"(menu\\$ctl\\d+)\\$gateGrid\"").Groups[1].Value;
+                Assert.NotEqual("", row);
+                r = Submit("Alsaren/manageMenu.aspx", "", r, "saveGrid", new Dictionary<string, string> { { row + "$gridOrder", "九" } });
+                Assert.Contains("栏目顺序必须输入数值型数据", r.Body);
+                Assert.Equal(5, Id("select ordering from menu where pkId = " + menu, ""));
+                r = Submit("Alsaren/manageMenu.aspx", "", r, "saveGrid", new Dictionary<string, string> { { row + "$gateGrid", "1" }, { row + "$gridOrder", "9" } });
+                Assert.True(r.Body.Contains("保存成功"), r.Body);
+                Assert.Equal(9, Id("select ordering from menu where pkId = " + menu, ""));
+                Assert.Equal(1, Id("select gate from menu where pkId = " + menu, ""));
+                r = Command("Alsaren/manageMenu.aspx", "", r, menu, "del");
+                Assert.Equal(0, Id("select count(*) from menu where pkId = " + menu, ""));
+            });
+        }
+
         // ---- helpers ----
 
         // A channel (mode 1) menu in a new channel layout template that shows the template's text
@@ -457,6 +671,47 @@ namespace Tests
                 { "ddlParentMenu", "0" }, { "mode", "1" }, { "name", name }, { "remark", "" }, { "grade", "1" },
                 { "gate", "0" }, { "layoutTemplate", layoutId.ToString() } });
             return Id("select pkId from menu where name = @n", name);
+        }
+
+        // Posts a grid row's link button (the row whose first cell is id) back as the browser's __doPostBack does
+        Response Command(string page, string query, Response form, int id, string button)
+        {
+            string target = System.Text.RegularExpressions.Regex.Match(form.Body, "<td>" + id
+                + "</td>(?:(?!</tr>)[\\s\\S])*?__doPostBack\\(&#39;([^&]*\\$" + button + ")&#39;").Groups[1].Value;
+            Assert.True(target != "", form.Body);
+            return Submit(page, query, form, null, new Dictionary<string, string> { { "__EVENTTARGET", target }, { "__EVENTARGUMENT", "" } });
+        }
+
+        // The values a browser posts back from a page: its inputs (boxes only when checked, none disabled), each list's
+        // chosen option (else its first), its text areas; then the button and the fields given
+        Response Submit(string page, string query, Response form, string button, Dictionary<string, string> fields)
+        {
+            var all = form.Hidden();
+            string tag = "(?:[^>\"]|\"[^\"]*\")*";
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(form.Body, "<input\\b" + tag + ">"))
+            {
+                string name = Attr(m.Value, "name"), type = Attr(m.Value, "type") ?? "text";
+                if (name == null || m.Value.Contains("disabled=") || type == "submit" || type == "button" || type == "image") continue;
+                if ((type == "checkbox" || type == "radio") && !m.Value.Contains("checked=")) continue;
+                all[name] = Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : "");
+            }
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(form.Body, "<select\\b(" + tag + ")>([\\s\\S]*?)</select>"))
+            {
+                var o = System.Text.RegularExpressions.Regex.Match(m.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+                if (!o.Success) o = System.Text.RegularExpressions.Regex.Match(m.Groups[2].Value, "<option[^>]* value=\"([^\"]*)\"");
+                if (o.Success && !m.Groups[1].Value.Contains("disabled=")) all[Attr(m.Groups[1].Value, "name")] = System.Net.WebUtility.HtmlDecode(o.Groups[1].Value);
+            }
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(form.Body, "<textarea\\b(" + tag + ")>\n?([\\s\\S]*?)</textarea>"))
+                all[Attr(m.Groups[1].Value, "name")] = System.Net.WebUtility.HtmlDecode(m.Groups[2].Value);
+            foreach (var f in fields) all[f.Key] = f.Value;
+            if (button != null) all[button] = "x";
+            return site.Post(page, query, all);
+        }
+
+        static string Attr(string tag, string name)
+        {
+            var m = System.Text.RegularExpressions.Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
+            return m.Success ? System.Net.WebUtility.HtmlDecode(m.Groups[1].Value) : null;
         }
 
         static void Execute(string sql)

@@ -12,8 +12,8 @@
             <Columns>
                 <asp:BoundColumn DataField="pkId" HeaderText="编号" />
                 <asp:BoundColumn DataField="name" HeaderText="名称" />
-                <asp:BoundColumn DataField="isSystem" Visible="false" />
                 <asp:BoundColumn DataField="adminId" Visible="false" />
+                <asp:BoundColumn DataField="isSystem" Visible="false" />
                 <asp:TemplateColumn HeaderText="操作">
                     <ItemTemplate>
                         <asp:LinkButton ID="edit" runat="server" CommandName="edit" Text="编辑" />
