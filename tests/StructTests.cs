@@ -659,6 +659,36 @@ namespace Tests
             });
         }
 
+        // showTemplatePreview: a template package's preview (its Images\PreviewBackupTemplate folder) unpacked under
+        // Wpbak/PreviewTemplate/{name}/ and the browser sent to its index.htm.
+        [Fact]
+        public void TemplatePackageIsPreviewed()
+        {
+            string zip = Path.Combine(Site.Root, "Wpbak", "preview" + u + ".zip");
+            string dir = Path.Combine(Site.Root, "Wpbak", "PreviewTemplate", "预览" + u);
+            try
+            {
+                using (var s = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(zip)))
+                {
+                    byte[] page = System.Text.Encoding.UTF8.GetBytes("<p>模板预览" + u + "</p>");
+                    s.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry(".\\Images\\PreviewBackupTemplate\\index.htm") { Size = page.Length });
+                    s.Write(page, 0, page.Length);
+                }
+                int backup = SiteDb.Insert("BackupInfo", "name, zipName, updateTime, isSystem, type", "预览" + u, "preview" + u + ".zip", DateTime.Now, 0, 1);
+                Licensed(() =>
+                {
+                    Response r = site.Get("Alsaren/Backup/showTemplatePreview.aspx", "pkId=" + backup, true);
+                    Assert.True(r.Body.Contains("/Wpbak/PreviewTemplate/预览" + u + "/index.htm'"), r.Body);
+                    Assert.Equal("<p>模板预览" + u + "</p>", File.ReadAllText(Path.Combine(dir, "index.htm")));
+                });
+            }
+            finally
+            {
+                File.Delete(zip);
+                if (Directory.Exists(dir)) foreach (string f in Directory.GetFiles(dir)) File.Delete(f);   // (the folder stays, see above)
+            }
+        }
+
         // ---- helpers ----
 
         // A channel (mode 1) menu in a new channel layout template that shows the template's text

@@ -1952,13 +1952,13 @@ namespace Web.Alsaren
             Directory.CreateDirectory(SaveDir);
             ZipEntry theEntry;
             string directoryName;
-            string PicDir = ".\\Images\\PreviewBackupTemplate";//解压压缩包中的文件夹
+            string PicDir = "./Images/PreviewBackupTemplate";//解压压缩包中的文件夹
 
             try
             {
                 while ((theEntry = s.GetNextEntry()) != null)
                 {
-                    directoryName = Path.GetDirectoryName(theEntry.Name);
+                    directoryName = Path.GetDirectoryName(theEntry.Name).Replace('\\', '/');
 
                     if (directoryName.IndexOf(PicDir, 0) != -1)
                     {
