@@ -515,7 +515,7 @@ namespace Tests
         }
 
         // saveTemplates (the art design editor's popup): a frame template saved from the editor's values (query data, data1),
-        // then chosen (handed back to the opener), then deleted.
+        // saved over, then chosen (handed back to the opener), then deleted.
         [Fact]
         public void FrameTemplateIsSavedChosenAndDeleted()
         {
@@ -529,6 +529,19 @@ namespace Tests
                 Assert.True(r.Body.Contains("保存成功"), r.Body);
                 int t = Id("select pkId from artDesignTemplate where name = @n", "框" + u);
                 Assert.Equal("#abc", Id<string>("select color from artDesignTemplate where pkId = " + t, ""));
+
+                // saved again under its name: refused unless 覆盖同名模板 is ticked; then a column that uses it takes it again
+                int menu = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, artDesignTemplateId", -1, "框栏" + u, 4, 1, 0, t);
+                int design = SiteDb.Insert("ArtDesign", "menuId, name, color", menu, "框" + u, "#000");
+                q = "param=1&data=" + Uri.EscapeDataString(data) + "&data1=" + Uri.EscapeDataString(data1.Replace("#abc", "#def"));
+                r = Save("Alsaren/saveTemplates.aspx", q, "save", new Dictionary<string, string> { { "templateName", "框" + u } });
+                Assert.Contains("模板已经存在", r.Body);
+                Assert.Equal("#abc", Id<string>("select color from artDesignTemplate where pkId = " + t, ""));
+                r = Save("Alsaren/saveTemplates.aspx", q, "save", new Dictionary<string, string> { { "templateName", "框" + u }, { "bestrowTemplate", "on" } });
+                Assert.True(r.Body.Contains("保存成功"), r.Body);
+                Assert.Equal("#def", Id<string>("select color from artDesignTemplate where pkId = " + t, ""));
+                Assert.Equal("#def", Id<string>("select color from ArtDesign where pkId = " + design, ""));
+                Assert.Equal("top" + u + ".gif", Id<string>("select leftTopFrontImageVar from ArtDesign where pkId = " + design, ""));
 
                 q = "param=0&data=&data1=";
                 r = Save("Alsaren/saveTemplates.aspx", q, "save", new Dictionary<string, string> { { "templateListBox", t.ToString() } });

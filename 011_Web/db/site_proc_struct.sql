@@ -538,3 +538,55 @@ CREATE PROCEDURE UpDateNewsStatic
 AS
 UPDATE news SET isStatic = @isStatic, staticUrl = @staticUrl, staticTime = @staticTime WHERE pkId = @pkId
 GO
+
+-- saveTemplates (a frame template saved over the one of that name): each menu that uses it takes its values again,
+-- into the menu's art design row (read first through GetArtDesignByMenuId); parentId and saveMode are passed as 0
+CREATE PROCEDURE GetArtDesignByMenuId
+    @menuId int
+AS
+SELECT * FROM ArtDesign WHERE menuId = @menuId
+GO
+
+CREATE PROCEDURE UpdateArtDesign
+    @pkId int, @name varchar(2000), @leftTopFrontImageVar varchar(100), @leftMiddleFrontImageVar varchar(100),
+    @leftMiddleBackImageVar varchar(100), @leftVert varchar(100), @leftMiddleFrontWidth varchar(100),
+    @leftMiddleFrontHeight varchar(100), @leftMiddleFrontLink varchar(100), @leftBottomFrontImageVar varchar(100),
+    @centerTopFrontImageVar varchar(100), @centerTopBackImageVar varchar(100), @centerTopFrontWidth varchar(100),
+    @centerTopFrontHeight varchar(100), @centerTopFrontLink varchar(100), @centerMiddleBackImageVar varchar(100),
+    @itemImageVar varchar(100), @centerBottomBackImageVar varchar(100), @rightTopFrontImageVar varchar(100),
+    @rightMiddleFrontImageVar varchar(100), @rightMiddleBackImageVar varchar(100), @rightVert varchar(100),
+    @rightMiddleFrontWidth varchar(100), @rightMiddleFrontHeight varchar(100), @rightMiddleFrontLink varchar(100),
+    @rightBottomFrontImageVar varchar(100), @fontPosition varchar(100), @color varchar(100), @size varchar(100),
+    @space varchar(100), @font varchar(100), @bold varchar(100), @italic varchar(100), @topColor varchar(100),
+    @middleColor varchar(100), @bottomColor varchar(100), @border varchar(100), @cellPad varchar(100),
+    @cellSpace varchar(100), @brdrColor varchar(100), @centerBottomFrontImageVar varchar(100), @menuId int,
+    @centerTopBackHeight varchar(100), @middleTableBorderColor varchar(100), @middleTableBorderShow varchar(100),
+    @releaseDateVar int, @releaseDepartmentVar int, @click int, @newImageVar varchar(100), @topImageVar varchar(100),
+    @showTopMoreInfo int, @topMoreInfoImageVar varchar(100), @showBottomMoreInfo int,
+    @bottomMoreInfoImageVar varchar(100), @hotImageVar varchar(100), @parentId int, @saveMode int
+AS
+UPDATE ArtDesign
+    SET name = @name, leftTopFrontImageVar = @leftTopFrontImageVar,
+        leftMiddleFrontImageVar = @leftMiddleFrontImageVar, leftMiddleBackImageVar = @leftMiddleBackImageVar,
+        leftVert = @leftVert, leftMiddleFrontWidth = @leftMiddleFrontWidth,
+        leftMiddleFrontHeight = @leftMiddleFrontHeight, leftMiddleFrontLink = @leftMiddleFrontLink,
+        leftBottomFrontImageVar = @leftBottomFrontImageVar, centerTopFrontImageVar = @centerTopFrontImageVar,
+        centerTopBackImageVar = @centerTopBackImageVar, centerTopFrontWidth = @centerTopFrontWidth,
+        centerTopFrontHeight = @centerTopFrontHeight, centerTopFrontLink = @centerTopFrontLink,
+        centerMiddleBackImageVar = @centerMiddleBackImageVar, itemImageVar = @itemImageVar,
+        centerBottomBackImageVar = @centerBottomBackImageVar, rightTopFrontImageVar = @rightTopFrontImageVar,
+        rightMiddleFrontImageVar = @rightMiddleFrontImageVar, rightMiddleBackImageVar = @rightMiddleBackImageVar,
+        rightVert = @rightVert, rightMiddleFrontWidth = @rightMiddleFrontWidth,
+        rightMiddleFrontHeight = @rightMiddleFrontHeight, rightMiddleFrontLink = @rightMiddleFrontLink,
+        rightBottomFrontImageVar = @rightBottomFrontImageVar, fontPosition = @fontPosition, color = @color,
+        size = @size, space = @space, font = @font, bold = @bold, italic = @italic, topColor = @topColor,
+        middleColor = @middleColor, bottomColor = @bottomColor, border = @border, cellPad = @cellPad,
+        cellSpace = @cellSpace, brdrColor = @brdrColor, centerBottomFrontImageVar = @centerBottomFrontImageVar,
+        centerTopBackHeight = @centerTopBackHeight, middleTableBorderColor = @middleTableBorderColor,
+        middleTableBorderShow = @middleTableBorderShow, releaseDateVar = @releaseDateVar,
+        releaseDepartmentVar = @releaseDepartmentVar, click = @click, newImageVar = @newImageVar,
+        topImageVar = @topImageVar, showTopMoreInfo = @showTopMoreInfo, topMoreInfoImageVar = @topMoreInfoImageVar,
+        showBottomMoreInfo = @showBottomMoreInfo, bottomMoreInfoImageVar = @bottomMoreInfoImageVar,
+        hotImageVar = @hotImageVar
+WHERE menuId = @menuId
+GO
