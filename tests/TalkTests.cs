@@ -780,11 +780,210 @@ namespace Tests
                 { "StateRadioButtonList", "1" }, { "RemarkTextBox", "" }, { "ok", "保 存" }
             });
             Assert.True(r.Status == 302, r.Body);
+            Assert.EndsWith("/User/successContribute.aspx?bigClassId=" + c.BigClass + "&menuId=" + c.Menu, r.Location);
+            Assert.Contains("投稿审核成功", site.Get("User/successContribute.aspx", query, false).Body);
             Assert.Equal(1, Int(SiteDb.Scalar("SELECT state FROM contribute WHERE pkId = @p0", pkId)));
             int newsId = Int(SiteDb.Scalar("SELECT newsId FROM contribute WHERE pkId = @p0", pkId));
             Assert.Equal(target.BigClass, Int(SiteDb.Scalar("SELECT bigClassId FROM news WHERE pkId = @p0", newsId)));
             Assert.Equal(1, Int(SiteDb.Scalar("SELECT passed FROM news WHERE pkId = @p0", newsId)));
             Assert.Equal(title, SiteDb.Scalar("SELECT intactTitle FROM news WHERE pkId = @p0", newsId));
+        }
+
+        [Fact]
+        public void ContributionIsPreviewedPageByPage()
+        {
+            Column c = MakeColumn();
+            Column target = MakeColumn();
+            string title = Unique("分页稿件");
+            int pkId = SiteDb.Insert("contribute", "intactTitle, author, AuthorMail, CopyFrom, copyFromLink, about, pageType, autoPageCharNum, content, "
+                + "contributeId, MenuId, bigClassId, userId, state, auditRemark, newsId, updateTime, updateIp",
+                title, "王老师", "", "", "", "", 2, 5000, "<p>第一页</p><button id=\"ZDSOFTPAGINGTAG\">分页</button><p>第二页</p>",
+                target.BigClass, c.Menu, c.BigClass, c.Editor, 0, "", 0, DateTime.Now, "127.0.0.1");
+            // the auditor's list links each contribution to its preview, a page at a time
+            Column auditor = MakeColumn();
+            SiteDb.Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", auditor.Editor, 1, "canAdd=1|canEdit=1|canDelete=1|canAuditContribute=1", c.Menu);
+            SignIn(auditor.EditorName);
+            Assert.Contains("href=\"../ShwContribute.aspx?pkId=" + pkId + "\"", site.Get("User/manageContribute.aspx", "bigClassId=" + c.BigClass + "&menuId=" + c.Menu, false).Body);
+            string first = site.Get("ShwContribute.aspx", "pkId=" + pkId, false).Body;
+            Assert.Contains(title, first);
+            Assert.Contains("<p>第一页</p>", first);
+            Assert.DoesNotContain("第二页", first);
+            Assert.Contains("href='/ShwContribute.aspx?pkId=" + pkId + "&pageIndex=2'", first);
+            string second = site.Get("ShwContribute.aspx", "pkId=" + pkId + "&pageIndex=2", false).Body;
+            Assert.Contains(title, second);
+            Assert.Contains("<p>第二页</p>", second);
+            Assert.DoesNotContain("第一页", second);
+        }
+
+        [Fact]
+        public void AdministratorAddsEditsAndDeletesAContributionRemark()
+        {
+            string title = Unique("批注"), changed = Unique("批注");
+            Func<string, Response, string, Response> command = (row, list, name) =>
+            {
+                Match m = Regex.Match(list.Body.Substring(list.Body.IndexOf(row)), "__doPostBack\\((?:'|&#39;)([^'&]*\\$" + name + ")");
+                Assert.True(m.Success, list.Body);
+                return PostBack("Alsaren/ManageContributePostil.aspx", "", list, new Dictionary<string, string>
+                    { { "__EVENTTARGET", m.Groups[1].Value }, { "__EVENTARGUMENT", "" }, { "txtTitle", "" }, { "txtContent", "" } });
+            };
+            Licensed(() =>
+            {
+                site.NewBrowser();
+                Response list = site.Get("Alsaren/ManageContributePostil.aspx", "", true);
+                list = PostBack("Alsaren/ManageContributePostil.aspx", "", list, new Dictionary<string, string>
+                    { { "txtTitle", title }, { "txtContent", "请补充图片" }, { "add", "添 加" } });
+                Assert.Contains(title, list.Body);
+                Assert.Equal(0, Int(SiteDb.Scalar("SELECT isSystem FROM ContributePostil WHERE title = @p0", title)));
+
+                Response form = command(title, list, "btnEdit");
+                Assert.Contains("更 新", form.Body);
+                list = PostBack("Alsaren/ManageContributePostil.aspx", "", form, new Dictionary<string, string>
+                    { { "txtTitle", changed }, { "txtContent", "请补充署名" }, { "add", "更 新" } });
+                Assert.Null(SiteDb.Scalar("SELECT pkId FROM ContributePostil WHERE title = @p0", title));
+                Assert.Equal("请补充署名", SiteDb.Scalar("SELECT content FROM ContributePostil WHERE title = @p0", changed));
+
+                command(changed, list, "btnDel");
+                Assert.Null(SiteDb.Scalar("SELECT pkId FROM ContributePostil WHERE title = @p0", changed));
+                return 0;
+            });
+        }
+
+        [Fact]
+        public void SchoolVoteListsTheSurveysOrTheirQuestionsNewestFirst()
+        {
+            Column c = MakeColumn();
+            string name = Unique("survey");
+            int survey = SiteDb.Insert("questionnaireSpecial", "bigClassId, questionnaireSpecialName, validDays, gate, gradeId, IsAnonymity, restrictObject, restrictMode, restrictTime, IsVerify, generateDate, IsShow, IsShowNumber",
+                c.BigClass, name, 0, 0, 1, 0, 2, 2, 24, 0, DateTime.Now, 1, 1);
+            int question = SiteDb.Insert("question", "questionnaireSpecialId, questionName, NotNull, optionsType, optionsCount", survey, "lunch", 1, 1, 2);
+            Func<int, string> list = category => site.Post("Service/WebResear/SchoolVote.asmx/List", "",
+                "{\"pageSize\":3,\"pageIndex\":1,\"category\":" + category + "}", "application/json; charset=utf-8").Body;
+
+            string surveys = list(1);
+            Assert.Matches("\"RecordCount\":" + SiteDb.Scalar("SELECT COUNT(*) FROM questionnaireSpecial") + "\\b", surveys);
+            Assert.Matches("\"List\":\\[\\{[^}]*\"PkId\":" + survey + ",\"Title\":\"" + name + "\",\"ParentId\":0\\}", surveys);
+            // the second level: the questions, twice the page size, each with its survey
+            string questions = list(2);
+            Assert.Matches("\"List\":\\[\\{[^}]*\"PkId\":" + question + ",\"Title\":\"lunch\",\"ParentId\":" + survey + "\\}", questions);
+        }
+
+        [Fact]
+        public void EditorCorrectsASubSitesContributionBeforeTheAudit()
+        {
+            Column c = MakeColumn();
+            if (SiteDb.Scalar("SELECT pkId FROM SiteContributeClass WHERE bigClassId = @p0", c.BigClass) == null)
+                SiteDb.Insert("SiteContributeClass", "bigClassId", c.BigClass);
+            string title = Unique("子站稿"), corrected = Unique("子站稿");
+            int pkId = SiteDb.Insert("SiteContribute", "intactTitle, author, AuthorMail, CopyFrom, copyFromLink, about, pageType, autoPageCharNum, content, updateTime, state, bigClassId, updateIp, auditRemark, userName, newsId, originalNewsId",
+                title, "分校", "", "分校网站", "", "", 0, 5000, "<p>运动会</p>", DateTime.Now, 0, c.BigClass, "127.0.0.1", "", "sub", 0, 7);
+            SiteDb.Insert("ModuleAssign", "usersId, moduleId, privilegeSet, menuId", c.Editor, 1, "canEdit=1", -1);   // the menu 子站投稿
+            SignIn(c.EditorName);
+            Response list = site.Get("User/manageSiteContribute.aspx", "menuId=-1", false);
+            Match edit = Regex.Match(list.Body.Substring(list.Body.IndexOf(title)), "__doPostBack\\((?:'|&#39;)([^'&]*\\$edit)");
+            Assert.True(edit.Success, list.Body);
+            Response go = PostBack("User/manageSiteContribute.aspx", "menuId=-1", list, new Dictionary<string, string>
+                { { "__EVENTTARGET", edit.Groups[1].Value }, { "__EVENTARGUMENT", "" } });
+            Assert.EndsWith("User/modifySiteContribute.aspx?bigClassId=&menuId=-1&pkId=" + pkId, go.Location);
+            string query = go.Location.Substring(go.Location.IndexOf('?') + 1);
+            Response form = site.Get("User/modifySiteContribute.aspx", query, false);
+            Assert.Contains(title, form.Body);
+            Response saved = PostBack("User/modifySiteContribute.aspx", query, form, new Dictionary<string, string>
+            {
+                { "contributeClass", c.BigClass.ToString() }, { "intactTitle", corrected }, { "about", "" }, { "author", "分校" }, { "authorMail", "" },
+                { "copyFrom", "分校网站" }, { "copyFromLink", "" }, { "pageType", "0" }, { "autoPageCharNum", "5000" }, { "content1", "<p>秋季运动会</p>" },
+                { "ok", "保 存" }
+            });
+            Assert.EndsWith("User/success.aspx?menuId=-1", saved.Location);
+            Assert.Equal(corrected, SiteDb.Scalar("SELECT intactTitle FROM SiteContribute WHERE pkId = @p0", pkId));
+            Assert.Equal("<p>秋季运动会</p>", SiteDb.Scalar("SELECT content FROM SiteContribute WHERE pkId = @p0", pkId));
+            Assert.Equal(0, Int(SiteDb.Scalar("SELECT state FROM SiteContribute WHERE pkId = @p0", pkId)));
+        }
+
+        // A channel page (index.aspx?{page}) with one slot for each module code given, each filled by a column of that module
+        // (its menu under the channel, the more-page its layout): the columns' menus and bigClasses in the codes' order.
+        class Channel { public int Page; public int[] Menus, BigClasses; }
+
+        static Channel FrontPage(params string[] codes)
+        {
+            Channel p = new Channel { Menus = new int[codes.Length], BigClasses = new int[codes.Length] };
+            int admin = Int(SiteDb.Scalar("SELECT pkId FROM users WHERE userName='admin'"));
+            int index = SiteDb.Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+                Unique("index"), string.Concat(codes.Select(code => "<div><button id=\"QXNSY2005\" class=\"DRATAVEL2005\">slot</button></div>")),
+                codes.Length, string.Join(",", codes.Select((code, i) => "300?itemid=" + (i + 1) + "@width=500")), 0, 0, admin, "");
+            int more = SiteDb.Insert("layoutTemplate", "name, template, itemNum, itemName, isArtDesign, layoutTemplateType, adminId, bgpic",
+                Unique("more"), "<div><button class=\"DRATAVEL2005\">list</button></div>", 1, "201?isArtDesign=0@width=500@artDesignTemplateId=0", 0, 1, admin, "");
+            p.Page = SiteDb.Insert("menu", "parentId, name, ordering, bigClassId, modeId, gradeId, gate, layoutTemplateId, itemId", 0, Unique("channel"), 0, 0, 2, 1, 0, index, "0");
+            int type = SiteDb.Insert("templateType", "type", "互动");
+            for (int i = 0; i < codes.Length; i++)
+            {
+                int template = SiteDb.Insert("template", "name, code, typeId", codes[i], codes[i], type);
+                p.BigClasses[i] = SiteDb.Insert("bigClass", "name, templateId, adminId, updateTime, cssName, morePageSize", Unique(codes[i]), template, admin, DateTime.Now, "", 10);
+                p.Menus[i] = SiteDb.Insert("menu", "parentId, name, ordering, bigClassId, modeId, gradeId, gate, recorderNum, itemId, layoutTemplateId, "
+                    + "newsTemplateId, artDesignTemplateId, userIntercept, interceptNums, columnNum, displayRoot, contributeSortType",
+                    p.Page, Unique(codes[i]), 0, p.BigClasses[i], 1, 1, 0, 10, (i + 1).ToString(), more, 0, 0, 0, 0, 1, 0, 0);
+            }
+            return p;
+        }
+
+        // An editor's contribution, audited and published as an article of the column: the article.
+        static int Published(Column c, int bigClass, string title)
+        {
+            int news = SiteDb.Insert("news", "specialId, gradeId, gate, departmentId, listTitle, intactTitle, subheading, isRecommand, isTop, "
+                + "useListTitle, Author, AuthorMail, CopyFrom, copyFromLink, about, pageType, itemType, click, updateTime, passed, "
+                + "MenuId, bigClassId, useSubHeading, isStatic, usersId",
+                0, 1, 0, 0, "", title, "", 0, 0, 0, "王老师", "", "", "", "", 0, 0, 0, DateTime.Now, 1, c.Menu, bigClass, 0, 0, c.Editor);
+            SiteDb.Insert("contribute", "intactTitle, author, AuthorMail, CopyFrom, copyFromLink, about, pageType, autoPageCharNum, content, "
+                + "contributeId, MenuId, bigClassId, userId, state, auditRemark, newsId, updateTime, updateIp",
+                title, "王老师", "", "", "", "", 0, 5000, "<p>" + title + "</p>", bigClass, c.Menu, c.BigClass, c.Editor, 1, "", news, DateTime.Now, "127.0.0.1");
+            return news;
+        }
+
+        [Fact]
+        public void FrontPageShowsTheContributionsAndTheContributorsWhoseArticlesTheMorePagesList()
+        {
+            Column c = MakeColumn(), other = MakeColumn();
+            Channel front = FrontPage("latestContribute", "contributeTop", "contributeStat");
+            string[] titles = Enumerable.Range(0, 5).Select(i => Unique("来稿")).ToArray();
+            int[] articles = titles.Select(t => Published(c, front.BigClasses[0], t)).ToArray();
+            string others = Unique("来稿");
+            Published(other, front.BigClasses[0], others);
+            string contributor = "&unitId=" + c.Editor + "\" >编辑" + c.EditorName + "</a>";
+
+            string page = Licensed(() => site.Get("index.aspx", "pkId=" + front.Page, false)).Body;
+            // the latest contributions, newest first, linking to their articles
+            Assert.Matches("(?s)newsInfo.aspx\\?pkId=" + articles[4] + "\"[^>]*>" + titles[4] + "</a>.*newsInfo.aspx\\?pkId=" + articles[3] + "\"", page);
+            // the contributors, most first, and this month's: each linking to his articles on the column's more-page
+            Assert.Contains("moreInfo.aspx?menuId=" + front.Menus[1] + contributor, page);
+            Assert.Contains("moreInfo.aspx?menuId=" + front.Menus[2] + contributor, page);
+            Assert.Contains("各单位投稿情况统计", page);
+
+            // the top list's more-page lists every contributor (contributeMore); a contributor's link, his articles (contributorArticles)
+            Assert.Contains("moreInfo.aspx?menuId=" + front.Menus[1] + contributor, Licensed(() => site.Get("moreInfo.aspx", "menuId=" + front.Menus[1], false)).Body);
+            foreach (int menu in new[] { front.Menus[1], front.Menus[2] })
+            {
+                string his = Licensed(() => site.Get("moreInfo.aspx", "menuId=" + menu + "&unitId=" + c.Editor, false)).Body;
+                foreach (string t in titles) Assert.Contains(t, his);
+                Assert.DoesNotContain(others, his);
+            }
+        }
+
+        [Fact]
+        public void FrontPageShowsTheBoardsPassedMessagesAndTheAnswers()
+        {
+            Column editor = MakeColumn();
+            Channel front = FrontPage("messageBoard", "latestMessage");
+            Column board = new Column { BigClass = front.BigClasses[0], Menu = front.Menus[0] };
+            string answered = Unique("已答"), waiting = Unique("未审");
+            int pkId = Message(board, answered);
+            SiteDb.Scalar("UPDATE messageBoard SET checked = 1, reContent = '已修好', retime = GETDATE(), reAudit = 1, userId = @p1 WHERE pkId = @p0", pkId, editor.Editor);
+            Message(board, waiting);
+
+            string page = Licensed(() => site.Get("index.aspx", "pkId=" + front.Page, false)).Body;
+            Assert.DoesNotContain(waiting, page);
+            // the board (MessageBoardSummary): the message, answered, and by whom
+            Assert.Matches("(?s)" + answered + ".*已回复.*编辑" + editor.EditorName, page);
+            // the latest messages of every board (LatestMessage), with the answer
+            Assert.Matches("(?s)nsy-messageTitle\">" + answered + "</span>.*食堂的饭菜太咸.*已修好", page);
         }
     }
 

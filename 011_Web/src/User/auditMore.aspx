@@ -13,7 +13,7 @@
             <Columns>
                 <asp:TemplateField><ItemTemplate><asp:CheckBox ID="chk" runat="server" /></ItemTemplate></asp:TemplateField>
                 <asp:TemplateField HeaderText="标题"><ItemTemplate>
-                    <asp:HyperLink ID="intactTitle" runat="server" Text='<%# Eval("intactTitle") %>' NavigateUrl='<%# "ShwContribute.aspx?pkId=" + Eval("pkId") %>' Target="_blank" /></ItemTemplate></asp:TemplateField>
+                    <asp:HyperLink ID="intactTitle" runat="server" Text='<%# Eval("intactTitle") %>' NavigateUrl='<%# "../ShwContribute.aspx?pkId=" + Eval("pkId") %>' Target="_blank" /></ItemTemplate></asp:TemplateField>
                 <asp:BoundField DataField="contributename" HeaderText="栏目" />
                 <asp:BoundField DataField="fullName" HeaderText="投稿人" />
                 <asp:TemplateField HeaderText="状态"><ItemTemplate>

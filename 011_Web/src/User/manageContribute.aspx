@@ -20,7 +20,7 @@
             <Columns>
                 <asp:BoundField DataField="pkId" HeaderText="编号" SortExpression="pkId" />
                 <asp:TemplateField HeaderText="标题" SortExpression="intactTitle"><ItemTemplate>
-                    <asp:HyperLink ID="intactTitle" runat="server" Text='<%# Eval("intactTitle") %>' NavigateUrl='<%# "ShwContribute.aspx?pkId=" + Eval("pkId") %>' Target="_blank" /></ItemTemplate></asp:TemplateField>
+                    <asp:HyperLink ID="intactTitle" runat="server" Text='<%# Eval("intactTitle") %>' NavigateUrl='<%# "../ShwContribute.aspx?pkId=" + Eval("pkId") %>' Target="_blank" /></ItemTemplate></asp:TemplateField>
                 <asp:TemplateField HeaderText="投稿栏目"><ItemTemplate><asp:Label ID="lbBCName" runat="server" /></ItemTemplate></asp:TemplateField>
                 <asp:BoundField DataField="fullName" HeaderText="投稿人" SortExpression="fullName" />
                 <asp:BoundField DataField="updateTime" HeaderText="时间" SortExpression="updateTime" />
