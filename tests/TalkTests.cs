@@ -956,6 +956,14 @@ namespace Tests
             Assert.Contains("moreInfo.aspx?menuId=" + front.Menus[1] + contributor, page);
             Assert.Contains("moreInfo.aspx?menuId=" + front.Menus[2] + contributor, page);
             Assert.Contains("各单位投稿情况统计", page);
+            // the statistics of another month, asked for in the module
+            Response asked = Licensed(() => PostBack("index.aspx", "pkId=" + front.Page, new Response { Body = page }, new Dictionary<string, string>
+            {
+                { Regex.Match(page, "name=\"([^\"]*txtYear)\"").Groups[1].Value, "2001" }, { Regex.Match(page, "name=\"([^\"]*ddlMonth)\"").Groups[1].Value, "3" },
+                { Regex.Match(page, "name=\"([^\"]*btnQuery)\"").Groups[1].Value, "统计" }
+            }));
+            Assert.EndsWith("/index.aspx?pkId=" + front.Page + "&statTime=2001-03-02", asked.Location);
+            Assert.Contains("2001年03月无投稿记录", Licensed(() => site.Get("index.aspx", "pkId=" + front.Page + "&statTime=2001-03-02", false)).Body);
 
             // the top list's more-page lists every contributor (contributeMore); a contributor's link, his articles (contributorArticles)
             Assert.Contains("moreInfo.aspx?menuId=" + front.Menus[1] + contributor, Licensed(() => site.Get("moreInfo.aspx", "menuId=" + front.Menus[1], false)).Body);
