@@ -992,6 +992,12 @@ namespace Tests
             Assert.Matches("(?s)" + answered + ".*已回复.*编辑" + editor.EditorName, page);
             // the latest messages of every board (LatestMessage), with the answer
             Assert.Matches("(?s)nsy-messageTitle\">" + answered + "</span>.*食堂的饭菜太咸.*已修好", page);
+
+            // a board whose menu shows the answers under each message (contributeSortType 1)
+            SiteDb.Scalar("UPDATE menu SET contributeSortType = 1 WHERE pkId = @p0", board.Menu);
+            page = Licensed(() => site.Get("index.aspx", "pkId=" + front.Page, false)).Body;
+            Assert.Matches("(?s)" + answered + ".*回复状态：已回复.*回复：已修好", page);
+            Assert.DoesNotContain("留言时间", page);
         }
     }
 
