@@ -660,10 +660,13 @@ namespace Tests
                 string row = System.Text.RegularExpressions.Regex.Match(r.Body,
                     "<td>" + menu + "</td>(?:(?!</tr>)[\\s\\S])*?name=\"(menu\\$ctl\\d+)\\$gateGrid\"").Groups[1].Value;
                 Assert.NotEqual("", row);
-                r = Submit("Alsaren/manageMenu.aspx", "", r, "saveGrid", new Dictionary<string, string> { { row + "$gridOrder", "九" } });
+                var orders = new Dictionary<string, string>();   // (other menus without an order are given one, as the page asks)
+                foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(r.Body, "<input [^>]*name=\"([^\"]*\\$gridOrder)\"[^>]*>"))
+                    if (!m.Value.Contains("value=")) orders[m.Groups[1].Value] = "0";
+                r = Submit("Alsaren/manageMenu.aspx", "", r, "saveGrid", new Dictionary<string, string>(orders) { { row + "$gridOrder", "九" } });
                 Assert.Contains("栏目顺序必须输入数值型数据", r.Body);
                 Assert.Equal(5, Id("select ordering from menu where pkId = " + menu, ""));
-                r = Submit("Alsaren/manageMenu.aspx", "", r, "saveGrid", new Dictionary<string, string> { { row + "$gateGrid", "1" }, { row + "$gridOrder", "9" } });
+                r = Submit("Alsaren/manageMenu.aspx", "", r, "saveGrid", new Dictionary<string, string>(orders) { { row + "$gateGrid", "1" }, { row + "$gridOrder", "9" } });
                 Assert.True(r.Body.Contains("保存成功"), r.Body);
                 Assert.Equal(9, Id("select ordering from menu where pkId = " + menu, ""));
                 Assert.Equal(1, Id("select gate from menu where pkId = " + menu, ""));
