@@ -648,29 +648,28 @@ namespace Tests
             });
         }
 
-        // manageMenu (the older grid): a top menu's order and gate saved from the list (an order that is not a number
-        // refused), then the menu deleted.
+        // manageMenu (the older grid): a channel's sub-menu's order and gate saved from the list (an order that is not a
+        // number refused), then the sub-menu deleted.
         [Fact]
         public void MenuGridSavesOrderAndDeletes()
         {
-            int menu = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, gate, ordering, displayRoot", 0, "旧" + u, 2, 1, 0, 0, 5, 1);
+            int channel = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, gate, ordering", 0, "旧频" + u, 1, 1, 0, 0, 0);
+            int menu = SiteDb.Insert("menu", "parentId, name, modeId, gradeId, bigClassId, gate, ordering, displayRoot", channel, "旧" + u, 2, 1, 0, 0, 5, 1);
+            string q = "parentid=" + channel + "&istype=1";   // the channel's sub-menus
             Licensed(() =>
             {
-                Response r = site.Get("Alsaren/manageMenu.aspx", "", true);
+                Response r = site.Get("Alsaren/manageMenu.aspx", q, true);
                 string row = System.Text.RegularExpressions.Regex.Match(r.Body,
                     "<td>" + menu + "</td>(?:(?!</tr>)[\\s\\S])*?name=\"(menu\\$ctl\\d+)\\$gateGrid\"").Groups[1].Value;
-                Assert.NotEqual("", row);
-                var orders = new Dictionary<string, string>();   // (other menus without an order are given one, as the page asks)
-                foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(r.Body, "<input [^>]*name=\"([^\"]*\\$gridOrder)\"[^>]*>"))
-                    if (!m.Value.Contains("value=")) orders[m.Groups[1].Value] = "0";
-                r = Submit("Alsaren/manageMenu.aspx", "", r, "saveGrid", new Dictionary<string, string>(orders) { { row + "$gridOrder", "九" } });
+                Assert.True(row != "", r.Body);
+                r = Submit("Alsaren/manageMenu.aspx", q, r, "saveGrid", new Dictionary<string, string> { { row + "$gridOrder", "九" } });
                 Assert.Contains("栏目顺序必须输入数值型数据", r.Body);
                 Assert.Equal(5, Id("select ordering from menu where pkId = " + menu, ""));
-                r = Submit("Alsaren/manageMenu.aspx", "", r, "saveGrid", new Dictionary<string, string>(orders) { { row + "$gateGrid", "1" }, { row + "$gridOrder", "9" } });
+                r = Submit("Alsaren/manageMenu.aspx", q, r, "saveGrid", new Dictionary<string, string> { { row + "$gateGrid", "1" }, { row + "$gridOrder", "9" } });
                 Assert.True(r.Body.Contains("保存成功"), r.Body);
                 Assert.Equal(9, Id("select ordering from menu where pkId = " + menu, ""));
                 Assert.Equal(1, Id("select gate from menu where pkId = " + menu, ""));
-                r = Command("Alsaren/manageMenu.aspx", "", r, menu, "del");
+                r = Command("Alsaren/manageMenu.aspx", q, r, menu, "del");
                 Assert.Equal(0, Id("select count(*) from menu where pkId = " + menu, ""));
             });
         }
