@@ -519,5 +519,347 @@ namespace Tests
                 Assert.Matches("auth=[0-9a-f]{32}[0-9]{10}", sent.Body);
             }
         }
-    }
+    
+        // A column of its own (of a template: 1 text, 12 pictures) with the given rights of one user, made before he signs in.
+        static int[] NewColumn(int template, string user, string rights)
+        {
+            int admin = Convert.ToInt32(Scalar("SELECT pkId FROM users WHERE userName='admin'"));
+            int bigClass = Insert("INSERT INTO bigClass (name, remark, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, '', @p1, @p2, GETDATE(), 0)", Unique("col"), template, admin);
+            int menu = Insert("INSERT INTO menu (parentId, name, remark, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId, isStatic) "
+                + "VALUES (0, @p0, '', 1, '', @p1, 4, 1, 0, 0, 0)", Unique("menu"), bigClass);
+            Insert("INSERT INTO ModuleAssign (usersId, moduleId, privilegeSet, menuId) SELECT pkId, 1, @p1, @p2 FROM users WHERE userName=@p0", user, rights, menu);
+            return new[] { bigClass, menu };
+        }
+
+        const string WriteRights = "canAdd=1|canEdit=1|canDelete=1|canAuditNews=0";
+
+        // The name prefix of the grid row that shows the text (e.g. "GridView1$ctl03$"), found by its check box.
+        static string Row(string body, string text, string box)
+        {
+            Match m = Regex.Match(body, "<tr(?:(?!</tr>).)*name=\"([^\"]*\\$)" + box + "\"(?:(?!</tr>).)*" + Regex.Escape(text), RegexOptions.Singleline);
+            Assert.True(m.Success, "no row " + text);
+            return m.Groups[1].Value;
+        }
+
+        // a manageNews row's controls as the browser posts them
+        static void NewsRow(Dictionary<string, string> f, string body, string row)
+        {
+            foreach (string select in new[] { "pass", "grade", "gate", "isTop", "isRecommand" })
+                if (Regex.IsMatch(body, "<select[^>]*name=\"" + Regex.Escape(row + select) + "\"(?![^>]*disabled)")) f[row + select] = Selected(body, row + select);
+            f[row + "Priority"] = Input(body, row + "Priority");
+        }
+
+        static Dictionary<string, string> ManageNewsForm(Response page)
+        {
+            Dictionary<string, string> f = page.Hidden();
+            f["ddlSearchType"] = "intacttitle";
+            f["tbSearch"] = "";
+            return f;
+        }
+
+        [Fact]
+        public void ManageNewsSavesARowFindsMovesAndDeletesTheColumnsArticles()
+        {
+            int[] col = NewColumn(1, columns.Editor, WriteRights);
+            string first = Unique("管理一"), second = Unique("管理二");
+            SignIn(columns.Editor);
+            int one = Write(col[0], col[1], first, "btnOk", "添 加");
+            int two = Write(col[0], col[1], second, "btnOk", "添 加");
+            string q = "type=" + col[0] + "&menuId=" + col[1];
+
+            // the checked row's order is saved, the other row is left as it was
+            Response list = site.Get("User/manageNews.aspx", q, false);
+            Assert.Contains(second, list.Body);
+            string row = Row(list.Body, first, "cbthis");
+            Dictionary<string, string> f = ManageNewsForm(list);
+            NewsRow(f, list.Body, row);
+            f[row + "cbthis"] = "on";
+            f[row + "Priority"] = "7";
+            f["hfidstr"] = "," + one + ",";
+            f["hftitlestr"] = first;
+            f["btnSave"] = "保存";
+            site.Post("User/manageNews.aspx", q, f);
+            Assert.Equal(7, Convert.ToInt32(News(first)["priority"]));
+            Assert.NotEqual(7, Convert.ToInt32(News(second)["priority"]));
+
+            // the search by title lists only the one
+            f = ManageNewsForm(list);
+            f["tbSearch"] = second;
+            f["btnSerach"] = "查询";
+            Response found = site.Post("User/manageNews.aspx", q, f);
+            Assert.Contains(second, found.Body);
+            Assert.DoesNotContain(first, found.Body);
+
+            // the checked row moves to the column the picker chose
+            list = site.Get("User/manageNews.aspx", q, false);
+            row = Row(list.Body, second, "cbthis");
+            f = ManageNewsForm(list);
+            f[row + "cbthis"] = "on";
+            f["MoveTargetBigClassID"] = columns.B.ToString();
+            f["MoveTargetMenuID"] = columns.MenuB.ToString();
+            f["btnMoveSave"] = "移动";
+            site.Post("User/manageNews.aspx", q, f);
+            Assert.Equal(columns.B, Convert.ToInt32(News(second)["bigClassId"]));
+            Assert.Equal(columns.MenuB, Convert.ToInt32(News(second)["MenuId"]));
+
+            // the chosen article is deleted
+            list = site.Get("User/manageNews.aspx", q, false);
+            f = ManageNewsForm(list);
+            f["hfidstr"] = "," + one + ",";
+            f["hftitlestr"] = first;
+            f["btnDel"] = "删除";
+            site.Post("User/manageNews.aspx", q, f);
+            Assert.Null(News(first));
+        }
+
+        [Fact]
+        public void ManageNewsRefusesAMoveWithoutATargetAndDeletesOnlyTheArticlesItLists()
+        {
+            int[] col = NewColumn(1, columns.Editor, WriteRights);
+            string title = Unique("管理三"), elsewhere = Unique("管理四");
+            SignIn(columns.Editor);
+            int pkId = Write(col[0], col[1], title, "btnOk", "添 加");
+            int other = Write(columns.B, columns.MenuB, elsewhere, "btnOk", "添 加");
+            string q = "type=" + col[0] + "&menuId=" + col[1];
+
+            Response list = site.Get("User/manageNews.aspx", q, false);
+            Dictionary<string, string> f = ManageNewsForm(list);
+            f[Row(list.Body, title, "cbthis") + "cbthis"] = "on";
+            f["MoveTargetBigClassID"] = "";
+            f["MoveTargetMenuID"] = "";
+            f["btnMoveSave"] = "移动";
+            Assert.Contains("对不起,您没有选择正确的目标栏目", site.Post("User/manageNews.aspx", q, f).Body);
+            Assert.Equal(col[0], Convert.ToInt32(News(title)["bigClassId"]));
+
+            // an id of another column's article posted with the list's own is not deleted
+            f = ManageNewsForm(list);
+            f["hfidstr"] = "," + other + "," + pkId + ",";
+            f["btnDel"] = "删除";
+            site.Post("User/manageNews.aspx", q, f);
+            Assert.Null(News(title));
+            Assert.NotNull(News(elsewhere));
+        }
+
+        [Fact]
+        public void APictureArticleIsWrittenWithTheContentsFirstPictureAsItsPicture()
+        {
+            int[] col = NewColumn(12, columns.Editor, WriteRights);
+            string title = Unique("图片新闻");
+            SignIn(columns.Editor);
+            string q = "bigClassId=" + col[0] + "&menuId=" + col[1] + "&code=picnews";
+            Response page = site.Get("User/addPicNews.aspx", q, false);
+            Dictionary<string, string> f = page.Hidden();
+            foreach (string text in new[] { "releasetime", "author", "authorMail", "copyFrom", "copyFromLink", "about", "defaultClick", "ValidDays", "autoPageCharNum", "readPoint", "listTitleUrl", "subheading" })
+                f[text] = Input(page.Body, text);
+            foreach (string select in new[] { "special1", "department", "gate", "grade", "itemType", "ValidDaysOption", "pageType" })
+                f[select] = Selected(page.Body, select);
+            f["intactTitle"] = title;
+            f["tbDescript"] = "";
+            f["imageName"] = "../Images/uploadfiles/nopic.gif";
+            f["content1"] = "<p>图</p><img src=\"../images/uploadfiles/" + title + ".jpg\" />";
+            f["ok"] = "添 加";
+            Response r = site.Post("User/addPicNews.aspx", q, f);
+            Assert.Equal(302, r.Status);
+            Assert.Contains("success.aspx?bigClassId=" + col[0], r.Location);
+            DataRow row = News(title);
+            Assert.Equal(col[0], Convert.ToInt32(row["bigClassId"]));
+            Assert.Contains(title + ".jpg", row["imageName"].ToString());
+        }
+
+        // a contribution column (its menu and column) whose contributions feed a target column, audited by a user made here
+        int Contribution(int[] col, int target, string title, int user)
+        {
+            return SiteDb.Insert("contribute", "intactTitle, author, AuthorMail, CopyFrom, copyFromLink, about, pageType, autoPageCharNum, content, descript, imageName, contributeId, MenuId, bigClassId, userId, state, auditRemark, newsId, updateTime, updateIp",
+                title, "王老师", "", "", "", "", 0, 5000, "<p>" + title + "</p>", "", "", target, col[1], col[0], user, 0, "", 0, DateTime.Now, "127.0.0.1");
+        }
+
+        static int UserId(string name) { return Convert.ToInt32(Scalar("SELECT pkId FROM users WHERE userName=@p0", name)); }
+
+        Dictionary<string, string> AuditMoreForm(Response page)
+        {
+            Dictionary<string, string> f = page.Hidden();
+            foreach (string select in new[] { "special1", "department", "gate", "grade", "itemType", "SetTop", "Setrecommand", "ddlContributePostil" })
+                f[select] = Selected(page.Body, select);
+            f["RemarkTextBox"] = "";
+            f["save"] = "保 存";
+            return f;
+        }
+
+        [Fact]
+        public void SeveralContributionsAreAuditedAtOnceAndThePassedArePublished()
+        {
+            int[] col = NewColumn(1, columns.Auditor, "canAdd=1|canEdit=1|canDelete=1|canAuditContribute=1");
+            int[] target = NewColumn(1, columns.Auditor, WriteRights);
+            string first = Unique("稿一"), second = Unique("稿二");
+            int editor = UserId(columns.Editor);
+            int one = Contribution(col, target[0], first, editor), two = Contribution(col, target[0], second, editor);
+            SignIn(columns.Auditor);
+            string q = "bigClassId=" + col[0] + "&menuId=" + col[1];
+            Response page = site.Get("User/auditMore.aspx", q, false);
+            Assert.Contains(second, page.Body);
+            Dictionary<string, string> f = AuditMoreForm(page);
+            f[Row(page.Body, first, "chk") + "chk"] = "on";
+            f["StateRadioButtonList"] = "1";
+            Response r = site.Post("User/auditMore.aspx", q, f);
+            Assert.Equal(302, r.Status);
+            Assert.EndsWith("successContribute.aspx", r.Location);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT state FROM contribute WHERE pkId=@p0", one)));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT state FROM contribute WHERE pkId=@p0", two)));
+            DataRow news = News(first);
+            Assert.Equal(Convert.ToInt32(news["pkId"]), Convert.ToInt32(Scalar("SELECT newsId FROM contribute WHERE pkId=@p0", one)));
+            Assert.Equal(target[0], Convert.ToInt32(news["bigClassId"]));
+            Assert.Equal(1, Convert.ToInt32(news["passed"]));
+            Assert.Null(News(second));
+        }
+
+        [Fact]
+        public void AuditMoreReturnsNothingWithoutARemarkOrAChosenContribution()
+        {
+            int[] col = NewColumn(1, columns.Auditor, "canAdd=1|canEdit=1|canDelete=1|canAuditContribute=1");
+            int[] target = NewColumn(1, columns.Auditor, WriteRights);
+            string title = Unique("稿三");
+            int pkId = Contribution(col, target[0], title, UserId(columns.Editor));
+            SignIn(columns.Auditor);
+            string q = "bigClassId=" + col[0] + "&menuId=" + col[1];
+            Response page = site.Get("User/auditMore.aspx", q, false);
+
+            Dictionary<string, string> f = AuditMoreForm(page);
+            f["StateRadioButtonList"] = "1";
+            Assert.Contains("您没有选择任何稿件！", site.Post("User/auditMore.aspx", q, f).Body);
+
+            // returned (退稿, state 3) without the reason's remark: the contribution keeps its state
+            f = AuditMoreForm(page);
+            f[Row(page.Body, title, "chk") + "chk"] = "on";
+            f["StateRadioButtonList"] = "3";
+            site.Post("User/auditMore.aspx", q, f);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT state FROM contribute WHERE pkId=@p0", pkId)));
+
+            f["RemarkTextBox"] = "请补充来源";
+            site.Post("User/auditMore.aspx", q, f);
+            Assert.Equal(3, Convert.ToInt32(Scalar("SELECT state FROM contribute WHERE pkId=@p0", pkId)));
+            Assert.Equal("请补充来源", Scalar("SELECT auditRemark FROM contribute WHERE pkId=@p0", pkId).ToString());
+        }
+
+        [Fact]
+        public void TheAuditRemarksOfAContributionAndOfASubSitesContributionAreShown()
+        {
+            string remark = Unique("批注");
+            int pkId = SiteDb.Insert("contribute", "intactTitle, contributeId, MenuId, bigClassId, userId, state, auditRemark", Unique("稿"), columns.A, columns.MenuA, columns.A, 1, 3, remark);
+            Assert.Contains(remark, site.Get("User_viewAuditRemark.aspx", "pkId=" + pkId, false).Body);
+            string siteRemark = Unique("子站批注");
+            int sitePkId = SiteDb.Insert("SiteContribute", "intactTitle, state, bigClassId, auditRemark, userName", Unique("子站稿"), 3, columns.A, siteRemark, columns.Editor);
+            Assert.Contains(siteRemark, site.Get("User_viewSiteAuditRemark.aspx", "pkId=" + sitePkId, false).Body);
+        }
+
+        [Fact]
+        public void TheEditorsSearchDeletesAnArticleItFound()
+        {
+            string title = Unique("搜删");
+            SignIn(columns.Editor);
+            Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            Response page = site.Get("User/search.aspx", "", false);
+            Dictionary<string, string> f = page.Hidden();
+            f["ddlBigclasstype"] = "news";
+            f["SearchTypeSelectBox"] = "intactTitle";
+            f["SearchStrTextBox"] = title;
+            f["btnSerach"] = "搜 索";
+            Response found = site.Post("User/search.aspx", "", f);
+            f = found.Hidden();
+            f["ddlBigclasstype"] = "news";
+            f["SearchTypeSelectBox"] = "intactTitle";
+            f["SearchStrTextBox"] = title;
+            f["__EVENTTARGET"] = RowButton(found.Body, title, "del");
+            f["__EVENTARGUMENT"] = "";
+            site.Post("User/search.aspx", "", f);
+            Assert.Null(News(title));
+        }
+
+        [Fact]
+        public void TheAuditorsStatisticsListTheArticlesHeAuditedAndExportThem()
+        {
+            string auditor = Unique("asse");
+            int auditorId = Insert("INSERT INTO users (userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel) "
+                + "VALUES (@p0, @p0, '', 1, 1, 1, 0, 1, 0, 0, 0, 0)", auditor);
+            string title = Unique("asnews"), other = Unique("asother");
+            SignIn(columns.Editor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            Write(columns.A, columns.MenuA, other, "btnOk", "添 加");
+            Scalar("UPDATE news SET passed=1, AuditUserID=@p1 WHERE pkId=@p0", pkId, auditorId);
+
+            string q = "st=&et=&un=" + auditor;
+            Response page = site.Get("Customize/BrineRia/AsseStat.aspx", q, false);
+            Assert.Equal(200, page.Status);
+            Assert.Contains(title, page.Body);
+            Assert.DoesNotContain(other, page.Body);
+            Assert.Contains("共 <span id=\"unit_count\">1</span>", page.Body);
+
+            Dictionary<string, string> f = page.Hidden();
+            f["txtStartDate"] = "";
+            f["txtEndDate"] = "";
+            f["dp_ass"] = auditor;
+            f["btn_out"] = "导出Excel";
+            Response xls = site.Post("Customize/BrineRia/AsseStat.aspx", q, f);
+            Assert.DoesNotContain("<html", xls.Body);
+            Assert.Contains(title, xls.Body);
+        }
+
+        [Fact]
+        public void TheUnitsStatisticsCountTheirArticlesAndMediaAndExportThem()
+        {
+            string unit = Unique("edu"), user = Unique("eduuser");
+            int userId = Insert("INSERT INTO users (userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel) "
+                + "VALUES (@p0, @p0, '', 1, 1, 1, 0, 1, 0, 0, 0, 0)", user);
+            int unitId = Insert("INSERT INTO UserApply (UnitType, UnitName, UserName) VALUES (1, @p0, @p1)", unit, user);
+            foreach (int kind in new[] { 0, 0, 2 })
+                Insert("INSERT INTO news (intactTitle, usersId, passed, updateTime, isImageNews, bigClassId) VALUES (@p0, @p1, 1, GETDATE(), @p2, @p3)", Unique("edunews"), userId, kind, columns.A);
+
+            string q = "st=&et=&utype=" + System.Net.WebUtility.UrlEncode("全部") + "&un=" + unitId;
+            Response page = site.Get("Customize/BrineRia/eduStat.aspx", q, false);
+            Assert.Equal(200, page.Status);
+            Assert.Contains(unit, page.Body);
+            Assert.Matches("文章 <span id=\"news_count\">2</span>.*视频 <span id=\"passed_count\">1</span>.*共 <span id=\"all_count\">3</span>", page.Body);
+
+            Dictionary<string, string> f = page.Hidden();
+            f["txtStartDate"] = "";
+            f["txtEndDate"] = "";
+            f["txttype"] = "全部";
+            f["txtsource"] = unitId.ToString();
+            f["btn_one"] = "导出Excel";
+            Response xls = site.Post("Customize/BrineRia/eduStat.aspx", q, f);
+            Assert.DoesNotContain("<html", xls.Body);
+            Assert.Contains(unit, xls.Body);
+        }
+
+        [Fact]
+        public void QueuedAndPushedArticlesAreListedAndTheRecordIsFilteredByTitle()
+        {
+            string queued = Unique("待推"), pushed = Unique("已推");
+            // (the queued row is taken off again: PushWeixin would send every queued one)
+            int queuedId = SiteDb.Insert("pushnews", "type, newsid, intactTitle, Url, pushTime, state", "weixin", 1, queued, "newsInfo.aspx?pkId=1", DateTime.Now, "未推送");
+            try
+            {
+                SiteDb.Insert("pushnews", "type, newsid, intactTitle, Url, pushTime, state", "weixin", 2, pushed, "newsInfo.aspx?pkId=2", DateTime.Now, "code:1,msg:推送成功!");
+                Response waiting = site.Get("User/PushNews.aspx", "", false);
+                Assert.Contains(queued, waiting.Body);
+                Assert.DoesNotContain(pushed, waiting.Body);
+
+                SignIn(columns.Editor);
+                Response record = site.Get("User/pushRecord.aspx", "", false);
+                Assert.Contains(queued, record.Body);
+                Assert.Contains(pushed, record.Body);
+                Dictionary<string, string> f = record.Hidden();
+                f["txtTitle"] = pushed;
+                f["txdStart"] = Input(record.Body, "txdStart");
+                f["txdEnd"] = Input(record.Body, "txdEnd");
+                f["btnQuery"] = "查 询";
+                Response one = site.Post("User/pushRecord.aspx", "", f);
+                Assert.Contains(pushed, one.Body);
+                Assert.DoesNotContain(queued, one.Body);
+            }
+            finally
+            {
+                Scalar("DELETE FROM pushnews WHERE pkId=@p0", queuedId);
+            }
+        }
+}
 }

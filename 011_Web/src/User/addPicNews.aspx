@@ -22,11 +22,13 @@
             <tr><td>来源</td><td><asp:TextBox ID="copyFrom" runat="server" /> 链接 <asp:TextBox ID="copyFromLink" runat="server" /></td></tr>
             <tr><td>抄送</td><td><asp:Label ID="cslabel" runat="server" Text="抄送到其他栏目" /> <a href="javascript:void(0)" onclick="window.open('selectBigClass.aspx?menuId=<%= menuId %>&bigClassId=<%= bigClassId %>', '', 'width=500,height=500')">选择栏目</a> <asp:TextBox ID="txtDuplicateBigClass" runat="server" Style="display:none" /> <asp:CheckBox ID="issynchronization" runat="server" Text="同步更新" Visible="false" /></td></tr>
             <tr><td>图片</td><td><div id="pho" runat="server"></div> <asp:Label ID="lbpic" runat="server" /></td></tr>
-            <tr><td>主题分类</td><td><asp:DropDownList ID="special1" runat="server" /></td></tr>
-            <tr><td>部门</td><td><asp:DropDownList ID="department" runat="server" /></td></tr>
-            <tr><td>访问限制</td><td><asp:DropDownList ID="gate" runat="server" /></td></tr>
-            <tr><td>发布平台</td><td><asp:DropDownList ID="grade" runat="server" /></td></tr>
-            <tr><td>内容页模板</td><td><asp:DropDownList ID="itemType" runat="server" /></td></tr>
+            <tr><td>主题分类</td><td><asp:DropDownList ID="special1" runat="server" DataTextField="name" DataValueField="pkId" /></td></tr>
+            <tr><td>部门</td><td><asp:DropDownList ID="department" runat="server" DataTextField="name" DataValueField="pkId" /></td></tr>
+            <tr><td>访问限制</td><td><asp:DropDownList ID="gate" runat="server">
+                <asp:ListItem Value="0">无限制</asp:ListItem><asp:ListItem Value="1">仅内网可见</asp:ListItem><asp:ListItem Value="2">仅登录可见</asp:ListItem><asp:ListItem Value="3">内网或登录可见</asp:ListItem>
+            </asp:DropDownList></td></tr>
+            <tr><td>发布平台</td><td><asp:DropDownList ID="grade" runat="server" DataTextField="name" DataValueField="pkId" /></td></tr>
+            <tr><td>内容页模板</td><td><asp:DropDownList ID="itemType" runat="server" DataTextField="name" DataValueField="pkId" /></td></tr>
             <tr><td>点击数</td><td><asp:TextBox ID="defaultClick" runat="server" /></td></tr>
             <tr><td>有效期</td><td>
                 <asp:DropDownList ID="ValidDaysOption" runat="server">

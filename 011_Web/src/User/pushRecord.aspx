@@ -12,7 +12,6 @@
         <asp:Button ID="btnQuery" runat="server" Text="查 询" OnClick="Btn_Click" />
         <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false">
             <Columns>
-                <asp:BoundField DataField="type" HeaderText="平台" />
                 <asp:BoundField DataField="intactTitle" HeaderText="标题" />
                 <asp:BoundField DataField="pushTime" HeaderText="时间" />
                 <asp:BoundField DataField="state" HeaderText="结果" />
