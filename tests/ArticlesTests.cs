@@ -861,5 +861,45 @@ namespace Tests
                 Scalar("DELETE FROM pushnews WHERE pkId=@p0", queuedId);
             }
         }
+
+        // Run in the site's application domain (SiteHost.Call): the site's static-page switch (sitePara IsStatic).
+        public static void StaticOff() { Common.Config.IsStatic = 0; }
+        public static void StaticOn() { Common.Config.IsStatic = 1; }
+
+        [Fact]
+        public void TheEditorsStaticPagesListTheStaticChannelsAndAreWrittenOnlyOnAStaticSite()
+        {
+            string name = Unique("静态频道"), plain = Unique("动态频道");
+            Func<string, int, int> channel = (n, isStatic) => Insert("INSERT INTO menu (parentId, name, remark, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId, isStatic) "
+                + "VALUES (0, @p0, '', 1, 'index.aspx', 0, 1, 1, 0, 0, @p1)", n, isStatic);
+            int menu = channel(name, 1);
+            channel(plain, 0);
+            try
+            {
+                site.NewBrowser();
+                Response anonymous = site.Get("User/manageStaticPage.aspx", "", false);
+                Assert.Equal(302, anonymous.Status);
+                Assert.EndsWith("user/manageInfos.aspx", anonymous.Location);
+
+                SignIn(columns.Editor);
+                Response page = site.Get("User/manageStaticPage.aspx", "", false);
+                Assert.Contains(name, page.Body);
+                Assert.DoesNotContain(plain, page.Body);
+
+                // on a site that is not static the button writes nothing
+                site.Call("Tests.ArticlesTests", "StaticOff");
+                Dictionary<string, string> f = page.Hidden();
+                f["btnUpdate"] = "更新静态页面";
+                Response r = site.Post("User/manageStaticPage.aspx", "", f);
+                Assert.DoesNotContain("生成", r.Body);
+                Assert.Equal(DBNull.Value, Scalar("SELECT staticTime FROM menu WHERE pkId=@p0", menu) ?? DBNull.Value);
+                Assert.False(System.IO.File.Exists(System.IO.Path.Combine(Site.Root, "index_" + menu + ".html")));
+            }
+            finally
+            {
+                site.Call("Tests.ArticlesTests", "StaticOn");
+                Scalar("UPDATE menu SET isStatic=0 WHERE pkId=@p0", menu);
+            }
+        }
 }
 }
