@@ -641,13 +641,13 @@ namespace Tests
         }
 
         [Fact]
-        public void APictureArticleIsWrittenWithTheContentsFirstPictureAsItsPicture()
+        public void APictureArticleTakesTheContentsFirstPictureAndIsUpdatedFromManageNews()
         {
             int[] col = NewColumn(12, columns.Editor, WriteRights);
             string title = Unique("图片新闻");
             SignIn(columns.Editor);
             string q = "bigClassId=" + col[0] + "&menuId=" + col[1] + "&code=picnews";
-            Response page = site.Get("User/addPicNews.aspx", q, false);
+            Response page = site.Get("User/addpicnews.aspx", q, false);
             Dictionary<string, string> f = page.Hidden();
             foreach (string text in new[] { "releasetime", "author", "authorMail", "copyFrom", "copyFromLink", "about", "defaultClick", "ValidDays", "autoPageCharNum", "readPoint", "listTitleUrl", "subheading" })
                 f[text] = Input(page.Body, text);
@@ -658,12 +658,36 @@ namespace Tests
             f["imageName"] = "../Images/uploadfiles/nopic.gif";
             f["content1"] = "<p>图</p><img src=\"../images/uploadfiles/" + title + ".jpg\" />";
             f["ok"] = "添 加";
-            Response r = site.Post("User/addPicNews.aspx", q, f);
+            Response r = site.Post("User/addpicnews.aspx", q, f);
             Assert.Equal(302, r.Status);
             Assert.Contains("success.aspx?bigClassId=" + col[0], r.Location);
             DataRow row = News(title);
             Assert.Equal(col[0], Convert.ToInt32(row["bigClassId"]));
             Assert.Contains(title + ".jpg", row["imageName"].ToString());
+
+            // manageNews opens it in the picture form again, which updates the same row
+            string list = "type=" + col[0] + "&menuId=" + col[1];
+            Response page2 = site.Get("User/manageNews.aspx", list, false);
+            f = ManageNewsForm(page2);
+            f["__EVENTTARGET"] = RowButton(page2.Body, title, "edit");
+            f["__EVENTARGUMENT"] = "";
+            Response open = site.Post("User/manageNews.aspx", list, f);
+            Assert.Equal(302, open.Status);
+            Assert.Contains("addpicnews.aspx?" + q + "&pkId=" + row["pkId"], open.Location);
+            string q2 = open.Location.Substring(open.Location.IndexOf('?') + 1);
+            Response form = site.Get("User/addpicnews.aspx", q2, false);
+            Assert.Equal(title, Input(form.Body, "intactTitle"));
+            Assert.Equal("更 新", Input(form.Body, "ok"));
+            f = form.Hidden();
+            foreach (string text in new[] { "releasetime", "author", "authorMail", "copyFrom", "copyFromLink", "about", "defaultClick", "ValidDays", "autoPageCharNum", "readPoint", "listTitleUrl", "subheading" })
+                f[text] = Input(form.Body, text);
+            foreach (string select in new[] { "special1", "department", "gate", "grade", "itemType", "ValidDaysOption", "pageType" })
+                f[select] = Selected(form.Body, select);
+            f["intactTitle"] = title + "改";
+            f["tbDescript"] = "";
+            f["ok"] = "更 新";
+            Assert.Equal(302, site.Post("User/addpicnews.aspx", q2, f).Status);
+            Assert.Equal(row["pkId"], News(title + "改")["pkId"]);
         }
 
         // a contribution column (its menu and column) whose contributions feed a target column, audited by a user made here
