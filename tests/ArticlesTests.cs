@@ -640,6 +640,42 @@ namespace Tests
             Assert.NotNull(News(elsewhere));
         }
 
+        // manageNews' pass list: a row's state changes only for a user with the right to audit the column
+        [Fact]
+        public void ManageNewsPassesAnArticleOnlyForTheColumnsAuditor()
+        {
+            int[] col = NewColumn(1, columns.Editor, WriteRights);
+            Insert("INSERT INTO ModuleAssign (usersId, moduleId, privilegeSet, menuId) VALUES (@p0, 1, 'canAdd=1|canEdit=1|canDelete=1|canAuditNews=1', @p1)", UserId(columns.Auditor), col[1]);
+            string q = "type=" + col[0] + "&menuId=" + col[1];
+            Func<string, int, Response> pass = (title, pkId) =>
+            {
+                Response list = site.Get("User/manageNews.aspx", q, false);
+                string row = Row(list.Body, title, "cbthis");
+                Dictionary<string, string> f = ManageNewsForm(list);
+                NewsRow(f, list.Body, row);
+                f[row + "cbthis"] = "on";
+                f[row + "pass"] = "1";
+                f["hfidstr"] = "," + pkId + ",";
+                f["hftitlestr"] = title;
+                f["btnSave"] = "保存";
+                return site.Post("User/manageNews.aspx", q, f);
+            };
+
+            string mine = Unique("未审"), audited = Unique("已审");
+            SignIn(columns.Editor);
+            int one = Write(col[0], col[1], mine, "btnOk", "添 加");
+            pass(mine, one);
+            Assert.Equal(0, Convert.ToInt32(News(mine)["passed"]));
+
+            SignIn(columns.Auditor);
+            int two = Write(col[0], col[1], audited, "btnOk", "添 加");
+            Scalar("UPDATE news SET passed=0 WHERE pkId=@p0", two);
+            pass(audited, two);
+            DataRow row2 = News(audited);
+            Assert.Equal(1, Convert.ToInt32(row2["passed"]));
+            Assert.Equal(UserId(columns.Auditor), Convert.ToInt32(row2["AuditUserID"]));
+        }
+
         [Fact]
         public void APictureArticleTakesTheContentsFirstPictureAndIsUpdatedFromManageNews()
         {
@@ -762,6 +798,23 @@ namespace Tests
             site.Post("User/auditMore.aspx", q, f);
             Assert.Equal(3, Convert.ToInt32(Scalar("SELECT state FROM contribute WHERE pkId=@p0", pkId)));
             Assert.Equal("请补充来源", Scalar("SELECT auditRemark FROM contribute WHERE pkId=@p0", pkId).ToString());
+        }
+
+        // a contributor (canAuditContribute=0) sees only his own contributions; with none the page says so
+        [Fact]
+        public void AuditMoreListsAContributorOnlyHisOwnContributions()
+        {
+            const string contributor = "canAdd=1|canEdit=1|canDelete=1|canAuditContribute=0";
+            int[] col = NewColumn(1, columns.Editor, contributor), empty = NewColumn(1, columns.Editor, contributor);
+            string own = Unique("自己稿"), others = Unique("他人稿");
+            Contribution(col, columns.A, own, UserId(columns.Editor));
+            Contribution(col, columns.A, others, UserId(columns.Auditor));
+            Contribution(empty, columns.A, Unique("他人稿"), UserId(columns.Auditor));
+            SignIn(columns.Editor);
+            Response page = site.Get("User/auditMore.aspx", "bigClassId=" + col[0] + "&menuId=" + col[1], false);
+            Assert.Contains(own, page.Body);
+            Assert.DoesNotContain(others, page.Body);
+            Assert.Contains("暂时没有要审核的投稿文章！", site.Get("User/auditMore.aspx", "bigClassId=" + empty[0] + "&menuId=" + empty[1], false).Body);
         }
 
         [Fact]
