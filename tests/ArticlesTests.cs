@@ -828,27 +828,61 @@ namespace Tests
             Assert.Contains(siteRemark, site.Get("User_viewSiteAuditRemark.aspx", "pkId=" + sitePkId, false).Body);
         }
 
-        [Fact]
-        public void TheEditorsSearchDeletesAnArticleItFound()
+        // search.aspx as the editor fills it in and posts it, then a row's delete link
+        Response SearchAndDelete(string type, string title)
         {
-            string title = Unique("搜删");
+            Func<Response, Dictionary<string, string>> form = page =>
+            {
+                Dictionary<string, string> f = page.Hidden();
+                f["ddlBigclasstype"] = type;
+                f["SearchTypeSelectBox"] = "intactTitle";
+                f["SearchStrTextBox"] = title;
+                return f;
+            };
+            Dictionary<string, string> search = form(site.Get("User/search.aspx", "", false));
+            search["btnSerach"] = "搜 索";
+            Response found = site.Post("User/search.aspx", "", search);
+            Assert.Contains(title, found.Body);
+            Dictionary<string, string> del = form(found);
+            del["__EVENTTARGET"] = RowButton(found.Body, title, "del");
+            del["__EVENTARGUMENT"] = "";
+            return site.Post("User/search.aspx", "", del);
+        }
+
+        [Fact]
+        public void TheEditorsSearchDeletesAnArticleAndAMessageItFound()
+        {
+            int[] board = NewColumn(32, columns.Editor, WriteRights);
+            string title = Unique("搜删"), message = Unique("留言");
+            int messageId = SiteDb.Insert("messageBoard", "title, checked, author, isSecrecy, Content, userId, updateTime, click, isTop, MenuId, gradeId, bigClassId, gate",
+                message, 1, "访客", 0, "问", 0, DateTime.Now, 0, 0, board[1], 1, board[0], 0);
             SignIn(columns.Editor);
             Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
-            Response page = site.Get("User/search.aspx", "", false);
-            Dictionary<string, string> f = page.Hidden();
+            SearchAndDelete("news", title);
+            Assert.Null(News(title));
+            SearchAndDelete("messageboard", message);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM messageBoard WHERE pkId=@p0", messageId)));
+        }
+
+        // another editor's passed article is found but, without the right to manage all, offers no delete
+        [Fact]
+        public void TheEditorsSearchOffersNoDeleteOfAnotherEditorsArticle()
+        {
+            string title = Unique("他人文");
+            SignIn(columns.Auditor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            Scalar("UPDATE news SET passed=1 WHERE pkId=@p0", pkId);
+            SignIn(columns.Editor);
+            Dictionary<string, string> f = site.Get("User/search.aspx", "", false).Hidden();
             f["ddlBigclasstype"] = "news";
             f["SearchTypeSelectBox"] = "intactTitle";
             f["SearchStrTextBox"] = title;
             f["btnSerach"] = "搜 索";
             Response found = site.Post("User/search.aspx", "", f);
-            f = found.Hidden();
-            f["ddlBigclasstype"] = "news";
-            f["SearchTypeSelectBox"] = "intactTitle";
-            f["SearchStrTextBox"] = title;
-            f["__EVENTTARGET"] = RowButton(found.Body, title, "del");
-            f["__EVENTARGUMENT"] = "";
-            site.Post("User/search.aspx", "", f);
-            Assert.Null(News(title));
+            Match row = Regex.Match(found.Body, "<tr[^>]*>(?:(?!</tr>).)*" + Regex.Escape(title) + "(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);
+            Assert.True(row.Success);
+            Assert.DoesNotContain("$del", row.Value);
+            Assert.Contains("_del1\"", row.Value);
         }
 
         [Fact]
