@@ -676,6 +676,19 @@ namespace Tests
             Assert.Equal(UserId(columns.Auditor), Convert.ToInt32(row2["AuditUserID"]));
         }
 
+        // addpicnews.aspx as the editor fills it in: the page's own values and a title
+        static Dictionary<string, string> PictureForm(Response page, string title)
+        {
+            Dictionary<string, string> f = page.Hidden();
+            foreach (string text in new[] { "releasetime", "author", "authorMail", "copyFrom", "copyFromLink", "about", "defaultClick", "ValidDays", "autoPageCharNum", "readPoint", "listTitleUrl", "subheading" })
+                f[text] = Input(page.Body, text);
+            foreach (string select in new[] { "special1", "department", "gate", "grade", "itemType", "ValidDaysOption", "pageType" })
+                f[select] = Selected(page.Body, select);
+            f["intactTitle"] = title;
+            f["tbDescript"] = "";
+            return f;
+        }
+
         [Fact]
         public void APictureArticleTakesTheContentsFirstPictureAndIsUpdatedFromManageNews()
         {
@@ -684,13 +697,7 @@ namespace Tests
             SignIn(columns.Editor);
             string q = "bigClassId=" + col[0] + "&menuId=" + col[1] + "&code=picnews";
             Response page = site.Get("User/addpicnews.aspx", q, false);
-            Dictionary<string, string> f = page.Hidden();
-            foreach (string text in new[] { "releasetime", "author", "authorMail", "copyFrom", "copyFromLink", "about", "defaultClick", "ValidDays", "autoPageCharNum", "readPoint", "listTitleUrl", "subheading" })
-                f[text] = Input(page.Body, text);
-            foreach (string select in new[] { "special1", "department", "gate", "grade", "itemType", "ValidDaysOption", "pageType" })
-                f[select] = Selected(page.Body, select);
-            f["intactTitle"] = title;
-            f["tbDescript"] = "";
+            Dictionary<string, string> f = PictureForm(page, title);
             f["imageName"] = "../Images/uploadfiles/nopic.gif";
             f["content1"] = "<p>图</p><img src=\"../images/uploadfiles/" + title + ".jpg\" />";
             f["ok"] = "添 加";
@@ -714,16 +721,30 @@ namespace Tests
             Response form = site.Get("User/addpicnews.aspx", q2, false);
             Assert.Equal(title, Input(form.Body, "intactTitle"));
             Assert.Equal("更 新", Input(form.Body, "ok"));
-            f = form.Hidden();
-            foreach (string text in new[] { "releasetime", "author", "authorMail", "copyFrom", "copyFromLink", "about", "defaultClick", "ValidDays", "autoPageCharNum", "readPoint", "listTitleUrl", "subheading" })
-                f[text] = Input(form.Body, text);
-            foreach (string select in new[] { "special1", "department", "gate", "grade", "itemType", "ValidDaysOption", "pageType" })
-                f[select] = Selected(form.Body, select);
-            f["intactTitle"] = title + "改";
-            f["tbDescript"] = "";
+            f = PictureForm(form, title + "改");
             f["ok"] = "更 新";
             Assert.Equal(302, site.Post("User/addpicnews.aspx", q2, f).Status);
             Assert.Equal(row["pkId"], News(title + "改")["pkId"]);
+        }
+
+        [Fact]
+        public void APictureArticleWithSpecialCharactersInItsRelatedInfoOrAnEmptySubheadingIsRefused()
+        {
+            int[] col = NewColumn(12, columns.Editor, WriteRights);
+            string title = Unique("图片拒");
+            SignIn(columns.Editor);
+            string q = "bigClassId=" + col[0] + "&menuId=" + col[1] + "&code=picnews";
+            Response page = site.Get("User/addpicnews.aspx", q, false);
+            Dictionary<string, string> f = PictureForm(page, title);
+            f["about"] = "校园.新闻";
+            f["ok"] = "添 加";
+            Assert.Contains("相关信息不能包括", site.Post("User/addpicnews.aspx", q, f).Body);
+            f = PictureForm(page, title);
+            f["useSubHeading"] = "on";
+            f["subheading"] = "";
+            f["ok"] = "添 加";
+            Assert.Contains("使用副标题选中时，副标题不能为空！", site.Post("User/addpicnews.aspx", q, f).Body);
+            Assert.Null(News(title));
         }
 
         // a contribution column (its menu and column) whose contributions feed a target column, audited by a user made here
@@ -920,7 +941,9 @@ namespace Tests
             string unit = Unique("edu"), user = Unique("eduuser");
             int userId = Insert("INSERT INTO users (userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel) "
                 + "VALUES (@p0, @p0, '', 1, 1, 1, 0, 1, 0, 0, 0, 0)", user);
-            int unitId = Insert("INSERT INTO UserApply (UnitType, UnitName, UserName) VALUES (1, @p0, @p1)", unit, user);
+            int unitType;
+            lock (random) unitType = random.Next(1000000, 9999999);
+            int unitId = Insert("INSERT INTO UserApply (UnitType, UnitName, UserName) VALUES (@p2, @p0, @p1)", unit, user, unitType);
             foreach (int kind in new[] { 0, 0, 2 })
                 Insert("INSERT INTO news (intactTitle, usersId, passed, updateTime, isImageNews, bigClassId) VALUES (@p0, @p1, 1, GETDATE(), @p2, @p3)", Unique("edunews"), userId, kind, columns.A);
 
@@ -939,6 +962,17 @@ namespace Tests
             Response xls = site.Post("Customize/BrineRia/eduStat.aspx", q, f);
             Assert.DoesNotContain("<html", xls.Body);
             Assert.Contains(unit, xls.Body);
+
+            // a search by unit type (no one unit chosen) asks for the units of that type
+            f = page.Hidden();
+            f["txtStartDate"] = "";
+            f["txtEndDate"] = "";
+            f["txttype"] = unitType.ToString();
+            f["txtsource"] = "0";
+            f["btn_Search"] = "查 询";
+            Response search = site.Post("Customize/BrineRia/eduStat.aspx", q, f);
+            Assert.Equal(302, search.Status);
+            Assert.EndsWith("eduStat.aspx?st=&et=&utype=" + unitType + "&un=" + unitId, search.Location);
         }
 
         [Fact]
