@@ -519,7 +519,7 @@ namespace Tests
                 Assert.Matches("auth=[0-9a-f]{32}[0-9]{10}", sent.Body);
             }
         }
-    
+
         // A column of its own (of a template: 1 text, 12 pictures) with the given rights of one user, made before he signs in.
         static int[] NewColumn(int template, string user, string rights)
         {
@@ -747,8 +747,8 @@ namespace Tests
             Assert.Null(News(title));
         }
 
-        // a contribution column (its menu and column) whose contributions feed a target column, audited by a user made here
-        int Contribution(int[] col, int target, string title, int user)
+        // a contribution (waiting, state 0) a user sent through a contribution column (col: its column, its menu) to a target column
+        static int Contribution(int[] col, int target, string title, int user)
         {
             return SiteDb.Insert("contribute", "intactTitle, author, AuthorMail, CopyFrom, copyFromLink, about, pageType, autoPageCharNum, content, descript, imageName, contributeId, MenuId, bigClassId, userId, state, auditRemark, newsId, updateTime, updateIp",
                 title, "王老师", "", "", "", "", 0, 5000, "<p>" + title + "</p>", "", "", target, col[1], col[0], user, 0, "", 0, DateTime.Now, "127.0.0.1");
@@ -756,7 +756,7 @@ namespace Tests
 
         static int UserId(string name) { return Convert.ToInt32(Scalar("SELECT pkId FROM users WHERE userName=@p0", name)); }
 
-        Dictionary<string, string> AuditMoreForm(Response page)
+        static Dictionary<string, string> AuditMoreForm(Response page)
         {
             Dictionary<string, string> f = page.Hidden();
             foreach (string select in new[] { "special1", "department", "gate", "grade", "itemType", "SetTop", "Setrecommand", "ddlContributePostil" })
