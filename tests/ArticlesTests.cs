@@ -945,7 +945,8 @@ namespace Tests
             lock (random) unitType = random.Next(1000000, 9999999);
             int unitId = Insert("INSERT INTO UserApply (UnitType, UnitName, UserName) VALUES (@p2, @p0, @p1)", unit, user, unitType);
             foreach (int kind in new[] { 0, 0, 2 })
-                Insert("INSERT INTO news (intactTitle, usersId, passed, updateTime, isImageNews, bigClassId) VALUES (@p0, @p1, 1, GETDATE(), @p2, @p3)", Unique("edunews"), userId, kind, columns.A);
+                SiteDb.Insert("news", "gradeId, gate, listTitle, intactTitle, MenuId, bigClassId, updateTime, passed, validDays, usersId, isImageNews",
+                    1, 0, "", Unique("edunews"), columns.MenuA, columns.A, DateTime.Now, 1, -1, userId, kind);
 
             string q = "st=&et=&utype=" + System.Net.WebUtility.UrlEncode("全部") + "&un=" + unitId;
             Response page = site.Get("Customize/BrineRia/eduStat.aspx", q, false);
