@@ -205,6 +205,84 @@ namespace Tests
         }
 
         [Fact]
+        public void CalendarModulesDayWeekAndMonthLinksListThoseArticles()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            Column news = MakeColumn("front-calday-news-" + tag, "news");
+            Column calendar = MakeColumn("front-calday-" + tag, "newsCalendar");
+            SiteDb.Scalar("INSERT INTO SearchOptions (bigClassId, OptionsName, OptionsValue) VALUES (@p0, @p1, @p2)",
+                calendar.BigClass, "|" + news.BigClass + "|", "|" + news.BigClass + "|");
+            Article(news, "calday-wed-" + tag, "a", new DateTime(2002, 5, 8, 9, 0, 0), 1);
+            Article(news, "calday-sat-" + tag, "b", new DateTime(2002, 5, 11, 9, 0, 0), 1);
+            Article(news, "calday-next-week-" + tag, "c", new DateTime(2002, 5, 13, 9, 0, 0), 1);
+            Article(news, "calday-june-" + tag, "d", new DateTime(2002, 6, 1, 9, 0, 0), 1);
+
+            // the module's script sends a day's link to its link, the day and the chosen kind (日/周/月)
+            Response index = Licensed(() => site.Get("index.aspx", "pkId=" + calendar.Channel, false));
+            string link = Regex.Match(index.Body, "link = \"moreInfo\\.aspx\\?([^\"]*)\"").Groups[1].Value;
+            Assert.Equal("menuId=" + calendar.Menu + "&searchtype=4&newstype=0", link);
+            Func<string, string> day = kind => Licensed(() => site.Get("moreInfo.aspx", link + "&searchtime=2002-05-08&searchtimetype=" + kind, false)).Body;
+
+            string d = day("day"), w = day("week"), m = day("month");
+            Assert.Contains("calday-wed-" + tag, d);
+            Assert.DoesNotContain("calday-sat-" + tag, d);
+            Assert.Contains("calday-sat-" + tag, w);
+            Assert.DoesNotContain("calday-next-week-" + tag, w);
+            Assert.Contains("calday-next-week-" + tag, m);
+            Assert.DoesNotContain("calday-june-" + tag, m);
+        }
+
+        [Fact]
+        public void AdvancedSearchShowsTheResultPageWhichFindsByTitleWithinTheDates()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            Column news = MakeColumn("front-adv-news-" + tag, "news");
+            Column search = MakeColumn("front-adv-" + tag, "search");
+            SiteDb.Scalar("INSERT INTO SearchOptions (bigClassId, OptionsName, OptionsValue) VALUES (@p0, @p1, @p2)",
+                search.BigClass, "|adv-" + tag + "|", "|" + news.BigClass + "|");
+            Article(news, "adv" + tag + " in range", "a", new DateTime(2003, 2, 10, 9, 0, 0), 1);
+            Article(news, "adv" + tag + " too early", "b", new DateTime(2003, 1, 10, 9, 0, 0), 1);
+            Article(news, "other title " + tag, "c", new DateTime(2003, 2, 11, 9, 0, 0), 1);
+
+            Dictionary<string, string> fields = site.Get("AdvancedSearch.aspx", "bigClassId=" + search.BigClass, false).Hidden();
+            fields["type"] = "1";
+            fields["newsType"] = news.BigClass.ToString();
+            fields["content"] = "adv" + tag;
+            fields["txtBegintime"] = "2003-02-01";
+            fields["txtEndtime"] = "2003-02-28";
+            fields["btnSearch"] = "搜索";
+            Response posted = site.Post("AdvancedSearch.aspx", "bigClassId=" + search.BigClass, fields);
+            string frame = System.Web.HttpUtility.HtmlDecode(Regex.Match(posted.Body, "<iframe[^>]*src=\"([^\"]*)\"").Groups[1].Value);
+            Assert.Equal("searchResult.aspx?bigclassId=" + search.BigClass + "&searchType=1&newsType=" + news.BigClass
+                + "&content=adv" + tag + "&sdate=2003-02-01&edate=2003-02-28", frame);
+
+            Response r = site.Get("searchResult.aspx", frame.Substring(frame.IndexOf('?') + 1), false);
+
+            Assert.True(200 == r.Status, r.Body);
+            Assert.Contains("adv" + tag + " in range", r.Body);
+            Assert.DoesNotContain("too early", r.Body);
+            Assert.DoesNotContain("other title " + tag, r.Body);
+            Assert.Contains("共<span class=\"nsy-num\" >1</span>条记录", r.Body);
+        }
+
+        [Fact]
+        public void SearchResultPageSaysWhenNothingIsFoundAndAdvancedSearchRefusesAnEmptyKeyword()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            Response none = site.Get("searchResult.aspx", "bigclassId=0&searchType=0&newsType=0&content=nothing" + tag + "&sdate=&edate=", false);
+            Assert.Contains("对不起，没有找到与“nothing" + tag + "”相关的信息！", none.Body);
+
+            Dictionary<string, string> fields = site.Get("AdvancedSearch.aspx", "", false).Hidden();
+            fields["type"] = "1";
+            fields["newsType"] = "0";
+            fields["content"] = " ";
+            fields["btnSearch"] = "搜索";
+            Response posted = site.Post("AdvancedSearch.aspx", "", fields);
+            Assert.Contains("检测到搜索内容为空，请重新输入搜索内容！", posted.Body);
+            Assert.DoesNotContain("searchResult.aspx", posted.Body);
+        }
+
+        [Fact]
         public void RssListsAColumn()
         {
             Column c = MakeColumn("front-rss-" + Guid.NewGuid().ToString("N").Substring(0, 6), "news");
@@ -251,6 +329,41 @@ namespace Tests
             int visits = Convert.ToInt32(SiteDb.Scalar("SELECT SUM(dayCount) FROM Stat"));
             Assert.Contains("访问人次：<span id=\"", r.Body);
             Assert.Matches("访问人次：<span id=\"[^\"]*\">" + visits + "</span>", r.Body);
+        }
+
+        [Fact]
+        public void ArticleStatisticsModuleCountsPassedArticles()
+        {
+            Column c = MakeColumn("front-artstat-" + Guid.NewGuid().ToString("N").Substring(0, 6), "ArticleStatistics");
+            Func<int> shown = () =>
+            {
+                Response r = Licensed(() => site.Get("index.aspx", "pkId=" + c.Channel, false));
+                Assert.True(200 == r.Status, r.Body);
+                return Convert.ToInt32(Regex.Match(r.Body, "文章总数：<span id=\"[^\"]*\">([0-9]+)</span>").Groups[1].Value);
+            };
+
+            int before = shown();
+            Article(c, "artstat-passed", "a", DateTime.Now, 1);
+            Article(c, "artstat-unpassed", "b", DateTime.Now, 0);
+
+            Assert.Equal(before + 1, shown());
+        }
+
+        [Fact]
+        public void DownloadPageSendsAnExportedFileOnceAndThenRemovesIt()
+        {
+            string name = "front-down-" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt";
+            string file = Path.Combine(Site.Root, "images", name);
+            File.WriteAllText(file, "exported rows");
+
+            // as downSinUp.aspx links it: Down.aspx?path=&fileName= (the test host's SimpleWorkerRequest drops the bytes
+            // TransmitFile sends, so the test reads that the page sent the file and then removed it)
+            Response served = site.Get("Down.aspx", "path=images&fileName=" + name, false);
+            Response again = site.Get("Down.aspx", "path=images&fileName=" + name, false);
+
+            Assert.DoesNotContain("alert(", served.Body);
+            Assert.False(File.Exists(file));
+            Assert.Contains("文件不存在，请重新导出！", again.Body);
         }
 
         [Fact]
