@@ -263,6 +263,16 @@ namespace Tests
             Assert.DoesNotContain("too early", r.Body);
             Assert.DoesNotContain("other title " + tag, r.Body);
             Assert.Contains("共<span class=\"nsy-num\" >1</span>条记录", r.Body);
+
+            // one bound only: the list and the pager's count both take it
+            Response since = site.Get("searchResult.aspx", "bigclassId=" + search.BigClass + "&searchType=1&newsType=" + news.BigClass
+                + "&content=adv" + tag + "&sdate=2003-01-01&edate=", false);
+            Response until = site.Get("searchResult.aspx", "bigclassId=" + search.BigClass + "&searchType=1&newsType=" + news.BigClass
+                + "&content=adv" + tag + "&sdate=&edate=2003-01-31", false);
+            Assert.Contains("共<span class=\"nsy-num\" >2</span>条记录", since.Body);
+            Assert.Contains("too early", until.Body);
+            Assert.DoesNotContain("in range", until.Body);
+            Assert.Contains("共<span class=\"nsy-num\" >1</span>条记录", until.Body);
         }
 
         [Fact]
