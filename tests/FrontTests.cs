@@ -252,7 +252,7 @@ namespace Tests
             fields["txtEndtime"] = "2003-02-28";
             fields["btnSearch"] = "搜索";
             Response posted = site.Post("AdvancedSearch.aspx", "bigClassId=" + search.BigClass, fields);
-            string frame = System.Web.HttpUtility.HtmlDecode(Regex.Match(posted.Body, "<iframe[^>]*src=\"([^\"]*)\"").Groups[1].Value);
+            string frame = System.Net.WebUtility.HtmlDecode(Regex.Match(posted.Body, "<iframe[^>]*src=\"([^\"]*)\"").Groups[1].Value);
             Assert.Equal("searchResult.aspx?bigclassId=" + search.BigClass + "&searchType=1&newsType=" + news.BigClass
                 + "&content=adv" + tag + "&sdate=2003-02-01&edate=2003-02-28", frame);
 
