@@ -519,5 +519,533 @@ namespace Tests
                 Assert.Matches("auth=[0-9a-f]{32}[0-9]{10}", sent.Body);
             }
         }
-    }
+
+        // A column of its own (of a template: 1 text, 12 pictures) with the given rights of one user, made before he signs in.
+        static int[] NewColumn(int template, string user, string rights)
+        {
+            int admin = Convert.ToInt32(Scalar("SELECT pkId FROM users WHERE userName='admin'"));
+            int bigClass = Insert("INSERT INTO bigClass (name, remark, templateId, adminId, updateTime, isSystemItem) VALUES (@p0, '', @p1, @p2, GETDATE(), 0)", Unique("col"), template, admin);
+            int menu = Insert("INSERT INTO menu (parentId, name, remark, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId, isStatic) "
+                + "VALUES (0, @p0, '', 1, '', @p1, 4, 1, 0, 0, 0)", Unique("menu"), bigClass);
+            Insert("INSERT INTO ModuleAssign (usersId, moduleId, privilegeSet, menuId) SELECT pkId, 1, @p1, @p2 FROM users WHERE userName=@p0", user, rights, menu);
+            return new[] { bigClass, menu };
+        }
+
+        const string WriteRights = "canAdd=1|canEdit=1|canDelete=1|canAuditNews=0";
+
+        // The name prefix of the grid row that shows the text (e.g. "GridView1$ctl03$"), found by its check box.
+        static string Row(string body, string text, string box)
+        {
+            Match m = Regex.Match(body, "<tr(?:(?!</tr>).)*name=\"([^\"]*\\$)" + box + "\"(?:(?!</tr>).)*" + Regex.Escape(text), RegexOptions.Singleline);
+            Assert.True(m.Success, "no row " + text);
+            return m.Groups[1].Value;
+        }
+
+        // a manageNews row's controls as the browser posts them
+        static void NewsRow(Dictionary<string, string> f, string body, string row)
+        {
+            foreach (string select in new[] { "pass", "grade", "gate", "isTop", "isRecommand" })
+                if (Regex.IsMatch(body, "<select[^>]*name=\"" + Regex.Escape(row + select) + "\"(?![^>]*disabled)")) f[row + select] = Selected(body, row + select);
+            f[row + "Priority"] = Input(body, row + "Priority");
+        }
+
+        static Dictionary<string, string> ManageNewsForm(Response page)
+        {
+            Dictionary<string, string> f = page.Hidden();
+            f["ddlSearchType"] = "intacttitle";
+            f["tbSearch"] = "";
+            return f;
+        }
+
+        [Fact]
+        public void ManageNewsSavesARowFindsMovesAndDeletesTheColumnsArticles()
+        {
+            int[] col = NewColumn(1, columns.Editor, WriteRights);
+            string first = Unique("管理一"), second = Unique("管理二");
+            SignIn(columns.Editor);
+            int one = Write(col[0], col[1], first, "btnOk", "添 加");
+            int two = Write(col[0], col[1], second, "btnOk", "添 加");
+            string q = "type=" + col[0] + "&menuId=" + col[1];
+
+            // the checked row's order is saved, the other row is left as it was
+            Response list = site.Get("User/manageNews.aspx", q, false);
+            Assert.Contains(second, list.Body);
+            string row = Row(list.Body, first, "cbthis");
+            Dictionary<string, string> f = ManageNewsForm(list);
+            NewsRow(f, list.Body, row);
+            f[row + "cbthis"] = "on";
+            f[row + "Priority"] = "7";
+            f["hfidstr"] = "," + one + ",";
+            f["hftitlestr"] = first;
+            f["btnSave"] = "保存";
+            site.Post("User/manageNews.aspx", q, f);
+            Assert.Equal(7, Convert.ToInt32(News(first)["priority"]));
+            Assert.NotEqual(7, Convert.ToInt32(News(second)["priority"]));
+
+            // the search by title lists only the one
+            f = ManageNewsForm(list);
+            f["tbSearch"] = second;
+            f["btnSerach"] = "查询";
+            Response found = site.Post("User/manageNews.aspx", q, f);
+            Assert.Contains(second, found.Body);
+            Assert.DoesNotContain(first, found.Body);
+
+            // the checked row moves to the column the picker chose
+            list = site.Get("User/manageNews.aspx", q, false);
+            row = Row(list.Body, second, "cbthis");
+            f = ManageNewsForm(list);
+            f[row + "cbthis"] = "on";
+            f["MoveTargetBigClassID"] = columns.B.ToString();
+            f["MoveTargetMenuID"] = columns.MenuB.ToString();
+            f["btnMoveSave"] = "移动";
+            site.Post("User/manageNews.aspx", q, f);
+            Assert.Equal(columns.B, Convert.ToInt32(News(second)["bigClassId"]));
+            Assert.Equal(columns.MenuB, Convert.ToInt32(News(second)["MenuId"]));
+
+            // the chosen article is deleted
+            list = site.Get("User/manageNews.aspx", q, false);
+            f = ManageNewsForm(list);
+            f["hfidstr"] = "," + one + ",";
+            f["hftitlestr"] = first;
+            f["btnDel"] = "删除";
+            site.Post("User/manageNews.aspx", q, f);
+            Assert.Null(News(first));
+        }
+
+        [Fact]
+        public void ManageNewsRefusesAMoveWithoutATargetAndDeletesOnlyTheArticlesItLists()
+        {
+            int[] col = NewColumn(1, columns.Editor, WriteRights);
+            string title = Unique("管理三"), elsewhere = Unique("管理四");
+            SignIn(columns.Editor);
+            int pkId = Write(col[0], col[1], title, "btnOk", "添 加");
+            int other = Write(columns.B, columns.MenuB, elsewhere, "btnOk", "添 加");
+            string q = "type=" + col[0] + "&menuId=" + col[1];
+
+            Response list = site.Get("User/manageNews.aspx", q, false);
+            Dictionary<string, string> f = ManageNewsForm(list);
+            f[Row(list.Body, title, "cbthis") + "cbthis"] = "on";
+            f["MoveTargetBigClassID"] = "";
+            f["MoveTargetMenuID"] = "";
+            f["btnMoveSave"] = "移动";
+            Assert.Contains("对不起,您没有选择正确的目标栏目", site.Post("User/manageNews.aspx", q, f).Body);
+            Assert.Equal(col[0], Convert.ToInt32(News(title)["bigClassId"]));
+
+            // an id of another column's article posted with the list's own is not deleted
+            f = ManageNewsForm(list);
+            f["hfidstr"] = "," + other + "," + pkId + ",";
+            f["btnDel"] = "删除";
+            site.Post("User/manageNews.aspx", q, f);
+            Assert.Null(News(title));
+            Assert.NotNull(News(elsewhere));
+        }
+
+        // manageNews' pass list: a row's state changes only for a user with the right to audit the column
+        [Fact]
+        public void ManageNewsPassesAnArticleOnlyForTheColumnsAuditor()
+        {
+            int[] col = NewColumn(1, columns.Editor, WriteRights);
+            Insert("INSERT INTO ModuleAssign (usersId, moduleId, privilegeSet, menuId) VALUES (@p0, 1, 'canAdd=1|canEdit=1|canDelete=1|canAuditNews=1', @p1)", UserId(columns.Auditor), col[1]);
+            string q = "type=" + col[0] + "&menuId=" + col[1];
+            Func<string, int, Response> pass = (title, pkId) =>
+            {
+                Response list = site.Get("User/manageNews.aspx", q, false);
+                string row = Row(list.Body, title, "cbthis");
+                Dictionary<string, string> f = ManageNewsForm(list);
+                NewsRow(f, list.Body, row);
+                f[row + "cbthis"] = "on";
+                f[row + "pass"] = "1";
+                f["hfidstr"] = "," + pkId + ",";
+                f["hftitlestr"] = title;
+                f["btnSave"] = "保存";
+                return site.Post("User/manageNews.aspx", q, f);
+            };
+
+            string mine = Unique("未审"), audited = Unique("已审");
+            SignIn(columns.Editor);
+            int one = Write(col[0], col[1], mine, "btnOk", "添 加");
+            pass(mine, one);
+            Assert.Equal(0, Convert.ToInt32(News(mine)["passed"]));
+
+            SignIn(columns.Auditor);
+            int two = Write(col[0], col[1], audited, "btnOk", "添 加");
+            Scalar("UPDATE news SET passed=0 WHERE pkId=@p0", two);
+            pass(audited, two);
+            DataRow row2 = News(audited);
+            Assert.Equal(1, Convert.ToInt32(row2["passed"]));
+            Assert.Equal(UserId(columns.Auditor), Convert.ToInt32(row2["AuditUserID"]));
+        }
+
+        // addpicnews.aspx as the editor fills it in: the page's own values and a title
+        static Dictionary<string, string> PictureForm(Response page, string title)
+        {
+            Dictionary<string, string> f = page.Hidden();
+            foreach (string text in new[] { "releasetime", "author", "authorMail", "copyFrom", "copyFromLink", "about", "defaultClick", "ValidDays", "autoPageCharNum", "readPoint", "listTitleUrl", "subheading" })
+                f[text] = Input(page.Body, text);
+            foreach (string select in new[] { "special1", "department", "gate", "grade", "itemType", "ValidDaysOption", "pageType" })
+                f[select] = Selected(page.Body, select);
+            f["intactTitle"] = title;
+            f["tbDescript"] = "";
+            return f;
+        }
+
+        [Fact]
+        public void APictureArticleTakesTheContentsFirstPictureAndIsUpdatedFromManageNews()
+        {
+            int[] col = NewColumn(12, columns.Editor, WriteRights);
+            string title = Unique("图片新闻");
+            SignIn(columns.Editor);
+            string q = "bigClassId=" + col[0] + "&menuId=" + col[1] + "&code=picnews";
+            Response page = site.Get("User/addpicnews.aspx", q, false);
+            Dictionary<string, string> f = PictureForm(page, title);
+            f["imageName"] = "../Images/uploadfiles/nopic.gif";
+            f["content1"] = "<p>图</p><img src=\"../images/uploadfiles/" + title + ".jpg\" />";
+            f["ok"] = "添 加";
+            Response r = site.Post("User/addpicnews.aspx", q, f);
+            Assert.Equal(302, r.Status);
+            Assert.Contains("success.aspx?bigClassId=" + col[0], r.Location);
+            DataRow row = News(title);
+            Assert.Equal(col[0], Convert.ToInt32(row["bigClassId"]));
+            Assert.Contains(title + ".jpg", row["imageName"].ToString());
+
+            // manageNews opens it in the picture form again, which updates the same row
+            string list = "type=" + col[0] + "&menuId=" + col[1];
+            Response page2 = site.Get("User/manageNews.aspx", list, false);
+            f = ManageNewsForm(page2);
+            f["__EVENTTARGET"] = RowButton(page2.Body, title, "edit");
+            f["__EVENTARGUMENT"] = "";
+            Response open = site.Post("User/manageNews.aspx", list, f);
+            Assert.Equal(302, open.Status);
+            Assert.Contains("addpicnews.aspx?" + q + "&pkId=" + row["pkId"], open.Location);
+            string q2 = open.Location.Substring(open.Location.IndexOf('?') + 1);
+            Response form = site.Get("User/addpicnews.aspx", q2, false);
+            Assert.Equal(title, Input(form.Body, "intactTitle"));
+            Assert.Equal("更 新", Input(form.Body, "ok"));
+            f = PictureForm(form, title + "改");
+            f["ok"] = "更 新";
+            Assert.Equal(302, site.Post("User/addpicnews.aspx", q2, f).Status);
+            Assert.Equal(row["pkId"], News(title + "改")["pkId"]);
+        }
+
+        [Fact]
+        public void APictureArticleWithSpecialCharactersInItsRelatedInfoOrAnEmptySubheadingIsRefused()
+        {
+            int[] col = NewColumn(12, columns.Editor, WriteRights);
+            string title = Unique("图片拒");
+            SignIn(columns.Editor);
+            string q = "bigClassId=" + col[0] + "&menuId=" + col[1] + "&code=picnews";
+            Response page = site.Get("User/addpicnews.aspx", q, false);
+            Dictionary<string, string> f = PictureForm(page, title);
+            f["about"] = "校园.新闻";
+            f["ok"] = "添 加";
+            Assert.Contains("相关信息不能包括", site.Post("User/addpicnews.aspx", q, f).Body);
+            f = PictureForm(page, title);
+            f["useSubHeading"] = "on";
+            f["subheading"] = "";
+            f["ok"] = "添 加";
+            Assert.Contains("使用副标题选中时，副标题不能为空！", site.Post("User/addpicnews.aspx", q, f).Body);
+            Assert.Null(News(title));
+        }
+
+        // a contribution (waiting, state 0) a user sent through a contribution column (col: its column, its menu) to a target column
+        static int Contribution(int[] col, int target, string title, int user)
+        {
+            return SiteDb.Insert("contribute", "intactTitle, author, AuthorMail, CopyFrom, copyFromLink, about, pageType, autoPageCharNum, content, descript, imageName, contributeId, MenuId, bigClassId, userId, state, auditRemark, newsId, updateTime, updateIp",
+                title, "王老师", "", "", "", "", 0, 5000, "<p>" + title + "</p>", "", "", target, col[1], col[0], user, 0, "", 0, DateTime.Now, "127.0.0.1");
+        }
+
+        static int UserId(string name) { return Convert.ToInt32(Scalar("SELECT pkId FROM users WHERE userName=@p0", name)); }
+
+        static Dictionary<string, string> AuditMoreForm(Response page)
+        {
+            Dictionary<string, string> f = page.Hidden();
+            foreach (string select in new[] { "special1", "department", "gate", "grade", "itemType", "SetTop", "Setrecommand", "ddlContributePostil" })
+                f[select] = Selected(page.Body, select);
+            f["RemarkTextBox"] = "";
+            f["save"] = "保 存";
+            return f;
+        }
+
+        [Fact]
+        public void SeveralContributionsAreAuditedAtOnceAndThePassedArePublished()
+        {
+            int[] col = NewColumn(1, columns.Auditor, "canAdd=1|canEdit=1|canDelete=1|canAuditContribute=1");
+            int[] target = NewColumn(1, columns.Auditor, WriteRights);
+            string first = Unique("稿一"), second = Unique("稿二");
+            int editor = UserId(columns.Editor);
+            int one = Contribution(col, target[0], first, editor), two = Contribution(col, target[0], second, editor);
+            SignIn(columns.Auditor);
+            string q = "bigClassId=" + col[0] + "&menuId=" + col[1];
+            Response page = site.Get("User/auditMore.aspx", q, false);
+            Assert.Contains(second, page.Body);
+            Dictionary<string, string> f = AuditMoreForm(page);
+            f[Row(page.Body, first, "chk") + "chk"] = "on";
+            f["StateRadioButtonList"] = "1";
+            Response r = site.Post("User/auditMore.aspx", q, f);
+            Assert.Equal(302, r.Status);
+            Assert.EndsWith("successContribute.aspx", r.Location);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT state FROM contribute WHERE pkId=@p0", one)));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT state FROM contribute WHERE pkId=@p0", two)));
+            DataRow news = News(first);
+            Assert.Equal(Convert.ToInt32(news["pkId"]), Convert.ToInt32(Scalar("SELECT newsId FROM contribute WHERE pkId=@p0", one)));
+            Assert.Equal(target[0], Convert.ToInt32(news["bigClassId"]));
+            Assert.Equal(1, Convert.ToInt32(news["passed"]));
+            Assert.Null(News(second));
+        }
+
+        [Fact]
+        public void AuditMoreReturnsNothingWithoutARemarkOrAChosenContribution()
+        {
+            int[] col = NewColumn(1, columns.Auditor, "canAdd=1|canEdit=1|canDelete=1|canAuditContribute=1");
+            int[] target = NewColumn(1, columns.Auditor, WriteRights);
+            string title = Unique("稿三");
+            int pkId = Contribution(col, target[0], title, UserId(columns.Editor));
+            SignIn(columns.Auditor);
+            string q = "bigClassId=" + col[0] + "&menuId=" + col[1];
+            Response page = site.Get("User/auditMore.aspx", q, false);
+
+            Dictionary<string, string> f = AuditMoreForm(page);
+            f["StateRadioButtonList"] = "1";
+            Assert.Contains("您没有选择任何稿件！", site.Post("User/auditMore.aspx", q, f).Body);
+
+            // returned (退稿, state 3) without the reason's remark: the contribution keeps its state
+            f = AuditMoreForm(page);
+            f[Row(page.Body, title, "chk") + "chk"] = "on";
+            f["StateRadioButtonList"] = "3";
+            site.Post("User/auditMore.aspx", q, f);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT state FROM contribute WHERE pkId=@p0", pkId)));
+
+            f["RemarkTextBox"] = "请补充来源";
+            site.Post("User/auditMore.aspx", q, f);
+            Assert.Equal(3, Convert.ToInt32(Scalar("SELECT state FROM contribute WHERE pkId=@p0", pkId)));
+            Assert.Equal("请补充来源", Scalar("SELECT auditRemark FROM contribute WHERE pkId=@p0", pkId).ToString());
+        }
+
+        // a contributor (canAuditContribute=0) sees only his own contributions; with none the page says so
+        [Fact]
+        public void AuditMoreListsAContributorOnlyHisOwnContributions()
+        {
+            const string contributor = "canAdd=1|canEdit=1|canDelete=1|canAuditContribute=0";
+            int[] col = NewColumn(1, columns.Editor, contributor), empty = NewColumn(1, columns.Editor, contributor);
+            string own = Unique("自己稿"), others = Unique("他人稿");
+            Contribution(col, columns.A, own, UserId(columns.Editor));
+            Contribution(col, columns.A, others, UserId(columns.Auditor));
+            Contribution(empty, columns.A, Unique("他人稿"), UserId(columns.Auditor));
+            SignIn(columns.Editor);
+            Response page = site.Get("User/auditMore.aspx", "bigClassId=" + col[0] + "&menuId=" + col[1], false);
+            Assert.Contains(own, page.Body);
+            Assert.DoesNotContain(others, page.Body);
+            Assert.Contains("暂时没有要审核的投稿文章！", site.Get("User/auditMore.aspx", "bigClassId=" + empty[0] + "&menuId=" + empty[1], false).Body);
+        }
+
+        [Fact]
+        public void TheAuditRemarksOfAContributionAndOfASubSitesContributionAreShown()
+        {
+            string remark = Unique("批注");
+            int pkId = SiteDb.Insert("contribute", "intactTitle, contributeId, MenuId, bigClassId, userId, state, auditRemark", Unique("稿"), columns.A, columns.MenuA, columns.A, 1, 3, remark);
+            Assert.Contains(remark, site.Get("User_viewAuditRemark.aspx", "pkId=" + pkId, false).Body);
+            string siteRemark = Unique("子站批注");
+            int sitePkId = SiteDb.Insert("SiteContribute", "intactTitle, state, bigClassId, auditRemark, userName", Unique("子站稿"), 3, columns.A, siteRemark, columns.Editor);
+            Assert.Contains(siteRemark, site.Get("User_viewSiteAuditRemark.aspx", "pkId=" + sitePkId, false).Body);
+        }
+
+        // search.aspx as the editor fills it in and posts it, then a row's delete link
+        Response SearchAndDelete(string type, string title)
+        {
+            Func<Response, Dictionary<string, string>> form = page =>
+            {
+                Dictionary<string, string> f = page.Hidden();
+                f["ddlBigclasstype"] = type;
+                f["SearchTypeSelectBox"] = "intactTitle";
+                f["SearchStrTextBox"] = title;
+                return f;
+            };
+            Dictionary<string, string> search = form(site.Get("User/search.aspx", "", false));
+            search["btnSerach"] = "搜 索";
+            Response found = site.Post("User/search.aspx", "", search);
+            Assert.Contains(title, found.Body);
+            Dictionary<string, string> del = form(found);
+            del["__EVENTTARGET"] = RowButton(found.Body, title, "del");
+            del["__EVENTARGUMENT"] = "";
+            return site.Post("User/search.aspx", "", del);
+        }
+
+        [Fact]
+        public void TheEditorsSearchDeletesAnArticleAndAMessageItFound()
+        {
+            int[] board = NewColumn(32, columns.Editor, WriteRights);
+            string title = Unique("搜删"), message = Unique("留言");
+            int messageId = SiteDb.Insert("messageBoard", "title, checked, author, isSecrecy, Content, userId, updateTime, click, isTop, MenuId, gradeId, bigClassId, gate",
+                message, 1, "访客", 0, "问", 0, DateTime.Now, 0, 0, board[1], 1, board[0], 0);
+            SignIn(columns.Editor);
+            Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            SearchAndDelete("news", title);
+            Assert.Null(News(title));
+            SearchAndDelete("messageboard", message);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM messageBoard WHERE pkId=@p0", messageId)));
+        }
+
+        // another editor's passed article is found but, without the right to manage all, offers no delete
+        [Fact]
+        public void TheEditorsSearchOffersNoDeleteOfAnotherEditorsArticle()
+        {
+            string title = Unique("他人文");
+            SignIn(columns.Auditor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            Scalar("UPDATE news SET passed=1 WHERE pkId=@p0", pkId);
+            SignIn(columns.Editor);
+            Dictionary<string, string> f = site.Get("User/search.aspx", "", false).Hidden();
+            f["ddlBigclasstype"] = "news";
+            f["SearchTypeSelectBox"] = "intactTitle";
+            f["SearchStrTextBox"] = title;
+            f["btnSerach"] = "搜 索";
+            Response found = site.Post("User/search.aspx", "", f);
+            Match row = Regex.Match(found.Body, "<tr[^>]*>(?:(?!</tr>).)*" + Regex.Escape(title) + "(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);
+            Assert.True(row.Success);
+            Assert.DoesNotContain("$del", row.Value);
+            Assert.Contains("_del1\"", row.Value);
+        }
+
+        [Fact]
+        public void TheAuditorsStatisticsListTheArticlesHeAuditedAndExportThem()
+        {
+            string auditor = Unique("asse");
+            int auditorId = Insert("INSERT INTO users (userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel) "
+                + "VALUES (@p0, @p0, '', 1, 1, 1, 0, 1, 0, 0, 0, 0)", auditor);
+            string title = Unique("asnews"), other = Unique("asother");
+            SignIn(columns.Editor);
+            int pkId = Write(columns.A, columns.MenuA, title, "btnOk", "添 加");
+            Write(columns.A, columns.MenuA, other, "btnOk", "添 加");
+            Scalar("UPDATE news SET passed=1, AuditUserID=@p1 WHERE pkId=@p0", pkId, auditorId);
+
+            string q = "st=&et=&un=" + auditor;
+            Response page = site.Get("Customize/BrineRia/AsseStat.aspx", q, false);
+            Assert.Equal(200, page.Status);
+            Assert.Contains(title, page.Body);
+            Assert.DoesNotContain(other, page.Body);
+            Assert.Contains("共 <span id=\"unit_count\">1</span>", page.Body);
+
+            Dictionary<string, string> f = page.Hidden();
+            f["txtStartDate"] = "";
+            f["txtEndDate"] = "";
+            f["dp_ass"] = auditor;
+            f["btn_out"] = "导出Excel";
+            Response xls = site.Post("Customize/BrineRia/AsseStat.aspx", q, f);
+            Assert.DoesNotContain("<html", xls.Body);
+            Assert.Contains(title, xls.Body);
+        }
+
+        [Fact]
+        public void TheUnitsStatisticsCountTheirArticlesAndMediaAndExportThem()
+        {
+            string unit = Unique("edu"), user = Unique("eduuser");
+            int userId = Insert("INSERT INTO users (userName, fullName, password, examine, gradeId, departmentId, manageAll, usersGroupId, readInfoType, topRight, recommandRight, isDel) "
+                + "VALUES (@p0, @p0, '', 1, 1, 1, 0, 1, 0, 0, 0, 0)", user);
+            int unitType;
+            lock (random) unitType = random.Next(1000000, 9999999);
+            int unitId = Insert("INSERT INTO UserApply (UnitType, UnitName, UserName) VALUES (@p2, @p0, @p1)", unit, user, unitType);
+            foreach (int kind in new[] { 0, 0, 2 })
+                SiteDb.Insert("news", "gradeId, gate, listTitle, intactTitle, MenuId, bigClassId, updateTime, passed, validDays, usersId, isImageNews",
+                    1, 0, "", Unique("edunews"), columns.MenuA, columns.A, DateTime.Now, 1, -1, userId, kind);
+
+            string q = "st=&et=&utype=" + System.Net.WebUtility.UrlEncode("全部") + "&un=" + unitId;
+            Response page = site.Get("Customize/BrineRia/eduStat.aspx", q, false);
+            Assert.Equal(200, page.Status);
+            Assert.Contains(unit, page.Body);
+            Assert.Matches("文章 <span id=\"news_count\">2</span>.*视频 <span id=\"passed_count\">1</span>.*共 <span id=\"all_count\">3</span>", page.Body);
+
+            Dictionary<string, string> f = page.Hidden();
+            f["txtStartDate"] = "";
+            f["txtEndDate"] = "";
+            f["txttype"] = "全部";
+            f["txtsource"] = unitId.ToString();
+            f["btn_one"] = "导出Excel";
+            Response xls = site.Post("Customize/BrineRia/eduStat.aspx", q, f);
+            Assert.DoesNotContain("<html", xls.Body);
+            Assert.Contains(unit, xls.Body);
+
+            // a search by unit type (no one unit chosen) asks for the units of that type
+            f = page.Hidden();
+            f["txtStartDate"] = "";
+            f["txtEndDate"] = "";
+            f["txttype"] = unitType.ToString();
+            f["txtsource"] = "0";
+            f["btn_Search"] = "查 询";
+            Response search = site.Post("Customize/BrineRia/eduStat.aspx", q, f);
+            Assert.Equal(302, search.Status);
+            Assert.EndsWith("eduStat.aspx?st=&et=&utype=" + unitType + "&un=" + unitId, search.Location);
+        }
+
+        [Fact]
+        public void QueuedAndPushedArticlesAreListedAndTheRecordIsFilteredByTitle()
+        {
+            string queued = Unique("待推"), pushed = Unique("已推");
+            // (the queued row is taken off again: PushWeixin would send every queued one)
+            int queuedId = SiteDb.Insert("pushnews", "type, newsid, intactTitle, Url, pushTime, state", "weixin", 1, queued, "newsInfo.aspx?pkId=1", DateTime.Now, "未推送");
+            try
+            {
+                SiteDb.Insert("pushnews", "type, newsid, intactTitle, Url, pushTime, state", "weixin", 2, pushed, "newsInfo.aspx?pkId=2", DateTime.Now, "code:1,msg:推送成功!");
+                Response waiting = site.Get("User/PushNews.aspx", "", false);
+                Assert.Contains(queued, waiting.Body);
+                Assert.DoesNotContain(pushed, waiting.Body);
+
+                SignIn(columns.Editor);
+                Response record = site.Get("User/pushRecord.aspx", "", false);
+                Assert.Contains(queued, record.Body);
+                Assert.Contains(pushed, record.Body);
+                Dictionary<string, string> f = record.Hidden();
+                f["txtTitle"] = pushed;
+                f["txdStart"] = Input(record.Body, "txdStart");
+                f["txdEnd"] = Input(record.Body, "txdEnd");
+                f["btnQuery"] = "查 询";
+                Response one = site.Post("User/pushRecord.aspx", "", f);
+                Assert.Contains(pushed, one.Body);
+                Assert.DoesNotContain(queued, one.Body);
+            }
+            finally
+            {
+                Scalar("DELETE FROM pushnews WHERE pkId=@p0", queuedId);
+            }
+        }
+
+        // Run in the site's application domain (SiteHost.Call): the site's static-page switch (sitePara IsStatic).
+        public static void StaticOff() { Common.Config.IsStatic = 0; }
+        public static void StaticOn() { Common.Config.IsStatic = 1; }
+
+        [Fact]
+        public void TheEditorsStaticPagesListTheStaticChannelsAndAreWrittenOnlyOnAStaticSite()
+        {
+            string name = Unique("静态频道"), plain = Unique("动态频道");
+            Func<string, int, int> channel = (n, isStatic) => Insert("INSERT INTO menu (parentId, name, remark, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId, isStatic) "
+                + "VALUES (0, @p0, '', 1, 'index.aspx', 0, 1, 1, 0, 0, @p1)", n, isStatic);
+            int menu = channel(name, 1);
+            channel(plain, 0);
+            try
+            {
+                site.NewBrowser();
+                Response anonymous = site.Get("User/manageStaticPage.aspx", "", false);
+                Assert.Equal(302, anonymous.Status);
+                Assert.EndsWith("user/manageInfos.aspx", anonymous.Location);
+
+                SignIn(columns.Editor);
+                Response page = site.Get("User/manageStaticPage.aspx", "", false);
+                Assert.Contains(name, page.Body);
+                Assert.DoesNotContain(plain, page.Body);
+
+                // on a site that is not static the button writes nothing
+                site.Call("Tests.ArticlesTests", "StaticOff");
+                Dictionary<string, string> f = page.Hidden();
+                f["btnUpdate"] = "更新静态页面";
+                Response r = site.Post("User/manageStaticPage.aspx", "", f);
+                Assert.DoesNotContain("生成", r.Body);
+                Assert.Equal(DBNull.Value, Scalar("SELECT staticTime FROM menu WHERE pkId=@p0", menu) ?? DBNull.Value);
+                Assert.False(System.IO.File.Exists(System.IO.Path.Combine(Site.Root, "index_" + menu + ".html")));
+            }
+            finally
+            {
+                site.Call("Tests.ArticlesTests", "StaticOn");
+                Scalar("UPDATE menu SET isStatic=0 WHERE pkId=@p0", menu);
+            }
+        }
+}
 }
