@@ -1047,5 +1047,124 @@ namespace Tests
                 Scalar("UPDATE menu SET isStatic=0 WHERE pkId=@p0", menu);
             }
         }
+        // manageNews's move dialog (User/MoveItem, opened with the column's template and menu): the editor's other
+        // columns of that template, each with its menu; not the column itself nor one without the right.
+        [Fact]
+        public void TheMoveDialogListsTheEditorsOtherColumnsOfTheTemplate()
+        {
+            SignIn(columns.Editor);
+            Response list = site.Get("User/manageNews.aspx", "type=" + columns.A + "&menuId=" + columns.MenuA, false);
+            Match open = Regex.Match(list.Body, "MoveItem\\.aspx\\?(templateID=\\d+&menuID=\\d+)");
+            Assert.True(open.Success, list.Body);
+            Response r = site.Get("User/MoveItem.aspx", open.Groups[1].Value, false);
+            Assert.Matches("<option[^>]*value=\"" + columns.B + "\"[^>]*MenuID=\"" + columns.MenuB + "\"|<option[^>]*MenuID=\"" + columns.MenuB + "\"[^>]*value=\"" + columns.B + "\"", r.Body);
+            Assert.DoesNotContain("value=\"" + columns.A + "\"", r.Body);
+            Assert.DoesNotContain("value=\"" + columns.C + "\"", r.Body);
+        }
+
+        static int WaitingNews(Response auditing)
+        {
+            Match count = Regex.Match(auditing.Body, "AuditingNews\\.aspx\">文章\\((\\d+)\\)");
+            return count.Success ? int.Parse(count.Groups[1].Value) : 0;
+        }
+
+        // The auditing pages' navigation (UserControl/AuditingNav, GetAuditingCount) counts the articles waiting for the
+        // auditor's audit: one more once an editor writes in his column.
+        [Fact]
+        public void TheAuditingNavigationCountsANewWaitingArticle()
+        {
+            SignIn(columns.Auditor);
+            int before = WaitingNews(site.Get("User/AuditingNews.aspx", "", false));
+            SignIn(columns.Editor);
+            Write(columns.A, columns.MenuA, Unique("待审"), "btnOk", "添 加");
+            SignIn(columns.Auditor);
+            Assert.Equal(before + 1, WaitingNews(site.Get("User/AuditingNews.aspx", "", false)));
+        }
+
+        // Run in the site's application domain (SiteHost.Call): the watermark settings (sitePara rows of type watermark,
+        // read into Common.Config at the site's start): a text mark at the bottom right, then the settings as they were.
+        static int[] markWas;
+        static string markTextWas, markPlaceWas;
+        public static void WatermarkOn()
+        {
+            markWas = new[] { Common.Config.watermarkUseMode, Common.Config.watermarkStat, Common.Config.watermarkFontSize };
+            markTextWas = Common.Config.watermarkText;
+            markPlaceWas = Common.Config.watermarkPlace;
+            Common.Config.watermarkUseMode = 1;
+            Common.Config.watermarkStat = 0;
+            Common.Config.watermarkFontSize = 16;
+            Common.Config.watermarkText = "CALDERO";
+            Common.Config.watermarkPlace = "RB";
+        }
+        public static void WatermarkOff()
+        {
+            if (markWas == null) return;
+            Common.Config.watermarkUseMode = markWas[0];
+            Common.Config.watermarkStat = markWas[1];
+            Common.Config.watermarkFontSize = markWas[2];
+            Common.Config.watermarkText = markTextWas;
+            Common.Config.watermarkPlace = markPlaceWas;
+        }
+
+        // An editor's picture goes up through Alsaren/Upload (uploadType=IMAGE, kept under images/uploadfiles/<month>/):
+        // with the watermark setting on, a marked copy replaces it (the text drawn at the bottom right, the rest as it
+        // was); with the setting off it is kept as it came.
+        [Fact]
+        public void AnEditorsUploadedPictureIsWatermarkedOnlyWhenTheSettingIsOn()
+        {
+            SignIn(columns.Editor);
+            string month = System.IO.Path.Combine(Site.Root, "images", "uploadfiles", DateTime.Now.ToString("yyyyMM"));
+            bool madeMonth = !System.IO.Directory.Exists(month);
+            int grey = System.Drawing.Color.Gray.ToArgb();
+            byte[] picture;
+            using (var image = new System.Drawing.Bitmap(200, 100))
+            using (var m = new System.IO.MemoryStream())
+            {
+                using (var g = System.Drawing.Graphics.FromImage(image)) g.Clear(System.Drawing.Color.Gray);
+                image.Save(m, System.Drawing.Imaging.ImageFormat.Png);
+                picture = m.ToArray();
+            }
+            var saved = new List<string>();
+            Func<string> upload = () =>
+            {
+                Response form = site.Get("Alsaren/Upload.aspx", "uploadType=IMAGE", false);
+                Response r = site.Post("Alsaren/Upload.aspx", "uploadType=IMAGE", form.Hidden(), new Dictionary<string, KeyValuePair<string, byte[]>> {
+                    { "uploadfile", new KeyValuePair<string, byte[]>("photo.png", picture) } });
+                Match name = Regex.Match(r.Body, @"parent\.UploadSaved\('([^']+)'\)");
+                Assert.True(name.Success, r.Body);
+                saved.Add(System.IO.Path.Combine(month, name.Groups[1].Value));
+                return saved.Last();
+            };
+            try
+            {
+                site.Call("Tests.ArticlesTests", "WatermarkOn");
+                int files = madeMonth ? 0 : System.IO.Directory.GetFiles(month).Length;
+                string marked = upload();
+                Assert.EndsWith("_new.PNG", marked);
+                Assert.Equal(files + 1, System.IO.Directory.GetFiles(month).Length);
+                using (var image = new System.Drawing.Bitmap(marked))
+                {
+                    Assert.Equal(200, image.Width);
+                    Assert.Equal(grey, image.GetPixel(10, 10).ToArgb());
+                    int drawn = 0;
+                    for (int x = 100; x < 200; x++)
+                        for (int y = 50; y < 100; y++)
+                            if (image.GetPixel(x, y).ToArgb() != grey) drawn++;
+                    Assert.True(drawn > 20, drawn + " pixels of the mark");
+                }
+
+                site.Call("Tests.ArticlesTests", "WatermarkOff");
+                string plain = upload();
+                Assert.DoesNotContain("_new", plain);
+                Assert.Equal(picture, System.IO.File.ReadAllBytes(plain));
+            }
+            finally
+            {
+                site.Call("Tests.ArticlesTests", "WatermarkOff");
+                foreach (string file in saved) System.IO.File.Delete(file);
+                if (madeMonth && System.IO.Directory.Exists(month) && System.IO.Directory.GetFileSystemEntries(month).Length == 0)
+                    System.IO.Directory.Delete(month);
+            }
+        }
 }
 }

@@ -17,6 +17,7 @@ namespace Web.Alsaren
     {
         private int AllowSize;
         private string AllowExt = "";
+        private string rootpath;
         protected System.Web.UI.HtmlControls.HtmlForm myform;
         protected System.Web.UI.WebControls.FileUpload uploadfile;
         protected System.Web.UI.HtmlControls.HtmlInputHidden isSynch;
@@ -71,6 +72,7 @@ namespace Web.Alsaren
             init();
             if (!IsPostBack)
             {
+                watermarkUseMode.Value = Common.Config.watermarkUseMode.ToString();
                 return;
             }
             save();
@@ -238,9 +240,9 @@ namespace Web.Alsaren
             {
                 string fileExtention = Path.GetExtension(fileName).ToUpper();
                 string newFileName = DateTime.Now.ToString("yyyyMMddhhmmss") + "_new" + fileExtention;//随机生成新的随机文件名
-                string path = Server.MapPath("..\\Images\\" + directory);
-                string resultfullName = path + "\\" + newFileName;
-                path = path + "\\" + fileName;
+                string path = rootpath;
+                string resultfullName = Path.Combine(path, newFileName);
+                path = Path.Combine(path, fileName);
                 System.Drawing.Image image = System.Drawing.Image.FromFile(path);
                 Graphics g = Graphics.FromImage(image);
                 g.DrawImage(image, 0, 0, image.Width, image.Height);
@@ -291,9 +293,9 @@ namespace Web.Alsaren
             {
                 string fileExtention = Path.GetExtension(fileName).ToUpper();
                 string approvedFile = DateTime.Now.ToString("yyyyMMddhhmmss") + "_new" + fileExtention;//随机生成新的随机文件名
-                string path = Server.MapPath("..\\Images\\" + directory);
-                string resultfullName = path + "\\" + approvedFile;
-                path = path + "\\" + fileName;
+                string path = rootpath;
+                string resultfullName = Path.Combine(path, approvedFile);
+                path = Path.Combine(path, fileName);
                 ///控制水印透明度。
                 float watermarkClarity = (float)(Common.Config.watermarkClarity * 0.1);
                 float[][] matrixItems = { 
@@ -438,7 +440,7 @@ namespace Web.Alsaren
 
                 fileName = webBase.ConvertString.FileName(fileName);
                 string virpath = directory;
-                string rootpath = Server.MapPath("..\\Images\\" + virpath);
+                rootpath = Server.MapPath("..\\images\\" + virpath);
                 if (!IsUnderImagesFolder(rootpath))
                 {
                     string NormalError = "上传路径非法!";
@@ -460,7 +462,7 @@ namespace Web.Alsaren
                 if (this.directory.ToLower() == "uploadfiles")
                 {
                     virpath = this.directory + "\\" + DateTime.Now.ToString("yyyyMM");
-                    rootpath = Server.MapPath("..\\Images\\" + virpath);
+                    rootpath = Server.MapPath("..\\images\\" + virpath);
                     if (System.IO.Directory.Exists(rootpath) == false)
                     {
                         Directory.CreateDirectory(rootpath);
