@@ -1047,6 +1047,36 @@ namespace Tests
                 Scalar("UPDATE menu SET isStatic=0 WHERE pkId=@p0", menu);
             }
         }
+        // On a static site that is not updated on its own (IsAutoUpdate 0) the button fetches each static channel's page
+        // from the site (PathPrefix and the channel's address: the relay hands the fetch to the site) and writes it as
+        // index_<menu>.html beside the site's pages, noting when (menu.staticTime).
+        [Fact]
+        public void TheEditorsStaticPagesAreWrittenOnAStaticSite()
+        {
+            int menu = Insert("INSERT INTO menu (parentId, name, remark, ordering, address, bigClassId, modeId, gradeId, gate, newsTemplateId, isStatic) "
+                + "VALUES (0, @p0, '', 1, 'index.aspx', 0, 1, 1, 0, 0, 1)", Unique("静态频道"));
+            var before = new HashSet<string>(System.IO.Directory.GetFiles(Site.Root, "index_*.html"));
+            try
+            {
+                SignIn(columns.Editor);
+                Response page = site.Get("User/manageStaticPage.aspx", "", false);
+                site.Call("Tests.ArticlesTests", "StaticOn");
+                Dictionary<string, string> f = page.Hidden();
+                f["btnUpdate"] = "更新静态页面";
+                Response r;
+                using (new Relay(site)) r = site.Post("User/manageStaticPage.aspx", "", f);
+                Assert.True(r.Body.Contains("生成成功"), r.Body);
+                string file = System.IO.Path.Combine(Site.Root, "index_" + menu + ".html");
+                Assert.Contains("</html>", System.IO.File.ReadAllText(file));
+                Assert.NotEqual(DBNull.Value, Scalar("SELECT staticTime FROM menu WHERE pkId=@p0", menu) ?? DBNull.Value);
+            }
+            finally
+            {
+                Scalar("UPDATE menu SET isStatic=0 WHERE pkId=@p0", menu);
+                foreach (string file in System.IO.Directory.GetFiles(Site.Root, "index_*.html").Where(f => !before.Contains(f))) System.IO.File.Delete(file);
+            }
+        }
+
         // manageNews's move dialog (User/MoveItem, opened with the column's template and menu): the editor's other
         // columns of that template, each with its menu; not the column itself nor one without the right.
         [Fact]

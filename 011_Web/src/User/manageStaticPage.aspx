@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Button ID="btnUpdate" runat="server" Text="更新静态页面" OnClick="btnUpdate_Click" />
         <asp:HiddenField ID="hfidstr" runat="server" />
         <asp:HiddenField ID="hftitlestr" runat="server" />
