@@ -743,6 +743,19 @@ namespace Tests
             Assert.Equal(target.BigClass, Int(SiteDb.Scalar("SELECT contributeId FROM contribute WHERE intactTitle = @p0", title)));
             Assert.Equal(c.Editor, Int(SiteDb.Scalar("SELECT userId FROM contribute WHERE intactTitle = @p0", title)));
             Assert.Equal("<p>春游记</p>", SiteDb.Scalar("SELECT content FROM contribute WHERE intactTitle = @p0", title));
+
+            // no contribution column chosen (the list's first entry): refused with its message, nothing saved
+            string none = Unique("稿件");
+            form = site.Get("User/addContribute.aspx", query, false);
+            string first = System.Text.RegularExpressions.Regex.Match(form.Body, "name=\"contributeClass\"[^>]*>\\s*<option[^>]*value=\"([^\"]*)\"").Groups[1].Value;
+            r = PostBack("User/addContribute.aspx", query, form, new Dictionary<string, string>
+            {
+                { "contributeClass", first }, { "intactTitle", none }, { "tbDescript", "" }, { "about", "" }, { "author", "王老师" },
+                { "authorMail", "" }, { "copyFrom", "" }, { "copyFromLink", "" }, { "pageType", "0" }, { "autoPageCharNum", "5000" },
+                { "content1", "<p>春游记</p>" }, { "ok", "保 存" }
+            });
+            Assert.Contains("请选择投稿栏目!", r.Body);
+            Assert.Equal(0, Int(SiteDb.Scalar("SELECT COUNT(*) FROM contribute WHERE intactTitle = @p0", none)));
         }
 
         [Fact]

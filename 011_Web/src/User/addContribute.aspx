@@ -8,6 +8,7 @@
 <body>
     <%-- addContribute.aspx?bigClassId=&menuId= (a contribution column), &pkId= to edit one --%>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <table>
             <tr><td>投稿栏目</td><td><asp:DropDownList ID="contributeClass" runat="server" AutoPostBack="true" OnSelectedIndexChanged="contributeClass_SelectedIndexChanged" /></td></tr>
             <tr><td>标题</td><td><asp:TextBox ID="intactTitle" runat="server" /></td></tr>

@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <table>
             <tr><td>编号</td><td><asp:Label ID="lbpkId" runat="server" /></td><td>时间</td><td><asp:Label ID="lbtime" runat="server" /></td></tr>
             <tr><td>类别</td><td colspan="3"><asp:Label ID="lbtype" runat="server" /></td></tr>
