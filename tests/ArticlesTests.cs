@@ -1126,8 +1126,25 @@ namespace Tests
             Common.Config.watermarkText = "CALDERO";
             Common.Config.watermarkPlace = "RB";
         }
+        // ... then (after WatermarkOn) a picture mark: images/watermark/articles-mark.png, drawn whole (clarity 10)
+        public static void WatermarkPictureOn()
+        {
+            markPicWas = Common.Config.watermarkPic;
+            markClarityWas = Common.Config.watermarkClarity;
+            Common.Config.watermarkStat = 1;
+            Common.Config.watermarkPic = "articles-mark.png";
+            Common.Config.watermarkClarity = 10;
+        }
+        static string markPicWas;
+        static int markClarityWas;
         public static void WatermarkOff()
         {
+            if (markPicWas != null)
+            {
+                Common.Config.watermarkPic = markPicWas;
+                Common.Config.watermarkClarity = markClarityWas;
+                markPicWas = null;
+            }
             if (markWas == null) return;
             Common.Config.watermarkUseMode = markWas[0];
             Common.Config.watermarkStat = markWas[1];
@@ -1138,7 +1155,7 @@ namespace Tests
 
         // An editor's picture goes up through Alsaren/Upload (uploadType=IMAGE, kept under images/uploadfiles/<month>/):
         // with the watermark setting on, a marked copy replaces it (the text drawn at the bottom right, the rest as it
-        // was); with the setting off it is kept as it came.
+        // was), or the picture mark of watermarkStat 1; with the setting off it is kept as it came.
         [Fact]
         public void AnEditorsUploadedPictureIsWatermarkedOnlyWhenTheSettingIsOn()
         {
@@ -1154,6 +1171,8 @@ namespace Tests
                 image.Save(m, System.Drawing.Imaging.ImageFormat.Png);
                 picture = m.ToArray();
             }
+            string markDir = System.IO.Path.Combine(Site.Root, "images", "watermark");
+            bool madeMarkDir = !System.IO.Directory.Exists(markDir);
             var saved = new List<string>();
             Func<string> upload = () =>
             {
@@ -1183,6 +1202,20 @@ namespace Tests
                     Assert.True(drawn > 20, drawn + " pixels of the mark");
                 }
 
+                // the picture mark (watermarkStat 1) drawn at the bottom right: 20x10 at (160, 80) for RB
+                System.IO.Directory.CreateDirectory(markDir);
+                using (var mark = new System.Drawing.Bitmap(20, 10))
+                {
+                    using (var g = System.Drawing.Graphics.FromImage(mark)) g.Clear(System.Drawing.Color.Red);
+                    mark.Save(System.IO.Path.Combine(markDir, "articles-mark.png"), System.Drawing.Imaging.ImageFormat.Png);
+                }
+                site.Call("Tests.ArticlesTests", "WatermarkPictureOn");
+                using (var image = new System.Drawing.Bitmap(upload()))
+                {
+                    Assert.Equal(System.Drawing.Color.Red.ToArgb(), image.GetPixel(170, 85).ToArgb());
+                    Assert.Equal(grey, image.GetPixel(150, 85).ToArgb());
+                }
+
                 site.Call("Tests.ArticlesTests", "WatermarkOff");
                 string plain = upload();
                 Assert.DoesNotContain("_new", plain);
@@ -1192,6 +1225,8 @@ namespace Tests
             {
                 site.Call("Tests.ArticlesTests", "WatermarkOff");
                 foreach (string file in saved) System.IO.File.Delete(file);
+                System.IO.File.Delete(System.IO.Path.Combine(markDir, "articles-mark.png"));
+                if (madeMarkDir && System.IO.Directory.Exists(markDir)) System.IO.Directory.Delete(markDir);
                 if (madeMonth && System.IO.Directory.Exists(month) && System.IO.Directory.GetFileSystemEntries(month).Length == 0)
                     System.IO.Directory.Delete(month);
             }

@@ -6,7 +6,7 @@
     <title>水印设置</title>
     <script type="text/javascript">
         function UploadSaved(name) {
-            document.getElementById("watermarkimageName").value = "Images/watermark/" + name;
+            document.getElementById("watermarkimageName").value = name;
             document.getElementById("watermarkPic").innerHTML = name;
         }
     </script>
