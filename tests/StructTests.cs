@@ -52,7 +52,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AColumnWithoutANameIsRefused()
+        public void AColumnWithoutANameOrAMenuTemplateUnderATakenNameIsRefused()
         {
             Licensed(() =>
             {
@@ -62,6 +62,12 @@ namespace Tests
                     { "ddlParentMenu", "0" }, { "mode", "1" }, { "name", " " }, { "remark", "无名" + u }, { "grade", "1" }, { "gate", "0" } });
                 Assert.True(r.Body.Contains("名称不能为空"), r.Status + r.Location + r.Body);
                 Assert.Equal(0, Id("select count(*) from menu where remark = @n", "无名" + u));
+
+                // a menu template under a name already taken is refused too (menuSet)
+                Save("Alsaren/menuSet.aspx", "", "add", new Dictionary<string, string> { { "menuName", "同名菜单" + u }, { "content1", "" } });
+                r = Save("Alsaren/menuSet.aspx", "", "add", new Dictionary<string, string> { { "menuName", "同名菜单" + u }, { "content1", "" } });
+                Assert.True(r.Body.Contains("名称已存在"), r.Body);
+                Assert.Equal(1, Id("select count(*) from MenuSet where name = @n", "同名菜单" + u));
             });
         }
 

@@ -8,6 +8,7 @@
 <body>
     <%-- an Excel sheet (Sheet1) of sensitive words, read through OleDb --%>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:FileUpload ID="FileUpload1" runat="server" />
         <asp:Button ID="BtnImport" runat="server" Text="导 入" OnClick="BtnImport_Click" />
         <asp:Label ID="lbmessage" runat="server" />

@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         名称 <asp:TextBox ID="menuName" runat="server" />
         <input type="hidden" id="content1" runat="server" />
         <input type="button" value="自动生成菜单" onclick="window.open('MenuSetPreview.aspx','','width=600,height=500')" />
