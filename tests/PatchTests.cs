@@ -184,11 +184,15 @@ namespace Tests
             object db = Sql(Central, "INSERT INTO DBService (serviceName, ip, dbUser, dbPwd, dbPort, onUsing) VALUES (@p0, '127.0.0.1,14330', 'sa', 'x', 1433, 1); SELECT @@IDENTITY", node);
             Sql(Central, "INSERT INTO WebInfo (schoolName, serialNO, domainName, destinationPath, webState, dbAdmin, dbAdminPwd, dbName, webId, dbId) VALUES (@p0, 'S1', 'unit1.example', @p1, 0, 'sa', 'x', 'patchunit', @p2, @p3)", node, site, service, db);
             Sql(SubSiteDb, "DELETE FROM unitInfo; INSERT INTO unitInfo (siteName, versionId) VALUES ('unit1', 'v7.0.0.16818')");
-            Write(Path.Combine(site, "WebApp", "web.config"), "<configuration><appSettings><add key=\"connectionString\" value=\"" + SubSiteDb + "\" /></appSettings></configuration>");
+            string config = "<configuration><appSettings><add key=\"connectionString\" value=\"{0}\" /><add key=\"zdsoftsbw\" value=\"{1}\" /></appSettings></configuration>";
+            Write(Path.Combine(site, "WebApp", "web.config"), string.Format(config, SubSiteDb, "companyname=A;serialno=S1;username=B"));
             PatchConfig(0, 1, 1);
             Node(node);
             Write(Path.Combine(patch, "unit", "filesData", "js", "site.js"), "js");
-            Write(Path.Combine(patch, "unit", "filesConfig", "v7.1.0.17001.xml"), "<Files><File><name>site.js</name><path>\\js</path></File></Files>");
+            // The package's own web.config, with blank settings, replaces the site's.
+            Write(Path.Combine(patch, "unit", "filesData", "web.config"), string.Format(config, "", ""));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "webConfigSetup.exe"), Path.Combine(patch, "webConfigSetup.exe"));
+            Write(Path.Combine(patch, "unit", "filesConfig", "v7.1.0.17001.xml"), "<Files><File><name>site.js</name><path>\\js</path></File><File><name>web.config</name><path></path></File></Files>");
             Directory.CreateDirectory(Path.Combine(patch, "unit", "upgradeFiles"));
             string data = Path.Combine(patch, "unit", "upgradeData", "v7.1.0.17001");
             Directory.CreateDirectory(data);
@@ -208,6 +212,9 @@ namespace Tests
             Assert.Equal("js", File.ReadAllText(Path.Combine(site, "WebApp", "js", "site.js")));
             Assert.Equal(1, Convert.ToInt32(Sql(SubSiteDb, "SELECT COUNT(*) FROM siteBasicProperty WHERE keyword = 'v7.1.0.17001'")));
             Assert.Equal("v7.1.0.17001", Sql(SubSiteDb, "SELECT versionId FROM unitInfo"));
+            string config = File.ReadAllText(Path.Combine(site, "WebApp", "web.config"));
+            Assert.Contains("value=\"" + SubSiteDb + "\"", config);
+            Assert.Contains("value=\"companyname=A;serialno=S1;username=B\"", config);
         }
 
         [Fact]

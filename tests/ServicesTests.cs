@@ -193,20 +193,30 @@ namespace Tests
                 try
                 {
                     // an editor's page sends a visitor who is not signed in to the passport ...
-                    site.NewBrowser();
-                    Response r = site.Get("User/manageInfos.aspx", "", false);
-                    Assert.StartsWith("http://127.0.0.1:15110/login?server=7&", r.Location);
-                    // ... which signs the account in and sends the browser back with a ticket
-                    var passport = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(r.Location);
-                    passport.AllowAutoRedirect = false;
-                    string back;
-                    using (var answer = passport.GetResponse()) back = answer.Headers["Location"];
+                    Func<string> signIn = () =>
+                    {
+                        site.NewBrowser();
+                        Response page = site.Get("User/manageInfos.aspx", "", false);
+                        Assert.StartsWith("http://127.0.0.1:15110/login?server=7&", page.Location);
+                        // ... which signs the account in and sends the browser back with a ticket
+                        var passport = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(page.Location);
+                        passport.AllowAutoRedirect = false;
+                        using (var answer = passport.GetResponse()) return answer.Headers["Location"];
+                    };
+                    string back = signIn();
                     Assert.StartsWith("http://127.0.0.1/PassPortLogin/Login.aspx?ticket=", back);
 
-                    r = site.Get("PassPortLogin/Login.aspx", back.Substring(back.IndexOf('?') + 1), false);
+                    Response r = site.Get("PassPortLogin/Login.aspx", back.Substring(back.IndexOf('?') + 1), false);
                     Assert.Equal(302, r.Status);
                     Assert.Equal("统一用户", SiteDb.Scalar("SELECT fullName FROM users WHERE userName = @p0", name));
                     Assert.Equal(name, site.Session("userName"));
+                    // the new user's workspace opens, behind the licence state a try sets
+                    string state = site.GetApplication("SNstate");
+                    site.SetApplication("SNstate", "Bingle");
+                    try { r = site.Get("User/manageInfos.aspx", "", false); }
+                    finally { site.SetApplication("SNstate", state); }
+                    Assert.True(r.Status == 200, r.Status + " " + r.Location);
+                    Assert.Contains("统一用户", r.Body);
                     // the signed-in passport accounts, as the office system and the customer page ask for them
                     Assert.Contains(name, Common("GetOnlineAccountIds"));
                     Assert.Contains(name, site.Get("Customize/torsanex/GetOnlineAccountIds.aspx", "", false).Body);
@@ -220,6 +230,10 @@ namespace Tests
                     logout.GetResponse().Close();
                     site.NewBrowser();
                     Assert.Contains("passport用户不存在", site.Get("PassPortLogin/Login.aspx", "ticket=" + ticket, false).Body);
+                    // the same account signs in through the passport again
+                    back = signIn();
+                    Assert.Equal(302, site.Get("PassPortLogin/Login.aspx", back.Substring(back.IndexOf('?') + 1), false).Status);
+                    Assert.Equal(name, site.Session("userName"));
                 }
                 finally
                 {

@@ -166,9 +166,10 @@ public class PPService
         row["ReadInfoType"] = 0;
         row["usersGroupId"] = 1;
         row["pwdlevel"] = 0;
+        row["examine"] = 1;
 
         ModifyData md = new ModifyData();
-        md.users(row);
+        row["pkId"] = md.users(row);
 
         return row;
     }

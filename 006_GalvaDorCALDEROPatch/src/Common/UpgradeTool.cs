@@ -1150,7 +1150,7 @@ namespace GalvaDor.CALDERO.Patch.Common
         {
             //1.CONN
             string tempPath = System.IO.Directory.GetCurrentDirectory();
-            path += "\\web.config";
+            path = "\"" + path + "\\web.config\"";
 
             tempPath = "\"" + tempPath + "\"";
             // Every key is written by a separate run of webconfigsetup against the same file, so
@@ -1189,7 +1189,7 @@ namespace GalvaDor.CALDERO.Patch.Common
         public static void SetWebConfig(string path, NameValueCollection myCol, bool isAsp, FileUtility fu)
         {
             string tempPath = System.IO.Directory.GetCurrentDirectory();
-            path += "\\web.config";
+            path = "\"" + path + "\\web.config\"";
 
             tempPath = "\"" + tempPath + "\"";
             
