@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -39,6 +40,7 @@ namespace Tests
         {
             string code = "office" + Guid.NewGuid().ToString("N").Substring(0, 8);
             int bigClass = SiteDb.Insert("bigClass", "name, templateId, adminId, isSystemItem", "来稿" + code, 1, 1, 0);
+            int other = SiteDb.Insert("bigClass", "name, templateId, adminId, isSystemItem", "另栏" + code, 1, 1, 0);
             SiteDb.Insert("menu", "parentId, name, bigClassId, modeId, gradeId, gate", 0, "来稿", bigClass, 4, 1, 0);
             SiteDb.Insert("users", "userName, fullName, password, departmentId", code, "来稿人", "x", 1);
             Assert.Contains("ServiceCode=article", Common("GetServiceList"));
@@ -51,7 +53,28 @@ namespace Tests
             // the administrator allows the registration and gives it the column (selectServiceClass)
             int reg = Convert.ToInt32(SiteDb.Scalar("SELECT pkId FROM RegServiceList WHERE regServiceCode = @p0", code));
             SiteDb.Scalar("UPDATE RegServiceList SET isAllowService = 1 WHERE pkId = @p0", reg);
-            SiteDb.Insert("ServiceClass", "bigClassId, RegServiceListId", bigClass, reg);
+            // 保存 with both columns ticked, then again with the other one taken off
+            string state = site.GetApplication("SNstate");
+            site.SetApplication("SNstate", "Bingle");
+            try
+            {
+                site.NewBrowser();
+                foreach (var columns in new[] { new[] { bigClass, other }, new[] { bigClass } })
+                {
+                    Response page = site.Get("Alsaren/selectServiceClass.aspx", "id=" + reg, true);
+                    Assert.True(page.Status == 200, page.Status + " " + page.Location + page.Body);
+                    Dictionary<string, string> form = page.Hidden();
+                    form["d_name"] = string.Join(",", columns.Select(c => "栏目" + c));
+                    form["d_value"] = string.Join(",", columns.Select(c => c.ToString()));
+                    form["btnSave"] = "保存";
+                    Response answer = site.Post("Alsaren/selectServiceClass.aspx", "id=" + reg, form);
+                    Assert.True(answer.Body.Contains("fancybox.close"), answer.Status + " " + answer.Body);
+                }
+            }
+            finally
+            {
+                site.SetApplication("SNstate", state);
+            }
             Assert.Equal("来稿" + code + "," + bigClass, Common("GetServiceClassList", "serviceCode", "article", "ticket", ticket));
 
             string body = Convert.ToBase64String(Encoding.UTF8.GetBytes("<p>来自办公系统</p>"));

@@ -32,6 +32,31 @@ WHERE s.RegServiceListId = @regServiceId
 ORDER BY b.name
 GO
 
+-- one ServiceClass row (pkId 0: none, the blank row selectServiceClass fills), in the table's column order
+CREATE PROCEDURE GetServiceClassByPkId
+    @pkId int
+AS
+SELECT pkId, bigClassId, RegServiceListId FROM ServiceClass WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE InsertServiceClass
+    @pkId int, @bigClassId int, @regServiceListId int
+AS
+INSERT INTO ServiceClass (bigClassId, RegServiceListId) VALUES (@bigClassId, @regServiceListId)
+GO
+
+CREATE PROCEDURE UpdateServiceClass
+    @pkId int, @bigClassId int, @regServiceListId int
+AS
+UPDATE ServiceClass SET bigClassId = @bigClassId, RegServiceListId = @regServiceListId WHERE pkId = @pkId
+GO
+
+CREATE PROCEDURE DeleteServiceClassByRegServiceIdAndBigClassId
+    @regServiceId int, @bigClassId int
+AS
+DELETE FROM ServiceClass WHERE RegServiceListId = @regServiceId AND bigClassId = @bigClassId
+GO
+
 CREATE PROCEDURE GetUsersByName
     @userName varchar(100)
 AS
