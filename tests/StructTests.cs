@@ -86,6 +86,17 @@ namespace Tests
                 Assert.Contains("<p>上部" + u + "</p>", r.Body);
                 Assert.Contains("<p>下部" + u + "</p>", r.Body);
                 Assert.Contains("共有1个频道栏目区", r.Body);
+
+                // a second layout under the same name is refused with its message
+                r = SaveLayout("预览" + u, 2, Module("300?itemid=1@width=300", "栏目区"));
+                Assert.True(r.Body.Contains("模板名称已经存在"), r.Body);
+                Assert.Equal(1, Id("select count(*) from layoutTemplate where name = @n", "预览" + u));
+
+                // the install's article layout, opened and saved unchanged, is saved
+                int article = Id("select pkId from layoutTemplate where name = @n and layoutTemplateType = 0", "默认文章页");
+                r = Post("pageLayoutTemplate.aspx", "type=0&pkId=" + article, site.Get("pageLayoutTemplate.aspx", "type=0&pkId=" + article, true),
+                    "btnSave", new Dictionary<string, string> { { "name", "默认文章页" }, { "isArtDesign", "0" }, { "itemWidth", "" } });
+                Assert.True(r.Body.Contains("保存成功"), r.Body);
             });
         }
 

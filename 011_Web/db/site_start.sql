@@ -125,18 +125,22 @@ INSERT INTO users (userName, fullName, password, question, answer, sex, born, QQ
 GO
 
 -- one layout of each kind the menu editor offers (layoutTemplateType 2 a channel page, 1 a column's more-page, 0 an
--- article page), each slot a DRATAVEL2005 button in order of itemName's codes: 300 the channel's column slot
--- (menu.itemId 1), 201 the column's own list, 102 the title, 110 the clicks and 201 the text of an article
+-- article page), each slot a DRATAVEL2005 button in order of itemName's codes, named by its code as the layout page
+-- writes it (id QXNSY2005): 300 the channel's column slot (menu.itemId 1), 201 the column's own list, 102 the title,
+-- 105 the source (the one block an article layout must hold), 110 the clicks and 201 the text of an article
 INSERT INTO layoutTemplate (name, template, simple, itemNum, itemName, isArtDesign, layoutTemplateType, issystem, adminId, bgpic)
-    SELECT TOP 1 '默认频道页', '<div><button class="DRATAVEL2005">栏目区</button></div>', '', 1, '300?itemid=1@width=760',
-    0, 2, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
+    SELECT TOP 1 '默认频道页', '<div><button class="DRATAVEL2005" id="QXNSY2005" name="300?itemid=1@width=760">栏目区</button></div>',
+    '', 1, '300?itemid=1@width=760', 0, 2, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
 INSERT INTO layoutTemplate (name, template, simple, itemNum, itemName, isArtDesign, layoutTemplateType, issystem, adminId, bgpic)
-    SELECT TOP 1 '默认更多页', '<div><button class="DRATAVEL2005">栏目</button></div>', '', 1,
-    '201?isArtDesign=0@width=760@artDesignTemplateId=0', 0, 1, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
+    SELECT TOP 1 '默认更多页', '<div><button class="DRATAVEL2005" id="QXNSY2005" name="201?isArtDesign=0@width=760@artDesignTemplateId=0">'
+    + '栏目</button></div>', '', 1, '201?isArtDesign=0@width=760@artDesignTemplateId=0', 0, 1, 1, pkId, ''
+    FROM users WHERE userName = 'admin' ORDER BY pkId
 INSERT INTO layoutTemplate (name, template, simple, itemNum, itemName, isArtDesign, layoutTemplateType, issystem, adminId, bgpic)
-    SELECT TOP 1 '默认文章页', '<h1><button class="DRATAVEL2005">标题</button></h1><p><button class="DRATAVEL2005">点击</button></p>'
-    + '<div><button class="DRATAVEL2005">正文</button></div>', '', 3, '102?width=760,110?width=760,201?width=760',
-    0, 0, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
+    SELECT TOP 1 '默认文章页', '<h1><button class="DRATAVEL2005" id="QXNSY2005" name="102?width=760">标题</button></h1>'
+    + '<p><button class="DRATAVEL2005" id="QXNSY2005" name="105?width=760">来源</button>'
+    + '<button class="DRATAVEL2005" id="QXNSY2005" name="110?width=760">点击</button></p>'
+    + '<div><button class="DRATAVEL2005" id="QXNSY2005" name="201?width=760">正文</button></div>', '', 4,
+    '102?width=760,105?width=760,110?width=760,201?width=760', 0, 0, 1, pkId, '' FROM users WHERE userName = 'admin' ORDER BY pkId
 GO
 -- auth: the settings groups the back office edits in place (Alsaren/manageSMTP, regUserInfo, ManageSSOProperty,
 -- watermark update only the rows they find); the values are Common.Config's defaults

@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         名称 <asp:TextBox ID="name" runat="server" />
         <asp:DropDownList ID="isArtDesign" runat="server">
             <asp:ListItem Value="0" Text="不使用美工设计" />
