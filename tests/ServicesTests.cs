@@ -206,6 +206,30 @@ namespace Tests
             site.Call("Common.Config", "configSSO");
         }
 
+        // A request to stubs/WebHost (port 15113) as a browser makes it, with its cookies; a redirect is not followed.
+        static Response Web(System.Net.CookieContainer cookies, string path, string body = null, string type = null, System.Net.WebHeaderCollection headers = null)
+        {
+            var request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://127.0.0.1:15113/" + path);
+            request.AllowAutoRedirect = false;
+            request.CookieContainer = cookies;
+            if (body != null)
+            {
+                request.Method = "POST";
+                request.ContentType = type;
+                byte[] data = Encoding.UTF8.GetBytes(body);
+                using (var stream = request.GetRequestStream()) stream.Write(data, 0, data.Length);
+            }
+            System.Net.HttpWebResponse response;
+            try { response = (System.Net.HttpWebResponse)request.GetResponse(); }
+            catch (System.Net.WebException e) when (e.Response != null) { response = (System.Net.HttpWebResponse)e.Response; }
+            using (response)
+            using (var reader = new System.IO.StreamReader(response.GetResponseStream(), Encoding.UTF8))
+            {
+                if (headers != null) headers.Add(response.Headers);
+                return new Response { Status = (int)response.StatusCode, Location = response.Headers["Location"], Body = reader.ReadToEnd() };
+            }
+        }
+
         [Fact]
         public void SingleSignOnThroughThePassportCopiesTheAccountIntoUsers()
         {
@@ -216,15 +240,18 @@ namespace Tests
                 try
                 {
                     // an editor's page sends a visitor who is not signed in to the passport ...
+                    Func<string, string> passportBack = location =>
+                    {
+                        Assert.StartsWith("http://127.0.0.1:15110/login?server=7&", location);
+                        // ... which signs the account in and sends the browser back with a ticket
+                        var passport = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(location);
+                        passport.AllowAutoRedirect = false;
+                        using (var answer = passport.GetResponse()) return answer.Headers["Location"];
+                    };
                     Func<string> signIn = () =>
                     {
                         site.NewBrowser();
-                        Response page = site.Get("User/manageInfos.aspx", "", false);
-                        Assert.StartsWith("http://127.0.0.1:15110/login?server=7&", page.Location);
-                        // ... which signs the account in and sends the browser back with a ticket
-                        var passport = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(page.Location);
-                        passport.AllowAutoRedirect = false;
-                        using (var answer = passport.GetResponse()) return answer.Headers["Location"];
+                        return passportBack(site.Get("User/manageInfos.aspx", "", false).Location);
                     };
                     string back = signIn();
                     Assert.StartsWith("http://127.0.0.1/PassPortLogin/Login.aspx?ticket=", back);
@@ -257,6 +284,45 @@ namespace Tests
                     back = signIn();
                     Assert.Equal(302, site.Get("PassPortLogin/Login.aspx", back.Substring(back.IndexOf('?') + 1), false).Status);
                     Assert.Equal(name, site.Session("userName"));
+
+                    // the same through stubs/WebHost, started on a copy of the site as the README starts it: the passport
+                    // sign-in, a page script's call (JSON POST to .asmx/Method) and the Q&A export of a column named in
+                    // Chinese, whose file name goes out as its bytes in the page's HeaderEncoding (UTF-8 under Mono)
+                    string ask = ContentTests.Column("askAnswer", "问答栏目" + name);
+                    SiteDb.Scalar("UPDATE ModuleAssign SET usersId = (SELECT pkId FROM users WHERE userName = @p0) WHERE menuId = @p1", name, ask.Split('=')[2]);
+                    SiteDb.Scalar("INSERT INTO messageBoard (title, checked, author, isSecrecy, Content, updateTime, click, isTop, MenuId, gradeId, bigClassId, gate, reAudit) "
+                        + "VALUES ('问题一', 0, '访客', 0, '怎么报名？', GETDATE(), 0, 0, @p0, 1, @p1, 0, 0)", ask.Split('=')[2], ask.Split('=', '&')[1]);
+                    string copy = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName());
+                    System.Diagnostics.Process.Start("cp", "-r " + Site.Root + " " + copy).WaitForExit();
+                    string webHost = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/WebHost/bin/Debug/WebHost.exe");
+                    var host = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", webHost + " " + copy + " 15113")
+                        { UseShellExecute = false, RedirectStandardOutput = true });
+                    try
+                    {
+                        host.StandardOutput.ReadLine();   // serving
+                        var cookies = new System.Net.CookieContainer();
+                        back = passportBack(Web(cookies, "User/manageInfos.aspx").Location);
+                        Assert.Equal(302, Web(cookies, "PassPortLogin/Login.aspx" + back.Substring(back.IndexOf('?'))).Status);
+                        Assert.Contains(name, Web(cookies, "Service/LoginService.asmx/CheckUserIsLogin", "{}", "application/json; charset=utf-8").Body);
+
+                        Dictionary<string, string> form = Web(cookies, "User/manageaskAnswer.aspx?" + ask).Hidden();
+                        form["btnExport"] = "导 出";
+                        var headers = new System.Net.WebHeaderCollection();
+                        r = Web(cookies, "User/manageaskAnswer.aspx?" + ask, string.Join("&", form.Select(f => System.Net.WebUtility.UrlEncode(f.Key)
+                            + "=" + System.Net.WebUtility.UrlEncode(f.Value))), "application/x-www-form-urlencoded", headers);
+                        // the client reads a header's bytes as Latin-1
+                        Assert.Equal("attachment;filename=问答栏目" + name + ".xls",
+                            Encoding.UTF8.GetString(Encoding.GetEncoding(28591).GetBytes(headers["Content-disposition"])));
+                        Assert.Contains("\t问题一\t", r.Body);
+                        // the page's own status: the licence library's absence sent it on to zmkm.aspx without ending it
+                        Assert.Equal("/User/zmkm.aspx", r.Location);
+                    }
+                    finally
+                    {
+                        host.Kill();
+                        host.WaitForExit();
+                        System.IO.Directory.Delete(copy, true);
+                    }
                 }
                 finally
                 {

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Hosting;
 
@@ -41,8 +42,14 @@ namespace WebHost
 
 		public override string GetHttpVerbName() { return x.Method; }
 		public override string GetUriPath() { return x.Path; }
-		public override string GetFilePath() { return x.Path; }
-		public override string GetPathInfo() { return ""; }
+		// As IIS and xsp: a path that goes on after a page, service or handler (Service/X.asmx/Method) is that file
+		// and the path info after it.
+		public override string GetFilePath()
+		{
+			Match m = Regex.Match(x.Path, @"^.*?\.as[hmp]x(?=/)", RegexOptions.IgnoreCase);
+			return m.Success ? m.Value : x.Path;
+		}
+		public override string GetPathInfo() { return x.Path.Substring(GetFilePath().Length); }
 		public override string GetQueryString() { return x.Query; }
 		public override string GetRawUrl() { return x.Query == "" ? x.Path : x.Path + "?" + x.Query; }
 		public override string GetRemoteAddress() { return x.RemoteAddress; }
@@ -84,12 +91,23 @@ namespace WebHost
 
 		public override void SendKnownResponseHeader(int index, string value)
 		{
-			x.ResponseHeaders.Add(new[] { GetKnownResponseHeaderName(index), value });
+			x.ResponseHeaders.Add(new[] { GetKnownResponseHeaderName(index), Bytes(value) });
 		}
 
 		public override void SendUnknownResponseHeader(string name, string value)
 		{
-			x.ResponseHeaders.Add(new[] { name, value });
+			x.ResponseHeaders.Add(new[] { name, Bytes(value) });
+		}
+
+		// As IIS, a header goes out as its bytes in the response's HeaderEncoding (a file name in Chinese, say): they are
+		// kept here as Latin-1 characters, one a byte, which the listener writes back as those bytes.
+		static string Bytes(string value)
+		{
+			foreach (char ch in value)
+			{
+				if (ch > 127) return Program.Latin1.GetString(HttpContext.Current.Response.HeaderEncoding.GetBytes(value));
+			}
+			return value;
 		}
 
 		public override void SendResponseFromMemory(byte[] data, int length) { output.Write(data, 0, length); }
@@ -150,6 +168,7 @@ namespace WebHost
 
 	static class Program
 	{
+		internal static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 		static string root;
 		static SiteHost host;
 
@@ -224,6 +243,7 @@ namespace WebHost
 
 				c.Response.StatusCode = x.Status;
 				c.Response.StatusDescription = x.StatusText;
+				c.Response.ContentEncoding = Latin1;   // the encoding the listener writes the headers in
 				foreach (string[] h in x.ResponseHeaders)
 				{
 					if (string.Equals(h[0], "Content-Length", StringComparison.OrdinalIgnoreCase)) continue;
