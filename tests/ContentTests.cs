@@ -55,7 +55,7 @@ namespace Tests
             }
         }
 
-        static int Id(string query, int position)
+        internal static int Id(string query, int position)
         {
             return Convert.ToInt32(query.Split('&')[position].Split('=')[1]);
         }

@@ -289,9 +289,9 @@ namespace Tests
                     // sign-in, a page script's call (JSON POST to .asmx/Method) and the Q&A export of a column named in
                     // Chinese, whose file name goes out as its bytes in the page's HeaderEncoding (UTF-8 under Mono)
                     string ask = ContentTests.Column("askAnswer", "问答栏目" + name);
-                    SiteDb.Scalar("UPDATE ModuleAssign SET usersId = (SELECT pkId FROM users WHERE userName = @p0) WHERE menuId = @p1", name, ask.Split('=')[2]);
+                    SiteDb.Scalar("UPDATE ModuleAssign SET usersId = (SELECT pkId FROM users WHERE userName = @p0) WHERE menuId = @p1", name, ContentTests.Id(ask, 1));
                     SiteDb.Scalar("INSERT INTO messageBoard (title, checked, author, isSecrecy, Content, updateTime, click, isTop, MenuId, gradeId, bigClassId, gate, reAudit) "
-                        + "VALUES ('问题一', 0, '访客', 0, '怎么报名？', GETDATE(), 0, 0, @p0, 1, @p1, 0, 0)", ask.Split('=')[2], ask.Split('=', '&')[1]);
+                        + "VALUES ('问题一', 0, '访客', 0, '怎么报名？', GETDATE(), 0, 0, @p0, 1, @p1, 0, 0)", ContentTests.Id(ask, 1), ContentTests.Id(ask, 0));
                     string copy = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName());
                     System.Diagnostics.Process.Start("cp", "-r " + Site.Root + " " + copy).WaitForExit();
                     string webHost = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/WebHost/bin/Debug/WebHost.exe");
