@@ -91,11 +91,17 @@ namespace DataAccess
 			pkIdParam.Value = pkId;
 			
 			con.Open();
-			cmd.ExecuteNonQuery();
-			// The output value can only be read after the command has run. If the procedure never
-			// sets @rtn, the value is DBNull and msg receives an empty string.
-			msg = rtnParam.Value.ToString();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+				// The output value can only be read after the command has run. If the procedure never
+				// sets @rtn, the value is DBNull and msg receives an empty string.
+				msg = rtnParam.Value.ToString();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -107,8 +113,14 @@ namespace DataAccess
 			SqlParameter param  = cmd.Parameters.Add("@PkId",SqlDbType.Int);
 			param.Value = pkId;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -165,8 +177,14 @@ namespace DataAccess
 			SqlParameter param  = cmd.Parameters.Add("@pkId",SqlDbType.Int);
 			param.Value = pkId;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -237,8 +255,14 @@ namespace DataAccess
 			param  = cmd.Parameters.Add("@name",SqlDbType.VarChar,50);
 			param.Value = name;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
