@@ -130,6 +130,7 @@ namespace DataAccess
             param = command.Parameters.Add(paramName3, SqlDbType.Int, 4);
             param.Direction = ParameterDirection.Output;
             dsCommand.Fill(ds);
+            paramValue3 = (int)command.Parameters[paramName3].Value;
             dsCommand.Dispose();
             return ds;
         }
@@ -1665,8 +1666,8 @@ namespace DataAccess
         {
             strbSql.Remove(0, strbSql.Length);
             strbSql.Append("select m.*,g.name grade from messageBoard m,messageForward mf,grade g");
-            strbSql.AppendFormat(@"  where m.pkid = mf.messageId and m.gradeid=g.pkid and mf.ForwardToUserName ={0} and  m.gate<>{1} and m.bigClassId={2} and m.gradeId<={3}",
-                userName, gateId, bigClassId, gradeId);
+            strbSql.AppendFormat(@"  where m.pkid = mf.messageId and m.gradeid=g.pkid and mf.ForwardToUserName ='{0}' and  m.gate<>{1} and m.bigClassId={2} and m.gradeId<={3}",
+                userName.Replace("'", "''"), gateId, bigClassId, gradeId);
             strbSql.Append(" order by istop desc,reaudit asc,m.updatetime desc,m.pkId desc");
             return strbSql.ToString();
         }
