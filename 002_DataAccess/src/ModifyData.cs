@@ -2440,7 +2440,7 @@ namespace DataAccess{
             // The table and key names are joined into the SQL text. Only the key value is passed
             // as a parameter.
             SqlDataAdapter da = new SqlDataAdapter("select * from " + TableName + " where " + PrimaryKey + "=@primaryKeyValue", Database.ConnectionString.ToString());
-            da.SelectCommand.Parameters.AddWithValue("@primaryKeyValue", data[PrimaryKey]);
+            da.SelectCommand.Parameters.AddWithValue("@primaryKeyValue", data[PrimaryKey, data.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default]);
             // The command builder writes the insert, update and delete commands from this select.
             // The select must therefore return the key column.
             SqlCommandBuilder cb = new SqlCommandBuilder(da);
