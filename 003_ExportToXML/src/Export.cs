@@ -67,9 +67,10 @@ namespace ExportToXML
 			}
 			catch(System.Exception ex)
 			{
-				// Errors are caught here and not rethrown, so Main still prints completion and
-				// returns 1. One failure stops the remaining tables.
+				// Errors are reported here and rethrown, so Main reports failure and
+				// returns 0. One failure stops the remaining tables.
 				Console.WriteLine("数据导出出错：{0}",ex.Message);
+				throw;
 			}
 			finally
 			{
