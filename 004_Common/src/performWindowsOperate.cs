@@ -193,10 +193,9 @@ namespace Common
                 ds = gd.GetOperateListByPkID(operateid);
                 DataRow row = ds.Tables["table"].Rows[0];
                 row[0] = operateid;
-                // Writes a "precedence" column, while referOperate and the paging order use
-                // "priority". If the row has no such column, the setter throws and the method
-                // returns 0.
-                row["precedence"] = precedence;
+                // Writes the "priority" column, the same one that referOperate and the paging
+                // order use.
+                row["priority"] = precedence;
                 md.OperateList(row);
             }
             catch
