@@ -26,7 +26,7 @@ namespace OperateFramework
             catch (System.ComponentModel.Win32Exception ex)
             {
                 Console.WriteLine("系统找不到指定的程序文件。\\r{0}", ex);
-                return;
+                throw;
             }
 
             Proc.WaitForExit();
