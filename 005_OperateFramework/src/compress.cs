@@ -52,6 +52,7 @@ namespace OperateFramework
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -278,6 +279,7 @@ namespace OperateFramework
             {
                 Console.WriteLine("{0}", exception.Message);
                 inputStream.Close();
+                throw;
             }
         }
 
