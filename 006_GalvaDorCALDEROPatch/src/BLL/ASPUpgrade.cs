@@ -113,10 +113,28 @@ namespace GalvaDor.CALDERO.Patch.BLL
         {
             bool ret = true;
            
-            // The first address the local host name resolves to is used as this server's IP, and
-            // its reverse lookup gives the name matched against the web server list.
-            string ip = Dns.GetHostEntry(Dns.GetHostName()).AddressList[0].ToString();
-            string serverName = Dns.GetHostEntry(ip).HostName;
+            // The first non-loopback IPv4 address the local host name resolves to is used as this
+            // server's IP, and its reverse lookup (or the host name, if that fails) gives the name
+            // matched against the web server list.
+            IPHostEntry hostEntry = Dns.GetHostEntry(Dns.GetHostName());
+            string ip = hostEntry.AddressList[0].ToString();
+            foreach (IPAddress address in hostEntry.AddressList)
+            {
+                if (address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && !IPAddress.IsLoopback(address))
+                {
+                    ip = address.ToString();
+                    break;
+                }
+            }
+            string serverName;
+            try
+            {
+                serverName = Dns.GetHostEntry(ip).HostName;
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                serverName = hostEntry.HostName;
+            }
 
             int serverId = 0;
             int webId = 0;
