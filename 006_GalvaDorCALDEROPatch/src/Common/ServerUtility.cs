@@ -114,7 +114,7 @@ namespace GalvaDor.CALDERO.Patch.Common
             {
                 if (GetServiceStatus(serviceName) != ServerUtility.ServiceStatus.stopped)
                 {
-                    // Stop only sends the request; it returns without waiting for the Stopped
+                    // Stop sends the request and waits until the service reaches the Stopped
                     // state.
                     StopService(serviceName);
                 }
@@ -265,6 +265,7 @@ namespace GalvaDor.CALDERO.Patch.Common
             try
             {
                 sc.Stop();
+                sc.WaitForStatus(ServiceControllerStatus.Stopped);
                 UpgradeTool.Log("停止" + serviceName + "成功");
             }
             catch
