@@ -858,10 +858,11 @@ namespace GalvaDor.CALDERO.Patch.Common
                 string[] vChar = new string[conns.Length];
                 for (int i = 0; i < conns.Length; i++)
                 {
-                    // Every part of the connection string must contain an equals sign; a part
-                    // without one, such as a trailing empty part after a final semicolon, throws
-                    // here and is reported as a database upgrade error.
+                    // A part without an equals sign, such as a trailing empty part after a final
+                    // semicolon, is skipped.
                     string[] str = conns[i].Split('=');
+                    if (str.Length < 2)
+                        continue;
                     nChar[i] = str[0];
                     vChar[i] = str[1];
                     // Keys are matched case sensitively and only these four spellings are read;
@@ -1198,9 +1199,9 @@ namespace GalvaDor.CALDERO.Patch.Common
             for (int i = 0; i < myKeys.Length; i++)
             {
                 strKey = myKeys[i];
-                // Values are passed unquoted on the command line, so a value containing spaces
-                // reaches webconfigsetup as several arguments.
-                operateCmd(tempPath, "webconfigsetup", path + " " + strKey + " " + myCol[strKey]);
+                // Values are quoted on the command line, so a value containing spaces reaches
+                // webconfigsetup as one argument.
+                operateCmd(tempPath, "webconfigsetup", path + " " + strKey + " \"" + myCol[strKey] + "\"");
             }
 
             if (!isAsp)
