@@ -674,6 +674,7 @@ namespace GalvaDor.CALDERO.Patch
         {
             DataSet ds = new DataSet();
             dsCommand.SelectCommand.CommandText = "select * from ServerList where serverName=@serverName";
+            dsCommand.SelectCommand.Parameters.Clear();
             dsCommand.SelectCommand.Parameters.Add("@serverName", SqlDbType.VarChar).Value = serverName;
             dsCommand.SelectCommand.CommandType = CommandType.Text;
             dsCommand.Fill(ds);
