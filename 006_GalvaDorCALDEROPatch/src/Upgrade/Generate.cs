@@ -438,7 +438,7 @@ namespace GalvaDor.CALDERO.Patch.Upgrade
                 upgradeReferingServerTool.allowASPUpgrade = true;
                 upgradeReferingServerTool.upgradeOrder = aspOrder++;
 
-                string cfoInfoPath = "";
+                string cfoInfoPath = sType == ServerType.calderoServer ? installPath + "\\..\\AspApp\\Tools\\Config.dll" : installPath + "\\AspApp\\Tools\\Config.dll";
 
                 // The service tools are gated by the admin package flag. Their version is also
                 // compared against the admin target version.
@@ -449,7 +449,7 @@ namespace GalvaDor.CALDERO.Patch.Upgrade
                         upgradeReferingServerTool.destPath = installPath + "\\..\\AspApp\\Tools";
                         upgradeReferingServerTool.sourcePath = patchPath + "\\ToolsRoot";
                         // cfoInfoPath is also used later to read the SignId for the member-site
-                        // query. It stays "" when the admin package is absent.
+                        // query. It is set before the admin package check as well.
                         cfoInfoPath = installPath + "\\..\\AspApp\\Tools\\Config.dll";
                     }
                     else
