@@ -512,6 +512,10 @@ namespace PostMsg_Net
             // The same parameter table is reused for the second request, since both calls use
             // METHOD1 with no other entries.
             response = GetOResponseSend(account, OMsgType.BIZ_TYPE, ht);
+            if (response.Result != Result.SUCCESS)
+            {
+                return null;
+            }
             BizTypePack bizpack = BizTypePack.ParseFrom(ZipUtils.Unzip(response.Data.ToByteArray()));
             // All bound-channel special numbers across every business type are joined with commas.
             // For two types with channels "10" and "20,30" the result is "10,20,30". The separator
