@@ -186,6 +186,7 @@ namespace PostMsg_Net
 	/// <summary>
 	/// One target number and its text, with optional per-message settings.
 	/// </summary>
+	[Serializable]
 	public class MessageData 
 	{
 		private string _phone;
