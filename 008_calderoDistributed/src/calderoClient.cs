@@ -228,6 +228,8 @@ namespace calderoDistributed
                             break;
                     }
                 }
+                else
+                    throw new IOException("Connection closed before SignId was received");
             }
             return signId;
         }
@@ -293,6 +295,13 @@ namespace calderoDistributed
                             default:
                                 break;
                         }
+                    }
+                    else
+                    {
+                        connected = false;
+                        keepalive = false;
+                        log.WriteLog(DateTime.Now, "Connection closed by server");
+                        this.Stop();
                     }
                 }
                 catch (Exception ex)
