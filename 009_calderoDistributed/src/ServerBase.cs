@@ -185,9 +185,9 @@ namespace calderoDistributed
             XmlNodeList elemList = doc.GetElementsByTagName("add");
             foreach (XmlNode xnode in elemList)
             {
-                // Any add element checked before the match must carry a key attribute. Otherwise
-                // GetNamedItem returns null and reading Value throws outside the inner try.
+                // Add elements without a key attribute are skipped.
                 if (xnode.Name == "add" &&
+                    xnode.Attributes.GetNamedItem("key") != null &&
                     xnode.Attributes.GetNamedItem("key").Value == mark)
                 {
                     strConn = xnode.Attributes.GetNamedItem("value").Value;
