@@ -45,6 +45,11 @@ namespace calderoDistributed
 		/// The listening thread.
 		/// </summary>
 		private Thread threadListen;
+
+		/// <summary>
+		/// Signalled when a client thread has taken its socket.
+		/// </summary>
+		private AutoResetEvent clientTaken = new AutoResetEvent(false);
 		
 		/// <summary>
 		/// The service.
@@ -297,6 +302,7 @@ namespace calderoDistributed
 					clientSocket = client;
 					clientThread = new Thread(new ThreadStart (ClientService));
 					clientThread.Start();
+					clientTaken.WaitOne();
 				}
 				catch (Exception exc)
 				{
@@ -317,6 +323,7 @@ namespace calderoDistributed
             ServerDAL sdal = new ServerDAL(gAspConnectionString);
 			ClientInfo ci = null;
 			Socket client = clientSocket;
+			clientTaken.Set();
 			Boolean isListening = true;
 			while (isListening)
 			{
@@ -351,12 +358,19 @@ namespace calderoDistributed
 				timer1 .Stop();
 				string message = cDal.convertToString (clientMessage, messageLength);
 				string [] clientMessages = message.Split ('|');
+				int commandId;
+				if (clientMessages.Length < 4 || !int.TryParse(clientMessages[0], out commandId))
+				{
+                    log.WriteLog(System.DateTime.Now, @"Information received from " + client.RemoteEndPoint.ToString() + " is incorrect.");
+					timer1.Start();
+					continue;
+				}
 				EndPoint ep = client.RemoteEndPoint;
-				ci = new ClientInfo (clientMessages[1], ep, client, clientThread,1,("子站服务_" + clientMessages[1]),clientMessages[3]);
+				ci = new ClientInfo (clientMessages[1], ep, client, Thread.CurrentThread,1,("子站服务_" + clientMessages[1]),clientMessages[3]);
 				int retId = 0;
 				int retSiteId = 0;
 
-               DistributeCommand.SocketCommand socketCommand = (DistributeCommand.SocketCommand)(int.Parse(clientMessages[0]));
+               DistributeCommand.SocketCommand socketCommand = (DistributeCommand.SocketCommand)commandId;
 
                switch (socketCommand)
 				{
@@ -400,7 +414,7 @@ namespace calderoDistributed
                         log.WriteLog(System.DateTime.Now, @"Sending database connection string to client“" + ci.ClientName + "”");
                         try
                         {
-							string addressFamily = ci.ClientSocket.AddressFamily.ToString ();
+							string addressFamily = ((IPEndPoint)ci.ClientSocket.RemoteEndPoint).Address.ToString ();
 							double aviableSpace = Convert.ToDouble (clientMessages[4]);
                             
 
