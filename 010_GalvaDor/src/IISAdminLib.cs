@@ -146,8 +146,15 @@ namespace GalvaDor
                     if (objDirectory.Properties["ServerComment"].Value != null && objDirectory.Properties["ServerBindings"].Value != null)
                     {
                         string nt = objDirectory.Properties["ServerComment"].Value.ToString();
-                        string dt = objDirectory.Properties["ServerBindings"].Value.ToString();
-                        if (r.Match(nt).Success == true && d.Match(dt).Success == true)
+                        bool dm = false;
+                        foreach (object dt in objDirectory.Properties["ServerBindings"])
+                        {
+                            if (dt != null && d.Match(dt.ToString()).Success == true)
+                            {
+                                dm = true;
+                            }
+                        }
+                        if (r.Match(nt).Success == true && dm == true)
                         {
                             siteId = objDirectory.Name;
                             break;
