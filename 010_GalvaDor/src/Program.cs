@@ -61,9 +61,9 @@ namespace GalvaDor
             }
             else
             {
-                // With four pairs and no virtualdir at position 2, position 3 is taken as the
-                // domain whatever its key.
-                string dName = key.Length == 3 ? value[2] : value[3];
+                // With four pairs, position 2 is the domain when its key is domainname; otherwise
+                // position 3 is taken as the domain whatever its key.
+                string dName = key.Length == 3 || key[2].ToLower() == "domainname" ? value[2] : value[3];
                 siteNum = IISAdminLib.GetWebSiteNum(value[1], dName);
             }
             if (siteNum == string.Empty || siteNum == "" || siteNum == null)
@@ -78,8 +78,7 @@ namespace GalvaDor
             string FileNmae = GetFrameworkPath() + Path.GetFileName(value[0]) + @"\" + "aspnet_regiis.exe";
             aspnetregiis.FileName = FileNmae;
             // With no virtual directory the site ROOT is targeted, for example "-s W3SVC/3/ROOT".
-            if (key.Length == 2 || (key.Length == 3 && key[2].ToLower() == "domainname")
-                || (key.Length == 4 && key[2].ToLower() == "domainname"))
+            if (key.Length == 2 || (key.Length == 3 && key[2].ToLower() == "domainname"))
             {
                 aspnetregiis.Arguments = " -s W3SVC/" + siteNum + "/ROOT";
             }
@@ -87,7 +86,8 @@ namespace GalvaDor
             {
                 // Quotes are stripped from the directory name so it cannot end the quoted argument
                 // early.
-                aspnetregiis.Arguments = " -s \"W3SVC/" + siteNum + "/ROOT/" + value[2].Replace("\"", "") + "\"";
+                string vDir = key.Length == 4 && key[2].ToLower() == "domainname" ? value[3] : value[2];
+                aspnetregiis.Arguments = " -s \"W3SVC/" + siteNum + "/ROOT/" + vDir.Replace("\"", "") + "\"";
             }
             aspnetregiis.UseShellExecute = false;
 
