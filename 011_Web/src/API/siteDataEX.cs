@@ -57,7 +57,7 @@ namespace Web.API
             string akMD5 = FormsAuthentication.HashPasswordForStoringInConfigFile(FormsAuthentication.HashPasswordForStoringInConfigFile(SystemFramework.ApplicationConfiguration.SerialNo,"MD5") + "galdaza", "MD5").ToString();
             if (ak.Equals(akMD5))
             {
-                if (context.Request.RequestType.ToUpper() == "POST" && context.Request.Params["type"].ToString().ToLower() == "setapi")
+                if (context.Request.RequestType.ToUpper() == "POST" && (context.Request.Params["type"] ?? "").ToLower() == "setapi")
                 {
                     GetData dGetData = new GetData();
                     DataSet ds = new DataSet();
@@ -72,6 +72,9 @@ namespace Web.API
                         jsonStr = System.Web.HttpUtility.UrlDecode(jsonStr);
                         jsonStr = base64Decode(jsonStr);
                         jsonStr = dd.Decrypto(jsonStr);
+                        //ToTadble中的数据也要设置主键
+                        DataTable updataTable = ToDataTable(jsonStr);
+                        updataTable.PrimaryKey = new DataColumn[] { updataTable.Columns["mcode"] };
                         //先删除原表数据
                         string sqlstr = "delete from siteDataex";
                         DeleteData dlt = new DeleteData();
@@ -83,9 +86,6 @@ namespace Web.API
                         exds = getdata.FillDataSet(exsql, CommandType.Text, null);
                         DataTable originTable = exds.Tables[0];
                         originTable.PrimaryKey = new DataColumn[] { originTable.Columns["mcode"] };
-                        //ToTadble中的数据也要设置主键
-                        DataTable updataTable = ToDataTable(jsonStr);
-                        updataTable.PrimaryKey = new DataColumn[] { updataTable.Columns["mcode"] };
                         //判断后合并
                         originTable.Merge(updataTable);
                         ModifyData.updateDtb(originTable.GetChanges(), "siteDataex", "pkid");
@@ -265,7 +265,7 @@ namespace Web.API
             }
             catch
             {
-
+                throw;
             }
 
             return dataTable;
