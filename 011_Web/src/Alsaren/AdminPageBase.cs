@@ -38,7 +38,7 @@ namespace Web.Alsaren
                     strCheckTransfer = "menuId=" + pkId.ToString() + "@";
                     break;
                 case "003":
-                    strCheckTransfer = "librariesTemplateId=" + pkId.ToString();
+                    strCheckTransfer = "librariesTemplateId=" + pkId.ToString() + "@";
                     break;
             }
 
@@ -62,7 +62,7 @@ namespace Web.Alsaren
 
                     if (iii[0] == control)
                     {
-                        int strNo = ii.IndexOf(strCheckTransfer, 0);
+                        int strNo = (ii + "@").IndexOf(strCheckTransfer, 0);
                         if (strNo >= 0)
                         {
                             result = true;
