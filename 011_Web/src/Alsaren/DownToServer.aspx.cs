@@ -265,19 +265,21 @@ namespace Web.Alsaren{
 							{
 								int size = 2048;
 								byte[] data = new byte[2048];
+								MemoryStream ms = new MemoryStream();
 								while (true) 
 								{
 									size = s.Read(data, 0, data.Length);
 									if (size > 0) 
 									{
-										System.Text.Encoding encoding = System.Text.Encoding.UTF8;
-										nsystring = encoding.GetString(data,0,data.Length);
+										ms.Write(data, 0, size);
 									}
 									else
 									{
 										break;
 									}
 								}
+								System.Text.Encoding encoding = System.Text.Encoding.UTF8;
+								nsystring = encoding.GetString(ms.ToArray());
 								break;
 							}
 							catch 
