@@ -126,6 +126,10 @@ namespace Web.Alsaren
                     Response.Redirect("manageOperationLog.aspx?type=" + DisplayType);
                     break;
                 case "btnClear":
+                    if (IsAdmin < 3)
+                    {
+                        return;
+                    }
                     // The log type comes from the button's CommandArgument, so clearing acts on
                     // the list shown when the page was rendered.
                     int displayType = Convert.ToInt32(btnClear.CommandArgument);
