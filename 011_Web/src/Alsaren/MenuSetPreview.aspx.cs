@@ -13,7 +13,7 @@ namespace Web.Alsaren
     public partial class MenuSetPreview : AdminPageBase
     {
         /// <summary>
-        /// Filled only on the first load and only when Config.IsStatic is above zero; ckbStatic is
+        /// Filled on the first load, and on a postback that finds it empty, only when Config.IsStatic is above zero; ckbStatic is
         /// made visible under the same condition, so the static-address branches below are reached
         /// only after this has been filled. Being static, it is shared by every request to this
         /// page.
@@ -27,6 +27,10 @@ namespace Web.Alsaren
             // Postbacks come only from the two checkboxes, whose handlers rebuild both outputs
             // themselves, so the first load builds just the default mode-1-to-3 menu without
             // static addresses.
+            if (IsPostBack && dvXml == null && Common.Config.IsStatic > 0)
+            {
+                dvXml = new DataAccess.GetData().GetMenuByIsStaticAndMode("1").Tables["table"].DefaultView;
+            }
             if (!IsPostBack)
             {
                 if (Common.Config.IsStatic > 0)
