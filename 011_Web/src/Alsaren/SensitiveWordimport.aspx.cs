@@ -57,6 +57,11 @@ namespace Web.Alsaren
             {
                 ds = ExcelSqlConnection2003(excelPath, savefileName);
             }
+            if (ds == null)
+            {
+                this.lbmessage.Text = "Excel文件读取失败，请检查文件内容！";
+                return;
+            }
             DataRow[] drS = ds.Tables[0].Select();
             int sheetCount = ds.Tables[0].Rows.Count;
             if (sheetCount == 0)
@@ -99,6 +104,13 @@ namespace Web.Alsaren
                 if (level.Trim() == "")
                 {
                     errMessage = "敏感等级不能为空！错误位于第[" + (i + 2) + "]行。";
+                    import = false;
+                    break;
+                }
+                int levelValue;
+                if (!int.TryParse(level, out levelValue))
+                {
+                    errMessage = "敏感等级必须为数字！错误位于第[" + (i + 2) + "]行。";
                     import = false;
                     break;
                 }
