@@ -320,7 +320,7 @@ namespace Web.Alsaren
                 nd.Checked = false;
                 nd.Value = privilegeName + menuId;
                 nd.NavigateUrl = "javascript:";
-                if (nodePrivilegeParams.Count != 0)
+                if (nodePrivilegeParams.Count != 0 && nodePrivilegeParams[privilegeName] != null)
                 {
                     nd.Text = SetNodeText(menuId, nameRemark, privilegeName, accreditRemark, accreditValue, nodePrivilegeParams[privilegeName].ToString(), showType);
                 }
