@@ -46,7 +46,7 @@ namespace Web.Alsaren
 				{
 					strGroupName = "默认注册用户权限";
 				}
-				groupName.Text = strGroupName;
+				groupName.Text = HttpUtility.HtmlEncode(strGroupName);
 				menu();
 				groupInit(pkId);
 				InitTree(treeMenu.Nodes,0);
@@ -302,7 +302,7 @@ namespace Web.Alsaren
 				NewNode1.Checked= false;
 				NewNode1.Value= privilegeValue+menuId.ToString();
 				NewNode1.NavigateUrl="javascript:";
-				if(modulePrivilegeSet.Count > 0)
+				if(modulePrivilegeSet.Count > 0 && modulePrivilegeSet.ContainsKey(privilegeValue))
 				{				
 					NewNode1.Text = SetNodeText(menuId,privilegeName,privilegeValue ,accreditName, accreditValue,modulePrivilegeSet[privilegeValue].ToString(),showType);
 				}
