@@ -214,9 +214,9 @@ namespace Web.Alsaren {
                 GetData getData = new GetData();
                 DataSet ds_menu = getData.GetTemplateByMenuId(menuId);
                 int templateId = 0;
-                // This reads the first row without checking, so a column with no template row
-                // throws here, outside the try below.
-                int.TryParse(ds_menu.Tables[0].Rows[0]["templateId"].ToString(), out templateId);
+                // A column with no template row keeps templateId 0.
+                if (ds_menu.Tables[0].Rows.Count > 0)
+                  int.TryParse(ds_menu.Tables[0].Rows[0]["templateId"].ToString(), out templateId);
 
                 // A layout template of 58 locks the sub-block template choice for this column.
                 if (templateId == 58) {
