@@ -190,7 +190,10 @@ namespace Web.Alsaren
 					recordIntercept = Convert.ToInt32(interceptNums.Text.Trim());
 				}
 				saveRow["interceptNums"]= recordIntercept;
-				saveRow["deslength"] = System.Convert.ToInt32(txtLength.Text.Trim());
+				if(txtLength.Text.Trim()!="")
+				{
+					saveRow["deslength"] = System.Convert.ToInt32(txtLength.Text.Trim());
+				}
 				string gd = "";
 				if(txtHeight.Visible)
 				{
