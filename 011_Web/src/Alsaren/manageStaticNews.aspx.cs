@@ -82,10 +82,13 @@ namespace Web.Alsaren
             // file holds exactly what that page renders at this moment.
             Uri u = new Uri(string.Format("{0}{1}", PathPrefix, "newsInfo.aspx?pkid=" + dr["pkid"].ToString()));
             System.Net.WebRequest req = System.Net.WebRequest.Create(u);
-            System.Net.WebResponse result = req.GetResponse();
+            string html;
+            using (System.Net.WebResponse result = req.GetResponse())
             //获得文档流
-            StreamReader strm = new StreamReader(result.GetResponseStream());
-            string html = strm.ReadToEnd();
+            using (StreamReader strm = new StreamReader(result.GetResponseStream()))
+            {
+              html = strm.ReadToEnd();
+            }
             html = html.Replace("<!--@pragma@-->", "<meta http-equiv=\"pragma\" content=\"no-cache\" />");
             html = html.Replace("<!--@Cache-Control@-->", "<meta http-equiv=\"Cache-Control\" content=\"no-cache\" />");
             // The "r" format gives an RFC 1123 time, so the page counts as already expired once it
