@@ -125,10 +125,13 @@ namespace Web.Alsaren
         {
           Uri u = new Uri(string.Format("{0}{1}", PathPrefix, dr["address"].ToString()));
           System.Net.WebRequest req = System.Net.WebRequest.Create(u);
-          System.Net.WebResponse result = req.GetResponse();
+          string html;
+          using (System.Net.WebResponse result = req.GetResponse())
           //获得文档流
-          StreamReader strm = new StreamReader(result.GetResponseStream());
-          string html = strm.ReadToEnd();
+          using (StreamReader strm = new StreamReader(result.GetResponseStream()))
+          {
+            html = strm.ReadToEnd();
+          }
           html = html.Replace("<!--@pragma@-->", "<meta http-equiv=\"pragma\" content=\"no-cache\" />");
           html = html.Replace("<!--@Cache-Control@-->", "<meta http-equiv=\"Cache-Control\" content=\"no-cache\" />");
           html = html.Replace("<!--@expires@-->", "<meta http-equiv=\"expires\" content=\"" + System.DateTime.Now.ToUniversalTime().ToString("r") + "\" />");
