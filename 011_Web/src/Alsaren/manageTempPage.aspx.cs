@@ -77,7 +77,7 @@ namespace Web.Alsaren
         if (DataSecurity.ProcessSqlStr(txtKey.Text.Trim(), ref sr))
         {
           // RowFilter is one expression; the keyword condition is joined to the type filter.
-          dv.RowFilter = dv.RowFilter + "and name like '%" + txtKey.Text.Replace("'", "''") + "%'";
+          dv.RowFilter = dv.RowFilter + " and name like '%" + txtKey.Text.Replace("'", "''") + "%'";
         }
       }
 
