@@ -90,7 +90,7 @@ namespace Web.Alsaren
             userGrid.DataSource = ds;
             userGrid.DataBind();
             showPage.Visible = true;
-            this.TurnOverPageByManage(currentPageIndex, totalRecords, pageSize, currentUrl, showPage);
+            this.TurnOverPageByManage(currentPage, totalRecords, pageSize, currentUrl, showPage);
         }
 
         /// <summary>
