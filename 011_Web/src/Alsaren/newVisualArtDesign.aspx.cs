@@ -90,6 +90,9 @@ namespace Web.Alsaren
                 }
                 else
                 {
+                    artCode = dr["artCode"].ToString();
+                    if (artCode == "")
+                        GetZdyArtCode();
                     StringBuilder sb = new StringBuilder();
                     sb.Append(".").Append(artCode);
                     sb.Append("{\n}\n");
