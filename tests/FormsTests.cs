@@ -232,8 +232,9 @@ namespace Tests
             int[] c = Column("infoSearch", "查询" + Guid.NewGuid().ToString("N").Substring(0, 6));
             string query = "type=" + c[0] + "&menuId=" + c[1], table = "Import" + DateTime.Now.Ticks;
             // the column's own table as infoSearchImport makes it from a sheet (its OleDb read has no provider under Mono)
-            SiteDb.Scalar("CREATE TABLE [dbo].[" + table + "]([pkId] [int] IDENTITY(1,1) NOT NULL,[Name] [nvarchar] (255) NULL,[City] [nvarchar] (255) NULL) ON [PRIMARY]");
-            SiteDb.Insert("DynamicTable", "TableName, CreateTable", table, "CREATE TABLE ...");
+            string create = "CREATE TABLE [dbo].[" + table + "]([pkId] [int] IDENTITY(1,1) NOT NULL,[Name] [nvarchar] (255) NULL,[City] [nvarchar] (255) NULL) ON [PRIMARY]";
+            SiteDb.Scalar(create);
+            SiteDb.Insert("DynamicTable", "TableName, CreateTable", table, create);
             SiteDb.Scalar("INSERT INTO " + table + " (Name, City) VALUES (@p0, @p1), (@p2, @p3)", "zhang san", "beijing", "li si", "shanghai");
             SiteDb.Insert("InfoSearch", "MenuID, BigClassID, Condition, WhereCondition, fieldList, Result, tableName, Memo, newsId",
                 c[1], c[0], "", "", "Name,City", "Name;;wrap;#000;#fff;12;0,City;;wrap;#000;#fff;12;0", table, "", 0);

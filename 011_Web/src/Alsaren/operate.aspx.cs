@@ -751,7 +751,15 @@ namespace Web.Alsaren
                 return;
             }
 
-            readXml();//创建dml临时文件
+            try
+            {
+                readXml();//创建dml临时文件
+            }
+            catch
+            {
+                delXml();
+                return;
+            }
             string zipName = compress(type);//压缩dml临时文件
             delXml();//删除临时文件
 
@@ -869,6 +877,7 @@ namespace Web.Alsaren
             catch (Exception ex)
             {
                 alert("备份数据库出错!" + ex.Message.Replace(@"\", @"\\"));
+                throw;
             }
             finally
             {
@@ -1193,6 +1202,7 @@ namespace Web.Alsaren
                                     catch
                                     {
                                         streamWriter.Close();
+                                        throw;
                                     }
                                 }
                             }
@@ -1207,6 +1217,7 @@ namespace Web.Alsaren
             catch
             {
                 s.Close();
+                throw;
             }
         }
         //判断目标路径是否位于指定目录之内
@@ -1313,7 +1324,7 @@ namespace Web.Alsaren
                     uu.resumeTable();
                 }
             }
-            catch
+            catch (FileNotFoundException)
             {
             }
         }
