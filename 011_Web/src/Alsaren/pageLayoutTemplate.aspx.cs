@@ -322,7 +322,9 @@ namespace Web.Alsaren
 
             // For a new template (id 0) this returns a fresh unattached row from the lookup's
             // table, so the same column assignments serve both insert and update.
-            DataRow drpage = GetRowLayoutTemplateByPkId();
+            DataSet dsRow = new GetData().LayoutTemplateByPkId(id);
+            DataRow drpage = dsRow.Tables["table"].Rows.Count == 0 ? dsRow.Tables["table"].NewRow() : dsRow.Tables["table"].Rows[0];
+            dsRow.Dispose();
             try
             {
                 if (id != 0)
@@ -393,10 +395,10 @@ namespace Web.Alsaren
         }
         private string saveLib()
         {
-            // Library snippets use pkId from the query string, which is never updated after an
-            // insert, so saving a new snippet twice from this page goes through the pkId == 0
-            // branch each time.
-            bool isExist = IsNameExist(name.Text.Trim(), pkId, 3);
+            // Library snippets use the id held in HiddenPkId, which is updated after the first
+            // save of a new snippet.
+            int id = Convert.ToInt32(HiddenPkId.Value);
+            bool isExist = IsNameExist(name.Text.Trim(), id, 3);
             if (isExist)
             {
                 alert("模板名称已经存在，请输入其他名称!");
@@ -407,8 +409,8 @@ namespace Web.Alsaren
             DataRow drpage;
             DataSet ds = new DataSet();
             GetData gd = new GetData();
-            ds = gd.LibrariesTemplateByPkId(pkId);
-            if (pkId == 0)
+            ds = gd.LibrariesTemplateByPkId(id);
+            if (id == 0)
             {
                 drpage = ds.Tables["table"].NewRow();
                 SetOperationLog("库模板管理：新增库模板", "操作成功", "新增库模板：" + name.Text.Trim(), 0);
@@ -420,11 +422,20 @@ namespace Web.Alsaren
                 SetOperationLog("库模板管理：编辑库模板", "操作成功", "编辑库模板：" + drpage["name"].ToString(), 0);
             }
             drpage["name"] = name.Text.Trim();
-            drpage["pkId"] = pkId;
+            drpage["pkId"] = id;
             drpage["library"] = library;
             drpage["adminId"] = UserId;
             md.librariesTemplate(drpage);
             ds.Dispose();
+            if (id == 0)
+            {
+                DataSet dsName = gd.GetlibrariesTemplateByName(name.Text.Trim());
+                if (dsName.Tables[0].Rows.Count != 0)
+                {
+                    HiddenPkId.Value = dsName.Tables[0].Rows[0]["pkId"].ToString();
+                }
+                dsName.Dispose();
+            }
             return "success";
         }
         #endregion
