@@ -45,7 +45,7 @@ namespace Web.Alsaren
 				if(File.Exists(path))
 				{
 					show = this.PathPrefix +"/Wpbak/PreviewTemplate/"+ templateName+"/index.htm";
-					this.Page.Response.Write("<script>location='" + show + "'</script>");
+					this.Page.Response.Write("<script>location='" + System.Web.HttpUtility.JavaScriptStringEncode(show) + "'</script>");
 					this.Page.Response.End();
 				}
 
@@ -58,7 +58,7 @@ namespace Web.Alsaren
 				if(File.Exists(path))
 				{
 					show = this.PathPrefix +"/Wpbak/PreviewTemplate/"+ templateName+"/index.htm";
-					this.Page.Response.Write("<script>location='" + show + "'</script>");
+					this.Page.Response.Write("<script>location='" + System.Web.HttpUtility.JavaScriptStringEncode(show) + "'</script>");
 					this.Page.Response.End();
 				}
 
