@@ -47,14 +47,26 @@ namespace Web.Alsaren
                 System.IO.Directory.CreateDirectory(Server.MapPath("~/Images/uploadfiles/"));
             }
             string filename = FileUpload1.FileName;
-            string filepath = Server.MapPath("~/Images/uploadfiles/" + filename);
+            string filepath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + filetype);
             FileUpload1.SaveAs(filepath);
 
             DataSet ds = new DataSet();
+            try
+            {
             ds = ExcelSqlConnection(filepath, filename);
             if (ds== null || ds.Tables[0].Columns .Count <1)
             {
                 ds = ExcelSqlConnection2003(filepath, filename);
+            }
+            }
+            finally
+            {
+                try
+                {
+                    OleDbConnection.ReleaseObjectPool();
+                    File.Delete(filepath);
+                }
+                catch (IOException) { }
             }
             if (ds == null || ds.Tables.Count == 0)
             {
