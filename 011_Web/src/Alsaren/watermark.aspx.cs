@@ -163,8 +163,6 @@ namespace Web.Alsaren
                         if (watermarkShadowSize.Text.Trim() != dr["pvalue"].ToString())
                         {
                             dr["pvalue"] = watermarkShadowSize.Text.Trim();
-                            // The text is saved to the row before conversion, so a non-numeric
-                            // entry throws here after the row was already changed.
                             Common.Config.watermarkShadowSize = Convert.ToInt32(watermarkShadowSize.Text.Trim());
                         }
                         break;
@@ -227,19 +225,19 @@ namespace Web.Alsaren
                     {
                         watermarkPic.InnerHtml = "<img src=\"" + PathPrefix + watermarkimageName.Value.ToString() + "\" width=\"170\" height=\"60\" >";
                     }
-                    // These three are checked only for blank; Save still converts them to int and
-                    // will throw on other non-numeric text.
-                    if (watermarkFontSize.Text.Trim() == "")
+                    // These three must be whole numbers, since Save converts them to int.
+                    int parsed;
+                    if (!int.TryParse(watermarkFontSize.Text.Trim(), out parsed))
                     {
                         alert("必须填写水印字体大小!");
                         break;
                     }
-                    if (watermarkShadowSize.Text.Trim() == "")
+                    if (!int.TryParse(watermarkShadowSize.Text.Trim(), out parsed))
                     {
                         alert("必须填写水印阴影大小!");
                         break;
                     }
-                    if (watermarkClarity.Text.Trim() == "")
+                    if (!int.TryParse(watermarkClarity.Text.Trim(), out parsed))
                     {
                         alert("必须填写透明效果!");
                         break;
