@@ -59,7 +59,7 @@ namespace Web.Customize.GarneTia
                     break;
             }
             Response.TransmitFile(fileInfo.FullName);
-            Response.Write(@"<script>window.close();</script>");
+            Response.Flush();
             Response.End();
         }
 
