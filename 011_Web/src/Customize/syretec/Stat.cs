@@ -189,7 +189,16 @@ namespace Web.Customize.syretec
             {
                 try
                 {
-                    return Request.QueryString["bigClassId"].Trim();
+                    string id = Request.QueryString["bigClassId"].Trim();
+                    foreach (string part in id.Split(','))
+                    {
+                        int n;
+                        if (!int.TryParse(part.Trim(), out n))
+                        {
+                            return "";
+                        }
+                    }
+                    return id;
                 }
                 catch
                 {
