@@ -53,9 +53,9 @@ namespace Web.Customize.welvilia
             strHTML.Append("\\<ul class=\\'nsy-latestNews-ul\\'\\>");
             for (int i = 0; i < dt.Rows.Count; i++)
             {
-                strHTML.Append("\\<li\\>\\<img class=\\'nsy-newsFlag\\' src=\\'./Images/artdesign/itemImage/system_flag.png\\'>\\<span class=\\'nsy-latestNews-lm \\'\\>[" + dv[i][0].ToString() + "]\\</span\\>");
-                strHTML.Append("\\<a href=\\'" + dv[i][2].ToString() + "\\' target=\\'_blank\\' title=\\'" + dv[i][1].ToString() + "\\'\\>" + dv[i][1].ToString() + "\\</a\\>");
-                strHTML.Append("\\<span class=\\'nsy-newsTime\\'\\>" + dv[i][3].ToString() + "\\</span\\>");
+                strHTML.Append("\\<li\\>\\<img class=\\'nsy-newsFlag\\' src=\\'./Images/artdesign/itemImage/system_flag.png\\'>\\<span class=\\'nsy-latestNews-lm \\'\\>[" + EscapeText(dv[i][0]) + "]\\</span\\>");
+                strHTML.Append("\\<a href=\\'" + EscapeText(dv[i][2]) + "\\' target=\\'_blank\\' title=\\'" + EscapeText(dv[i][1]) + "\\'\\>" + EscapeText(dv[i][1]) + "\\</a\\>");
+                strHTML.Append("\\<span class=\\'nsy-newsTime\\'\\>" + EscapeText(dv[i][3]) + "\\</span\\>");
                 strHTML.Append("\\</li\\>");
             }
             strHTML.Append("\\</ul\\>");
@@ -63,6 +63,12 @@ namespace Web.Customize.welvilia
 
             Response.Write(strHTML);
                    
+        }
+
+        private static string EscapeText(object value)
+        {
+            string s = HttpUtility.HtmlEncode(value.ToString()).Replace("'", "&#39;");
+            return s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n").Replace("\u2028", "\\u2028").Replace("\u2029", "\\u2029");
         }
     }
 }
