@@ -69,7 +69,9 @@ namespace Web.Customize.welvilia
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             sb.Append("select classid,classname ,count(*) as fbcount from dgxxgk");
-            sb.Append(" where ISNUMERIC(classid)=1 and updatetime BETWEEN @begin AND @end  ");
+            sb.Append(" where ISNUMERIC(classid)=1 and updatetime >= @begin AND updatetime < @end  ");
+            if (ckbucheck && ddlvalue != 0)
+                sb.Append(" and convert(varchar,classid)='" + this.ddlbigclass.SelectedValue + "' ");
             sb.Append(" group by classid,classname order by convert(money,classid) ASC");
 
             SqlParameter[] sp ={ new SqlParameter("begin", System.Data.SqlDbType.DateTime),
@@ -78,7 +80,7 @@ namespace Web.Customize.welvilia
             sp[0].DbType = System.Data.DbType.DateTime;
             sp[0].Value = this.txtBegin.Text;
             sp[1].DbType = System.Data.DbType.DateTime;
-            sp[1].Value = this.txtEnd.Text;
+            sp[1].Value = DateTime.Parse(this.txtEnd.Text).Date.AddDays(1);
 
             DataAccess.GetData gd = new DataAccess.GetData();
             DataSet ds = gd.FillDataSet(sb.ToString(), CommandType.Text, sp);
