@@ -60,6 +60,12 @@ public class User_Down : Web.User.UserPageBase
     private void downBackup(string fileName, string filePath)
     {
         string filePath1 = Server.MapPath("~/" + filePath + "/" + fileName);
+        if (!IsAllowedFile(filePath1))
+        {
+            alert("传入的参数有误！");
+            Response.Write("<script>window.close();</script>");
+            return;
+        }
         if (!File.Exists(filePath1))
         {
             alert("文件不存在，请重新导出！");
@@ -97,5 +103,19 @@ public class User_Down : Web.User.UserPageBase
         {
             File.Delete(filePath1);
         }
+    }
+
+    private bool IsAllowedFile(string fullPath)
+    {
+        string root = System.IO.Path.GetFullPath(Request.PhysicalApplicationPath).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+        string full = System.IO.Path.GetFullPath(fullPath);
+        if (!full.StartsWith(root, StringComparison.OrdinalIgnoreCase)) return false;
+        string[] parts = full.Substring(root.Length).Split(System.IO.Path.DirectorySeparatorChar);
+        if (parts.Length < 2) return false;
+        string top = parts[0].ToLowerInvariant();
+        if (top == "bin" || top.StartsWith("app_")) return false;
+        string ext = System.IO.Path.GetExtension(full).ToLowerInvariant();
+        return ext != ".config" && ext != ".cs" && ext != ".vb" && ext != ".asax"
+            && ext != ".aspx" && ext != ".ascx" && ext != ".ashx" && ext != ".asmx" && ext != ".master";
     }
 }
