@@ -41,7 +41,7 @@ namespace Web.Module
             {
                 string[] tempSplit = itemSplit[i].Split('=');
                 itemKey[i] = tempSplit[0];
-                itemValue[i] = tempSplit[1];
+                itemValue[i] = tempSplit.Length > 1 ? tempSplit[1] : "";
             }
             this.bigClassID = Convert.ToInt32(itemValue[1]);
             this.layoutTemplateId = Convert.ToInt32(itemValue[3]);
