@@ -144,7 +144,7 @@ namespace Web.Module
 
 				// A first character of "1" in contributeSortType hides the class name; otherwise
 				// it is wrapped in a span.
-				if(contributeSortType.Substring(0,1)=="1")
+				if(contributeSortType.Length>0&&contributeSortType.Substring(0,1)=="1")
 				{
 					dr.Row["BigClassName"]="";
 				}
