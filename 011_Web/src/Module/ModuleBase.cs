@@ -64,9 +64,9 @@ namespace Web.Module
                     break;
                 case 8: dateString = myDateTime.ToString("MM-dd");
                     break;
-                case 9: dateString = myDateTime.ToString("yyyy-MM-dd hh:mm:ss");
+                case 9: dateString = myDateTime.ToString("yyyy-MM-dd HH:mm:ss");
                     break;
-                case 10: dateString = myDateTime.ToString("MM-dd hh:mm:ss");
+                case 10: dateString = myDateTime.ToString("MM-dd HH:mm:ss");
                     break;
                 case 11: dateString = myDateTime.Year + "/" + myDateTime.Month + "/" + myDateTime.Day;
                     break;
