@@ -132,6 +132,7 @@ namespace Web.Module
             {
                 _Query = value.ToLower();
                 int b = _Query.LastIndexOf("order ");
+                if (b < 0) { b = _Query.Length; _Query += " order by (select 0)"; }
                 this.ViewState["query"] = _Query.Substring(0, b);
                 this.ViewState["order"] = _Query.Substring(b);
             }
