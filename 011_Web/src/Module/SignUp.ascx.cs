@@ -43,6 +43,8 @@ namespace Web.Module
                 return;
             }
             tableName = ds.Tables[0].Rows[0]["TableName"].ToString();
+            IsAddMark = "";
+            AddMarkField = "";
             System.Data.DataView dataView1 = new System.Data.DataView();
             dataView1.Table = ds.Tables["table"];
             foreach (DataRowView drv in dataView1)
@@ -238,8 +240,11 @@ namespace Web.Module
                 VerifyCode.Text = "";
                 return;
             }
+            Session.Remove("u_verifycode");
             string table = "";
             getAparams();
+            ImageFileName = "";
+            UploadFieldName = "";
             DataAccess.GetData getData = new DataAccess.GetData();
             System.Data.DataSet ds = new System.Data.DataSet();
             ds = getData.SignUpBuildFieldByBigClassId(bigClassPkId);
@@ -376,6 +381,10 @@ namespace Web.Module
                                 return;
                             }
                         }
+                        if (!f.HasFile)
+                        {
+                            break;
+                        }
                         try
                         {
                             row1[filedName] = f.FileName.ToString();//图片控件中的值，为文件名（不包括路径）
@@ -455,7 +464,7 @@ namespace Web.Module
             try
             {
                 string sNewFileName = "";
-                if (IsAddMark == "1")
+                if (IsAddMark == "1" && ImageFileName != "")
                 {
                     User.AddFontMark f = new User.AddFontMark(table, FontMarkText, ImageFileName);
                     sNewFileName = f.AddMark();
