@@ -111,6 +111,7 @@ namespace Web.Module
 		{
 			if(fileName==null)
 				fileName="";
+			title = HttpUtility.HtmlAttributeEncode(title);
 			// The extension is lower-cased, so ".JPG" matches too. Any type not listed gives an
 			// empty string, and the banner renders nothing.
 			string extension = Path.GetExtension(fileName).ToLower().Trim();
@@ -188,7 +189,7 @@ namespace Web.Module
 
 		private string htmlurl(string name,string link,string target)
 		{
-			name="<a href=\""+link+"\" target=\""+target+"\" >"+name+"</a>";
+			name="<a href=\""+HttpUtility.HtmlAttributeEncode(link)+"\" target=\""+target+"\" >"+name+"</a>";
 			return name;
 		}
 	}
