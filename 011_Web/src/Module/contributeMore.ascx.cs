@@ -75,7 +75,7 @@ namespace Web.Module
             }
             this.newsRepeater.DataSource = view;
             this.newsRepeater.DataBind();
-            base.TurnOverPage(this.CurrentPage, total, Config.pageSize, this.url, this.lblPage);
+            base.TurnOverPage(this.CurrentPage, total, size, this.url, this.lblPage);
         }
 
         private string url
