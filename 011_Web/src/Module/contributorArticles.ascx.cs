@@ -3,6 +3,7 @@ namespace Web.Module
     using System;
     using System.Collections;
     using System.Data;
+    using System.Web;
     using System.Web.UI;
     using System.Web.UI.WebControls;
     using Common;
@@ -72,22 +73,37 @@ namespace Web.Module
                     string url;
                     if ((rowView.Row["listTitle"].ToString() != "") && (rowView.Row["listTitle"].ToString() != "http://"))
                     {
-                        url = rowView.Row["listTitle"].ToString();
+                        url = IsSafeLink(rowView.Row["listTitle"].ToString()) ? rowView.Row["listTitle"].ToString() : "#";
                     }
                     else
                     {
                         url = "#";
                     }
-                    rowView.Row["newHref"] = "<a class=\"nsy-newsListTitle\" target=\"" + this.NewsTarget + "\" href=\"" + url + "\" >" + rowView.Row["intactTitle"].ToString() + "</a>";
+                    rowView.Row["newHref"] = "<a class=\"nsy-newsListTitle\" target=\"" + this.NewsTarget + "\" href=\"" + HttpUtility.HtmlAttributeEncode(url) + "\" >" + HttpUtility.HtmlEncode(rowView.Row["intactTitle"].ToString()) + "</a>";
                 }
                 else
                 {
-                    rowView.Row["newHref"] = "<a class=\"nsy-newsTitle\" target=\"" + this.NewsTarget + "\" href=\"" + base.PathPrefix + "newsInfo.aspx?pkId=" + rowView.Row["pkId"] + "\" >" + rowView.Row["intactTitle"].ToString() + "</a>";
+                    rowView.Row["newHref"] = "<a class=\"nsy-newsTitle\" target=\"" + this.NewsTarget + "\" href=\"" + base.PathPrefix + "newsInfo.aspx?pkId=" + rowView.Row["pkId"] + "\" >" + HttpUtility.HtmlEncode(rowView.Row["intactTitle"].ToString()) + "</a>";
                 }
             }
             this.newsRepeater.DataSource = view;
             this.newsRepeater.DataBind();
-            base.TurnOverPage(this.CurrentPage, total, Config.pageSize, this.url, this.lblPage);
+            base.TurnOverPage(this.CurrentPage, total, num, this.url, this.lblPage);
+        }
+
+        private static bool IsSafeLink(string link)
+        {
+            int colon = link.IndexOf(':');
+            if (colon == -1)
+            {
+                return true;
+            }
+            int delimiter = link.IndexOfAny(new char[] { '/', '?', '#' });
+            if ((delimiter != -1) && (delimiter < colon))
+            {
+                return true;
+            }
+            return link.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || link.StartsWith("https://", StringComparison.OrdinalIgnoreCase) || link.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase);
         }
 
         private void getAparams()
