@@ -143,14 +143,14 @@ namespace Web.Module
             //旧式语法格式
             if (tempsarray[0].IndexOf(';') < 0)
             {
-                Result1.Text = ds.Tables[0].Rows[0]["result"].ToString() + " from " + ds.Tables[0].Rows[0]["tablename"].ToString();
+                Result1.Text = new SystemFramework.des().Encrypto(ds.Tables[0].Rows[0]["result"].ToString() + " from " + ds.Tables[0].Rows[0]["tablename"].ToString());
                 for (int i = 0; i < tempsarray.Length; i++)
                 {
                     resultstring += tempsarray[i] + ";;wrap;#000;#fff;12;0";
                     if (i != tempsarray.Length - 1)
                         resultstring += ",";
                 }
-                ResultFormat1.Text = resultstring;
+                ResultFormat1.Text = new SystemFramework.des().Encrypto(resultstring);
             }
             else
             {
@@ -407,7 +407,7 @@ namespace Web.Module
         //rowdatabound
         protected void SearchResult1_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            if (e.Row.RowType == DataControlRowType.DataRow)
+            if (e.Row.RowType == DataControlRowType.DataRow && resultformat != null)
             {
                 for (int i = 0; i < e.Row.Cells.Count; i++)
                 {
