@@ -142,6 +142,9 @@ namespace Web.Module {
 
             // If a menu id is not found, the chain stops and keeps the levels already gathered.
             if(ds.Tables["table"].Rows.Count == 0) {
+                if(menuNum > 0) {
+                    menuNum--;
+                }
                 return;
             } else {
                 // Columns are read by position: 1 is the parent id, 2 the name, 5 the URL, 6 the
