@@ -133,9 +133,9 @@ namespace Web.Module {
                 ps.PageSize = this.reviewpage;
 
                 // The pager is cached per news id so the Prev and Next handlers can page through
-                // it later. This key is shared by all visitors to the same article, so its current
-                // page index is shared too.
-                Cache.Insert("Reps" + pkId, ps);
+                // it later. This key is shared by all visitors to the same article, so each visitor
+                // pages through a copy and keeps their own page index in view state.
+                Cache.Insert("Reps" + pkId, CopyPager(ps, 0));
                 this.lblCurrentPage.Text = (ps.CurrentPageIndex + 1).ToString();
                 this.lblTotalPage.Text = ps.PageCount.ToString();
                 this.lbPrev.Enabled = false;
@@ -158,7 +158,7 @@ namespace Web.Module {
             // If the cache entry has been evicted, review() rebuilds it and resets to the first
             // page before stepping.
             if(Cache["Reps" + this.newsId] != null) {
-                ps = (PagedDataSource)Cache["Reps" + this.newsId];
+                ps = CopyPager((PagedDataSource)Cache["Reps" + this.newsId], ViewState["RepsPage"] == null ? 0 : (int)ViewState["RepsPage"]);
 
                 DataSet ds = new DataSet();
                 GetData obj = new DataAccess.GetData();
@@ -192,8 +192,8 @@ namespace Web.Module {
             if(!ps.IsFirstPage) {
                 this.lbNext.Enabled = true;
                 this.lbPrev.Enabled = true;
-                // This changes the page index on the cached object itself, so the new position is
-                // what the next click starts from.
+                // This changes the page index on this visitor's copy; it is kept in view state so
+                // the new position is what the next click starts from.
                 ps.CurrentPageIndex -= 1;
                 if(ps.CurrentPageIndex == 0) {
                     this.lbPrev.Enabled = false;
@@ -204,6 +204,7 @@ namespace Web.Module {
                 this.lbPrev.Enabled = false;
                 this.lbNext.Enabled = true;
             }
+            ViewState["RepsPage"] = ps.CurrentPageIndex;
             this.lblCurrentPage.Text = (ps.CurrentPageIndex + 1).ToString();
         }
 
@@ -211,7 +212,7 @@ namespace Web.Module {
             getAparams();
 
             if(Cache["Reps" + this.newsId] != null) {
-                ps = (PagedDataSource)Cache["Reps" + this.newsId];
+                ps = CopyPager((PagedDataSource)Cache["Reps" + this.newsId], ViewState["RepsPage"] == null ? 0 : (int)ViewState["RepsPage"]);
 
                 DataSet ds = new DataSet();
                 GetData obj = new DataAccess.GetData();
@@ -256,7 +257,17 @@ namespace Web.Module {
                 this.lbNext.Enabled = false;
                 this.lbPrev.Enabled = true;
             }
+            ViewState["RepsPage"] = ps.CurrentPageIndex;
             this.lblCurrentPage.Text = (ps.CurrentPageIndex + 1).ToString();
+        }
+
+        private PagedDataSource CopyPager(PagedDataSource source, int pageIndex) {
+            PagedDataSource copy = new PagedDataSource();
+            copy.DataSource = source.DataSource;
+            copy.AllowPaging = true;
+            copy.PageSize = source.PageSize;
+            copy.CurrentPageIndex = pageIndex;
+            return copy;
         }
 
         private void getAparams() {
