@@ -161,7 +161,9 @@ namespace Web.Module
         {
             if (Session["u_verifycode"] != null)
             {
-                if (string.Compare(Session["u_verifycode"].ToString(), VerifyCode.Text.Trim().ToString(), true) != 0)
+                string sessionVerifyCode = Session["u_verifycode"].ToString();
+                Session.Remove("u_verifycode");
+                if (string.Compare(sessionVerifyCode, VerifyCode.Text.Trim().ToString(), true) != 0)
                 {
                     loginerror.Text = "验证码错误。";
                     loginerror.Visible = true;
