@@ -98,7 +98,7 @@ namespace Web.Module
             if (dv.Count > 6)
             {
                 //此处删除超出容器范围的数据
-                dv.Delete(dv.Count - 1);
+                while (dv.Count > 6) dv.Delete(dv.Count - 1);
                 //一律取前6条图文新闻
                 for (int i = 0; i < 6; i++)
                 {
