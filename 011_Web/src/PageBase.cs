@@ -34,9 +34,9 @@ namespace Web
         /// </summary>
         protected void CheckSession()
         {
-            // UserName reads through the session's PurviewSet, so this check is only reached once
-            // that object is present in the session.
-            if (string.IsNullOrEmpty(UserName))
+            // UserName reads through the session's PurviewSet, so that object is checked for
+            // presence before UserName is read.
+            if (PurviewSet == null || string.IsNullOrEmpty(UserName))
             {
                 Response.Redirect(PathPrefix + "ErrorSys.aspx?type=CMCuvSession");
                 // Response.End stops the rest of the page lifecycle, so no code after CheckSession
