@@ -196,7 +196,7 @@ namespace Web.PassPortLogin
             }
             catch
             {
-                url = HttpContext.Current.Request.Url.ToString();
+                if (Config.SSOWebUrl == "") { url = "../index.aspx"; } else { url = Config.SSOWebUrl; }
             }
 
             try
