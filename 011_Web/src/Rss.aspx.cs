@@ -69,7 +69,7 @@ namespace Web
                      BigClassId, 1, PageSize, 1);
                 }
             }
-            this.RSSRepeater.DataSource = ds;
+            this.RSSRepeater.DataSource = ds.Tables.Count > 0 ? ds : null;
             this.RSSRepeater.DataBind();
         }
     }
