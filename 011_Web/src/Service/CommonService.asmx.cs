@@ -57,11 +57,14 @@ namespace Web.Service
             //票据的键由regServiceCode+当前时间组成，值由当前时间经过加密产生
             string ticketValue = "CALDERO@" + now;
             ticketValue = desCrypt.Encrypto(ticketValue);
-            if (ht.Contains(ticketKey))
+            lock (ht)
             {
-                ht.Remove(ticketKey);
+                if (ht.Contains(ticketKey))
+                {
+                    ht.Remove(ticketKey);
+                }
+                ht.Add(ticketKey, ticketValue);
             }
-            ht.Add(ticketKey, ticketValue);
             return ticketValue;
         }
 
@@ -84,7 +87,10 @@ namespace Web.Service
                     }
                 }
             }
-            ht.Remove(ticketKey);
+            lock (ht)
+            {
+                ht.Remove(ticketKey);
+            }
         }
 
         [WebMethod]
@@ -681,17 +687,18 @@ namespace Web.Service
                 DataView dv = new DataView();
                 dv.Table = ds.Tables[0];
                 dv.RowFilter = "name='无'";
-                if (dv.Table.Rows.Count > 0)
+                if (dv.Count > 0)
                 {
-                    return Convert.ToInt32(dv.Table.Rows[0]["pkId"]);
+                    return Convert.ToInt32(dv[0]["pkId"]);
                 }
                 else
                 {
                     dv.Table = ds.Tables[0];
+                    dv.RowFilter = "";
                     dv.Sort = "pkId asc";
-                    if (dv.Table.Rows.Count > 0)
+                    if (dv.Count > 0)
                     {
-                        return Convert.ToInt32(dv.Table.Rows[0]["pkId"]);
+                        return Convert.ToInt32(dv[0]["pkId"]);
                     }
                     else
                     {
@@ -710,7 +717,8 @@ namespace Web.Service
             bool result = false;
             for (int i = 0; i < classList.Length; i++)
             {
-                if (classId.ToString() == classList[i].Split(',')[1])
+                string[] parts = classList[i].Split(',');
+                if (parts.Length > 1 && classId.ToString() == parts[1])
                 {
                     result = true;
                     break;
