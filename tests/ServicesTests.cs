@@ -163,8 +163,11 @@ namespace Tests
             site.Get("User/verifyImg.aspx", "", false);
             string code = site.Session("u_verifycode");
             Assert.Equal(5, CheckUserLogin(name, "secret", code + "x"));
-            Assert.Equal(3, CheckUserLogin(name, "wrong", code));
-            Assert.Equal(1, CheckUserLogin(name, "SECRET", code));
+            Assert.Equal(4, CheckUserLogin(name, "secret", code));     // a code serves one try
+            site.Get("User/verifyImg.aspx", "", false);
+            Assert.Equal(3, CheckUserLogin(name, "wrong", site.Session("u_verifycode")));
+            site.Get("User/verifyImg.aspx", "", false);
+            Assert.Equal(1, CheckUserLogin(name, "SECRET", site.Session("u_verifycode")));
             Assert.Contains(name, site.Post("Service/LoginService.asmx/CheckUserIsLogin", "", "{}", "application/json; charset=utf-8").Body);
             site.Post("Service/LoginService.asmx/LogOut", "", "{}", "application/json; charset=utf-8");
             Assert.Contains("\"0\"", site.Post("Service/LoginService.asmx/CheckUserIsLogin", "", "{}", "application/json; charset=utf-8").Body);

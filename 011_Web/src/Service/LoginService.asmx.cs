@@ -43,6 +43,7 @@ namespace Web.Service
 
             //检测验证码
             string session_verifyCode = (string)Session["u_verifycode"];
+            Session.Remove("u_verifycode");
             if (session_verifyCode == null || session_verifyCode == "")
             {
                 loginResult = 4;
