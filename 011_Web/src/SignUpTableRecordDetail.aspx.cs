@@ -80,7 +80,7 @@ public partial class User_SignUpTableRecordDetail : UserPageBase
 
             string nameField = System.Convert.ToString(gvSignUp.DataKeys[dv.RowIndex].Values[1]);
 
-            string Value = drValue[name].ToString();
+            string Value = Server.HtmlEncode(drValue[name].ToString());
 
             EmailShowClick(ref Value);
 
