@@ -40,9 +40,9 @@ namespace Web.User
             {
                 //处理该图片
                 string extension = Path.GetExtension(this._fileName).ToUpper();       //取得图片文件的扩展名
-                // The name uses the 12-hour "hh", so two uploads in the same second, or twelve
-                // hours apart at the same clock time, in one folder get the same name.
-                string newfileName = DateTime.Now.ToString("yyyyMMddhhmmss") + "_new" + extension;      //生成一个新的文件名
+                // The name uses the 24-hour "HH" plus a unique suffix, so uploads in one folder
+                // get distinct names.
+                string newfileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + "_new" + extension;      //生成一个新的文件名
                 string _filePath = HttpContext.Current.Server.MapPath("~/images/SignUpUploadFiles/" + this._tableName); //获得图片文件所在路径
                 string newfilePath = _filePath + "/" + newfileName;  //增加水印之后保存的文件名，添加"_new"部分
                 _filePath = _filePath + "/" + this._fileName;             //图片文件完整磁盘路径及文件名,固定化
