@@ -59,12 +59,12 @@ namespace Web.User
                 DataRowView dr = (DataRowView)e.Row.DataItem;
                 HyperLink intactTitle = (HyperLink)e.Row.FindControl("intactTitle");
                
-                intactTitle.Text = GetSubString(dr["title"].ToString(), 120);
+                intactTitle.Text = HttpUtility.HtmlEncode(GetSubString(dr["title"].ToString(), 120));
 
                 //如果title为空，说明为问卷调查类型，直接显示内容
                 if (dr["title"].ToString() == "")
                 {
-                    intactTitle.Text = dr["content"].ToString();
+                    intactTitle.Text = HttpUtility.HtmlEncode(dr["content"].ToString());
                     intactTitle.ToolTip = dr["content"].ToString();
                 }
 
