@@ -26,9 +26,14 @@ namespace Web.User
             if (!IsPostBack)
             {
                 bigClassId = int.Parse(Session["bigClassId"].ToString());
+                ViewState["bigClassId"] = bigClassId;
                 Session.Remove("bigClassId");
                 initSelect();
 
+            }
+            else
+            {
+                bigClassId = (int)ViewState["bigClassId"];
             }
         }
         /// <summary>
@@ -92,7 +97,7 @@ namespace Web.User
         }
 
         protected HtmlForm myform;
-        private static int bigClassId;
+        private int bigClassId;
         protected ListBox d_b1;
         protected ListBox d_b2;
         protected Button Submit;
