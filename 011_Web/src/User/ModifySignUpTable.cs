@@ -204,6 +204,7 @@ namespace Web.User
                     catch
                     {
                         labMsg.Text = "字段“"+name+"”下拉框中的数据项与对应的数据库数据不符，请检验！";
+                        row.Cells[1].Controls.Add(ddl);
                         return;
                     }
 
@@ -231,7 +232,7 @@ namespace Web.User
                         CheckBox cb = new CheckBox();
                         cb.ID = name + i.ToString();
                         cb.Text = str[i].ToString();
-                        cb.Checked = hs[i].ToString() == "是" ? true : false;
+                        cb.Checked = hs[i] != null && hs[i].ToString() == "是" ? true : false;
 
                         pnl.Controls.Add(cb);
                     }
