@@ -12,8 +12,8 @@ namespace Web.User
 {
     public partial class PublicNews : UserPageBase
     {
-        static int pkID = 0;
-        static int flag = 0;
+        int pkID = 0;
+        int flag = 0;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -30,10 +30,17 @@ namespace Web.User
                     flag = 0;
                     pkID = 0;
                 }
+                ViewState["flag"] = flag;
+                ViewState["pkID"] = pkID;
                 if (flag == 1) //修改情况，数据初始化
                 {
                     InitData(pkID);
                 }
+            }
+            else
+            {
+                flag = Convert.ToInt32(ViewState["flag"]);
+                pkID = Convert.ToInt32(ViewState["pkID"]);
             }
         }
         private void InitData(int pkID)
@@ -80,7 +87,7 @@ namespace Web.User
                         string tmp = copyFromLink.Text.Trim();
                         if (tmp.Length >= 7)
                         {
-                            if (tmp.Substring(0, 7) != "http://")
+                            if (!tmp.StartsWith("http://") && !tmp.StartsWith("https://"))
                             {
                                 tmp = "http://" + tmp;
                             }
@@ -108,7 +115,7 @@ namespace Web.User
                         string tmp = copyFromLink.Text.Trim();
                         if (tmp.Length >= 7)
                         {
-                            if (tmp.Substring(0, 7) != "http://")
+                            if (!tmp.StartsWith("http://") && !tmp.StartsWith("https://"))
                             {
                                 tmp = "http://" + tmp;
                             }
