@@ -50,9 +50,8 @@ namespace Web.User
                     ok.ToolTip = "未启用推送微课公众号功能";
                 }
             }
-            // This runs on every request, postbacks included. If saved items exist, show() fills
-            // the form from the first one before click handlers run, which overwrites the values
-            // posted from the form.
+            // This runs on every request, postbacks included. On the first load only, if saved
+            // items exist, show() fills the form from the first one.
             init();
         }
 
@@ -77,9 +76,9 @@ namespace Web.User
             list.DataSource = newsdv;
             list.DataBind();
 
-            if (newsdv.Table.Rows.Count > 0)
+            if (!IsPostBack && newsdv.Table.Rows.Count > 0)
             {
-                // The first row is loaded into the form by default.
+                // The first row is loaded into the form by default on the first load.
                 int newsid = int.Parse(newsdv.Table.Rows[0]["newsid"].ToString());
                 show(newsid);
             }
