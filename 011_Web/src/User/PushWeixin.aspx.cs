@@ -396,8 +396,8 @@ public class PushWeixin : UserPageBase
         Htmlstring = Htmlstring.Replace("\t", "\\t");
         Htmlstring = Htmlstring.Replace("\b", "\\b");
         Htmlstring = Htmlstring.Replace("\n", "<br>");
-        Htmlstring = Htmlstring.Replace("&", "&amp;");
-        Htmlstring = Htmlstring.Replace("&nbsp", " ");
+        Htmlstring = System.Text.RegularExpressions.Regex.Replace(Htmlstring, "&(?!#?\\w+;)", "&amp;");
+        Htmlstring = Htmlstring.Replace("&nbsp;", " ");
 
         return Htmlstring;
     }
@@ -492,10 +492,12 @@ public class PushWeixin : UserPageBase
     {
         StringBuilder jsonSb = new StringBuilder();
         int i = 0;
-        DataRow dr = ds.Tables["table"].Rows[i];
+        DataRow dr = ds.Tables["table"].Rows.Count > 0 ? ds.Tables["table"].Rows[i] : null;
         jsonSb.Append("{\"articles\":[");
 
-        string _imageName = RConvertUrl(this.imageName.Value.Trim());
+        for (i = 0; i < ds.Tables["table"].Rows.Count; i++)
+        {
+        string _imageName = RConvertUrl(ds.Tables["table"].Rows[i]["imageUrl"].ToString().Trim());
         //如果新闻图片为空，就将默认的default.jpg做为主题图片
         if (_imageName == "")
         {
@@ -505,8 +507,6 @@ public class PushWeixin : UserPageBase
         {
             _imageName = _imageName.Replace(PathPrefix, "../");
         }
-        for (i = 0; i < ds.Tables["table"].Rows.Count; i++)
-        {
             string imgpath = page.MapPath(_imageName.ToString());
             if (!System.IO.File.Exists(imgpath))
             {
@@ -517,17 +517,20 @@ public class PushWeixin : UserPageBase
             string author = ds.Tables["table"].Rows[i]["auther"].ToString();
             string intactTitle = ds.Tables["table"].Rows[i]["intactTitle"].ToString();
             string url = ds.Tables["table"].Rows[i]["Url"].ToString();
-            string content = ConvertUrl(ds.Tables["table"].Rows[i]["content"].ToString());
+            string content = RConvertUrl(ds.Tables["table"].Rows[i]["content"].ToString());
             string descript = ds.Tables["table"].Rows[i]["descript"].ToString();
-            content = this.content1.Value.ToString();
+            if (ds.Tables["table"].Rows[i]["newsid"].ToString() == labNewsid.Text)
+            {
+                content = this.content1.Value.ToString();
+            }
 
             jsonSb.Append("{");
             jsonSb.Append("\"thumb_media_id\":\"" + media_id + "\",");
-            jsonSb.Append("\"author\":\"" + author + "\",");
-            jsonSb.Append("\"title\":\"" + intactTitle + "\",");
-            jsonSb.Append("\"content_source_url\":\"" + url + "\",");
+            jsonSb.Append("\"author\":\"" + JsonText(author) + "\",");
+            jsonSb.Append("\"title\":\"" + JsonText(intactTitle) + "\",");
+            jsonSb.Append("\"content_source_url\":\"" + JsonText(url) + "\",");
             jsonSb.Append("\"content\":\"" + NoHTML(content) + "\",");
-            jsonSb.Append("\"digest\":\"" + descript + "\",");
+            jsonSb.Append("\"digest\":\"" + JsonText(descript) + "\",");
             if (i == ds.Tables["table"].Rows.Count - 1)
             {
                 jsonSb.Append("\"show_cover_pic\":\"1\"}");
@@ -539,6 +542,11 @@ public class PushWeixin : UserPageBase
         }
         jsonSb.Append("]}");
         return jsonSb.ToString();
+    }
+
+    private string JsonText(string s)
+    {
+        return s.Replace("\\", "\\\\").Replace("\"", "\\\"");
     }
 
     private string UploadMedia(string access_token, string type, string path)
