@@ -289,7 +289,7 @@ namespace Web.User
             if (row["photo"].ToString().Trim() == "")
                 pho.InnerHtml = "<img src=\"/images/userphoto/noUserPhoto.jpg\" width=\"80\" height=\"80\" />";
             else
-                pho.InnerHtml = "<img src=\"" + row["photo"].ToString() + "\" width=\"80\" height=\"80\" />";
+                pho.InnerHtml = "<img src=\"" + System.Web.HttpUtility.HtmlAttributeEncode(row["photo"].ToString()) + "\" width=\"80\" height=\"80\" />";
             networkTest.SelectedIndex = System.Convert.ToInt32(row["networkTest"].ToString());
             Auditing.Value = row["Auditing"].ToString();
             topRight.Value = row["topRight"].ToString();
@@ -314,6 +314,7 @@ namespace Web.User
 
             dropDown(DropEditOthersAdmin, System.Convert.ToInt32(row["manageAll"]));
             admin = System.Convert.ToInt32(row["manageAll"]);
+            this.ViewState["editAdmin"] = System.Convert.ToInt32(row["manageAll"]);
             dropDown(DropBackupAssign, System.Convert.ToInt32(row["recommandRight"]));
             dropDown(DropLoginType, System.Convert.ToInt32(row["readInfoType"]));
 
@@ -502,7 +503,7 @@ namespace Web.User
 
                         //对数据进行验证
                         if (adminsum > 5 && System.Convert.ToInt32(DropEditOthersAdmin.SelectedValue) == 4
-                            || (adminsum == 5 && System.Convert.ToInt32(DropEditOthersAdmin.SelectedValue) == 4 && admin != 4))
+                            || (adminsum == 5 && System.Convert.ToInt32(DropEditOthersAdmin.SelectedValue) == 4 && System.Convert.ToInt32(this.ViewState["editAdmin"]) != 4))
                         {
                             labMassage.Text = "超级管理员过多，请重新分配超级管理员！（超级管理员个数最多为5个）";
                             labMassage.Visible = true;
