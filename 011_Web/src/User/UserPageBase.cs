@@ -311,8 +311,10 @@ namespace Web.User
             System.Drawing.Size size = new Size(0, 0);
             try
             {
-                System.Drawing.Image wfile = System.Drawing.Image.FromFile(Server.MapPath(picWebUrl.Replace(this.PathPrefix, string.Empty)));
-                size = new Size(wfile.Width, wfile.Height);
+                using (System.Drawing.Image wfile = System.Drawing.Image.FromFile(Server.MapPath(picWebUrl.Replace(this.PathPrefix, string.Empty))))
+                {
+                    size = new Size(wfile.Width, wfile.Height);
+                }
             }
             catch
             {
@@ -444,6 +446,8 @@ namespace Web.User
                         
                         System.IO.StreamReader sr = new System.IO.StreamReader(response.GetResponseStream());
                         string htmlData = sr.ReadToEnd();
+                        sr.Close();
+                        response.Close();
                         htmlData = htmlData.Replace(@"<!--@pragma@-->", @"<meta http-equiv=""pragma"" content=""no-cache"" />");
                         htmlData = htmlData.Replace(@"<!--@Cache-Control@-->", @"<meta http-equiv=""Cache-Control"" content=""no-cache"" />");
                         htmlData = htmlData.Replace(@"<!--@expires@-->", @"<meta http-equiv=""expires"" content=""" + DateTime.Now.ToUniversalTime().ToString("r") + @""" />");
@@ -542,6 +546,8 @@ namespace Web.User
                             
                             System.IO.StreamReader sr = new System.IO.StreamReader(response.GetResponseStream());
                             string htmlData = sr.ReadToEnd();
+                            sr.Close();
+                            response.Close();
                             htmlData = htmlData.Replace(@"<!--@pragma@-->", @"<meta http-equiv=""pragma"" content=""no-cache"" />");
                             htmlData = htmlData.Replace(@"<!--@Cache-Control@-->", @"<meta http-equiv=""Cache-Control"" content=""no-cache"" />");
                             htmlData = htmlData.Replace(@"<!--@expires@-->", @"<meta http-equiv=""expires"" content=""" + DateTime.Now.ToUniversalTime().ToString("r") + @""" />");
@@ -657,6 +663,8 @@ namespace Web.User
                     htmlData = htmlData.Replace(@"src=""..//", @"src=""../");
                     htmlData = htmlData.Replace(@"href="".././", @"href=""../");
                     htmlData = htmlData.Replace(@"href=""..//", @"href=""../");
+                    sr.Close();
+                    response.Close();
 
                     if (dr["staticUrl"].ToString() == "")
                     {
@@ -708,6 +716,8 @@ namespace Web.User
 
                     htmlData = htmlData.Replace(this.PathPrefix, "");
 
+                    sr.Close();
+                    response.Close();
                     if (dr["staticUrl"].ToString() == "")
                     {
                         dr["staticUrl"] = "index_" + dr["pkId"].ToString() + ".html";
