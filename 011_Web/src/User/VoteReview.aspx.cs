@@ -104,7 +104,7 @@ namespace Web.User
                 DataRowView drView = (DataRowView)e.Row.DataItem;
                 ((Label)e.Row.FindControl("IP")).Text = longtoIP(drView["IP"].ToString());
                 ((Label)e.Row.FindControl("optionsName")).Text = drView["optionsName"].ToString();
-                ((Label)e.Row.FindControl("Message")).Text = drView["Message"].ToString();
+                ((Label)e.Row.FindControl("Message")).Text = HttpUtility.HtmlEncode(drView["Message"].ToString());
 
                 if (drView["optionsName"].ToString().StartsWith("<"))
                 {
