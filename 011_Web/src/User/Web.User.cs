@@ -109,7 +109,8 @@ namespace Web.User
 							name.Text=name.Text+row["honorGrade"].ToString()+"<br />" ;
 						}
 						content.Text=row["introduce"].ToString();
-						Image1.ImageUrl=row["pic"].ToString().Substring(1,row["pic"].ToString().Length-1);
+						if(row["pic"].ToString()!="")
+							Image1.ImageUrl=row["pic"].ToString().Substring(1,row["pic"].ToString().Length-1);
 					}
 					else
 					{
@@ -169,7 +170,8 @@ namespace Web.User
 							name.Text=name.Text+row["honorGrade"].ToString()+"<br />" ;
 						}
 						content.Text=row["introduce"].ToString();
-						Image1.ImageUrl=row["pic"].ToString().Substring(1,row["pic"].ToString().Length-1);
+						if(row["pic"].ToString()!="")
+							Image1.ImageUrl=row["pic"].ToString().Substring(1,row["pic"].ToString().Length-1);
 					}
 				}
 				else if(row["gate"].ToString()=="3")//判断简介信息可以内外网访问
@@ -199,7 +201,8 @@ namespace Web.User
 							name.Text=name.Text+row["honorGrade"].ToString()+"<br />" ;
 						}
 						content.Text=row["introduce"].ToString();
-						Image1.ImageUrl=row["pic"].ToString().Substring(1,row["pic"].ToString().Length-1);
+						if(row["pic"].ToString()!="")
+							Image1.ImageUrl=row["pic"].ToString().Substring(1,row["pic"].ToString().Length-1);
 					}
 					else
 					{
@@ -252,7 +255,8 @@ namespace Web.User
 								name.Text=name.Text+row["honorGrade"].ToString()+"<br />" ;
 							}
 							content.Text=row["introduce"].ToString();
-							Image1.ImageUrl=row["pic"].ToString().Substring(1,row["pic"].ToString().Length-1);
+							if(row["pic"].ToString()!="")
+								Image1.ImageUrl=row["pic"].ToString().Substring(1,row["pic"].ToString().Length-1);
 						}
 					}
 				}
@@ -281,7 +285,8 @@ namespace Web.User
 						name.Text=name.Text+row["honorGrade"].ToString()+"<br />" ;
 					}
 					content.Text=row["introduce"].ToString();
-					Image1.ImageUrl=row["pic"].ToString().Substring(1,row["pic"].ToString().Length-1);
+					if(row["pic"].ToString()!="")
+						Image1.ImageUrl=row["pic"].ToString().Substring(1,row["pic"].ToString().Length-1);
 				}
 
 			}
@@ -597,7 +602,7 @@ namespace Web.User
 			NameLabel.Text = FilterJavaScript(row["author"].ToString());
 			SexLabel.Text = row["sex"].ToString();
 			TelLabel.Text =FilterJavaScript(row["tel"].ToString());
-			EmailLabel.Text = row["email"].ToString();
+			EmailLabel.Text = HttpUtility.HtmlEncode(row["email"].ToString());
 			HomepageLabel.Text =FilterJavaScript(row["homePage"].ToString());
 			TitleLabel.Text =FilterJavaScript(row["title"].ToString()) ;
 			ContentLabel.Text =FormatString(row["content"].ToString());
