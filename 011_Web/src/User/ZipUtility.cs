@@ -27,9 +27,8 @@ namespace Web.User
         public string ZipFile()
         {
             string zipFile = _zipName + ".zip";
-            string filePath = _zipDes + zipFile;
-            Directory.SetCurrentDirectory(_zipPath);
-            ZipFileMain(new String[] {"."
+            string filePath = Path.Combine(_zipPath, _zipDes + zipFile);
+            ZipFileMain(new String[] {_zipPath
 								,filePath});
             return zipFile;
         }
@@ -67,7 +66,7 @@ namespace Web.User
                 byte[] bytes = new byte[fs.Length];
                 fs.Read(bytes, 0, bytes.Length);
 
-                ZipEntry entry = new ZipEntry(file);
+                ZipEntry entry = new ZipEntry(Path.Combine(".", file.Substring(_zipPath.Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)));
                 entry.DateTime = DateTime.Now;
 
                 entry.Size = fs.Length;
