@@ -226,7 +226,7 @@ namespace Web.User
 			{
 				try
 				{
-					return Convert.ToInt32(Request.QueryString[2]);
+					return Convert.ToInt32(Request.QueryString[Request.QueryString.Count == 1 ? 0 : 2]);
 				}
 				catch
 				{
