@@ -45,6 +45,7 @@ namespace Web.User
 		}
         
 		bool canManage;
+		bool duplicateFailed;
 
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
@@ -371,6 +372,7 @@ namespace Web.User
 				catch(Exception ex)
 				{
 					this.alert(ex.Message);
+					duplicateFailed = true;
 				}
 			}
 		}
@@ -475,7 +477,8 @@ namespace Web.User
 						saveRow(0);
 					}
 					Common.DelRubbishFile.RubbishFileNames ="";//将文件名清空
-					Response.Redirect("success.aspx?bigClassId="+bigClassId.ToString()+"&menuId="+menuId.ToString());
+					if (!duplicateFailed)
+						Response.Redirect("success.aspx?bigClassId="+bigClassId.ToString()+"&menuId="+menuId.ToString());
 					break;
 				case ("cancel"):
 					Response.Redirect(ret);
