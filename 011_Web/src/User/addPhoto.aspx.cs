@@ -246,7 +246,7 @@ namespace Web.User
                 theRow["isStatic"] = "0";
             }
             theRow["isImageNews"] = 1;
-            theRow["click"] = 0;
+            if (pkId == 0) theRow["click"] = 0;
             theRow["width"] = "100";
             theRow["height"] = "100";
             theRow = AssignPublicRow(theRow, -1);
