@@ -102,16 +102,27 @@ namespace Web.User
                 alert("链接地址不能为空");
                 return;
             }
-            // Only emptiness is checked here; non-numeric width or height makes Convert.ToInt32 in
-            // saveRow throw.
+            // Empty or non-numeric width or height is rejected here before saveRow converts it.
             if (width.Text.Trim() == "")
             {
                 alert("图片宽度不能为空");
                 return;
             }
+            int widthValue;
+            if (!int.TryParse(width.Text.Trim(), out widthValue))
+            {
+                alert("图片宽度必须为数字");
+                return;
+            }
             if (height.Text.Trim() == "")
             {
                 alert("图片高度不能为空");
+                return;
+            }
+            int heightValue;
+            if (!int.TryParse(height.Text.Trim(), out heightValue))
+            {
+                alert("图片高度必须为数字");
                 return;
             }
             saveRow(pkId);
@@ -138,6 +149,11 @@ namespace Web.User
             }
             else
             {
+                if (dataSet.Tables["table"].Rows.Count == 0)
+                {
+                    lbTip.Text = "注意：操作失败！";
+                    return;
+                }
                 row = dataSet.Tables["table"].Rows[0];
                 // Edits to an entry in review state 1 or 2 are returned to state 0 unless the
                 // user's audit list holds the current bigClassId.
