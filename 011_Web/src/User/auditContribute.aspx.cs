@@ -296,6 +296,12 @@ namespace Web.User
                             alert("使用副标题选中时，副标题不能为空！");
                             break;
                         }
+                        int readPointValue;
+                        if (!int.TryParse(readPoint.Text.Trim(), out readPointValue))
+                        {
+                            alert("必须输入数字类型!");
+                            break;
+                        }
                     }
 
                     saveRow(pkId);
@@ -478,7 +484,7 @@ namespace Web.User
             conRow["newsId"] = newsId;
             ModifyData.updateRow(conRow, "contribute", "pkid");
 
-            CreateIndex(conRow["bigClassId"].ToString());
+            CreateIndex(newRow["bigClassId"].ToString());
 
 
         }
