@@ -127,6 +127,11 @@ namespace Web.User
             CheckBox chk;
             int flag = 0;
             string newsTitle = "";
+            if ((StateRadioButtonList.SelectedValue.Equals("3") || StateRadioButtonList.SelectedValue.Equals("4")) && RemarkTextBox.Text.Trim().Equals(string.Empty))
+            {
+                alert("退稿或锁定退稿时，请添加原因批注！");
+                return;
+            }
             foreach (GridViewRow gr in GridView1.Rows)
             {
                 pkId = Convert.ToInt32(GridView1.DataKeys[gr.RowIndex].Value.ToString());
