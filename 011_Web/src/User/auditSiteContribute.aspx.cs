@@ -222,6 +222,7 @@ namespace Web.User
             DataAccess.ModifyData md = new DataAccess.ModifyData();
             ds = gd.SiteContributeByPkId(pkId);
             DataRow dr = ds.Tables["table"].Rows[0];
+            bool wasPublished = dr["state"].ToString() == "1";
             dr["state"] = StateRadioButtonList.SelectedValue;
             dr["intactTitle"] = intactTitle.Text.Trim();
             dr["author"] = author.Text.Trim();
@@ -237,7 +238,7 @@ namespace Web.User
             dr["bigClassId"] = contributeClass.SelectedValue;
             dr["auditRemark"] = RemarkTextBox.Text.Trim();
             md.siteContribute(dr);
-            if (StateRadioButtonList.SelectedValue == "1")
+            if (StateRadioButtonList.SelectedValue == "1" && !wasPublished)
             {
                 PublishContribute(pkId);
             }
@@ -500,7 +501,17 @@ namespace Web.User
         public void DownloadFile(string URL, string filename, string menu)
         {
 
-            string localPath = Server.MapPath("../" + menu);
+            string imagesRoot = System.IO.Path.GetFullPath(Server.MapPath("../images"));
+            string localPath = System.IO.Path.GetFullPath(Server.MapPath("../" + menu));
+            if (!(localPath + System.IO.Path.DirectorySeparatorChar).StartsWith(imagesRoot + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+            {
+                return;
+            }
+            string ext = System.IO.Path.GetExtension(filename).ToLower();
+            if (filename != System.IO.Path.GetFileName(filename) || Array.IndexOf(new string[] { ".jpg", ".jpeg", ".gif", ".png", ".bmp" }, ext) < 0)
+            {
+                return;
+            }
             if (!System.IO.Directory.Exists(localPath))
             {
                 System.IO.Directory.CreateDirectory(localPath);
