@@ -195,14 +195,17 @@ namespace Web.User
                         alert("注意：操作失败！");
                     break;
                 case "btnDel":
-                    if (idStr == string.Empty)
+                    if (idStr == string.Empty || !MenuPurviewData.CanDelete)
                         return;
                     rowCount = 0;
                     string[] ids = idStr.Split(new char[] { ',' });
                     foreach (string id in ids)
                     {
-                        delRow(Convert.ToInt32(id));
-                        DataAccess.DeleteData.delRow(Convert.ToInt32(id), "discussProperty", "pkid"); //删除扩展属性
+                        int delId = Convert.ToInt32(id);
+                        if (dt == null || dt.Select("pkid = " + delId).Length == 0) //只能删除当前列表中可见的记录
+                            continue;
+                        delRow(delId);
+                        DataAccess.DeleteData.delRow(delId, "discussProperty", "pkid"); //删除扩展属性
                         rowCount++;
                     }
                     if (rowCount >= 1)
@@ -261,7 +264,7 @@ namespace Web.User
             {
                 if (Request.QueryString.Count != 0)
                 {
-                    return Convert.ToInt32(Request.QueryString[1]);
+                    return Convert.ToInt32(Request.QueryString["menuId"]);
                 }
                 return 0;
             }
