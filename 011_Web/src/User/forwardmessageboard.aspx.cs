@@ -180,6 +180,11 @@ namespace Web.User
         #region   保存
         protected void Save_Click(object sender, EventArgs e)
         {
+            if (!IsManage)
+            {
+                this.alert("警告，你没有权限!");
+                return;
+            }
             SaveForward();
             Common.DelRubbishFile.RubbishFileNames = "";
 
