@@ -308,6 +308,18 @@ namespace Web.User
 				alert("对不起,您没有选择正确的目标栏目!");			
 			else
 			{
+                DataRow srcRow = new GetData().NewsByPkId(ObjectID, GradeId, backGateId).Tables["table"].Rows[0];
+                PurviewData src_pd = GetMenuPurviewData(Convert.ToInt32(srcRow["menuId"]));
+                if (src_pd == null)
+                {
+                    DataSet _ds = new GetData().MenuByBigClassId(Convert.ToInt32(srcRow["bigClassId"]));
+                    src_pd = GetMenuPurviewData(Convert.ToInt32(_ds.Tables[0].Rows[0]["pkId"]));
+                }
+                if (src_pd == null || !src_pd.CanDelete || GetMenuPurviewData(MenuID) == null)
+                {
+                    alert("对不起,您没有权限移动此信息!");
+                    return;
+                }
                 string resultStr = "";//操作结果
 				saveRow(ObjectID,BigClassID,MenuID,ref resultStr);
 				if( resultStr != "" )
