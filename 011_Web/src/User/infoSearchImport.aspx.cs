@@ -467,7 +467,8 @@ namespace Web.User
                 //2007格式
                 strConn = "Provider=Microsoft.ACE.OLEDB.12.0;" + "Data Source=" + Path + ";" + "Extended Properties=Excel 12.0;";
 
-                OleDbConnection Conn = new OleDbConnection(strConn);
+                using (OleDbConnection Conn = new OleDbConnection(strConn))
+                {
                 Conn.Open();
                 string strExcel = "";
                 OleDbDataAdapter myCommand = null;
@@ -485,6 +486,7 @@ namespace Web.User
                 myCommand.Dispose();
                 Conn.Close();
                 return ds;
+                }
             }
             catch
             {
@@ -498,7 +500,8 @@ namespace Web.User
                 string strConn;
                 //2003格式
                 strConn = "Provider=Microsoft.Jet.OLEDB.4.0;" + "Data Source=" + Path + ";" + "Extended Properties=Excel 8.0;";
-                OleDbConnection Conn = new OleDbConnection(strConn);
+                using (OleDbConnection Conn = new OleDbConnection(strConn))
+                {
                 Conn.Open();
                 string strExcel = "";
                 OleDbDataAdapter myCommand = null;
@@ -516,6 +519,7 @@ namespace Web.User
                 myCommand.Dispose();
                 Conn.Close();
                 return ds;
+                }
             }
             catch
             {
