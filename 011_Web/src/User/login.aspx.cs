@@ -65,7 +65,9 @@ namespace Web.User
                     verifycode.Text = "";
                     return;
                 }
-                if (string.Compare(Session["u_verifycode"].ToString(), vcode, true) == 0)// 验证码正确
+                string sessionCode = Session["u_verifycode"].ToString();
+                Session.Remove("u_verifycode");
+                if (string.Compare(sessionCode, vcode, true) == 0)// 验证码正确
                 {
                     DataSet ds = new DataSet(); 
                     DataAccess.GetData gd=new DataAccess.GetData();
