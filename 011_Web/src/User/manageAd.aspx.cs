@@ -231,7 +231,8 @@ namespace Web.User
                     string[] delIdArray = idstr.Split(',');
                     foreach (string id in delIdArray)
                     {
-                        if (DeleteData.delRow(Convert.ToInt32(id), "ad", "pkid"))
+                        int delId = Convert.ToInt32(id);
+                        if (dt != null && dt.Select("pkId=" + delId).Length > 0 && DeleteData.delRow(delId, "ad", "pkid"))
                         {
                             result++;
                         }
