@@ -229,6 +229,7 @@ namespace Web.User
             ret = Request.Url.ToString();
             //判断是否有权限
             CheckSession();
+            if (IsAdmin != 4) { Response.Write("检测到您正在越权操作。"); Response.End(); }
 			if (!IsPostBack)
 			{
 				if (IsAdmin==4)
