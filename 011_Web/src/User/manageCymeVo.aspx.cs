@@ -116,7 +116,10 @@ namespace Web.User
                             Directory.CreateDirectory(this.filePath + sfw.ID.ToString());
                         }
                         File.Move(this.filePath + "template." + fileExtension, this.filePath + sfw.ID.ToString() + @"/" + this.AddFile.FileName);
-                        File.Copy(this.filePath + "users.xml", this.filePath + sfw.ID.ToString() + @"/users.xml");
+                        if (File.Exists(this.filePath + "users.xml"))
+                        {
+                            File.Copy(this.filePath + "users.xml", this.filePath + sfw.ID.ToString() + @"/users.xml");
+                        }
                     }
                     base.Response.Redirect("manageCymeVo.aspx?ac=list&currentPageIndex=" + this.PageIndex.ToString() + "&bigClassID=" + this.BigClassID.ToString() + "&menuID=" + this.MenuID.ToString());
                     base.Response.End();
@@ -135,7 +138,7 @@ namespace Web.User
                 int chunkSize = 0x100000;
                 long written = 0L;
                 FileStream input = File.OpenRead(file);
-                ZipEntry entry = new ZipEntry(file);
+                ZipEntry entry = new ZipEntry(Path.GetFileName(file));
                 entry.DateTime = DateTime.Now;
                 entry.Size = input.Length;
                 stream.PutNextEntry(entry);
@@ -203,10 +206,9 @@ namespace Web.User
                         if (user.IsSubmit)
                         {
                             item = user.SchoolName + "." + sfw.FileExtension;
-                            files.Add(item);
+                            files.Add(filename + item);
                         }
                     }
-                    Directory.SetCurrentDirectory(filename);
                     ZipOutputStream stream = new ZipOutputStream(File.Create(filename + sfw.Title + ".zip"));
                     this.Compression(files, stream);
                     stream.Finish();
@@ -252,7 +254,7 @@ namespace Web.User
                 adapter.Dispose();
                 connection.Close();
                 dataSet.Tables[0].TableName = "Users";
-                if (dataSet.Tables[0].Columns.Count < 2)
+                if (dataSet.Tables[0].Columns.Count < 3)
                 {
                     dataSet = null;
                 }
@@ -275,6 +277,10 @@ namespace Web.User
         {
             List<CymeVoUsers> list = new List<CymeVoUsers>();
             DataSet dataSet = new DataSet();
+            if (!File.Exists(this.filePath + "/users.xml"))
+            {
+                return list;
+            }
             dataSet.ReadXml(this.filePath + "/users.xml", XmlReadMode.ReadSchema);
             if ((dataSet != null) && (dataSet.Tables.Count > 0))
             {
