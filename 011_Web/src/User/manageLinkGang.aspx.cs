@@ -140,7 +140,10 @@ namespace Web.User
                     string[] idArr = idStr.Split(',');
                     foreach (string idRow in idArr)
                     {
-                        if (DataAccess.DeleteData.delRow(Convert.ToInt32(idRow)
+                        int delId = Convert.ToInt32(idRow);
+                        if (ManageAll != 1 && (dt == null || dt.Select("pkId=" + delId).Length == 0))
+                            continue;
+                        if (DataAccess.DeleteData.delRow(delId
                             , "linkGang"
                             , "pkid"))
                             c++;
