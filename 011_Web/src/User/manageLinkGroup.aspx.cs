@@ -130,6 +130,9 @@ namespace Web.User
                         else
                         {
                             query = gd.LinkGangsByGroupId(GradeId,backGateId,pkId, UserId);
+                            DataSet ownDs = gd.FillDataSet(gd.LinkGroupByBigClassId(GradeId, backGateId, bigClassId, UserId, -1), CommandType.Text, (SqlParameter[])null);
+                            if (ownDs.Tables[0].Select("pkId = " + pkId).Length == 0)
+                                continue;
                         }
                         DataSet ds = gd.FillDataSet(query, CommandType.Text, (SqlParameter[])null);
                         if (ds.Tables[0].Rows.Count > 0)
