@@ -240,7 +240,9 @@ namespace Web.User
                             dt.Rows[i]["gradeId"] = Convert.ToInt32(((DropDownList)gr.FindControl("grade")).SelectedItem.Value);
                             dt.Rows[i]["isTop"] = Convert.ToInt32(((DropDownList)gr.FindControl("isTop")).SelectedItem.Value);
                             dt.Rows[i]["gate"] = Convert.ToInt32(((DropDownList)gr.FindControl("gate")).SelectedItem.Value);
-                            dt.Rows[i]["priority"] = Convert.ToInt32(((TextBox)gr.FindControl("Priority")).Text);
+                            int priority;
+                            if (int.TryParse(((TextBox)gr.FindControl("Priority")).Text, out priority))
+                                dt.Rows[i]["priority"] = priority;
                             dt.Rows[i]["isRecommand"] = Convert.ToInt32(((DropDownList)gr.FindControl("isRecommand")).SelectedItem.Value);
 
                             if (ModifyData.updateRow(dt.Rows[i], "news", "pkId"))
