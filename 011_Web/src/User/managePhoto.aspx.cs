@@ -151,7 +151,11 @@ namespace Web.User
                             dtRecords.Rows[i]["isTop"] = Convert.ToInt32(((DropDownList)gr.FindControl("isTop")).SelectedValue);
                             dtRecords.Rows[i]["gradeId"] = Convert.ToInt32(((DropDownList)gr.FindControl("grade")).SelectedValue);
                             dtRecords.Rows[i]["gate"] = Convert.ToInt32(((DropDownList)gr.FindControl("gate")).SelectedValue);
-                            dtRecords.Rows[i]["Priority"] = Convert.ToInt32(((TextBox)gr.FindControl("Priority")).Text);
+                            int priority;
+                            if (int.TryParse(((TextBox)gr.FindControl("Priority")).Text, out priority))
+                            {
+                                dtRecords.Rows[i]["Priority"] = priority;
+                            }
 
                             DataAccess.ModifyData.updateRow(dtRecords.Rows[i], "news", "pkid");
                             cnt++;
