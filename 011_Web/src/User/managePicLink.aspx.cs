@@ -70,11 +70,11 @@ namespace Web.User
 
                 if (IsOuterLink(rowView["pic"].ToString()))
                 {
-                    hplink.Text = "<img src=\"" + rowView["pic"].ToString() + "\" height=\"" + Convert.ToInt32(rowView["height"].ToString()) + "\" width=\"" + Convert.ToInt32(rowView["width"].ToString()) + "\"  />";
+                    hplink.Text = "<img src=\"" + HttpUtility.HtmlAttributeEncode(rowView["pic"].ToString()) + "\" height=\"" + Convert.ToInt32(rowView["height"].ToString()) + "\" width=\"" + Convert.ToInt32(rowView["width"].ToString()) + "\"  />";
                 }
                 else
                 {
-                    hplink.Text = "<img src=\"" + RConvertUrl(rowView["pic"].ToString())
+                    hplink.Text = "<img src=\"" + HttpUtility.HtmlAttributeEncode(RConvertUrl(rowView["pic"].ToString()))
                         + "\" height=\"" + Convert.ToInt32(rowView["height"].ToString()) + "\" width=\"" + Convert.ToInt32(rowView["width"].ToString()) + "\"  />";
                 }
                 IC.InitDropDownList(isTop, pass, gd, null, MenuPurviewData);
@@ -145,7 +145,10 @@ namespace Web.User
                     string[] s = idstr.Split(',');
                     foreach (string ss in s)
                     {
-                        if (DeleteData.delRow(System.Convert.ToInt32(ss), "link", "pkid"))
+                        int delId = System.Convert.ToInt32(ss);
+                        if (ManageAll != 1 && pageNavi.dtRecords.Select("pkId = " + delId).Length == 0)
+                            continue;
+                        if (DeleteData.delRow(delId, "link", "pkid"))
                             count++;
                     }
 
