@@ -54,10 +54,12 @@ namespace Web.User
                     {
                         Uri url = new Uri(string.Format("{0}{1}", PathPrefix, dr["address"].ToString()));
                         System.Net.WebRequest webReq = System.Net.WebRequest.Create(url);
-                        System.Net.WebResponse webRes = webReq.GetResponse();
-                        System.IO.StreamReader sr = new System.IO.StreamReader(webRes.GetResponseStream());
                         string Content;
-                        Content = sr.ReadToEnd();
+                        using (System.Net.WebResponse webRes = webReq.GetResponse())
+                        using (System.IO.StreamReader sr = new System.IO.StreamReader(webRes.GetResponseStream()))
+                        {
+                            Content = sr.ReadToEnd();
+                        }
                         //替换buffer
                         Content = Content.Replace(@"<!--@pragma@-->", @"<meta http-equiv=""pragma"" content=""no-cache"" />");
                         Content = Content.Replace(@"<!--@Cache-Control@-->", @"<meta http-equiv=""Cache-Control"" content=""no-cache"" />");
