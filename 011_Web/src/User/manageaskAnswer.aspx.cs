@@ -414,7 +414,12 @@ namespace Web.User
 
                 case "btnExport":
                     DataSet dsExport = new DataSet();
-                    dsExport = new DataAccess.GetData().GetMessageBoardExcel(this.bigClassId, this.GetSearchStr());
+                    string exportWhere = this.GetSearchStr();
+                    if (ManageAll != 1)
+                    {
+                        exportWhere += " and author='" + (UserName ?? "").Replace("'", "''") + "'";
+                    }
+                    dsExport = new DataAccess.GetData().GetMessageBoardExcel(this.bigClassId, exportWhere);
                     try
                     {
                         relate = new GetData().BigClassByPkId(bigClassId).Tables[0].Rows[0]["name"].ToString() + ".xls";
