@@ -177,7 +177,7 @@ namespace Web.User
 			}
 			SetOperationLog("留言本管理：保存删除","操作成功","保存删除："+strText,1);
 
-			string urlString="messageForwardShow.aspx?type="+bigClassId+"&menuId="+menuId;
+			string urlString="messageForwardShow.aspx?"+Request.QueryString;
 			Response.Redirect(urlString);
 		}
 
