@@ -236,7 +236,7 @@ namespace Web.User
 				}
             }
             SetOperationLog("留言本管理：保存删除","操作成功","保存删除："+str,1);
-			string url="messageForwardShow.aspx?type="+this.bigClassId+"&menuId="+this.menuId;
+			string url=this.Request.Url.ToString();
 			Response.Redirect (url);
         }
 
