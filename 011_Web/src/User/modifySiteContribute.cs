@@ -175,6 +175,10 @@ namespace Web.User
             dr["copyFromLink"] = copyFromLink.Text.Trim();
             dr["about"] = about.Text.Trim();
             dr["pageType"] = Convert.ToInt32(pageType.SelectedValue);
+            if (contributeClass.SelectedValue != "")
+            {
+                dr["bigClassId"] = Convert.ToInt32(contributeClass.SelectedValue);
+            }
             dr["autoPageCharNum"] = Convert.ToInt32(autoPageCharNum.Text.Trim());
             dr["content"] = ConvertUrl(content1.Value);
             dr["updateTime"] = DateTime.Now;
