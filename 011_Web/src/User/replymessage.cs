@@ -47,7 +47,7 @@ namespace Web.User
 				Save.Text = "添 加";
 				if(edit && Request.QueryString.Count    >=3)
 				{
-					if(!IsManage && Authority =="")
+					if(!IsManage && Array.IndexOf(Authority.Split(','), FormsAuthentication.HashPasswordForStoringInConfigFile("hasEditRightsOn"+BigClassId,"MD5")) < 0)
 					{
 						alert("警告，你没有权限!");
 						Response.Write("<script>history.back()</script>");
@@ -192,6 +192,11 @@ namespace Web.User
 		{
 			if(edit && Request.QueryString.Count    >=3)
 			{
+				if(!IsManage && Array.IndexOf(Authority.Split(','), FormsAuthentication.HashPasswordForStoringInConfigFile("hasEditRightsOn"+BigClassId,"MD5")) < 0)
+				{
+					alert("警告，你没有权限!");
+					return;
+				}
 				SaveRow(PkId);
 			}
 			else
