@@ -227,7 +227,7 @@ namespace Web.User
             }
             else
             {
-                dv.RowFilter = " pkId in(" + s + ")" + " and pkId<>" + bigclassId;
+                dv.RowFilter = " pkId in(" + s + ")" + " and pkId<>" + bigclassId + " and name like '%" + searchName + "%'";
             }
 
             for (int i = 0; i < dv.Count; i++)
