@@ -224,8 +224,8 @@ namespace Web.Valreza.AlsarenEditor.aspnet
                 hash["is_dir"] = false;
                 hash["has_file"] = false;
                 hash["filesize"] = file.Length;
-                hash["is_photo"] = (Array.IndexOf(fileTypes.Split(','), file.Extension.Substring(1).ToLower()) >= 0);
-                hash["filetype"] = file.Extension.Substring(1);
+                hash["is_photo"] = (Array.IndexOf(fileTypes.Split(','), file.Extension.TrimStart('.').ToLower()) >= 0);
+                hash["filetype"] = file.Extension.TrimStart('.');
                 hash["filename"] = file.Name;
                 hash["datetime"] = file.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss");
                 dirFileList.Add(hash);
