@@ -16,7 +16,7 @@ namespace Web
 
         protected void ViewPole_Click(object sender, EventArgs e)
         {
-            int bigClassId = Convert.ToInt32(Session["WebResearBigClassPkId"].ToString());
+            int bigClassId = Convert.ToInt32(Session["WebResearBigClassPkId"]);
             Response.Redirect("../Wpet/WebResearResultPole.aspx?bigClassPkId=" + bigClassId);
         }
     }
