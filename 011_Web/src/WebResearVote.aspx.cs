@@ -36,7 +36,7 @@ namespace Web
         {
             if (!IsPostBack)
             {
-                IsFirstClick = 0;
+                ViewState["IsFirstClick"] = 0;
                 getAparams();
             }
         }
@@ -193,7 +193,7 @@ namespace Web
                         ma = ma.NextMatch();
                         if (arrayStringFlag[optionNum] == "=")
                             hasChoiceOption++;
-                        if (arrayStringFlag[optionNum] == "&" && arrayStringText[hasChoiceOption] != "")
+                        if (arrayStringFlag[optionNum] == "&" && arrayStringText[optionNum] != "")
                             hasChoiceOption++;
                         optionNum++;
                     }
@@ -211,11 +211,11 @@ namespace Web
         
             if (IsVerify==1 )
             {
-                if (IsFirstClick == 0)
+                if (Convert.ToInt32(ViewState["IsFirstClick"]) == 0)
                 {
                     VoteInfo.Text = "提交此投票需要验证码";
                     verify.Visible = true;
-                    IsFirstClick = 1;
+                    ViewState["IsFirstClick"] = 1;
                     return;
                 }
                 else
@@ -235,6 +235,7 @@ namespace Web
                             VoteInfo.Text = "验证码错误，请重新提交";
                             return;
                         }
+                        Session["u_verifycode"] = null;
                     }
                 }
             }
