@@ -142,6 +142,11 @@ namespace Web
 
 			///反回的记录数大于０为有效连接            
 			DataRow drv = ds.Tables["table"].Rows[0];
+			string gate = drv["gate"].ToString();
+			if (gate == "1" || gate == "2" || gate == "3")
+			{
+				Response.Cache.SetCacheability(HttpCacheability.Private);
+			}
 
             //检测栏目访问权限            
 			switch  (drv["gate"].ToString())
