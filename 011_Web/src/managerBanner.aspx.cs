@@ -277,6 +277,8 @@ namespace Web
                     fileName = "";
                 }
                 string extension = System.IO.Path.GetExtension(fileName).ToLower().Trim();
+                fileName = HttpUtility.HtmlAttributeEncode(fileName);
+                title = HttpUtility.HtmlAttributeEncode(title);
                 switch (extension)
                 {
                     case ".png":
