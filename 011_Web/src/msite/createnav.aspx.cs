@@ -24,7 +24,7 @@ namespace Web.msite
             {
 
 
-                if (string.IsNullOrEmpty(Request.QueryString["name"]))
+                if (string.IsNullOrEmpty(Request.QueryString["name"]) || !IsHtmlFileName(Request.QueryString["name"]))
                 {
                     alert("只能输入扩展名为htm或者html的文件名！");
                     btnSave.Enabled = false;
@@ -36,6 +36,14 @@ namespace Web.msite
 
                 }
             }
+        }
+
+        private static bool IsHtmlFileName(string name)
+        {
+            if (name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || name != Path.GetFileName(name))
+                return false;
+            string ext = Path.GetExtension(name).ToLowerInvariant();
+            return ext == ".htm" || ext == ".html";
         }
 
         private void FileData(string fName)
@@ -61,14 +69,18 @@ namespace Web.msite
                 // 处理HTML页面的显示数据
                 content1.Value = "";
 
-                int new_content1 = a_line.IndexOf("<body>", 0) + 6;
+                int body_tag = a_line.IndexOf("<body", 0);
+                int new_content1 = body_tag < 0 ? 0 : a_line.IndexOf('>', body_tag) + 1;
                 int new_content2 = a_line.IndexOf("</body>", 0);
                 int new_content3 = new_content2 - new_content1;
-                //截取字符
-                serch_content = a_line.Substring(new_content1, new_content3);
-                //将字符串加载到编辑框
+                if (new_content1 > 0 && new_content3 >= 0)
+                {
+                    //截取字符
+                    serch_content = a_line.Substring(new_content1, new_content3);
+                    //将字符串加载到编辑框
 
-                content1.Value = serch_content;
+                    content1.Value = serch_content;
+                }
 
 
 
