@@ -103,7 +103,7 @@ public class PPService
         string url = "";
         string authstr = "";
 
-        url = "http://" + HttpContext.Current.Request.ServerVariables["SERVER_NAME"] + HttpContext.Current.Request.ApplicationPath + "index.aspx";
+        url = "http://" + HttpContext.Current.Request.ServerVariables["SERVER_NAME"] + HttpContext.Current.Request.ApplicationPath.TrimEnd('/') + "/index.aspx";
         authstr = appPwd + appId + ticket + url;
 
         authstr = FormsAuthentication.HashPasswordForStoringInConfigFile(authstr, "MD5").ToLower();
