@@ -315,7 +315,7 @@ namespace Web
             }
             string type = value[0];
             string text = string.Empty;
-            string url = Request.Url.ToString();
+            string url = HttpUtility.HtmlAttributeEncode(Request.Url.ToString());
             switch (type)
             {
                 case "0":
