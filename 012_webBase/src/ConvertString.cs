@@ -85,7 +85,7 @@ namespace webBase
         {
             if (fileName == null) fileName = "";
             fileName = System.IO.Path.GetExtension(fileName);
-            fileName = System.DateTime.Now.ToString("yyyyMMddhhmmss") + fileName;
+            fileName = System.DateTime.Now.ToString("yyyyMMddHHmmss") + fileName;
             return fileName;
         }
         public static string FileName(string fileName, string name)
