@@ -173,8 +173,9 @@ namespace XMlToSQL
         static void inserSql(SqlConnection sqlcon, string str, string strindex, SqlDataAdapter adapter1, SqlDataAdapter adapter, string index, DataSet dataSet2, int dsnum)
         {
             // Recursion goes on only while the last loaded set has rows and the live table is
-            // still empty. It stops once a load leaves rows in the table or the file has none.
-            if ((index.ToLower() == "unitinfo" || index.ToLower() == "version") && dataSet2.Tables.Count > 0 && dataSet2.Tables[0].Rows.Count > 0)
+            // still empty. It stops once a load leaves rows in the table, the file has none, or
+            // the second load attempt has been made.
+            if (dsnum == 0 && (index.ToLower() == "unitinfo" || index.ToLower() == "version") && dataSet2.Tables.Count > 0 && dataSet2.Tables[0].Rows.Count > 0)
             {
                 // The caller may have left the connection closed, so it is opened here before the
                 // table is read.
