@@ -135,8 +135,14 @@ namespace DataAccess
 			SqlParameter param  = cmd.Parameters.Add("@str",SqlDbType.VarChar,100);
 			param.Value = str;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -151,8 +157,14 @@ namespace DataAccess
 			pkIdParam.Value = pkId;
 			bigClassIdParam.Value = bigClassId;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -164,8 +176,14 @@ namespace DataAccess
 			SqlParameter param  = cmd.Parameters.Add(paramName,SqlDbType.Int,4);
 			param.Value = paramValue;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -370,8 +388,14 @@ namespace DataAccess
 			param  = cmd.Parameters.Add("@bigClassId",SqlDbType.Int);
 			param.Value = bigClassId;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -439,8 +463,14 @@ namespace DataAccess
 			param  = cmd.Parameters.Add("@ModuleId",SqlDbType.Int);
 			param.Value = ModuleId;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -457,8 +487,14 @@ namespace DataAccess
 			param  = cmd.Parameters.Add("@ModuleId",SqlDbType.Int);
 			param.Value = ModuleId;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -479,8 +515,14 @@ namespace DataAccess
 			param  = cmd.Parameters.Add("@menuId",SqlDbType.Int);
 			param.Value = menuId;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -551,8 +593,14 @@ namespace DataAccess
 			param  = cmd.Parameters.Add("@bigClassId",SqlDbType.Int);
 			param.Value = bigClassId;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -566,8 +614,14 @@ namespace DataAccess
 			param  = cmd.Parameters.Add("@bigClassId",SqlDbType.Int);
 			param.Value = bigClassId;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -579,8 +633,14 @@ namespace DataAccess
 			SqlParameter param  = cmd.Parameters.Add("@bigClassId",SqlDbType.Int);
 			param.Value = bigClassId;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 		
@@ -617,8 +677,14 @@ namespace DataAccess
 			param  = cmd.Parameters.Add("@bigClassId",SqlDbType.Int);
 			param.Value = bigClassId;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 
@@ -630,8 +696,14 @@ namespace DataAccess
 			SqlParameter param  = cmd.Parameters.Add("@discussId",SqlDbType.Int);
 			param.Value = discussId;
 			con.Open();
-			cmd.ExecuteNonQuery();
-			con.Close();			
+			try
+			{
+				cmd.ExecuteNonQuery();
+			}
+			finally
+			{
+				con.Close();
+			}
 		}
 		#endregion
 		
