@@ -586,8 +586,7 @@ namespace OperateFramework
         {
             fileName = fileName ?? "";
             fileName = Path.GetExtension(fileName);
-            // "hh" is the 12-hour clock, so 02:00 and 14:00 both produce "02".
-            fileName = DateTime.Now.ToString("yyyyMMddhhmmss") + fileName;
+            fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + fileName;
             return fileName;
         }
 
