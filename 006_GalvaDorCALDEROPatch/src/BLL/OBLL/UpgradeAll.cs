@@ -168,8 +168,8 @@ namespace GalvaDor.CALDERO.Patch.BLL.OBLL
             }
             catch (Exception ex)
             {
-                // A failure here does not end the upgrade. The version step still runs, and its
-                // outcome sets the returned result.
+                // A failure here does not end the upgrade. The version step still runs; this stays
+                // the returned result unless the version step also fails.
                 patchResultInfo.patchResult = PatchResult.aspPropertyFail;
                 patchResultInfo.resultInfo = ex.Message;
             }
@@ -189,8 +189,11 @@ namespace GalvaDor.CALDERO.Patch.BLL.OBLL
                 return patchResultInfo;
             }
             progressBarCurrentUpgradeSite.PerformStep();
-            patchResultInfo.patchResult = PatchResult.patchSucess;
-            patchResultInfo.resultInfo = " 升级成功！";
+            if (patchResultInfo.patchResult != PatchResult.aspPropertyFail)
+            {
+                patchResultInfo.patchResult = PatchResult.patchSucess;
+                patchResultInfo.resultInfo = " 升级成功！";
+            }
             UpgradeTool.Log("升级数据库：" + patchResultInfo.resultInfo);
             return patchResultInfo;
         }
