@@ -54,8 +54,8 @@ namespace GalvaDor.CALDERO.Patch.BLL.OBLL
             }
             catch (Exception ex)
             {
-                // A failure here does not stop the version step, whose outcome sets the returned
-                // result.
+                // A failure here does not stop the version step; it stays the returned result
+                // unless the version step also fails.
                 patchResultInfo.patchResult = PatchResult.aspPropertyFail;
                 patchResultInfo.resultInfo = ex.Message;
             }
@@ -75,8 +75,11 @@ namespace GalvaDor.CALDERO.Patch.BLL.OBLL
             }
             // Progress 2/2, reached only when the version was written.
             progressBarCurrentUpgradeSite.PerformStep();
-            patchResultInfo.patchResult = PatchResult.patchSucess;
-            patchResultInfo.resultInfo = " 升级成功！";
+            if (patchResultInfo.patchResult != PatchResult.aspPropertyFail)
+            {
+                patchResultInfo.patchResult = PatchResult.patchSucess;
+                patchResultInfo.resultInfo = " 升级成功！";
+            }
             return patchResultInfo;
         }
         #endregion
