@@ -206,8 +206,9 @@ namespace Web.Alsaren
 
                         GetData get = new GetData();
                         DataSet ds2 = get.GetTemplateByMenuId(bigclassId);
-                        int templateId;
-                        int.TryParse(ds2.Tables[0].Rows[0]["templateId"].ToString(), out templateId);
+                        int templateId = 0;
+                        if (ds2.Tables[0].Rows.Count > 0)
+                          int.TryParse(ds2.Tables[0].Rows[0]["templateId"].ToString(), out templateId);
 
                         //未生效更多项
                         if (templateId == 58)
