@@ -239,7 +239,7 @@ namespace Web.Alsaren
             try
             {
                 string fileExtention = Path.GetExtension(fileName).ToUpper();
-                string newFileName = DateTime.Now.ToString("yyyyMMddhhmmss") + "_new" + fileExtention;//随机生成新的随机文件名
+                string newFileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_new" + fileExtention;//随机生成新的随机文件名
                 string path = rootpath;
                 string resultfullName = Path.Combine(path, newFileName);
                 path = Path.Combine(path, fileName);
@@ -292,7 +292,7 @@ namespace Web.Alsaren
             try
             {
                 string fileExtention = Path.GetExtension(fileName).ToUpper();
-                string approvedFile = DateTime.Now.ToString("yyyyMMddhhmmss") + "_new" + fileExtention;//随机生成新的随机文件名
+                string approvedFile = DateTime.Now.ToString("yyyyMMddHHmmss") + "_new" + fileExtention;//随机生成新的随机文件名
                 string path = rootpath;
                 string resultfullName = Path.Combine(path, approvedFile);
                 path = Path.Combine(path, fileName);
