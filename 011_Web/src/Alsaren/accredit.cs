@@ -47,7 +47,7 @@ namespace Web.Alsaren
                 {
                     userName = "用户帐号：" + userName;
                 }
-                this.userName.Text = userName;
+                this.userName.Text = HttpUtility.HtmlEncode(userName);
                 
                 menu();
                 moduleInit(pkId);
