@@ -601,8 +601,7 @@ namespace Web.Alsaren
             try
             {
                 md.BackupInfo(pkId);
-                System.IO.Directory.SetCurrentDirectory(Server.MapPath("..\\..\\"));
-                System.IO.File.Delete(".\\Wpbak\\" + filename);
+                System.IO.File.Delete(Server.MapPath("..\\..\\Wpbak\\") + filename);
 
                 #region 删除备份包预览模板
                 //备份包预览模板
@@ -912,8 +911,7 @@ namespace Web.Alsaren
         {
             try
             {
-                System.IO.Directory.SetCurrentDirectory(Server.MapPath("..\\..\\"));
-                string[] files = System.IO.Directory.GetFiles(".\\Images\\database");
+                string[] files = System.IO.Directory.GetFiles(Server.MapPath("..\\..\\Images\\database"));
                 progress(30);//记录状态
                 foreach (string fileName in files)
                 {
@@ -1830,6 +1828,7 @@ namespace Web.Alsaren
                             {
                                 size = 2048;
                                 byte[] data = new byte[2048];
+                                MemoryStream ms = new MemoryStream();
                                 while (true)
                                 {
 
@@ -1838,8 +1837,7 @@ namespace Web.Alsaren
 
                                     if (size > 0)
                                     {
-                                        Encoding buencoder = Encoding.UTF8;
-                                        returnString = buencoder.GetString(data, 0, 2048);
+                                        ms.Write(data, 0, size);
 
                                     }
                                     else
@@ -1847,6 +1845,8 @@ namespace Web.Alsaren
                                         break;
                                     }
                                 }
+                                Encoding buencoder = Encoding.UTF8;
+                                returnString = buencoder.GetString(ms.ToArray());
                                 break;
                             }
                             catch
