@@ -123,6 +123,9 @@ namespace Web.Editor.AlsarenEditor.aspnet
                 case "file":
                     dirName = "pageitem/template/images";
                     break;
+                case "pdf":
+                    dirName = "pageitem/template/images";
+                    break;
                 case "media":
                     dirName = "pageitem/template/images";
                     break;
