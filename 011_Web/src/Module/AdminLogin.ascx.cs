@@ -123,7 +123,7 @@ namespace Web.Module
         /// <returns></returns>
         protected bool isSystemLogin()
         {
-            if (string.IsNullOrEmpty(UserName))
+            if (PurviewSet == null || string.IsNullOrEmpty(UserName))
                 return false;
             else
                 return true;
