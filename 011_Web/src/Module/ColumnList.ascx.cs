@@ -185,7 +185,7 @@ namespace Web.Module
             {
                 string[] tempSplit = itemSplit[i].Split('=');
                 itemKey[i] = tempSplit[0];
-                itemValue[i] = tempSplit[1];
+                itemValue[i] = tempSplit.Length > 1 ? tempSplit[1] : "";
             }
             this._width = itemValue[0].ToString();
             this._bigClassID = Convert.ToInt32(itemValue[1]);
