@@ -39,7 +39,7 @@ namespace Web.Module
             foreach (string item in itemArray)
             {
                 string[] kf = item.Split('=');
-                parmHash.Add(kf[0], kf[1]);
+                parmHash.Add(kf[0], kf.Length > 1 ? kf[1] : "");
             }
             return parmHash;
         }
