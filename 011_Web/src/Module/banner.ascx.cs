@@ -115,6 +115,7 @@ namespace Web.Module
 			// The extension is lower-cased, so ".JPG" matches too. Any type not listed gives an
 			// empty string, and the banner renders nothing.
 			string extension = Path.GetExtension(fileName).ToLower().Trim();
+			fileName = HttpUtility.HtmlAttributeEncode(fileName);
 		
 			switch(extension)
 			{
