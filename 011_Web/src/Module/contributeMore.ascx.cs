@@ -3,6 +3,7 @@ namespace Web.Module
     using System;
     using System.Collections;
     using System.Data;
+    using System.Web;
     using System.Web.UI.WebControls;
     using Common;
     using DataAccess;
@@ -71,7 +72,7 @@ namespace Web.Module
             view.Table.Columns.Add("newHref");
             foreach (DataRowView rowView in view)
             {
-                rowView.Row["newHref"] = "<a class=\"nsy-contributeTopUser\" target=\"_blank\" href=\"" + base.PathPrefix + "moreInfo.aspx?menuId=" + this.menuId + "&unitId=" + rowView.Row["userId"].ToString() + "\" >" + rowView.Row["fullName"].ToString() + "</a>";
+                rowView.Row["newHref"] = "<a class=\"nsy-contributeTopUser\" target=\"_blank\" href=\"" + base.PathPrefix + "moreInfo.aspx?menuId=" + this.menuId + "&unitId=" + rowView.Row["userId"].ToString() + "\" >" + HttpUtility.HtmlEncode(rowView.Row["fullName"].ToString()) + "</a>";
             }
             this.newsRepeater.DataSource = view;
             this.newsRepeater.DataBind();
