@@ -144,7 +144,7 @@ namespace Web.Module
                 this.lblPage.Visible = true;
                 foreach (DataRowView rowView in view)
                 {
-                    rowView.Row["newHref"] = "<a class=\"nsy-contributeTopUser\" target=\"_blank\" href=\"" + base.PathPrefix + "moreInfo.aspx?menuId=" + this.menuId + "&unitId=" + rowView.Row["userId"].ToString() + "\" >" + rowView.Row["fullName"].ToString() + "</a>";
+                    rowView.Row["newHref"] = "<a class=\"nsy-contributeTopUser\" target=\"_blank\" href=\"" + base.PathPrefix + "moreInfo.aspx?menuId=" + this.menuId + "&unitId=" + rowView.Row["userId"].ToString() + "\" >" + HttpUtility.HtmlEncode(rowView.Row["fullName"].ToString()) + "</a>";
                 }
                 this.newsRepeater.DataSource = view;
                 this.newsRepeater.DataBind();
