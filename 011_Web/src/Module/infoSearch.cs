@@ -62,9 +62,9 @@ namespace Web.Module
 			string[] results = ds.Tables[0].Rows[0]["Result"].ToString().Split(new char[]{','},StringSplitOptions.RemoveEmptyEntries);
 			int i;
 
-			if (results[0].IndexOf(';') < 0)  //无格式，没加密
+			if (results[0].IndexOf(';') < 0)  //无格式，加入默认格式后加密
 			{
-				Result.Text = ds.Tables[0].Rows[0]["result"].ToString() + " from " + ds.Tables[0].Rows[0]["tablename"].ToString();
+				Result.Text = des.Encrypto(ds.Tables[0].Rows[0]["result"].ToString() + " from " + ds.Tables[0].Rows[0]["tablename"].ToString());
 				for (i = 0; i < results.Length; i++)
 				{
 					resultf = resultf + results[i] + ";;wrap;#000;#fff;12;0";  //默认加入显示格式
@@ -73,7 +73,7 @@ namespace Web.Module
 						resultf += ",";
 					}
 				}
-				ResultFormat.Text = resultf;
+				ResultFormat.Text = des.Encrypto(resultf);
 			}
 			else
 			{
@@ -182,6 +182,7 @@ namespace Web.Module
                 }
                 else
                 {
+                    Session.Remove("u_verifycode");
                     Response.Redirect("newsinfo.aspx?template=infosearch");
                 }
             }
