@@ -252,6 +252,7 @@ namespace Web.Module
                 }
                 else
                 {
+                    Session.Remove("u_verifycode");
                     this.ResultDataBind();
                     this.SearchResult1.Visible = true;
                 }
