@@ -138,7 +138,11 @@ namespace Web.Module
             DataSet tempDataSet = new DataSet();
             tempDataSet = gt.MenuByPkId(pkId);
             if (tempDataSet.Tables["table"].Rows.Count == 0)
+            {
+                if (menuNum > 0)
+                    menuNum--;
                 return;
+            }
             id = System.Convert.ToInt32(tempDataSet.Tables["table"].Rows[0][1].ToString());
             menuSet[menuNum] = tempDataSet.Tables["table"].Rows[0][2].ToString();
             url[menuNum] = tempDataSet.Tables["table"].Rows[0][5].ToString();
