@@ -89,7 +89,7 @@ namespace Web.Module
             dv.Table.Columns.Add("flashtitle");
             if (dv.Count > 6)
             {
-                dv.Delete(dv.Count - 1);
+                while (dv.Count > 6) dv.Delete(dv.Count - 1);
                 for (int i = 0; i < 6; i++)
                 {
                     string str = dv[i]["intactTitle"].ToString();
