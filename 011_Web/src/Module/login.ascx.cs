@@ -115,7 +115,7 @@ namespace Web.Module
                         //直接写web.config的标识配置面题，使用外发的
                         string ticket = "";
 
-                        string affirmReUrl = "http://" + System.Web.HttpContext.Current.Request.ServerVariables["SERVER_NAME"] + System.Web.HttpContext.Current.Request.ApplicationPath + "index.aspx";
+                        string affirmReUrl = "http://" + System.Web.HttpContext.Current.Request.ServerVariables["SERVER_NAME"] + System.Web.HttpContext.Current.Request.ApplicationPath.TrimEnd('/') + "/index.aspx";
                         string SSOServerKey = Common.Config.SSOServerKey;
                         string SSOServerId = Common.Config.SSOServerId;
                         string logoutUrl = Common.Config.SSOPassportUrl;
@@ -148,7 +148,7 @@ namespace Web.Module
 
         protected bool isUserLogin()
         {
-            if (string.IsNullOrEmpty(UserName))
+            if (PurviewSet == null || string.IsNullOrEmpty(UserName))
             {
                 return false;
             }
