@@ -65,7 +65,7 @@ namespace Web.Module
 
 			foreach(DataRowView drv in dv)
 			{
-				LinkInfoimage="<img src=\""+drv[2].ToString()+"\" width=\""+drv[16].ToString()+"\" height=\""+drv[15].ToString()+"\" />";//图片
+				LinkInfoimage="<img src=\""+HttpUtility.HtmlAttributeEncode(drv[2].ToString())+"\" width=\""+drv[16].ToString()+"\" height=\""+drv[15].ToString()+"\" />";//图片
 				#region 是否启用站点链接
 				if(drv[3].ToString()=="#")
 				{
