@@ -412,7 +412,7 @@ namespace Web.Service
                     {
                         string[] rfInfo = vs[i].Split(',');
                         //remote file information
-                        string localFileName = DateTime.Now.ToString("yyyyMMddhhmmss") + DateTime.Now.Millisecond.ToString() + Path.GetExtension(rfInfo[1]);
+                        string localFileName = DateTime.Now.ToString("yyyyMMddHHmmss") + DateTime.Now.Millisecond.ToString() + Path.GetExtension(rfInfo[1]);
                         localFullName = Server.MapPath("..\\Images\\uploadfiles\\") + localFileName;
                         string bodyPath;
                         bodyPath = CommonService.PathPrefix + "images/uploadfiles/" + localFileName;
