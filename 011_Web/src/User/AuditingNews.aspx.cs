@@ -300,6 +300,11 @@ namespace Web.User
             DataSet ds = new DataSet();
             ds = get.NewsByPkId(pkId, GradeId, backGateId);
             DataRow dr = ds.Tables["table"].Rows[0];
+            if (!GetMenuPurviewData(Convert.ToInt32(dr["menuId"].ToString())).CanDelete || !GetMenuPurviewData(mi).CanAdd)
+            {
+                alert("对不起,您没有权限移动该信息");
+                return;
+            }
             dr["bigClassId"] = bci;
             dr["menuId"] = mi;
             ModifyData.updateRow(dr, "news", "pkId");
