@@ -322,6 +322,7 @@ namespace Web.User
             GetData gd = new GetData();
             DataSet ds = gd.ContributeByPkId(pkId);
             DataRow row = ds.Tables["table"].Rows[0];
+            bool wasPublished = row["state"].ToString() == "1";
 
             row["state"] = StateRadioButtonList.SelectedValue;
             row["intactTitle"] = intactTitle.Text.Trim();
@@ -350,7 +351,7 @@ namespace Web.User
 
             DataAccess.ModifyData.updateRow(row, "contribute", "pkid");
 
-            if (StateRadioButtonList.SelectedValue == "1")
+            if (StateRadioButtonList.SelectedValue == "1" && !wasPublished)
             {
                 PublishContribute(pkId);
             }
