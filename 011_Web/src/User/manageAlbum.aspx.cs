@@ -145,7 +145,11 @@ namespace Web.User
                             dt.Rows[i]["isTop"] = System.Convert.ToInt32(((System.Web.UI.WebControls.DropDownList)gr.FindControl("isTop")).SelectedValue);
                             dt.Rows[i]["gradeId"] = System.Convert.ToInt32(((System.Web.UI.WebControls.DropDownList)gr.FindControl("gradeDrop")).SelectedValue);
                             dt.Rows[i]["gate"] = System.Convert.ToInt32(((System.Web.UI.WebControls.DropDownList)gr.FindControl("gate")).SelectedValue);
-                            dt.Rows[i]["Priority"] = System.Convert.ToInt32(((System.Web.UI.WebControls.TextBox)gr.FindControl("Priority")).Text);
+                            int priority;
+                            if (int.TryParse(((System.Web.UI.WebControls.TextBox)gr.FindControl("Priority")).Text, out priority))
+                            {
+                                dt.Rows[i]["Priority"] = priority;
+                            }
                             ModifyData.updateRow(dt.Rows[i], "album", "pkid");
                         }
                         iResult += 1;
@@ -169,6 +173,9 @@ namespace Web.User
                     iResult = 0;
                     foreach (string s in arrid)
                     {
+                        int delId = System.Convert.ToInt32(s);
+                        if (ManageAll != 1 && ((System.Data.DataSet)this.ViewState["ds"]).Tables[0].Select("pkId = " + delId).Length == 0)
+                            continue;
                         //删除相册里的所有照片
                         System.Data.DataSet ds = new System.Data.DataSet();
                         DataAccess.GetData gd = new DataAccess.GetData();
