@@ -219,7 +219,10 @@ namespace Web.User
                     affectNum = 0;
                     foreach (string s in strIdArr)
                     {
-                        this.delRow(Convert.ToInt32(s));
+                        int delId = Convert.ToInt32(s);
+                        if (ManageAll != 1 && pageNavi.dtRecords.Select("pkId = " + delId).Length == 0)
+                            continue;
+                        this.delRow(delId);
                         affectNum++;
                     }
                     if (affectNum >= 1)
