@@ -167,7 +167,11 @@ namespace Web.User
                             dtRecords.Rows[i]["GradeId"] = Convert.ToInt32(((DropDownList)gr.FindControl("gradeDrop")).SelectedItem.Value);
                             dtRecords.Rows[i]["isTop"] = Convert.ToInt32(((DropDownList)gr.FindControl("isTop")).SelectedItem.Value);
                             dtRecords.Rows[i]["gate"] = Convert.ToInt32(((DropDownList)gr.FindControl("gate")).SelectedItem.Value);
-                            dtRecords.Rows[i]["priority"] = Convert.ToInt32(((TextBox)gr.FindControl("Priority")).Text);
+                            int priority;
+                            if (int.TryParse(((TextBox)gr.FindControl("Priority")).Text, out priority))
+                            {
+                                dtRecords.Rows[i]["priority"] = priority;
+                            }
                             //update
                             if (DataAccess.ModifyData.updateRow(dtRecords.Rows[i], "news", "pkId"))
                             {
