@@ -103,7 +103,10 @@ namespace Web.User
                     string[] s = idstr.Split(',');
                     foreach (string str in s)
                     {
-                        if (DeleteData.delRow(System.Convert.ToInt32(str), "people", "pkid"))
+                        int delId = System.Convert.ToInt32(str);
+                        if (ManageAll != 1 && pageNavi.dtRecords.Select("pkId = " + delId).Length == 0)
+                            continue;
+                        if (DeleteData.delRow(delId, "people", "pkid"))
                             count++;
                     }
 
