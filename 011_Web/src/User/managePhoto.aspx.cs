@@ -175,7 +175,10 @@ namespace Web.User
                     cnt = 0;
                     foreach (string s in ss)
                     {
-                        delRow(Convert.ToInt32(s));
+                        int delId = Convert.ToInt32(s);
+                        if (ManageAll != 1 && pageNavi.dtRecords.Select("pkId = " + delId).Length == 0)
+                            continue;
+                        delRow(delId);
                         cnt++;
                     }
                     if (cnt >= 1)
