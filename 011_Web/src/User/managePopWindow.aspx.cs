@@ -154,7 +154,14 @@ namespace Web.User
                     idstr = hfidstr.Value.Trim(',');
                     titlestr = hftitlestr.Value;
                     if (idstr == string.Empty) return; id = idstr.Split(',');
-                    foreach (string str in id) { delRow(Convert.ToInt32(str)); }
+                    foreach (string str in id)
+                    {
+                        bool listed = false;
+                        foreach (DataGridItem i in popWindowGrid.Items) { if (Convert.ToInt32(i.Cells[1].Text) == Convert.ToInt32(str)) listed = true; }
+                        if (PurviewSet.GetPurView("弹出窗口").ManageAll != 1 && !listed)
+                            continue;
+                        delRow(Convert.ToInt32(str));
+                    }
 
                     SetOperationLog("弹出窗口管理：删除操作", "操作成功", "删除：" + titlestr, 1);
                     addStr = "managepopWindow.aspx?menuId=" + menuId;
