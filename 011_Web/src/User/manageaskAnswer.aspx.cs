@@ -355,7 +355,10 @@ namespace Web.User
                     affectNum = 0;
                     foreach (string s in strIdArr)
                     {
-                        if (DataAccess.DeleteData.delRow(Convert.ToInt32(s), "messageBoard", "pkid"))
+                        int delId = Convert.ToInt32(s);
+                        if (ManageAll != 1 && pageNavi.dtRecords.Select("pkId = " + delId).Length == 0)
+                            continue;
+                        if (DataAccess.DeleteData.delRow(delId, "messageBoard", "pkid"))
                         {
                             affectNum++;
                         }
