@@ -149,6 +149,9 @@ namespace Web.Valreza.AlsarenEditor.aspnet
                 case "file":
                     filetype = "pageitem/template/images";
                     break;
+                case "pdf":
+                    filetype = "pageitem/template/images";
+                    break;
                 case "media":
                     filetype = "pageitem/template/images";
                     break;
