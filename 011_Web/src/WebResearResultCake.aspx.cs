@@ -23,7 +23,7 @@ namespace Web
         }
         protected void Init()
         {
-            bigClassId = Convert.ToInt32(Session["WebResearBigClassPkId"].ToString());
+            bigClassId = Convert.ToInt32(Session["WebResearBigClassPkId"]);
             ShowResult(bigClassId);
         }
 
