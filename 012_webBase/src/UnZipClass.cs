@@ -76,6 +76,7 @@ namespace webBase
             catch
             {
                 s.Close();
+                throw;
             }
         }
 
