@@ -233,6 +233,19 @@ namespace Tests
             Assert.Equal(0, shown().Rows.Count);
             Tick("User/managePhoto.aspx", photos, "第一张", pkId, "btnSave", new Dictionary<string, string> { { "pass", "1" } });
             Assert.Equal("第一张", shown().Rows[0]["intactTitle"]);
+
+            // an edit from the photo list keeps the photo's view count
+            Scalar("UPDATE news SET click = 57 WHERE pkId = @p0", pkId);
+            Response list = site.Get("User/managePhoto.aspx", photos, false);
+            var post = Form(list);
+            post["__EVENTTARGET"] = System.Text.RegularExpressions.Regex.Match(list.Body, "__doPostBack\\((?:&#39;|')([^&']*\\$edit)").Groups[1].Value;
+            post["__EVENTARGUMENT"] = "";
+            string edit = site.Post("User/managePhoto.aspx", photos, post).Location;
+            edit = edit.Substring(edit.IndexOf('?') + 1);
+            post = Form(site.Get("User/addPhoto.aspx", edit, false));
+            post["ok"] = "更 新";
+            Assert.Contains("success.aspx", site.Post("User/addPhoto.aspx", edit, post).Location);
+            Assert.Equal(57, Convert.ToInt32(Scalar("SELECT click FROM news WHERE pkId = @p0", pkId)));
         }
 
         [Fact]

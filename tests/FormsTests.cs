@@ -155,6 +155,13 @@ namespace Tests
                 byte[] zip = File.ReadAllBytes(Path.Combine(uploads, table + "自定义表上传文件压缩包.zip"));
                 Assert.Equal("PK", Encoding.ASCII.GetString(zip, 0, 2));
                 Assert.Contains(file, Encoding.ASCII.GetString(zip));
+
+                // a visitor who leaves the optional file out is signed up too
+                site.NewBrowser();
+                string noFile = idCard.Substring(2);
+                Assert.Contains("submitok()", Licensed(() => SignUp(c[1], noFile, null, new Dictionary<string, KeyValuePair<string, byte[]>> {
+                    { "Attachment", new KeyValuePair<string, byte[]>("", new byte[0]) } })).Body);
+                Assert.Equal(1, Convert.ToInt32(SiteDb.Scalar("SELECT COUNT(*) FROM " + table + " WHERE IdCard = @p0", noFile)));
             }
             finally
             {

@@ -198,6 +198,8 @@ namespace Tests
             Assert.Equal(System.Net.Dns.GetHostName(), row[0]);
             Assert.Equal(1, row[1]);
             Assert.Contains("database=", services.ReadIni("ConnectionString"));
+            // the node's site service is listed at the address it connected from
+            Assert.Equal("127.0.0.1", ServicesFixture.Row("select ip from ServiceList where serverId = @p0", id)[0]);
         }
 
         [Fact]
@@ -341,6 +343,13 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(site, "webAPP/images/restored.gif")));
             Assert.False(File.Exists(Path.Combine(site, "webAPP/images/logo.gif")));
             Assert.False(File.Exists(Path.Combine(site, "webAPP/images/database/unitInfo.xml")));
+            Assert.Equal("restored", ServicesFixture.SiteValue("ops2302", "select siteName from unitInfo where pkId = 1"));
+
+            // a damaged backup fails before the site's tables are emptied
+            File.WriteAllText(Path.Combine(folder, "bad.ascx"), "garbage");
+            backup = ServicesFixture.Scalar("insert into BackupInfo (applyID, name, zipName, state, type) values (2302, 'b2', 'bad.ascx', 1, 2); select scope_identity()");
+            Assert.Equal(-1, Run(2302, 6, "destinationPath=" + site, "BackupInfoID=" + backup, "backupType=2", "aspUrl=", "siteSpace=0", "name=b2",
+                "dbName=ops2302", "dbIP=127.0.0.1,14330", "dbUser=u2302", "dbPwd=p2302", "webId=0")[0]);
             Assert.Equal("restored", ServicesFixture.SiteValue("ops2302", "select siteName from unitInfo where pkId = 1"));
         }
 

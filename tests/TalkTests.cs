@@ -211,6 +211,9 @@ namespace Tests
             Response list = site.Get("Customize/torsanex/messageForwardShow.aspx", query, false);
             Assert.Contains(title, list.Body);
             Assert.DoesNotContain(title, site.Get("Customize/torsanex/messageForwardShowReply.aspx", query, false).Body);
+            // saving the list comes back to it
+            Response saved = PostBack("Customize/torsanex/messageForwardShow.aspx", query, list, new Dictionary<string, string> { { "save", "保 存" } });
+            Assert.Contains(title, site.Get("Customize/torsanex/messageForwardShow.aspx", saved.Location.Substring(saved.Location.IndexOf('?') + 1), false).Body);
             Match reply = Regex.Match(list.Body.Substring(list.Body.IndexOf(title)), "__doPostBack\\(&#39;([^&]*\\$reply)&#39;|__doPostBack\\('([^']*\\$reply)'");
             Assert.True(reply.Success, list.Body);
             Response go = PostBack("Customize/torsanex/messageForwardShow.aspx", query, list, new Dictionary<string, string>
