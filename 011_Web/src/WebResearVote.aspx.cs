@@ -30,7 +30,6 @@ namespace Web
         protected string WebResearClientID;
 
         protected int bigClassPkId;
-        protected static int IsFirstClick = 0;
 
         protected void Page_Load(object sender, EventArgs e)
         {
