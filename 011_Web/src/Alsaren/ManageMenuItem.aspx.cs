@@ -80,21 +80,10 @@ namespace Web.Alsaren
                     // A missing, non-numeric or not permitted parentId throws here, and the catch
                     // then falls back to the first top-level menu the current admin may see.
                     parentId = Convert.ToInt32(Request.QueryString["parentId"].ToString());
-                    if (IsEqualAdmin != 4)
+                    // The tree lists every node under an assigned top-level menu, so the node's root is checked.
+                    if (!canManageMenu(parentId))
                     {
-                        DataTable allowed = new DataAccess.GetData().MenuByParentIdAndAdminId(0, UserId).Tables[0];
-                        // The tree lists every node under an assigned top-level menu, so check the node's root.
-                        DataTable menus = new DataAccess.GetData().Menu().Tables[0];
-                        int rootId = parentId;
-                        DataRow[] up;
-                        for (int i = 0; i < menus.Rows.Count && (up = menus.Select("pkId = " + rootId)).Length > 0 && Convert.ToInt32(up[0]["parentId"]) != 0; i++)
-                        {
-                            rootId = Convert.ToInt32(up[0]["parentId"]);
-                        }
-                        if (allowed.Select("pkId = " + rootId).Length == 0)
-                        {
-                            throw new UnauthorizedAccessException();
-                        }
+                        throw new UnauthorizedAccessException();
                     }
                 }
                 catch

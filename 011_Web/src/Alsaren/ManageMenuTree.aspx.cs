@@ -195,32 +195,6 @@ namespace Web.Alsaren
             }
 
         }
-
-        /// <summary>
-        /// Whether the current admin may manage the menu: level 4 always, others only under an assigned root menu.
-        /// </summary>
-        private bool canManageMenu(int menuId)
-        {
-            if (IsEqualAdmin == 4) { return true; }
-            DataSet dsda = new GetData().adminAssignByAdminId(UserId);
-            if (dsda.Tables["table"].Rows.Count == 0) { return false; }
-            DataTable menus = new GetData().Menu().Tables["table"];
-            int id = menuId;
-            for (int i = 0; i <= menus.Rows.Count; i++)
-            {
-                DataRow[] rows = menus.Select("pkId=" + id);
-                if (rows.Length == 0) { return false; }
-                int pid = Convert.ToInt32(rows[0]["parentId"]);
-                if (pid == 0)
-                {
-                    DataView dv = dsda.Tables[0].DefaultView;
-                    dv.RowFilter = "menuId=" + id;
-                    return dv.ToTable().Rows.Count > 0;
-                }
-                id = pid;
-            }
-            return false;
-        }
         #endregion
 
         protected void lbtnHidden_Click(object sender, EventArgs e)
