@@ -351,6 +351,13 @@ namespace Tests
             int pkId = Convert.ToInt32(Scalar("SELECT pkId FROM linkGang WHERE name = @p0", name));
             Tick("User/AuditingLinkGang.aspx", "", name, pkId, "btnPass", new Dictionary<string, string>());
             Assert.Equal(name, shown()[0]["name"]);
+
+            // without manageAll the editor deletes a group of his own: manageLinkGroup asks for his groups, then the
+            // group's links, on one GetData
+            Scalar("UPDATE ModuleAssign SET privilegeSet = REPLACE(privilegeSet, 'manageAll=1', 'manageAll=0') WHERE menuId = @p0", Id(column, 1));
+            SignIn();
+            Assert.Contains("已删除 1 行", Tick("User/manageLinkGroup.aspx", column, group, groupId, "btnDel", new Dictionary<string, string>()).Body);
+            Assert.Null(Scalar("SELECT pkId FROM linkGroup WHERE pkId = @p0", groupId));
         }
 
         [Fact]

@@ -19,6 +19,8 @@ namespace DataAccess
             dsCommand = new SqlDataAdapter();
 			dsCommand.SelectCommand = new SqlCommand();
             dsCommand.SelectCommand.Connection = new SqlConnection(SystemFramework.ApplicationConfiguration.Dsn);
+            // each query disposes the adapter, which drops its command: the next query on this object gets a new one
+            dsCommand.Disposed += delegate { dsCommand.SelectCommand = new SqlCommand(); dsCommand.SelectCommand.Connection = new SqlConnection(SystemFramework.ApplicationConfiguration.Dsn); };
 		}
 
 		#region Method to implement
