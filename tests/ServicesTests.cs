@@ -237,7 +237,7 @@ namespace Tests
         public void SingleSignOnThroughThePassportCopiesTheAccountIntoUsers()
         {
             string name = "sso" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            using (new PassPortServer.PassPortStandIn(15110, 7, "sso-key", "http://127.0.0.1/PassPortLogin/Login.aspx", name, "pw", "统一用户"))
+            using (var standIn = new PassPortServer.PassPortStandIn(15110, 7, "sso-key", "http://127.0.0.1/PassPortLogin/Login.aspx", name, "pw", "统一用户"))
             {
                 SingleSignOn(true);
                 try
@@ -287,6 +287,20 @@ namespace Tests
                     back = signIn();
                     Assert.Equal(302, site.Get("PassPortLogin/Login.aspx", back.Substring(back.IndexOf('?') + 1), false).Status);
                     Assert.Equal(name, site.Session("userName"));
+                    // a system account is refused while the site's sign-in is closed (regUserInfo's allowlogin)
+                    standIn.AccountType = 0;
+                    SiteDb.Scalar("UPDATE sitePara SET pvalue = '0' WHERE ptype = 'RegUser' AND pcode = 'allowlogin'");
+                    try
+                    {
+                        back = signIn();
+                        Assert.Contains("当前系统不允许用户登录", site.Get("PassPortLogin/Login.aspx", back.Substring(back.IndexOf('?') + 1), false).Body);
+                        Assert.Null(site.Session("userName"));
+                    }
+                    finally
+                    {
+                        SiteDb.Scalar("UPDATE sitePara SET pvalue = '1' WHERE ptype = 'RegUser' AND pcode = 'allowlogin'");
+                        standIn.AccountType = 1;
+                    }
 
                     // the same through stubs/WebHost, started on a copy of the site as the README starts it: the passport
                     // sign-in, a page script's call (JSON POST to .asmx/Method) and the Q&A export of a column named in

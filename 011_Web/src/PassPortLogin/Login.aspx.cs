@@ -26,6 +26,7 @@ namespace Web.PassPortLogin
             {
                 if (checkData())
                 {
+                    allowLogin();
                     validate();
                 }
                 else

@@ -27,6 +27,7 @@ namespace PassPortServer
 		readonly int appId;
 		readonly string appKey, appSignInUrl, userName, password, realName;
 		readonly Dictionary<string, string> tickets = new Dictionary<string, string>();
+		public int AccountType = 1;   // the account's type as checkTicket answers it (0: a system account)
 
 		public PassPortStandIn(int port, int appId, string appKey, string appSignInUrl, string userName, string password, string realName)
 		{
@@ -109,7 +110,7 @@ namespace PassPortServer
 				string result = account == null
 					? "<out xsi:nil=\"true\" />"
 					: "<out><id>" + Esc(account) + "</id><username>" + Esc(account) + "</username><realName>" + Esc(realName)
-						+ "</realName><password>" + Esc(password) + "</password><qq></qq><email></email><sex>1</sex><type>1</type></out>";
+						+ "</realName><password>" + Esc(password) + "</password><qq></qq><email></email><sex>1</sex><type>" + AccountType + "</type></out>";
 				Reply(c.Response, 200, "text/xml; charset=utf-8",
 					"<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\""
 					+ " xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><soap:Body><checkTicketResponse xmlns=\"http://tempuri.org/\">"
