@@ -84,15 +84,19 @@ namespace Tests
             {
                 annex.Prefixes.Add("http://127.0.0.1:15111/");
                 annex.Start();
-                annex.BeginGetContext(a =>
+                AsyncCallback serve = null;
+                serve = a =>
                 {
                     var c = annex.EndGetContext(a);
+                    annex.BeginGetContext(serve, null);
                     byte[] doc = Encoding.ASCII.GetBytes("attachment");
                     c.Response.OutputStream.Write(doc, 0, doc.Length);
                     c.Response.Close();
-                }, null);
+                };
+                annex.BeginGetContext(serve, null);
+                // (a second one, named as a page, is not a kind of file the site's uploads take)
                 id = Common("PostArticle", "serviceCode", "article", "ticket", ticket, "title", "办公系统来稿", "body", body,
-                    "annex", "http://127.0.0.1:15111/f.doc,通知.doc", "username", code, "id", "0", "datetime", "2026-12-01 10:00:00",
+                    "annex", "http://127.0.0.1:15111/f.doc,通知.doc@http://127.0.0.1:15111/g,run.aspx", "username", code, "id", "0", "datetime", "2026-12-01 10:00:00",
                     "classId", bigClass.ToString());
             }
             Assert.True(int.Parse(id) > 0, id);
@@ -153,7 +157,7 @@ namespace Tests
         {
             string name = "member" + Guid.NewGuid().ToString("N").Substring(0, 8);
             SiteDb.Insert("users", "userName, fullName, password, departmentId, examine",
-                name, "会员", AuthTests.Md5("secret"), 1, 1);
+                name, "会员", AuthTests.Md5("Secret"), 1, 1);
             if (SiteDb.Scalar("SELECT pkId FROM sitePara WHERE ptype = 'RegUser' AND pcode = 'allowLogin'") == null)
                 SiteDb.Insert("sitePara", "ptype, pcode, pvalue", "RegUser", "allowLogin", "1");
             SiteDb.Scalar("UPDATE sitePara SET pvalue = '1' WHERE ptype = 'RegUser' AND pcode = 'allowLogin'");
@@ -167,7 +171,7 @@ namespace Tests
             site.Get("User/verifyImg.aspx", "", false);
             Assert.Equal(3, CheckUserLogin(name, "wrong", site.Session("u_verifycode")));
             site.Get("User/verifyImg.aspx", "", false);
-            Assert.Equal(1, CheckUserLogin(name, "SECRET", site.Session("u_verifycode")));
+            Assert.Equal(1, CheckUserLogin(name, "Secret", site.Session("u_verifycode")));   // as typed at sign-up
             Assert.Contains(name, site.Post("Service/LoginService.asmx/CheckUserIsLogin", "", "{}", "application/json; charset=utf-8").Body);
             site.Post("Service/LoginService.asmx/LogOut", "", "{}", "application/json; charset=utf-8");
             Assert.Contains("\"0\"", site.Post("Service/LoginService.asmx/CheckUserIsLogin", "", "{}", "application/json; charset=utf-8").Body);

@@ -411,6 +411,9 @@ namespace Web.Service
                     try
                     {
                         string[] rfInfo = vs[i].Split(',');
+                        // an attachment is kept only as a kind of file the site's uploads take
+                        if (Array.IndexOf((Common.Config.picType + "|" + Common.Config.flashType + "|" + Common.Config.mediaType + "|" + Common.Config.pdfType + "|" + Common.Config.otherType).Split('|'), Path.GetExtension(rfInfo[1]).TrimStart('.').ToLower()) < 0)
+                            continue;
                         //remote file information
                         string localFileName = DateTime.Now.ToString("yyyyMMddHHmmss") + DateTime.Now.Millisecond.ToString() + Path.GetExtension(rfInfo[1]);
                         localFullName = Server.MapPath("..\\Images\\uploadfiles\\") + localFileName;

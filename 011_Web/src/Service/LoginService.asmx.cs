@@ -77,7 +77,7 @@ namespace Web.Service
                 else
                 {
                     userName = userName.ToLower().Trim();
-                    userPwd = userPwd.ToLower().Trim();
+                    userPwd = userPwd.Trim();
                     dstPara = new GetData().UsersByNameAndPassword(userName, FormsAuthentication.HashPasswordForStoringInConfigFile(userPwd, "MD5"), HttpContext.Current.Request.UserHostAddress);
                     int rowsCount = dstPara.Tables["table"].Rows.Count;
                     if (rowsCount != 0)
