@@ -363,17 +363,23 @@ namespace Tests
         public void DownloadPageSendsAnExportedFileOnceAndThenRemovesIt()
         {
             string name = "front-down-" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt";
-            string file = Path.Combine(Site.Root, "images", name);
+            string exports = Path.Combine(Site.Root, "images", "SignUpUploadFiles"), file = Path.Combine(exports, name), other = Path.Combine(Site.Root, "images", name);
+            Directory.CreateDirectory(exports);
             File.WriteAllText(file, "exported rows");
+            File.WriteAllText(other, "a site file");
 
             // as downSinUp.aspx links it: Down.aspx?path=&fileName= (the test host's SimpleWorkerRequest drops the bytes
             // TransmitFile sends, so the test reads that the page sent the file and then removed it)
-            Response served = site.Get("Down.aspx", "path=images&fileName=" + name, false);
-            Response again = site.Get("Down.aspx", "path=images&fileName=" + name, false);
+            Response served = site.Get("Down.aspx", "path=images/SignUpUploadFiles&fileName=" + name, false);
+            Response again = site.Get("Down.aspx", "path=images/SignUpUploadFiles&fileName=" + name, false);
 
             Assert.DoesNotContain("alert(", served.Body);
             Assert.False(File.Exists(file));
             Assert.Contains("文件不存在，请重新导出！", again.Body);
+            // a file outside the exports' folder is neither sent nor removed
+            Assert.Contains("传入的参数有误！", site.Get("Down.aspx", "path=images&fileName=" + name, false).Body);
+            Assert.True(File.Exists(other));
+            File.Delete(other);
         }
 
         [Fact]
