@@ -705,6 +705,9 @@ namespace Tests
                     byte[] page = System.Text.Encoding.UTF8.GetBytes("<p>模板预览" + u + "</p>");
                     s.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry(".\\Images\\PreviewBackupTemplate\\index.htm") { Size = page.Length });
                     s.Write(page, 0, page.Length);
+                    byte[] ini = System.Text.Encoding.ASCII.GetBytes("sn=galvador\r\nnsy=1\r\nversionId=9\r\n");
+                    s.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("nsy.ini") { Size = ini.Length });
+                    s.Write(ini, 0, ini.Length);
                 }
                 int backup = SiteDb.Insert("BackupInfo", "name, zipName, updateTime, isSystem, type", "预览" + u, "preview" + u + ".zip", DateTime.Now, 0, 1);
                 Licensed(() =>
@@ -712,6 +715,9 @@ namespace Tests
                     Response r = site.Get("Alsaren/Backup/showTemplatePreview.aspx", "pkId=" + backup, true);
                     Assert.True(r.Body.Contains("/Wpbak/PreviewTemplate/预览" + u + "/index.htm'"), r.Body);
                     Assert.Equal("<p>模板预览" + u + "</p>", File.ReadAllText(Path.Combine(dir, "index.htm")));
+                    // Wpbak/showInfo: the package's nsy.ini, without its nsy line
+                    r = site.Get("Alsaren/Wpbak/showInfo.aspx", "pkId=" + backup, true);
+                    Assert.True(r.Body.Contains("sn=galvador") && r.Body.Contains("versionId=9") && !r.Body.Contains("nsy="), r.Body);
                 });
             }
             finally

@@ -45,9 +45,9 @@ namespace Web.Alsaren.Wpbak
 
 				backupInfo = backupInfo.Replace("\n","<br>");
 
-				// Drops everything from "nsy=" to the end of that line, so this entry is not
+				// Drops everything from "nsy=" to the end of that line (its <br> now), so this entry is not
 				// shown.
-				backupInfo = Regex.Replace(backupInfo,@"nsy=.+","",RegexOptions.IgnoreCase);
+				backupInfo = Regex.Replace(backupInfo,@"nsy=.*?(<br>|$)","",RegexOptions.IgnoreCase);
 
 				info.Text = backupInfo;
 			}
