@@ -334,17 +334,17 @@ namespace Web.Alsaren
 
         protected void ddlMode_TextChanged(object sender, EventArgs e)
         {
-            // The checkbox is only enabled for mode 2, although mode 2's query does not read it.
-            // Mode 1 enables the column and pass filters instead.
+            // The checkbox is only enabled for mode 1, whose query reads it, with the column and
+            // pass filters; mode 2's query reads none of them.
             if (ddlMode.SelectedValue == "2")
             {
-                ckbBigclass.Disabled = false;
+                ckbBigclass.Disabled = true;
                 ddlbigclass.Enabled = false;
                 ddlPassed.Enabled = false;
             }
             else
             {
-                ckbBigclass.Disabled = true;
+                ckbBigclass.Disabled = false;
                 ddlbigclass.Enabled = true;
                 ddlPassed.Enabled = true;
             }
