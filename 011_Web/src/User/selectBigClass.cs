@@ -188,6 +188,8 @@ namespace Web.User
             searchName = HttpUtility.HtmlEncode(searchName);
             searchName = DataSecurity.FilterBadChar(searchName);
             searchName = DataSecurity.FilterSqlKeyword(searchName);
+            // the signed-in user's columns, whatever id the page sent
+            userId = new selectBigClass().UserId;
 
             List<ItemModel> list = new List<ItemModel>();
             GetData g = new GetData();
