@@ -328,6 +328,23 @@ namespace Tests
             Assert.Equal(title + "改", Scalar("SELECT title FROM popWindow WHERE pkId = @p0", pkId));
         }
 
+        // selectBigClass's search (page method GetBigClassBySX): the signed-in editor's columns whose name holds the text,
+        // whatever user id the page sends
+        [Fact]
+        public void TheColumnSearchListsTheEditorsOwnColumns()
+        {
+            string name = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string mine = Column("news", "我的栏目" + name), others = Column("news", "他人栏目" + name);
+            int other = Convert.ToInt32(Scalar("INSERT INTO users (userName, fullName, password, departmentId, examine) VALUES (@p0, @p0, 'x', 1, 1); SELECT SCOPE_IDENTITY()", "sel" + name));
+            Scalar("UPDATE ModuleAssign SET usersId = @p0 WHERE menuId = @p1", other, Id(others, 1));
+            int template = Convert.ToInt32(Scalar("SELECT templateId FROM bigClass WHERE pkId = @p0", Id(mine, 0)));
+            SignIn();
+            string found = site.Post("User/selectBigClass.aspx/GetBigClassBySX", "", "{\"templateId\":0,\"searchName\":\"" + name + "\",\"templates\":\""
+                + template + "\",\"userId\":" + other + ",\"bigclassId\":0}", "application/json; charset=utf-8").Body;
+            Assert.Contains("\"PkId\":" + Id(mine, 0) + ",", found);
+            Assert.DoesNotContain("\"PkId\":" + Id(others, 0) + ",", found);
+        }
+
         [Fact]
         public void ALinkGroupAndItsLinkShowOnTheFrontOnceAudited()
         {
