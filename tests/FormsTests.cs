@@ -272,10 +272,12 @@ namespace Tests
             Assert.Equal(302, go.Status);
             Assert.EndsWith("newsinfo.aspx?template=infosearch", go.Location);
 
-            // the cookies the module's script (InfoSearch_Click) writes from its fields and the visitor's value
-            Assert.Equal("[City] = {0}", ValueOf(form, "WhereCondition"));
+            // the cookies the module's script (InfoSearch_Click) writes from its fields and the visitor's value, which the
+            // WHERE the server gave takes as a parameter
+            Assert.Equal("[City] = @p0", new SystemFramework.des().Decrypto(ValueOf(form, "WhereCondition")));
             string cookies = "layouttemplateid=" + ValueOf(form, "LayoutTemplate") + "; menuname=x"
-                + "; condition=" + Uri.EscapeDataString("[City] = 'beijing'").Replace("'", "%27")
+                + "; condition=" + Uri.EscapeDataString(ValueOf(form, "WhereCondition"))
+                + "; conditionvalues=" + Uri.EscapeDataString(Uri.EscapeDataString("beijing"))
                 + "; result=" + Uri.EscapeDataString(ValueOf(form, "Result"))
                 + "; resultformat=" + Uri.EscapeDataString(ValueOf(form, "ResultFormat"));
             string found = Licensed(() => CookieBrowser.Get(site, "newsInfo.aspx", "template=infosearch", cookies));

@@ -1,19 +1,18 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="Web.Module.infoSearch" %>
 <asp:TextBox ID="itemParameters" runat="server" Visible="false" />
 <script type="text/javascript">
-// the visitor's query: the column's WHERE ({n} the n-th input, quoted; LIKE matches a part) and its result, kept in
-// cookies for newsinfo.aspx?template=infosearch (Module/infoSearchResult), which the post's redirect opens
+// the visitor's query: the column's WHERE as the server gave it (encrypted; {n} made the parameter of the n-th input),
+// the inputs' values and the result, kept in cookies for newsinfo.aspx?template=infosearch (Module/infoSearchResult),
+// which the post's redirect opens
 function InfoSearch_Click(c) {
-    var where = document.getElementById(c.wherecondition).value, rows = document.getElementById(c.condition).value.split(";");
-    var ids = c.conditionid ? c.conditionid.split(",") : [], n = 0;
+    var rows = document.getElementById(c.condition).value.split(";");
+    var ids = c.conditionid ? c.conditionid.split(",") : [], values = [];
     for (var i = 0; i < rows.length; i++) {
-        if (!rows[i]) continue;
-        var v = document.getElementById(ids[n]).value.replace(/'/g, "''");
-        where = where.replace("{" + n + "}", rows[i].split(",")[1] == "LIKE" ? "'%" + v + "%'" : "'" + v + "'");
-        n++;
+        if (rows[i]) values.push(encodeURIComponent(document.getElementById(ids[values.length]).value));
     }
     var set = function (k, v) { document.cookie = k + "=" + encodeURIComponent(v) + "; path=/"; };
-    set("condition", where);
+    set("condition", document.getElementById(c.wherecondition).value);
+    set("conditionvalues", values.join(","));
     set("result", document.getElementById(c.result).value);
     set("resultformat", document.getElementById(c.resultformat).value);
     set("menuname", c.menuname);

@@ -136,7 +136,10 @@ namespace Web.Module
                 InfoSearchContainer.Controls.Add(lineLi);
 				
 				conditionid = conditionid + input1.ClientID + ",";
+				// the i-th value is the parameter @pi (LIKE: a part of the column)
+				WhereCondition.Text = WhereCondition.Text.Replace("{" + i + "}", tmp[1] == "LIKE" ? "'%'+@p" + i + "+'%'" : "@p" + i);
 			}
+			WhereCondition.Text = des.Encrypto(WhereCondition.Text);
 			ConditionList.Text = condition;
 
 			if (conditionid.Length > 1)

@@ -6,6 +6,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
+using System.Data.SqlClient;
 using DataAccess;
 
 namespace Web.Module
@@ -17,6 +18,7 @@ namespace Web.Module
         string menuname;
         int layoutTemplateId;
         string[,] resultformat;
+        SqlParameter[] conditionParams;
 
         protected GridView SearchResult;
         protected Label SearchResultLable;
@@ -81,7 +83,7 @@ namespace Web.Module
             DataSet ds;
             try
             {
-                ds = operateSql.ExecuteDataSet(operateSql.SQLCON, CommandType.Text, sqlStr, null, "table0");
+                ds = operateSql.ExecuteDataSet(operateSql.SQLCON, CommandType.Text, sqlStr, conditionParams, "table0");
             }
             catch
             {
@@ -94,7 +96,12 @@ namespace Web.Module
         protected void GetInfoSearchParams()
         {
             SystemFramework.des des = new SystemFramework.des();
-            condition = CheckCondition(HttpUtility.UrlDecode(Request.Cookies.Get("condition").Value.Trim()));
+            condition = CheckCondition(des.Decrypto(HttpUtility.UrlDecode(Request.Cookies.Get("condition").Value.Trim())));
+            // the visitor's values, each URI-encoded: the condition's parameters @p0, @p1, ...
+            string[] values = HttpUtility.UrlDecode(Request.Cookies.Get("conditionvalues").Value).Split(',');
+            conditionParams = new SqlParameter[values.Length];
+            for (int i = 0; i < values.Length; i++)
+                conditionParams[i] = new SqlParameter("@p" + i, HttpUtility.UrlDecode(values[i]));
             result = des.Decrypto(HttpUtility.UrlDecode(Request.Cookies.Get("result").Value.Trim()));
 
             if (string.IsNullOrEmpty(condition))

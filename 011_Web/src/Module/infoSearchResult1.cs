@@ -7,6 +7,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
+using System.Data.SqlClient;
 using DataAccess;
 using Common;
 
@@ -21,6 +22,7 @@ namespace Web.Module
         protected string condition;
         protected int newsId;
         protected string[,] resultformat;
+        SqlParameter[] conditionParams;
 
         /// <summary>
         /// Html控件InfoSearchHelp：查询项帮助部分容器.
@@ -223,7 +225,10 @@ namespace Web.Module
                 InfoSearchContainer.Controls.Add(lab);
 
                 getContents = getContents + text.ClientID + ",";
+                // the i-th value is the parameter @pi (LIKE: a part of the column)
+                WhereCondition1.Text = WhereCondition1.Text.Replace("{" + i + "}", temps[1] == "LIKE" ? "'%'+@p" + i + "+'%'" : "@p" + i);
             }
+            WhereCondition1.Text = new SystemFramework.des().Encrypto(WhereCondition1.Text);
             //ConditionList1
             ConditionList1.Text = condition;
 
@@ -270,7 +275,12 @@ namespace Web.Module
             // 解密相关数据
             SystemFramework.des mydes = new SystemFramework.des();
             //where条件
-            string sql1 = CheckCondition(HttpUtility.UrlDecode(Request.Cookies.Get("condition").Value.Trim()));
+            string sql1 = CheckCondition(mydes.Decrypto(HttpUtility.UrlDecode(Request.Cookies.Get("condition").Value.Trim())));
+            // the visitor's values, each URI-encoded: the condition's parameters @p0, @p1, ...
+            string[] values = HttpUtility.UrlDecode(Request.Cookies.Get("conditionvalues").Value).Split(',');
+            conditionParams = new SqlParameter[values.Length];
+            for (int i = 0; i < values.Length; i++)
+                conditionParams[i] = new SqlParameter("@p" + i, HttpUtility.UrlDecode(values[i]));
 
             //要查询的字段集
             string sql2 = mydes.Decrypto(HttpUtility.UrlDecode(Request.Cookies.Get("result").Value.Trim()));
@@ -341,7 +351,7 @@ namespace Web.Module
             DataSet tempDataSet;
             try
             {
-                tempDataSet = operateSql.ExecuteDataSet(operateSql.SQLCON, CommandType.Text, sqlStr, null, "table0");
+                tempDataSet = operateSql.ExecuteDataSet(operateSql.SQLCON, CommandType.Text, sqlStr, conditionParams, "table0");
             }
             catch
             {
