@@ -722,7 +722,9 @@ namespace Tests
                 Assert.Contains("邮件发送成功", done.Body);
                 MailReceived sent = smtp.Messages.Single(m => m.To.Contains(mail));
                 Assert.Contains("的密码", Subject(sent.Data));
-                Assert.Contains("的密码为：[PW-" + name + "]", Body(sent.Data));
+                // a new password, which the account now has (its hash, as the sign-up keeps one)
+                string mailed = Regex.Match(Body(sent.Data), "的密码为：\\[([0-9a-f]{8})\\]").Groups[1].Value;
+                Assert.Equal(AuthTests.Md5(mailed), SiteDb.Scalar("SELECT password FROM users WHERE userName = @p0", name));
             }
         }
 

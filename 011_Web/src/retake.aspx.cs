@@ -99,7 +99,11 @@ namespace Web
             DataSet ds = new DataSet();
             ds = get.UsersByName(userName);
             DataRow dr = ds.Tables["table"].Rows[0];
-            return dr["password"].ToString();
+            // the account is given a new password, kept as its hash as the sign-up keeps one, and the mail gives it
+            string password = Guid.NewGuid().ToString("N").Substring(0, 8);
+            dr["password"] = FormsAuthentication.HashPasswordForStoringInConfigFile(password, "MD5");
+            DataAccess.ModifyData.updateRow(dr, "users", "pkId");
+            return password;
         }
 
         protected void back_Click(object sender, EventArgs e)
