@@ -343,6 +343,9 @@ namespace Tests
                 + template + "\",\"userId\":" + other + ",\"bigclassId\":0}", "application/json; charset=utf-8").Body;
             Assert.Contains("\"PkId\":" + Id(mine, 0) + ",", found);
             Assert.DoesNotContain("\"PkId\":" + Id(others, 0) + ",", found);
+            // of a kind he holds no column of, none
+            Assert.Equal("{\"d\":[]}", site.Post("User/selectBigClass.aspx/GetBigClassBySX", "", "{\"templateId\":0,\"searchName\":\"\",\"templates\":\"9999\","
+                + "\"userId\":1,\"bigclassId\":0}", "application/json; charset=utf-8").Body);
         }
 
         [Fact]

@@ -218,6 +218,8 @@ namespace Web.User
             {
                 s = s + ds1.Tables[0].Rows[i]["pkId"].ToString() + ",";
             }
+            if (s == "")   // the user holds no column of these kinds
+                return list;
             s = s.Substring(0, s.Length - 1);
             //筛选
             DataView dv = new DataView();
