@@ -264,6 +264,10 @@ namespace Tests
             Assert.DoesNotContain("other title " + tag, r.Body);
             Assert.Contains("共<span class=\"nsy-num\" >1</span>条记录", r.Body);
 
+            // an article that shows its subheading is listed under it
+            SiteDb.Scalar("UPDATE news SET useSubHeading = 1, subheading = @p0 WHERE intactTitle = @p1", "副题" + tag, "adv" + tag + " in range");
+            Assert.Contains("副题" + tag, site.Get("searchResult.aspx", frame.Substring(frame.IndexOf('?') + 1), false).Body);
+
             // one bound only: the list and the pager's count both take it
             Response since = site.Get("searchResult.aspx", "bigclassId=" + search.BigClass + "&searchType=1&newsType=" + news.BigClass
                 + "&content=adv" + tag + "&sdate=2003-01-01&edate=", false);

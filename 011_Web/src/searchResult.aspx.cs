@@ -76,6 +76,14 @@ namespace Web
                     break;
             }
 
+            foreach (DataRowView drv in newsDS.Tables["table"].DefaultView)
+            {
+                if (drv.Row["useSubHeading"].ToString().Trim() == "1")
+                {
+                    drv.Row["intactTitle"] = drv.Row["subheading"];
+                }
+            }
+
             this.newsRepeater.DataSource = newsDS;
             this.newsRepeater.DataBind();
 
@@ -101,14 +109,6 @@ namespace Web
 
             GetData gdcount = new GetData();
             gdcount.NewsSearchCount(GradeId, GateId, content, searchType, newsType, bigClassId, ref recordCount,sqlWhere);
-
-            foreach (DataRowView drv in newsDS.Tables["table"].DefaultView)
-            {
-                if (drv.Row["useSubHeading"].ToString().Trim() == "1")
-                {
-                    drv.Row["intactTitle"] = drv.Row["subheading"];
-                }
-            }
 
             string currentUrl;
             currentUrl = "searchResult.aspx?bigclassId=" + bigClassId.ToString() + "&searchType=" + searchType
