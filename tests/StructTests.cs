@@ -77,7 +77,7 @@ namespace Tests
         {
             Licensed(() =>
             {
-                SaveLayout("预览" + u, 2, "<p>上部" + u + "</p>" + Module("300?itemid=1@width=300", "栏目区") + "<p>下部" + u + "</p>");
+                SaveLayout("预览" + u, 2, "<p>上部" + u + "</p>" + Module("300?itemid=1@width=300", "<span>栏目区</span>") + "<p>下部" + u + "</p>");
                 int layoutId = Id("select pkId from layoutTemplate where name = @n", "预览" + u);
                 Assert.Equal("300?itemid=1@width=300", Id<string>("select itemName from layoutTemplate where pkId = " + layoutId, ""));
 
@@ -86,6 +86,8 @@ namespace Tests
                 Assert.Contains("<p>上部" + u + "</p>", r.Body);
                 Assert.Contains("<p>下部" + u + "</p>", r.Body);
                 Assert.Contains("共有1个频道栏目区", r.Body);
+                // the module's button is shown as it stands, without its placeholder text
+                Assert.Contains(Module("300?itemid=1@width=300", ""), r.Body);
 
                 // a second layout under the same name is refused with its message
                 r = SaveLayout("预览" + u, 2, Module("300?itemid=1@width=300", "栏目区"));

@@ -251,7 +251,7 @@ namespace Web
             string itemName;
             Regex r = new Regex("<button.*?DRATAVEL2005.*?>(?:.|[\r\n])*?</button>", RegexOptions.IgnoreCase);
             Match m1 = r.Match(layoutTemplate);
-            int i = m1.Length;
+            int i = r.Matches(layoutTemplate).Count;
             string[] strs = new string[i];
             i = 0;
             while (m1.Success)
@@ -274,11 +274,10 @@ namespace Web
         /// </summary>
         protected void FilterTabButton(ref string layoutTemplate)
         {
-            // The replacement text is a literal string, not a pattern; the matched button tag is
-            // replaced by that exact text.
-            layoutTemplate = Regex.Replace(layoutTemplate, "<button.*?DRATAVEL2005.*?><span.*?</span>", "<button.*?DRATAVEL2005.*?>", RegexOptions.IgnoreCase);
-            layoutTemplate = Regex.Replace(layoutTemplate, "<button.*?DRATAVEL2005.*?><div.*?</div>", "<button.*?DRATAVEL2005.*?>", RegexOptions.IgnoreCase);
-            layoutTemplate = Regex.Replace(layoutTemplate, "<button.*?DRATAVEL2005.*?><table.*?</table>", "<button.*?DRATAVEL2005.*?>", RegexOptions.IgnoreCase);
+            // The matched button tag ($1) is kept with its attributes; only its content goes.
+            layoutTemplate = Regex.Replace(layoutTemplate, "(<button.*?DRATAVEL2005.*?>)<span.*?</span>", "$1", RegexOptions.IgnoreCase);
+            layoutTemplate = Regex.Replace(layoutTemplate, "(<button.*?DRATAVEL2005.*?>)<div.*?</div>", "$1", RegexOptions.IgnoreCase);
+            layoutTemplate = Regex.Replace(layoutTemplate, "(<button.*?DRATAVEL2005.*?>)<table.*?</table>", "$1", RegexOptions.IgnoreCase);
             layoutTemplate = Regex.Replace(layoutTemplate, "<button.*?DRATAVEL_Tab.*?><span.*?</span>", "", RegexOptions.IgnoreCase);
             layoutTemplate = Regex.Replace(layoutTemplate, "</span></button>", "</span>", RegexOptions.IgnoreCase);
         }
