@@ -284,6 +284,11 @@ namespace Tests
             Assert.Contains("zhang san", found);
             Assert.DoesNotContain("li si", found);
             Assert.DoesNotContain("beijing", found);
+            // without the result's format the rows show unstyled; without the query's cookies, the page finds nothing
+            Assert.Contains("zhang san", Licensed(() => CookieBrowser.Get(site, "newsInfo.aspx", "template=infosearch",
+                cookies.Substring(0, cookies.IndexOf("; resultformat=")))));
+            Assert.Contains("没有找到符合条件的信息", Licensed(() => CookieBrowser.Get(site, "newsInfo.aspx", "template=infosearch",
+                cookies.Substring(0, cookies.IndexOf("; menuname=")))));
         }
 
         [Fact]

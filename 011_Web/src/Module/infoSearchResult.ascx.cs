@@ -34,6 +34,13 @@ namespace Web.Module
         //绑定搜索结果
         private void ResultDataBind()
         {
+            if (Request.Cookies["condition"] == null)
+            {
+                // opened without a visitor's query (no cookies): nothing is found
+                SearchResultLable.Visible = true;
+                SearchResult.Visible = false;
+                return;
+            }
             GetInfoSearchParams();
             //设置每页纪录数量
             SearchResult.PageSize = Common.Config.pageSize;
@@ -177,7 +184,7 @@ namespace Web.Module
         //GridView 格式化
         protected void SearchResult_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            if (e.Row.RowType == DataControlRowType.DataRow)
+            if (e.Row.RowType == DataControlRowType.DataRow && resultformat != null)
             {
                 for (int t = 0; t < e.Row.Cells.Count; t++)
                 {
