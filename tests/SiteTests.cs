@@ -189,6 +189,9 @@ namespace Tests
         readonly Dictionary<string, string> cookies = new Dictionary<string, string>();
         System.Web.SessionState.HttpSessionState session;
 
+        /// <summary>The browser's address as the site sees it (null: 127.0.0.1).</summary>
+        public string RemoteAddress { get; set; }
+
         public override object InitializeLifetimeService() { return null; }
 
         public Response Get(string page, string query, bool administrator)
@@ -258,7 +261,7 @@ namespace Tests
             var output = new StringWriter();
             var wr = new Request(page, query, output, string.Join("; ", cookies.Select(c => c.Key + "=" + c.Value).ToArray()), administrator)
             {
-                Verb = verb, Body = body, ContentType = contentType
+                Verb = verb, Body = body, ContentType = contentType, RemoteAddress = RemoteAddress
             };
             HttpRuntime.ProcessRequest(wr);
             foreach (string c in wr.SetCookies)
@@ -285,7 +288,7 @@ namespace Tests
             readonly string page, cookie;
             bool administrator;
             public int Status = 200;
-            public string Location, Verb, ContentType;
+            public string Location, Verb, ContentType, RemoteAddress;
             public byte[] Body;
             public readonly List<string> SetCookies = new List<string>();
             public System.Web.SessionState.HttpSessionState Session;
@@ -308,6 +311,7 @@ namespace Tests
             public override string GetUriPath() { return "/" + page; }
             public override string GetPathInfo() { return GetUriPath().Substring(GetFilePath().Length); }
             public override string GetHttpVerbName() { return Verb; }
+            public override string GetRemoteAddress() { return RemoteAddress ?? base.GetRemoteAddress(); }
             public override byte[] GetPreloadedEntityBody() { return Body; }
             public override bool IsEntireEntityBodyIsPreloaded() { return true; }
 

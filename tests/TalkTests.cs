@@ -391,6 +391,14 @@ namespace Tests
             Assert.Contains("你的IP不能重复投票！", r.Body);
             Assert.Equal(1, Int(SiteDb.Scalar("SELECT counter FROM options WHERE pkId = @p0", a)));
 
+            // a visitor on an IPv6 address (here the loopback) votes too
+            site.NewBrowser();
+            site.RemoteAddress = "::1";
+            try { r = vote(); }
+            finally { site.RemoteAddress = null; }
+            Assert.Equal(302, r.Status);
+            Assert.Equal(2, Int(SiteDb.Scalar("SELECT counter FROM options WHERE pkId = @p0", a)));
+
             // the column's editor sees the vote among the question's answers
             SignIn(c.EditorName);
             Response answers = site.Get("User/VoteReview.aspx", "questionId=" + question + "&menuId=" + c.Menu + "&researId=" + survey + "&bigClassId=" + c.BigClass, false);

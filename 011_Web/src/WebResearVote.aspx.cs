@@ -321,6 +321,17 @@ namespace Web
             long Iplong = 1000000000;
             long Iplong2 = 1000000;
             long Iplong3 = 1000;
+            System.Net.IPAddress address = System.Net.IPAddress.Parse(IP);
+            if (address.IsIPv4MappedToIPv6)
+            {
+                IP = address.MapToIPv4().ToString();
+            }
+            else if (address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6)
+            {
+                // an IPv6 address: its two halves folded into one number
+                byte[] bytes = address.GetAddressBytes();
+                return BitConverter.ToInt64(bytes, 0) ^ BitConverter.ToInt64(bytes, 8);
+            }
             string[] sIP = IP.Split(new char[] { '.' });
             Iplong1 = Convert.ToInt32(sIP[0]) * Iplong + Convert.ToInt32(sIP[1]) * Iplong2 + Convert.ToInt32(sIP[2]) * Iplong3 + Convert.ToInt32(sIP[3]);
             return Iplong1;
