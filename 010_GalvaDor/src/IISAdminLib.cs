@@ -89,9 +89,9 @@ namespace GalvaDor
         /// <returns>网站ID</returns>
         public static string GetWebSiteNum(string siteName)
         {
-            // Regex pattern; the first site whose bindings or description matches wins, in
-            // metabase child order.
-            Regex r = new Regex(siteName);
+            // The whole description, or the host at the end of the bindings, must be siteName; the
+            // first such site wins, in metabase child order.
+            Regex r = new Regex("(^|:)" + Regex.Escape(siteName) + "$");
             string siteId = string.Empty;
             string sPath = string.Format("IIS://{0}/w3svc", IISAdminLib.HostName);
             DirectoryEntry objRootEntry = GetDirectoryEntry(sPath);
@@ -131,10 +131,10 @@ namespace GalvaDor
         /// <param name="domainName">域名</param>
         public static string GetWebSiteNum(string siteName, string domainName)
         {
-            // Both arguments are regex patterns; a site must match the description and the
-            // bindings together.
-            Regex r = new Regex(siteName);
-            Regex d = new Regex(domainName);
+            // The description must be siteName, and one binding must end with domainName
+            // (":port:host", or the host); a site must match both together.
+            Regex r = new Regex("^" + Regex.Escape(siteName) + "$");
+            Regex d = new Regex("(^|:)" + Regex.Escape(domainName.TrimStart(':')) + "$");
             string siteId = string.Empty;
             string sPath = string.Format("IIS://{0}/w3svc", IISAdminLib.HostName);
             DirectoryEntry objRootEntry = GetDirectoryEntry(sPath);
