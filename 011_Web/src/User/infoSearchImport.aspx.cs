@@ -169,6 +169,7 @@ namespace Web.User
                         {
                             myDataSet.Dispose();
                             ds.Dispose();
+                            new DataAccess.DeleteData().DeleteInfoSearch(BigClassId);   // the record would point to no table
                             lbmessage.Text = "对不起，执行导入脚本失败！";
                         }
                     }
@@ -234,6 +235,7 @@ namespace Web.User
                         {
                             myDataSet.Dispose();
                             ds.Dispose();
+                            new DataAccess.DeleteData().DeleteInfoSearchByNewsId(PkId);   // the record would point to no table
                             lbmessage.Text = "对不起，执行导入脚本失败！";
                         }
                     }
