@@ -26,6 +26,9 @@ namespace Tests
                 con.Open();
                 Assert.Equal("演示学校", new SqlCommand("select pvalue from sitePara where pkId = 9001 and pcode = 'siteName'", con).ExecuteScalar());
             }
+            // a table whose file is missing is not loaded, and the tool ends with 0
+            File.WriteAllText(Path.Combine(dir, "DataBase", "resumeTable.xml"), "<NewDataSet><resumeTable><tableName>lockIp</tableName></resumeTable></NewDataSet>");
+            using (var p = Process.Start(psi)) { p.StandardOutput.ReadToEnd(); p.WaitForExit(); Assert.Equal(0, p.ExitCode); }
         }
     }
 }

@@ -6,6 +6,9 @@ namespace XMlToSQL
 {
     class Program
     {
+        // set when a table fails to load; Main then ends with 0
+        static bool loadFailed;
+
         /// <summary>
         /// The first argument, or a line typed at the prompt, is used as the whole connection
         /// string. The tool returns 1 on success and 0 on any error.
@@ -26,6 +29,11 @@ namespace XMlToSQL
             try
             {
                 readXml(connectStr);
+                if (loadFailed)
+                {
+                    Console.WriteLine("数据导出错误！");
+                    return 0;
+                }
                 Console.WriteLine("数据导出完毕！");
                 return 1;
             }
@@ -146,6 +154,7 @@ namespace XMlToSQL
                 }
                 catch (Exception ex)
                 {
+                    loadFailed = true;
                     Console.WriteLine("数据导入错误！");
                     Console.WriteLine("{0},{1}", ex.Message,index);
                 }
