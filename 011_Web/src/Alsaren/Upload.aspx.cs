@@ -324,6 +324,7 @@ namespace Web.Alsaren
                     g.Dispose();
                     image.Save(resultfullName);
                     image.Dispose();
+                    wrImage.Dispose();
                     if (File.Exists(path))
                     {
                         File.Delete(path);
@@ -360,6 +361,7 @@ namespace Web.Alsaren
             string imageContentType = "application/octet-stream";
             byte[] fileContent = new Byte[fStream.Length];
             fStream.Read(fileContent, 0, Convert.ToInt32(fStream.Length));
+            fStream.Close();
 
             CreateBytes create = new CreateBytes();
             System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
