@@ -96,6 +96,12 @@ namespace Web.User
                         {
                             users.WriteXml(this.filePath + "users.xml", XmlWriteMode.WriteSchema);
                         }
+                        else
+                        {
+                            base.Response.Write("<html><head><script>alert('对不起,学校名单无法读取,请检查后重新提交!'); history.go(-1);</script></head></html>");
+                            base.Response.End();
+                            return;
+                        }
                     }
                     CymeVo sfw = new CymeVo();
                     sfw.ID = 0;
