@@ -90,10 +90,9 @@ namespace Common
         {
             string viewNames = "*";
             string tableNames = "OperateList";
-            string condition = "1=1";
+            string condition = "operateState=" + operateState;
             // orderF and orderB are opposite orders of the same keys, with pkId breaking ties.
-            // Both are handed to the paging call, so they must stay mirror images. operateState is
-            // not used in the condition; every row is paged.
+            // Both are handed to the paging call, so they must stay mirror images.
             string orderF = "priority DESC, pkId DESC";
             string orderB = "priority ASC, pkId ASC";
             GetData gd = new GetData();
