@@ -169,7 +169,8 @@ namespace Web.User
                         {
                             myDataSet.Dispose();
                             ds.Dispose();
-                            new DataAccess.DeleteData().DeleteInfoSearch(BigClassId);   // the record would point to no table
+                            //表未建成，删除已保存的高级查询记录，下次导入重新建表
+                            new DataAccess.DeleteData().DeleteInfoSearch(BigClassId);
                             lbmessage.Text = "对不起，执行导入脚本失败！";
                         }
                     }
@@ -235,7 +236,8 @@ namespace Web.User
                         {
                             myDataSet.Dispose();
                             ds.Dispose();
-                            new DataAccess.DeleteData().DeleteInfoSearchByNewsId(PkId);   // the record would point to no table
+                            //表未建成，删除已保存的高级查询记录，下次导入重新建表
+                            new DataAccess.DeleteData().DeleteInfoSearchByNewsId(PkId);
                             lbmessage.Text = "对不起，执行导入脚本失败！";
                         }
                     }
